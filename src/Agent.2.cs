@@ -708,4 +708,38 @@ public partial class Agent : PlayfieldObject
 		}
 		this.StartReal();
 	}
+
+	private static int kCmdCmdTellServerMyIdentity;
+
+	public void CallCmdTellServerMyIdentity(string myName, int myNum)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("Command function CmdTellServerMyIdentity called on server.");
+			return;
+		}
+		if (isServer)
+		{
+			CmdTellServerMyIdentity(myName, myNum);
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)5);
+		networkWriter.WritePackedUInt32((uint)kCmdCmdTellServerMyIdentity);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(myName);
+		networkWriter.WritePackedUInt32((uint)myNum);
+		SendCommandInternal(networkWriter, 0, "CmdTellServerMyIdentity");
+	}
+
+	protected static void InvokeCmdCmdTellServerMyIdentity(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("Command CmdTellServerMyIdentity called on client.");
+			return;
+		}
+		((Agent)obj).CmdTellServerMyIdentity(reader.ReadString(), (int)reader.ReadPackedUInt32());
+	}
 }

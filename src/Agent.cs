@@ -1,3 +1,4 @@
+using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using Pathfinding;
 using UnityEngine;
@@ -655,5 +656,271 @@ public partial class Agent : PlayfieldObject
 		this.prevItemList2 = new List<InvItem>();
 		this.prevItemList3 = new List<InvItem>();
 		this.prevItemList4 = new List<InvItem>();
+	}
+
+	static Agent()
+	{
+		kCmdCmdTellServerMyIdentity = 1305970296;
+		NetworkBehaviour.RegisterCommandDelegate(typeof(Agent), kCmdCmdTellServerMyIdentity, new NetworkBehaviour.CmdDelegate(InvokeCmdCmdTellServerMyIdentity));
+	}
+
+	public string NetworkagentName
+	{
+		get
+		{
+			return this.agentName;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<string>(value, ref this.agentName, 65536U);
+		}
+	}
+
+	public bool Networkarrested
+	{
+		get
+		{
+			return this.arrested;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.arrested, 8388608U);
+		}
+	}
+
+	public NetworkInstanceId NetworkassignedObjectRealID
+	{
+		get
+		{
+			return this.assignedObjectRealID;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<NetworkInstanceId>(value, ref this.assignedObjectRealID, 268435456U);
+		}
+	}
+
+	public int NetworkcurrentHealth
+	{
+		get
+		{
+			return this.currentHealth;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<int>(value, ref this.currentHealth, 1073741824U);
+		}
+	}
+
+	public bool Networkdancing
+	{
+		get
+		{
+			return this.dancing;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.dancing, 4194304U);
+		}
+	}
+
+	public bool Networkdead
+	{
+		get
+		{
+			return this.dead;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.dead, 131072U);
+		}
+	}
+
+	public bool Networkdisappeared
+	{
+		get
+		{
+			return this.disappeared;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.disappeared, 33554432U);
+		}
+	}
+
+	public bool NetworkfellInHole
+	{
+		get
+		{
+			return this.fellInHole;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.fellInHole, 16777216U);
+		}
+	}
+
+	public byte NetworkinfluenceAngle
+	{
+		get
+		{
+			return this.influenceAngle;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<byte>(value, ref this.influenceAngle, 16384U);
+		}
+	}
+
+	public bool NetworkisOperating
+	{
+		get
+		{
+			return this.isOperating;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.isOperating, 536870912U);
+		}
+	}
+
+	public bool NetworkknockedOut
+	{
+		get
+		{
+			return this.knockedOut;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.knockedOut, 262144U);
+		}
+	}
+
+	public byte NetworkmostRecentGoalByte
+	{
+		get
+		{
+			return this.mostRecentGoalByte;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<byte>(value, ref this.mostRecentGoalByte, 67108864U);
+		}
+	}
+
+	public bool NetworkmultWalking
+	{
+		get
+		{
+			return this.multWalking;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.multWalking, 32768U);
+		}
+	}
+
+	public int NetworkplayerColor
+	{
+		get
+		{
+			return this.playerColor;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<int>(value, ref this.playerColor, 134217728U);
+		}
+	}
+
+	public string NetworkplayerUniqueID
+	{
+		get
+		{
+			return this.playerUniqueID;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<string>(value, ref this.playerUniqueID, 2048U);
+		}
+	}
+
+	public int NetworkplayerUniqueNum
+	{
+		get
+		{
+			return this.playerUniqueNum;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<int>(value, ref this.playerUniqueNum, 4096U);
+		}
+	}
+
+	public bool Networksleeping
+	{
+		get
+		{
+			return this.sleeping;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.sleeping, 524288U);
+		}
+	}
+
+	public byte NetworksyncAngle
+	{
+		get
+		{
+			return this.syncAngle;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<byte>(value, ref this.syncAngle, 8192U);
+		}
+	}
+
+	public bool Networktripped
+	{
+		get
+		{
+			return this.tripped;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.tripped, 1048576U);
+		}
+	}
+
+	public bool NetworkunderWater
+	{
+		get
+		{
+			return this.underWater;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.underWater, 2097152U);
+		}
 	}
 }

@@ -1,3 +1,4 @@
+using System.Runtime.InteropServices;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -41,6 +42,9 @@ public class Gas : PlayfieldObject
 
 	[SyncVar]
 	public bool particlesFading;
+
+	[SyncVar]
+	public Vector3 gasParticlesPosition;
 
 	public bool neverGoAway;
 
@@ -264,6 +268,32 @@ public class Gas : PlayfieldObject
 			{
 				GasAgent(agentsInGas[i]);
 			}
+		}
+	}
+
+	public string NetworkgasEffect
+	{
+		get
+		{
+			return this.gasEffect;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<string>(value, ref this.gasEffect, 4096U);
+		}
+	}
+
+	public Vector3 NetworkgasParticlesPosition
+	{
+		get
+		{
+			return this.gasParticlesPosition;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<Vector3>(value, ref this.gasParticlesPosition, 16384U);
 		}
 	}
 }

@@ -1,3 +1,4 @@
+using System.Runtime.InteropServices;
 using Pathfinding;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -596,4 +597,17 @@ public class Hole : PlayfieldObject
 	/// </summary>
 	[SyncVar]
 	public string objectHoleType;
+
+	public string NetworkobjectHoleType
+	{
+		get
+		{
+			return this.objectHoleType;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<string>(value, ref this.objectHoleType, 2048U);
+		}
+	}
 }

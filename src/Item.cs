@@ -1,3 +1,4 @@
+using System.Runtime.InteropServices;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -2752,5 +2753,96 @@ public class Item : PlayfieldObject
 		// wasAirborne lasts only until the end of this frame, so EnterWater can tell that a
 		// landing happened in this same frame.
 		wasAirborne = false;
+	}
+
+	public bool Networkairborne
+	{
+		get
+		{
+			return this.airborne;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.airborne, 262144U);
+		}
+	}
+
+	public string NetworkfirstContents
+	{
+		get
+		{
+			return this.firstContents;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<string>(value, ref this.firstContents, 16384U);
+		}
+	}
+
+	public int NetworkitemCount
+	{
+		get
+		{
+			return this.itemCount;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<int>(value, ref this.itemCount, 8192U);
+		}
+	}
+
+	public string NetworkitemName
+	{
+		get
+		{
+			return this.itemName;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<string>(value, ref this.itemName, 2048U);
+		}
+	}
+
+	public bool NetworkjustSpilled
+	{
+		get
+		{
+			return this.justSpilled;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.justSpilled, 32768U);
+		}
+	}
+
+	public NetworkInstanceId NetworkownerID
+	{
+		get
+		{
+			return this.ownerID;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<NetworkInstanceId>(value, ref this.ownerID, 524288U);
+		}
+	}
+
+	public string NetworkspriteName
+	{
+		get
+		{
+			return this.spriteName;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<string>(value, ref this.spriteName, 1048576U);
+		}
 	}
 }

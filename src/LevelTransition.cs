@@ -83,7 +83,7 @@ public class LevelTransition : MonoBehaviour
 		}
 		else
 		{
-			foreach (Wall wall in this.gc.wallsList)
+			foreach (GameObject wall in this.gc.wallsList)
 			{
 				UnityEngine.Object.Destroy(wall.gameObject);
 			}

@@ -937,4 +937,437 @@ public partial class ObjectMult : NetworkBehaviour
 			this.gc.ending.StartCinematics(this.agent);
 		}
 	}
+
+	private static int kTargetRpcTargetSetNewCharacterEveryLevel;
+	private static int kTargetRpcTargetRetrieveSyringes;
+	private static int kRpcRpcSwitchCameraAtExit;
+	private static int kRpcRpcSuicide;
+	private static int kRpcRpcSuccessfulReconnect;
+	private static int kRpcRpcStartEndingCinematic;
+	private static int kRpcRpcSetString;
+	private static int kRpcRpcSetBool;
+	private static int kRpcRpcServerQuit;
+	private static int kRpcRpcRestartGame;
+	private static int kRpcRpcRealAwake;
+	private static int kRpcRpcQuitToMainMenu;
+	private static int kRpcRpcPlayerReady;
+	private static int kRpcRpcNextLevel;
+	private static int kRpcRpcLevelTransition;
+	private static int kRpcRpcFloorComplete;
+	private static int kRpcRpcFinalCheckBeforSceneChange;
+	private static int kRpcRpcFadeOut;
+	private static int kRpcRpcDisconnectNotify2;
+	private static int kRpcRpcDisconnectNotify;
+	private static int kRpcRpcContinueGame;
+	private static int kRpcRpcClearPlayerData;
+	private static int kRpcRpcCantPressGameplayButtons;
+	private static int kRpcRpcCancelFinalCheckBeforeSceneChange;
+	private static int kRpcRpcAllDead;
+	private static int kCmdCmdSwitchCameraForNetworkVisibility;
+	private static int kCmdCmdSwitchCameraAtExit;
+	private static int kCmdCmdStartWithFollowers;
+	private static int kCmdCmdSetString;
+	private static int kCmdCmdSetBool;
+	private static int kCmdCmdRetrieveSyringes;
+	private static int kCmdCmdReadyForObjects;
+	private static int kCmdCmdQuitToMainMenu;
+	private static int kCmdCmdPlayerReady;
+	private static int kCmdCmdPingServer;
+	private static int kCmdCmdOpenQuestSheet;
+	private static int kCmdCmdFinalCheckBeforSceneChange;
+	private static int kCmdCmdExitLevel;
+	private static int kCmdCmdDontDisconnectMe;
+	private static int kCmdCmdDemoOver;
+	private static int kCmdCmdCloseQuestSheet;
+
+	public void CallCmdCloseQuestSheet()
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("Command function CmdCloseQuestSheet called on server.");
+			return;
+		}
+		if (isServer)
+		{
+			CmdCloseQuestSheet();
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)5);
+		networkWriter.WritePackedUInt32((uint)kCmdCmdCloseQuestSheet);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendCommandInternal(networkWriter, 0, "CmdCloseQuestSheet");
+	}
+
+	public void CallCmdDemoOver()
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("Command function CmdDemoOver called on server.");
+			return;
+		}
+		if (isServer)
+		{
+			CmdDemoOver();
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)5);
+		networkWriter.WritePackedUInt32((uint)kCmdCmdDemoOver);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendCommandInternal(networkWriter, 0, "CmdDemoOver");
+	}
+
+	public void CallCmdDontDisconnectMe(string playerUniqueID)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("Command function CmdDontDisconnectMe called on server.");
+			return;
+		}
+		if (isServer)
+		{
+			CmdDontDisconnectMe(playerUniqueID);
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)5);
+		networkWriter.WritePackedUInt32((uint)kCmdCmdDontDisconnectMe);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(playerUniqueID);
+		SendCommandInternal(networkWriter, 0, "CmdDontDisconnectMe");
+	}
+
+	public void CallCmdExitLevel()
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("Command function CmdExitLevel called on server.");
+			return;
+		}
+		if (isServer)
+		{
+			CmdExitLevel();
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)5);
+		networkWriter.WritePackedUInt32((uint)kCmdCmdExitLevel);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendCommandInternal(networkWriter, 0, "CmdExitLevel");
+	}
+
+	public void CallCmdFinalCheckBeforSceneChange()
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("Command function CmdFinalCheckBeforSceneChange called on server.");
+			return;
+		}
+		if (isServer)
+		{
+			CmdFinalCheckBeforSceneChange();
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)5);
+		networkWriter.WritePackedUInt32((uint)kCmdCmdFinalCheckBeforSceneChange);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendCommandInternal(networkWriter, 0, "CmdFinalCheckBeforSceneChange");
+	}
+
+	public void CallCmdOpenQuestSheet()
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("Command function CmdOpenQuestSheet called on server.");
+			return;
+		}
+		if (isServer)
+		{
+			CmdOpenQuestSheet();
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)5);
+		networkWriter.WritePackedUInt32((uint)kCmdCmdOpenQuestSheet);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendCommandInternal(networkWriter, 0, "CmdOpenQuestSheet");
+	}
+
+	public void CallCmdPingServer()
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("Command function CmdPingServer called on server.");
+			return;
+		}
+		if (isServer)
+		{
+			CmdPingServer();
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)5);
+		networkWriter.WritePackedUInt32((uint)kCmdCmdPingServer);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendCommandInternal(networkWriter, 0, "CmdPingServer");
+	}
+
+	public void CallCmdPlayerReady()
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("Command function CmdPlayerReady called on server.");
+			return;
+		}
+		if (isServer)
+		{
+			CmdPlayerReady();
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)5);
+		networkWriter.WritePackedUInt32((uint)kCmdCmdPlayerReady);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendCommandInternal(networkWriter, 0, "CmdPlayerReady");
+	}
+
+	public void CallCmdQuitToMainMenu()
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("Command function CmdQuitToMainMenu called on server.");
+			return;
+		}
+		if (isServer)
+		{
+			CmdQuitToMainMenu();
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)5);
+		networkWriter.WritePackedUInt32((uint)kCmdCmdQuitToMainMenu);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendCommandInternal(networkWriter, 0, "CmdQuitToMainMenu");
+	}
+
+	public void CallCmdReadyForObjects()
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("Command function CmdReadyForObjects called on server.");
+			return;
+		}
+		if (isServer)
+		{
+			CmdReadyForObjects();
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)5);
+		networkWriter.WritePackedUInt32((uint)kCmdCmdReadyForObjects);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendCommandInternal(networkWriter, 0, "CmdReadyForObjects");
+	}
+
+	public void CallCmdRetrieveSyringes()
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("Command function CmdRetrieveSyringes called on server.");
+			return;
+		}
+		if (isServer)
+		{
+			CmdRetrieveSyringes();
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)5);
+		networkWriter.WritePackedUInt32((uint)kCmdCmdRetrieveSyringes);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendCommandInternal(networkWriter, 0, "CmdRetrieveSyringes");
+	}
+
+	public void CallCmdSetBool(byte boolType, bool setting)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("Command function CmdSetBool called on server.");
+			return;
+		}
+		if (isServer)
+		{
+			CmdSetBool(boolType, setting);
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)5);
+		networkWriter.WritePackedUInt32((uint)kCmdCmdSetBool);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.WritePackedUInt32((uint)boolType);
+		networkWriter.Write(setting);
+		SendCommandInternal(networkWriter, 0, "CmdSetBool");
+	}
+
+	public void CallCmdSetString(byte stringType, string setting)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("Command function CmdSetString called on server.");
+			return;
+		}
+		if (isServer)
+		{
+			CmdSetString(stringType, setting);
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)5);
+		networkWriter.WritePackedUInt32((uint)kCmdCmdSetString);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.WritePackedUInt32((uint)stringType);
+		networkWriter.Write(setting);
+		SendCommandInternal(networkWriter, 0, "CmdSetString");
+	}
+
+	public void CallCmdStartWithFollowers()
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("Command function CmdStartWithFollowers called on server.");
+			return;
+		}
+		if (isServer)
+		{
+			CmdStartWithFollowers();
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)5);
+		networkWriter.WritePackedUInt32((uint)kCmdCmdStartWithFollowers);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendCommandInternal(networkWriter, 0, "CmdStartWithFollowers");
+	}
+
+	public void CallCmdSwitchCameraAtExit()
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("Command function CmdSwitchCameraAtExit called on server.");
+			return;
+		}
+		if (isServer)
+		{
+			CmdSwitchCameraAtExit();
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)5);
+		networkWriter.WritePackedUInt32((uint)kCmdCmdSwitchCameraAtExit);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendCommandInternal(networkWriter, 0, "CmdSwitchCameraAtExit");
+	}
+
+	public void CallCmdSwitchCameraForNetworkVisibility(int myPlayerColor)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("Command function CmdSwitchCameraForNetworkVisibility called on server.");
+			return;
+		}
+		if (isServer)
+		{
+			CmdSwitchCameraForNetworkVisibility(myPlayerColor);
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)5);
+		networkWriter.WritePackedUInt32((uint)kCmdCmdSwitchCameraForNetworkVisibility);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.WritePackedUInt32((uint)myPlayerColor);
+		SendCommandInternal(networkWriter, 0, "CmdSwitchCameraForNetworkVisibility");
+	}
+
+	public void CallRpcCancelFinalCheckBeforeSceneChange()
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcCancelFinalCheckBeforeSceneChange called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcCancelFinalCheckBeforeSceneChange);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendRPCInternal(networkWriter, 0, "RpcCancelFinalCheckBeforeSceneChange");
+	}
+
+	public void CallRpcFinalCheckBeforSceneChange()
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcFinalCheckBeforSceneChange called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcFinalCheckBeforSceneChange);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendRPCInternal(networkWriter, 0, "RpcFinalCheckBeforSceneChange");
+	}
+
+	public void CallRpcLevelTransition()
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcLevelTransition called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcLevelTransition);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendRPCInternal(networkWriter, 0, "RpcLevelTransition");
+	}
+
+	protected static void InvokeRpcTargetRetrieveSyringes(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("TargetRPC TargetRetrieveSyringes called on server.");
+			return;
+		}
+		((ObjectMult)obj).TargetRetrieveSyringes(ClientScene.readyConnection, Unity.GeneratedNetworkCode._ReadArrayString_None(reader), Unity.GeneratedNetworkCode._ReadArrayString_None(reader));
+	}
+
+	protected static void InvokeRpcTargetSetNewCharacterEveryLevel(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("TargetRPC TargetSetNewCharacterEveryLevel called on server.");
+			return;
+		}
+		((ObjectMult)obj).TargetSetNewCharacterEveryLevel(ClientScene.readyConnection, reader.ReadString(), reader.ReadString(), reader.ReadString(), reader.ReadString());
+	}
 }

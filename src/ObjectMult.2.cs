@@ -612,4 +612,302 @@ public partial class ObjectMult : NetworkBehaviour {
 		}
 	}	 	
 //##########MELEE OBJECT SPECIAL ABILITIES END#########
+
+	private static int kRpcRpcMeleeHitObjectFake;
+	private static int kRpcRpcMeleeHitAftermath;
+	private static int kCmdCmdThrowItem;
+	private static int kCmdCmdStopHoldAttack;
+	private static int kCmdCmdSendHoldAttackAimPoint;
+	private static int kCmdCmdMeleeHitWall;
+	private static int kCmdCmdMeleeHitObjectReal;
+	private static int kCmdCmdMeleeHitMelee;
+	private static int kCmdCmdMeleeHitItem;
+	private static int kCmdCmdMeleeHitAgent;
+	private static int kCmdCmdMeleeHitAftermath;
+	private static int kCmdCmdDestroyObjectSimple;
+	private static int kCmdCmdBulletHitWall;
+	private static int kCmdCmdBulletHitObjectReal;
+	private static int kCmdCmdBulletHitItem;
+	private static int kCmdCmdBulletHitFire;
+	private static int kCmdCmdBulletHitAgentTickEnd;
+	private static int kCmdCmdBulletHitAgent;
+	private static int kCmdCmdAttackProjectilePosMore;
+	private static int kCmdCmdAttackProjectilePos;
+	private static int kCmdCmdAttackProjectileObject;
+	private static int kCmdCmdAgentTouchAgent3;
+	private static int kCmdCmdAgentTouchAgent2;
+	private static int kCmdCmdAgentTouchAgent;
+
+	protected static void InvokeCmdCmdAgentTouchAgent(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("Command CmdAgentTouchAgent called on client.");
+			return;
+		}
+		((ObjectMult)obj).CmdAgentTouchAgent(reader.ReadNetworkId());
+	}
+
+	protected static void InvokeCmdCmdAgentTouchAgent2(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("Command CmdAgentTouchAgent2 called on client.");
+			return;
+		}
+		((ObjectMult)obj).CmdAgentTouchAgent2(reader.ReadNetworkId(), reader.ReadVector2(), (int)reader.ReadPackedUInt32(), reader.ReadVector2());
+	}
+
+	protected static void InvokeCmdCmdAgentTouchAgent3(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("Command CmdAgentTouchAgent3 called on client.");
+			return;
+		}
+		((ObjectMult)obj).CmdAgentTouchAgent3(reader.ReadNetworkId(), reader.ReadVector2(), (int)reader.ReadPackedUInt32(), reader.ReadVector2(), reader.ReadSingle());
+	}
+
+	protected static void InvokeCmdCmdAttackProjectileObject(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("Command CmdAttackProjectileObject called on client.");
+			return;
+		}
+		((ObjectMult)obj).CmdAttackProjectileObject(reader.ReadNetworkId(), reader.ReadBoolean(), (int)reader.ReadPackedUInt32());
+	}
+
+	protected static void InvokeCmdCmdAttackProjectilePos(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("Command CmdAttackProjectilePos called on client.");
+			return;
+		}
+		((ObjectMult)obj).CmdAttackProjectilePos(reader.ReadVector2(), reader.ReadBoolean(), (int)reader.ReadPackedUInt32());
+	}
+
+	protected static void InvokeCmdCmdAttackProjectilePosMore(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("Command CmdAttackProjectilePosMore called on client.");
+			return;
+		}
+		((ObjectMult)obj).CmdAttackProjectilePosMore(Unity.GeneratedNetworkCode._ReadArrayVector2_None(reader), reader.ReadBoolean(), Unity.GeneratedNetworkCode._ReadArrayInt32_None(reader));
+	}
+
+	protected static void InvokeCmdCmdBulletHitAgent(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("Command CmdBulletHitAgent called on client.");
+			return;
+		}
+		((ObjectMult)obj).CmdBulletHitAgent(reader.ReadNetworkId(), (int)reader.ReadPackedUInt32(), reader.ReadVector2(), (int)reader.ReadPackedUInt32(), reader.ReadVector2());
+	}
+
+	protected static void InvokeCmdCmdBulletHitAgentTickEnd(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("Command CmdBulletHitAgentTickEnd called on client.");
+			return;
+		}
+		((ObjectMult)obj).CmdBulletHitAgentTickEnd(reader.ReadNetworkId(), (int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32(), reader.ReadVector2(), (int)reader.ReadPackedUInt32(), reader.ReadVector2());
+	}
+
+	protected static void InvokeCmdCmdBulletHitFire(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("Command CmdBulletHitFire called on client.");
+			return;
+		}
+		((ObjectMult)obj).CmdBulletHitFire(reader.ReadNetworkId(), (int)reader.ReadPackedUInt32());
+	}
+
+	protected static void InvokeCmdCmdBulletHitItem(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("Command CmdBulletHitItem called on client.");
+			return;
+		}
+		((ObjectMult)obj).CmdBulletHitItem(reader.ReadNetworkId(), (int)reader.ReadPackedUInt32());
+	}
+
+	protected static void InvokeCmdCmdBulletHitObjectReal(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("Command CmdBulletHitObjectReal called on client.");
+			return;
+		}
+		((ObjectMult)obj).CmdBulletHitObjectReal(reader.ReadNetworkId(), (int)reader.ReadPackedUInt32());
+	}
+
+	protected static void InvokeCmdCmdBulletHitWall(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("Command CmdBulletHitWall called on client.");
+			return;
+		}
+		((ObjectMult)obj).CmdBulletHitWall(reader.ReadNetworkId(), (int)reader.ReadPackedUInt32());
+	}
+
+	protected static void InvokeCmdCmdDestroyObjectSimple(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("Command CmdDestroyObjectSimple called on client.");
+			return;
+		}
+		((ObjectMult)obj).CmdDestroyObjectSimple(reader.ReadVector2());
+	}
+
+	protected static void InvokeCmdCmdMeleeHitAftermath(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("Command CmdMeleeHitAftermath called on client.");
+			return;
+		}
+		((ObjectMult)obj).CmdMeleeHitAftermath(reader.ReadNetworkId(), reader.ReadString());
+	}
+
+	protected static void InvokeCmdCmdMeleeHitAgent(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("Command CmdMeleeHitAgent called on client.");
+			return;
+		}
+		((ObjectMult)obj).CmdMeleeHitAgent(reader.ReadNetworkId(), reader.ReadVector2(), (int)reader.ReadPackedUInt32(), reader.ReadVector2());
+	}
+
+	protected static void InvokeCmdCmdMeleeHitItem(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("Command CmdMeleeHitItem called on client.");
+			return;
+		}
+		((ObjectMult)obj).CmdMeleeHitItem(reader.ReadNetworkId(), reader.ReadVector2(), (int)reader.ReadPackedUInt32(), reader.ReadVector2());
+	}
+
+	protected static void InvokeCmdCmdMeleeHitMelee(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("Command CmdMeleeHitMelee called on client.");
+			return;
+		}
+		((ObjectMult)obj).CmdMeleeHitMelee(reader.ReadNetworkId(), reader.ReadVector2(), (int)reader.ReadPackedUInt32(), reader.ReadVector2());
+	}
+
+	protected static void InvokeCmdCmdMeleeHitObjectReal(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("Command CmdMeleeHitObjectReal called on client.");
+			return;
+		}
+		((ObjectMult)obj).CmdMeleeHitObjectReal(reader.ReadNetworkId());
+	}
+
+	protected static void InvokeCmdCmdMeleeHitWall(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("Command CmdMeleeHitWall called on client.");
+			return;
+		}
+		((ObjectMult)obj).CmdMeleeHitWall(reader.ReadVector2());
+	}
+
+	protected static void InvokeCmdCmdSendHoldAttackAimPoint(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("Command CmdSendHoldAttackAimPoint called on client.");
+			return;
+		}
+		((ObjectMult)obj).CmdSendHoldAttackAimPoint(reader.ReadVector2());
+	}
+
+	protected static void InvokeCmdCmdStopHoldAttack(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("Command CmdStopHoldAttack called on client.");
+			return;
+		}
+		((ObjectMult)obj).CmdStopHoldAttack();
+	}
+
+	protected static void InvokeCmdCmdThrowItem(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("Command CmdThrowItem called on client.");
+			return;
+		}
+		((ObjectMult)obj).CmdThrowItem(reader.ReadString(), reader.ReadVector2(), (int)reader.ReadPackedUInt32(), reader.ReadBoolean(), reader.ReadSingle());
+	}
+
+	public void CallRpcMeleeHitAftermath(NetworkInstanceId otherAgentNetID, string meleeType)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcMeleeHitAftermath called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcMeleeHitAftermath);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(otherAgentNetID);
+		networkWriter.Write(meleeType);
+		SendRPCInternal(networkWriter, 0, "RpcMeleeHitAftermath");
+	}
+
+	protected static void InvokeRpcRpcMeleeHitAftermath(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcMeleeHitAftermath called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcMeleeHitAftermath(reader.ReadNetworkId(), reader.ReadString());
+	}
+
+	public void CallRpcMeleeHitObjectFake(NetworkInstanceId objectID)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcMeleeHitObjectFake called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcMeleeHitObjectFake);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(objectID);
+		SendRPCInternal(networkWriter, 0, "RpcMeleeHitObjectFake");
+	}
+
+	protected static void InvokeRpcRpcMeleeHitObjectFake(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcMeleeHitObjectFake called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcMeleeHitObjectFake(reader.ReadNetworkId());
+	}
 }

@@ -997,4 +997,406 @@ public partial class ObjectMult : NetworkBehaviour
 			}
 		}
 	}
+
+	private static int kTargetRpcTargetRetrieveTraits;
+	private static int kRpcRpcUnequipArmorHead;
+	private static int kRpcRpcUnequipArmor;
+	private static int kRpcRpcRemoveTrait;
+	private static int kRpcRpcHideGun;
+	private static int kRpcRpcEquipItemWithContent;
+	private static int kRpcRpcEquipItem;
+	private static int kRpcRpcDestroyInvItemByName;
+	private static int kRpcRpcDestroyInvItem;
+	private static int kRpcRpcDamageSimpleObject;
+	private static int kRpcRpcChangePlayerHealthBar;
+	private static int kRpcRpcChangeHealthMax;
+	private static int kRpcRpcChangeHealthFromServer;
+	private static int kRpcRpcChangeHealth;
+	private static int kRpcRpcAddTrait;
+	private static int kCmdCmdUnequipArmorHead;
+	private static int kCmdCmdUnequipArmor;
+	private static int kCmdCmdSpillMultipleItems;
+	private static int kCmdCmdSpillItem;
+	private static int kCmdCmdRetrieveTraits;
+	private static int kCmdCmdRemoveTrait;
+	private static int kCmdCmdHideGun;
+	private static int kCmdCmdEquipTossItem;
+	private static int kCmdCmdEquipItemWithContent;
+	private static int kCmdCmdEquipItem;
+	private static int kCmdCmdDropItem;
+	private static int kCmdCmdDestroyInvItemByName;
+	private static int kCmdCmdDestroyInvItem;
+	private static int kCmdCmdDamageSimpleObject;
+	private static int kCmdCmdDamageObject;
+	private static int kCmdCmdChangePlayerHealthBar;
+	private static int kCmdCmdChangeHealthNPC;
+	private static int kCmdCmdChangeHealthMax;
+	private static int kCmdCmdChangeHealth;
+	private static int kCmdCmdAddTrait;
+	private static int kCmdCmdAddSpecialAbility;
+
+	public void CallRpcAddTrait(string traitName)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcAddTrait called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcAddTrait);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(traitName);
+		SendRPCInternal(networkWriter, 0, "RpcAddTrait");
+	}
+
+	protected static void InvokeRpcRpcAddTrait(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcAddTrait called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcAddTrait(reader.ReadString());
+	}
+
+	public void CallRpcChangeHealth(float healthMax)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcChangeHealth called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcChangeHealth);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(healthMax);
+		SendRPCInternal(networkWriter, 0, "RpcChangeHealth");
+	}
+
+	protected static void InvokeRpcRpcChangeHealth(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcChangeHealth called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcChangeHealth(reader.ReadSingle());
+	}
+
+	public void CallRpcChangeHealthFromServer(int healthNum)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcChangeHealthFromServer called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcChangeHealthFromServer);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.WritePackedUInt32((uint)healthNum);
+		SendRPCInternal(networkWriter, 0, "RpcChangeHealthFromServer");
+	}
+
+	protected static void InvokeRpcRpcChangeHealthFromServer(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcChangeHealthFromServer called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcChangeHealthFromServer((int)reader.ReadPackedUInt32());
+	}
+
+	public void CallRpcChangeHealthMax(int healthMax)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcChangeHealthMax called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcChangeHealthMax);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.WritePackedUInt32((uint)healthMax);
+		SendRPCInternal(networkWriter, 0, "RpcChangeHealthMax");
+	}
+
+	protected static void InvokeRpcRpcChangeHealthMax(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcChangeHealthMax called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcChangeHealthMax((int)reader.ReadPackedUInt32());
+	}
+
+	public void CallRpcChangePlayerHealthBar(float myHealth)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcChangePlayerHealthBar called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcChangePlayerHealthBar);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(myHealth);
+		SendRPCInternal(networkWriter, 0, "RpcChangePlayerHealthBar");
+	}
+
+	protected static void InvokeRpcRpcChangePlayerHealthBar(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcChangePlayerHealthBar called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcChangePlayerHealthBar(reader.ReadSingle());
+	}
+
+	public void CallRpcDamageSimpleObject(Vector2 objectPos, int damageVal)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcDamageSimpleObject called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcDamageSimpleObject);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(objectPos);
+		networkWriter.WritePackedUInt32((uint)damageVal);
+		SendRPCInternal(networkWriter, 0, "RpcDamageSimpleObject");
+	}
+
+	protected static void InvokeRpcRpcDamageSimpleObject(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcDamageSimpleObject called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcDamageSimpleObject(reader.ReadVector2(), (int)reader.ReadPackedUInt32());
+	}
+
+	public void CallRpcDestroyInvItem(int itemNetID)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcDestroyInvItem called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcDestroyInvItem);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.WritePackedUInt32((uint)itemNetID);
+		SendRPCInternal(networkWriter, 0, "RpcDestroyInvItem");
+	}
+
+	protected static void InvokeRpcRpcDestroyInvItem(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcDestroyInvItem called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcDestroyInvItem((int)reader.ReadPackedUInt32());
+	}
+
+	public void CallRpcDestroyInvItemByName(string invItemName)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcDestroyInvItemByName called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcDestroyInvItemByName);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(invItemName);
+		SendRPCInternal(networkWriter, 0, "RpcDestroyInvItemByName");
+	}
+
+	protected static void InvokeRpcRpcDestroyInvItemByName(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcDestroyInvItemByName called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcDestroyInvItemByName(reader.ReadString());
+	}
+
+	public void CallRpcEquipItem(string itemName, bool sfx)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcEquipItem called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcEquipItem);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(itemName);
+		networkWriter.Write(sfx);
+		SendRPCInternal(networkWriter, 0, "RpcEquipItem");
+	}
+
+	protected static void InvokeRpcRpcEquipItem(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcEquipItem called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcEquipItem(reader.ReadString(), reader.ReadBoolean());
+	}
+
+	public void CallRpcEquipItemWithContent(string itemName, string[] itemContent, bool sfx)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcEquipItemWithContent called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcEquipItemWithContent);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(itemName);
+		Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, itemContent);
+		networkWriter.Write(sfx);
+		SendRPCInternal(networkWriter, 0, "RpcEquipItemWithContent");
+	}
+
+	protected static void InvokeRpcRpcEquipItemWithContent(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcEquipItemWithContent called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcEquipItemWithContent(reader.ReadString(), Unity.GeneratedNetworkCode._ReadArrayString_None(reader), reader.ReadBoolean());
+	}
+
+	public void CallRpcHideGun()
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcHideGun called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcHideGun);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendRPCInternal(networkWriter, 0, "RpcHideGun");
+	}
+
+	protected static void InvokeRpcRpcHideGun(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcHideGun called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcHideGun();
+	}
+
+	public void CallRpcRemoveTrait(string traitName)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcRemoveTrait called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcRemoveTrait);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(traitName);
+		SendRPCInternal(networkWriter, 0, "RpcRemoveTrait");
+	}
+
+	protected static void InvokeRpcRpcRemoveTrait(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcRemoveTrait called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcRemoveTrait(reader.ReadString());
+	}
+
+	public void CallRpcUnequipArmor()
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcUnequipArmor called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcUnequipArmor);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendRPCInternal(networkWriter, 0, "RpcUnequipArmor");
+	}
+
+	protected static void InvokeRpcRpcUnequipArmor(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcUnequipArmor called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcUnequipArmor();
+	}
+
+	public void CallRpcUnequipArmorHead()
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcUnequipArmorHead called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcUnequipArmorHead);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendRPCInternal(networkWriter, 0, "RpcUnequipArmorHead");
+	}
+
+	protected static void InvokeRpcRpcUnequipArmorHead(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcUnequipArmorHead called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcUnequipArmorHead();
+	}
 }

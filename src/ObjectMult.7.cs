@@ -892,4 +892,466 @@ public partial class ObjectMult : NetworkBehaviour
 		this.destroyingWallsObjectPos.Add(objectPos);
 		this.destroyingWallsBurntDown = burntDown;
 	}
+
+	private static int kTargetRpcTargetRetrieveUsedChunks;
+	private static int kRpcRpcTeleportReturnEffects;
+	private static int kRpcRpcTeleportEffects;
+	private static int kRpcRpcSetupDeath;
+	private static int kRpcRpcReturnFromGhost;
+	private static int kRpcRpcResurrectFromKnockout;
+	private static int kRpcRpcResurrect;
+	private static int kRpcRpcRespawnAsGhost;
+	private static int kRpcRpcRemoveStatusEffect;
+	private static int kRpcRpcGib;
+	private static int kRpcRpcFellInHole;
+	private static int kRpcRpcExitBox;
+	private static int kRpcRpcEnterBox;
+	private static int kRpcRpcDisappearNoDead;
+	private static int kRpcRpcDisappear;
+	private static int kRpcRpcAddStatusEffectSpecial;
+	private static int kRpcRpcAddStatusEffect;
+	private static int kCmdCmdTeleportReturnEffects;
+	private static int kCmdCmdTeleportEffects;
+	private static int kCmdCmdTeleport;
+	private static int kCmdCmdSetupDeath;
+	private static int kCmdCmdReturnFromGhost2;
+	private static int kCmdCmdReturnFromGhost;
+	private static int kCmdCmdRetrieveUsedChunks;
+	private static int kCmdCmdResurrectFromKnockout;
+	private static int kCmdCmdResurrect;
+	private static int kCmdCmdRespawnAsGhost;
+	private static int kCmdCmdRemoveStatusEffect;
+	private static int kCmdCmdGib;
+	private static int kCmdCmdFellInHole;
+	private static int kCmdCmdExitBox;
+	private static int kCmdCmdEnterBox;
+	private static int kCmdCmdDisappearNoDead;
+	private static int kCmdCmdDisappear;
+	private static int kCmdCmdDieAfterKnockout;
+	private static int kCmdCmdAddStatusEffectNPC;
+	private static int kCmdCmdAddStatusEffect;
+
+	public void CallRpcAddStatusEffect(string statusEffectName, NetworkInstanceId causingAgentID, bool showText, NetworkInstanceId cameFromClient, bool dontPrevent, int specificTime)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcAddStatusEffect called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcAddStatusEffect);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(statusEffectName);
+		networkWriter.Write(causingAgentID);
+		networkWriter.Write(showText);
+		networkWriter.Write(cameFromClient);
+		networkWriter.Write(dontPrevent);
+		networkWriter.WritePackedUInt32((uint)specificTime);
+		SendRPCInternal(networkWriter, 0, "RpcAddStatusEffect");
+	}
+
+	protected static void InvokeRpcRpcAddStatusEffect(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcAddStatusEffect called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcAddStatusEffect(reader.ReadString(), reader.ReadNetworkId(), reader.ReadBoolean(), reader.ReadNetworkId(), reader.ReadBoolean(), (int)reader.ReadPackedUInt32());
+	}
+
+	public void CallRpcAddStatusEffectSpecial(string statusEffectName, NetworkInstanceId causingAgentID, bool showText, NetworkInstanceId cameFromClient, bool dontPrevent)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcAddStatusEffectSpecial called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcAddStatusEffectSpecial);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(statusEffectName);
+		networkWriter.Write(causingAgentID);
+		networkWriter.Write(showText);
+		networkWriter.Write(cameFromClient);
+		networkWriter.Write(dontPrevent);
+		SendRPCInternal(networkWriter, 0, "RpcAddStatusEffectSpecial");
+	}
+
+	protected static void InvokeRpcRpcAddStatusEffectSpecial(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcAddStatusEffectSpecial called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcAddStatusEffectSpecial(reader.ReadString(), reader.ReadNetworkId(), reader.ReadBoolean(), reader.ReadNetworkId(), reader.ReadBoolean());
+	}
+
+	public void CallRpcDisappear()
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcDisappear called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcDisappear);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendRPCInternal(networkWriter, 0, "RpcDisappear");
+	}
+
+	protected static void InvokeRpcRpcDisappear(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcDisappear called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcDisappear();
+	}
+
+	public void CallRpcDisappearNoDead()
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcDisappearNoDead called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcDisappearNoDead);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendRPCInternal(networkWriter, 0, "RpcDisappearNoDead");
+	}
+
+	protected static void InvokeRpcRpcDisappearNoDead(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcDisappearNoDead called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcDisappearNoDead();
+	}
+
+	public void CallRpcEnterBox()
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcEnterBox called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcEnterBox);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendRPCInternal(networkWriter, 0, "RpcEnterBox");
+	}
+
+	protected static void InvokeRpcRpcEnterBox(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcEnterBox called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcEnterBox();
+	}
+
+	public void CallRpcExitBox()
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcExitBox called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcExitBox);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendRPCInternal(networkWriter, 0, "RpcExitBox");
+	}
+
+	protected static void InvokeRpcRpcExitBox(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcExitBox called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcExitBox();
+	}
+
+	public void CallRpcFellInHole()
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcFellInHole called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcFellInHole);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendRPCInternal(networkWriter, 0, "RpcFellInHole");
+	}
+
+	protected static void InvokeRpcRpcFellInHole(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcFellInHole called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcFellInHole();
+	}
+
+	public void CallRpcGib(int gibType)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcGib called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcGib);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.WritePackedUInt32((uint)gibType);
+		SendRPCInternal(networkWriter, 0, "RpcGib");
+	}
+
+	protected static void InvokeRpcRpcGib(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcGib called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcGib((int)reader.ReadPackedUInt32());
+	}
+
+	public void CallRpcRemoveStatusEffect(string statusEffectName, bool showText, NetworkInstanceId cameFromClient)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcRemoveStatusEffect called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcRemoveStatusEffect);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(statusEffectName);
+		networkWriter.Write(showText);
+		networkWriter.Write(cameFromClient);
+		SendRPCInternal(networkWriter, 0, "RpcRemoveStatusEffect");
+	}
+
+	protected static void InvokeRpcRpcRemoveStatusEffect(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcRemoveStatusEffect called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcRemoveStatusEffect(reader.ReadString(), reader.ReadBoolean(), reader.ReadNetworkId());
+	}
+
+	public void CallRpcRespawnAsGhost()
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcRespawnAsGhost called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcRespawnAsGhost);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendRPCInternal(networkWriter, 0, "RpcRespawnAsGhost");
+	}
+
+	protected static void InvokeRpcRpcRespawnAsGhost(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcRespawnAsGhost called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcRespawnAsGhost();
+	}
+
+	public void CallRpcResurrect(bool wasKnockedOut, int agentHealth)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcResurrect called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcResurrect);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(wasKnockedOut);
+		networkWriter.WritePackedUInt32((uint)agentHealth);
+		SendRPCInternal(networkWriter, 0, "RpcResurrect");
+	}
+
+	protected static void InvokeRpcRpcResurrect(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcResurrect called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcResurrect(reader.ReadBoolean(), (int)reader.ReadPackedUInt32());
+	}
+
+	public void CallRpcResurrectFromKnockout(NetworkInstanceId myAgentID)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcResurrectFromKnockout called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcResurrectFromKnockout);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(myAgentID);
+		SendRPCInternal(networkWriter, 0, "RpcResurrectFromKnockout");
+	}
+
+	protected static void InvokeRpcRpcResurrectFromKnockout(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcResurrectFromKnockout called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcResurrectFromKnockout(reader.ReadNetworkId());
+	}
+
+	public void CallRpcReturnFromGhost(int myHealth)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcReturnFromGhost called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcReturnFromGhost);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.WritePackedUInt32((uint)myHealth);
+		SendRPCInternal(networkWriter, 0, "RpcReturnFromGhost");
+	}
+
+	protected static void InvokeRpcRpcReturnFromGhost(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcReturnFromGhost called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcReturnFromGhost((int)reader.ReadPackedUInt32());
+	}
+
+	public void CallRpcSetupDeath(bool knockedOut, bool arrested, bool resurrect)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcSetupDeath called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcSetupDeath);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(knockedOut);
+		networkWriter.Write(arrested);
+		networkWriter.Write(resurrect);
+		SendRPCInternal(networkWriter, 0, "RpcSetupDeath");
+	}
+
+	protected static void InvokeRpcRpcSetupDeath(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcSetupDeath called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcSetupDeath(reader.ReadBoolean(), reader.ReadBoolean(), reader.ReadBoolean());
+	}
+
+	public void CallRpcTeleportEffects(Vector3 pos)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcTeleportEffects called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcTeleportEffects);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(pos);
+		SendRPCInternal(networkWriter, 0, "RpcTeleportEffects");
+	}
+
+	protected static void InvokeRpcRpcTeleportEffects(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcTeleportEffects called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcTeleportEffects(reader.ReadVector3());
+	}
+
+	public void CallRpcTeleportReturnEffects(Vector3 pos)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcTeleportReturnEffects called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcTeleportReturnEffects);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(pos);
+		SendRPCInternal(networkWriter, 0, "RpcTeleportReturnEffects");
+	}
+
+	protected static void InvokeRpcRpcTeleportReturnEffects(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcTeleportReturnEffects called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcTeleportReturnEffects(reader.ReadVector3());
+	}
 }

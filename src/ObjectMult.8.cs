@@ -560,4 +560,175 @@ public partial class ObjectMult : NetworkBehaviour
 		gc.audioHandler.PlayMust(gc.playerAgent, "ChatMessage");
 		gc.chatLog.AddChatlogText(myText, flag);
 	}
+
+	private static int kRpcRpcSpillOoze;
+	private static int kRpcRpcSpillLiquid;
+	private static int kRpcRpcSendChatAnnouncement;
+	private static int kRpcRpcSayDialogue;
+	private static int kRpcRpcSay;
+	private static int kRpcRpcDestroyWindow;
+	private static int kRpcRpcDestroyWall;
+	private static int kCmdCmdSendChatAnnouncement;
+	private static int kCmdCmdDestroyWall;
+
+	public void CallRpcDestroyWall(Vector2[] wallPos, Vector2[] objectPos, bool burntDown)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcDestroyWall called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcDestroyWall);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		Unity.GeneratedNetworkCode._WriteArrayVector2_None(networkWriter, wallPos);
+		Unity.GeneratedNetworkCode._WriteArrayVector2_None(networkWriter, objectPos);
+		networkWriter.Write(burntDown);
+		SendRPCInternal(networkWriter, 0, "RpcDestroyWall");
+	}
+
+	protected static void InvokeRpcRpcDestroyWall(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcDestroyWall called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcDestroyWall(Unity.GeneratedNetworkCode._ReadArrayVector2_None(reader), Unity.GeneratedNetworkCode._ReadArrayVector2_None(reader), reader.ReadBoolean());
+	}
+
+	public void CallRpcDestroyWindow(int posX, int posY)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcDestroyWindow called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcDestroyWindow);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.WritePackedUInt32((uint)posX);
+		networkWriter.WritePackedUInt32((uint)posY);
+		SendRPCInternal(networkWriter, 0, "RpcDestroyWindow");
+	}
+
+	protected static void InvokeRpcRpcDestroyWindow(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcDestroyWindow called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcDestroyWindow((int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32());
+	}
+
+	public void CallRpcSay(string myDialogue, bool importantText)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcSay called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcSay);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(myDialogue);
+		networkWriter.Write(importantText);
+		SendRPCInternal(networkWriter, 0, "RpcSay");
+	}
+
+	public void CallRpcSayDialogue(string type, bool importantText)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcSayDialogue called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcSayDialogue);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(type);
+		networkWriter.Write(importantText);
+		SendRPCInternal(networkWriter, 0, "RpcSayDialogue");
+	}
+
+	public void CallRpcSendChatAnnouncement(string myMessage, string myMessage2, string myMessage3, int myMessage4)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcSendChatAnnouncement called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcSendChatAnnouncement);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(myMessage);
+		networkWriter.Write(myMessage2);
+		networkWriter.Write(myMessage3);
+		networkWriter.WritePackedUInt32((uint)myMessage4);
+		SendRPCInternal(networkWriter, 0, "RpcSendChatAnnouncement");
+	}
+
+	public void CallRpcSpillLiquid(Vector2 pos, string liquidType)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcSpillLiquid called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcSpillLiquid);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(pos);
+		networkWriter.Write(liquidType);
+		SendRPCInternal(networkWriter, 0, "RpcSpillLiquid");
+	}
+
+	protected static void InvokeRpcRpcSpillLiquid(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcSpillLiquid called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcSpillLiquid(reader.ReadVector2(), reader.ReadString());
+	}
+
+	public void CallRpcSpillOoze(Vector2 pos)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcSpillOoze called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcSpillOoze);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(pos);
+		SendRPCInternal(networkWriter, 0, "RpcSpillOoze");
+	}
+
+	protected static void InvokeRpcRpcSpillOoze(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcSpillOoze called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcSpillOoze(reader.ReadVector2());
+	}
 }

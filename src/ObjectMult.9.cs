@@ -971,4 +971,223 @@ public partial class ObjectMult : NetworkBehaviour
 			}
 		}
 	}
+
+	private static int kRpcRpcSetRel;
+	private static int kRpcRpcSetGangMuggingOff;
+	private static int kRpcRpcSetGangMugging;
+	private static int kRpcRpcSetCopBotAccostingOff;
+	private static int kRpcRpcSetCopBotAccosting;
+	private static int kRpcRpcSendChatMessage;
+	private static int kRpcRpcScreenEffect;
+	private static int kRpcRpcPlayObjectAnim;
+	private static int kRpcRpcChangeLakeColor2;
+	private static int kRpcRpcChangeLakeColor;
+	private static int kRpcRpcAgentFlash;
+	private static int kCmdCmdSpawnNoise;
+	private static int kCmdCmdSpawnAgent;
+	private static int kCmdCmdSendChatMessage;
+	private static int kCmdCmdScreenEffect;
+	private static int kCmdCmdPlayObjectAnim;
+	private static int kCmdCmdOwnCheckWall;
+	private static int kCmdCmdOwnCheckSlaveOwners;
+	private static int kCmdCmdOwnCheckPosition;
+	private static int kCmdCmdOwnCheck;
+	private static int kCmdCmdAgentFlash;
+
+	public void CallCmdScreenEffect(byte effectNameByte)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("Command function CmdScreenEffect called on server.");
+			return;
+		}
+		if (isServer)
+		{
+			CmdScreenEffect(effectNameByte);
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)5);
+		networkWriter.WritePackedUInt32((uint)kCmdCmdScreenEffect);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.WritePackedUInt32((uint)effectNameByte);
+		SendCommandInternal(networkWriter, 0, "CmdScreenEffect");
+	}
+
+	public void CallRpcAgentFlash()
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcAgentFlash called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcAgentFlash);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendRPCInternal(networkWriter, 0, "RpcAgentFlash");
+	}
+
+	public void CallRpcChangeLakeColor(Vector2[] lakeArray, string lakeColor)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcChangeLakeColor called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcChangeLakeColor);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		Unity.GeneratedNetworkCode._WriteArrayVector2_None(networkWriter, lakeArray);
+		networkWriter.Write(lakeColor);
+		SendRPCInternal(networkWriter, 0, "RpcChangeLakeColor");
+	}
+
+	public void CallRpcChangeLakeColor2(Vector2[] lakeArray, byte[] lakeArrayByte)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcChangeLakeColor2 called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcChangeLakeColor2);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		Unity.GeneratedNetworkCode._WriteArrayVector2_None(networkWriter, lakeArray);
+		networkWriter.WriteBytesFull(lakeArrayByte);
+		SendRPCInternal(networkWriter, 0, "RpcChangeLakeColor2");
+	}
+
+	public void CallRpcPlayObjectAnim(NetworkInstanceId objectID, int animNum)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcPlayObjectAnim called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcPlayObjectAnim);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(objectID);
+		networkWriter.WritePackedUInt32((uint)animNum);
+		SendRPCInternal(networkWriter, 0, "RpcPlayObjectAnim");
+	}
+
+	public void CallRpcScreenEffect(byte effectNameByte)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcScreenEffect called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcScreenEffect);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.WritePackedUInt32((uint)effectNameByte);
+		SendRPCInternal(networkWriter, 0, "RpcScreenEffect");
+	}
+
+	public void CallRpcSendChatMessage(string myMessage)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcSendChatMessage called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcSendChatMessage);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(myMessage);
+		SendRPCInternal(networkWriter, 0, "RpcSendChatMessage");
+	}
+
+	public void CallRpcSetCopBotAccosting()
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcSetCopBotAccosting called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcSetCopBotAccosting);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendRPCInternal(networkWriter, 0, "RpcSetCopBotAccosting");
+	}
+
+	public void CallRpcSetCopBotAccostingOff()
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcSetCopBotAccostingOff called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcSetCopBotAccostingOff);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendRPCInternal(networkWriter, 0, "RpcSetCopBotAccostingOff");
+	}
+
+	public void CallRpcSetGangMugging(int myGang)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcSetGangMugging called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcSetGangMugging);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.WritePackedUInt32((uint)myGang);
+		SendRPCInternal(networkWriter, 0, "RpcSetGangMugging");
+	}
+
+	public void CallRpcSetGangMuggingOff()
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcSetGangMuggingOff called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcSetGangMuggingOff);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendRPCInternal(networkWriter, 0, "RpcSetGangMuggingOff");
+	}
+
+	public void CallRpcSetRel(NetworkInstanceId otherAgentID, int relType)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcSetRel called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcSetRel);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(otherAgentID);
+		networkWriter.WritePackedUInt32((uint)relType);
+		SendRPCInternal(networkWriter, 0, "RpcSetRel");
+	}
 }

@@ -1,3 +1,4 @@
+using System.Runtime.InteropServices;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -108,5 +109,330 @@ public class ObjectMultExtra : NetworkBehaviour {
 		didSetRelPlayer2 = false;
 		didSetRelPlayer3 = false;
 		didSetRelPlayer4 = false;
+	}
+
+	public string NetworkbodyColor
+	{
+		get
+		{
+			return this.bodyColor;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<string>(value, ref this.bodyColor, 8388608U);
+		}
+	}
+
+	public string NetworkbodyType
+	{
+		get
+		{
+			return this.bodyType;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<string>(value, ref this.bodyType, 16777216U);
+		}
+	}
+
+	public int NetworkclientDifficulty
+	{
+		get
+		{
+			return this.clientDifficulty;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<int>(value, ref this.clientDifficulty, 4U);
+		}
+	}
+
+	public int NetworkclockTime
+	{
+		get
+		{
+			return this.clockTime;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<int>(value, ref this.clockTime, 524288U);
+		}
+	}
+
+	public int NetworkcurLevel
+	{
+		get
+		{
+			return this.curLevel;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<int>(value, ref this.curLevel, 8U);
+		}
+	}
+
+	public int NetworkcurLevelEndless
+	{
+		get
+		{
+			return this.curLevelEndless;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<int>(value, ref this.curLevelEndless, 16U);
+		}
+	}
+
+	public bool NetworkdidAsk
+	{
+		get
+		{
+			return this.didAsk;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.didAsk, 262144U);
+		}
+	}
+
+	public string NetworkeyesColor
+	{
+		get
+		{
+			return this.eyesColor;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<string>(value, ref this.eyesColor, 134217728U);
+		}
+	}
+
+	public string NetworkeyesType
+	{
+		get
+		{
+			return this.eyesType;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<string>(value, ref this.eyesType, 67108864U);
+		}
+	}
+
+	public bool NetworkfinishedLevel
+	{
+		get
+		{
+			return this.finishedLevel;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.finishedLevel, 8192U);
+		}
+	}
+
+	public bool NetworkhasTracks
+	{
+		get
+		{
+			return this.hasTracks;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.hasTracks, 128U);
+		}
+	}
+
+	public bool Networkhidden
+	{
+		get
+		{
+			return this.hidden;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.hidden, 65536U);
+		}
+	}
+
+	public string NetworklegsColor
+	{
+		get
+		{
+			return this.legsColor;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<string>(value, ref this.legsColor, 33554432U);
+		}
+	}
+
+	public string NetworklevelFeeling
+	{
+		get
+		{
+			return this.levelFeeling;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<string>(value, ref this.levelFeeling, 32U);
+		}
+	}
+
+	public string NetworklevelType
+	{
+		get
+		{
+			return this.levelType;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<string>(value, ref this.levelType, 64U);
+		}
+	}
+
+	public Vector2 NetworkmultPos
+	{
+		get
+		{
+			return this.multPos;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<Vector2>(value, ref this.multPos, 16384U);
+		}
+	}
+
+	public bool NetworknotReadyToEnterLevel
+	{
+		get
+		{
+			return this.notReadyToEnterLevel;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.notReadyToEnterLevel, 4096U);
+		}
+	}
+
+	public bool Networkpvp
+	{
+		get
+		{
+			return this.pvp;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.pvp, 1024U);
+		}
+	}
+
+	public bool NetworkquickGame
+	{
+		get
+		{
+			return this.quickGame;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.quickGame, 256U);
+		}
+	}
+
+	public string NetworkrandomSeedLetter
+	{
+		get
+		{
+			return this.randomSeedLetter;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<string>(value, ref this.randomSeedLetter, 1U);
+		}
+	}
+
+	public int NetworkrandomSeedNum
+	{
+		get
+		{
+			return this.randomSeedNum;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<int>(value, ref this.randomSeedNum, 2U);
+		}
+	}
+
+	public string NetworkrealName
+	{
+		get
+		{
+			return this.realName;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<string>(value, ref this.realName, 536870912U);
+		}
+	}
+
+	public bool NetworkserverInitiallyFull
+	{
+		get
+		{
+			return this.serverInitiallyFull;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.serverInitiallyFull, 2048U);
+		}
+	}
+
+	public string NetworkserverVersion
+	{
+		get
+		{
+			return this.serverVersion;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<string>(value, ref this.serverVersion, 512U);
+		}
+	}
+
+	public string NetworkstartingHeadPiece
+	{
+		get
+		{
+			return this.startingHeadPiece;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<string>(value, ref this.startingHeadPiece, 268435456U);
+		}
 	}
 }

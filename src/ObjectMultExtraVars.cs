@@ -1,3 +1,4 @@
+using System.Runtime.InteropServices;
 using UnityEngine;
 using Pathfinding;
 
@@ -60,5 +61,96 @@ public class ObjectMultExtraVars : NetworkBehaviour
 		assassinTargetExtra = false;
 		offeredOfficeDrone = false;
 		cantDoMoreTasks = false;
+	}
+
+	public bool NetworkassassinTargetExtra
+	{
+		get
+		{
+			return this.assassinTargetExtra;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.assassinTargetExtra, 2048U);
+		}
+	}
+
+	public string NetworkbigQuestTarget2
+	{
+		get
+		{
+			return this.bigQuestTarget2;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<string>(value, ref this.bigQuestTarget2, 32U);
+		}
+	}
+
+	public int Networkcontinues
+	{
+		get
+		{
+			return this.continues;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<int>(value, ref this.continues, 64U);
+		}
+	}
+
+	public string NetworkgameCode
+	{
+		get
+		{
+			return this.gameCode;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<string>(value, ref this.gameCode, 1U);
+		}
+	}
+
+	public bool NetworkhasMayorBadge
+	{
+		get
+		{
+			return this.hasMayorBadge;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.hasMayorBadge, 256U);
+		}
+	}
+
+	public int NetworklevelTheme
+	{
+		get
+		{
+			return this.levelTheme;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<int>(value, ref this.levelTheme, 2U);
+		}
+	}
+
+	public bool NetworkofferedOfficeDrone
+	{
+		get
+		{
+			return this.offeredOfficeDrone;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.offeredOfficeDrone, 4096U);
+		}
 	}
 }

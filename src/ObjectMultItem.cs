@@ -1,3 +1,4 @@
+using System.Runtime.InteropServices;
 using UnityEngine;
 using Pathfinding;
 using UnityEngine.Networking;
@@ -13,6 +14,9 @@ public class ObjectMultItem : NetworkBehaviour {
 	PlayfieldObject playfieldObject;
 	Item item;
 
+	[SyncVar]
+	public Vector2 multPos;
+
 	void Awake () {
 		gc = GameController.gameController;
 		playfieldObject = GetComponent<PlayfieldObject> ();
@@ -26,6 +30,52 @@ public class ObjectMultItem : NetworkBehaviour {
 		// They pass null, so no causer is given on the client side.
 		if (!gc.serverPlayer) {
 			item.FallInHole (null);
+		}
+	}
+
+	private static int kRpcRpcFallInHole;
+
+	public void CallRpcFallInHole()
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcFallInHole called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcFallInHole);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendRPCInternal(networkWriter, 0, "RpcFallInHole");
+	}
+
+	protected static void InvokeRpcRpcFallInHole(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcFallInHole called on server.");
+			return;
+		}
+		((ObjectMultItem)obj).RpcFallInHole();
+	}
+
+	static ObjectMultItem()
+	{
+		kRpcRpcFallInHole = 1355674370;
+		NetworkBehaviour.RegisterRpcDelegate(typeof(ObjectMultItem), kRpcRpcFallInHole, new NetworkBehaviour.CmdDelegate(InvokeRpcRpcFallInHole));
+	}
+
+	public Vector2 NetworkmultPos
+	{
+		get
+		{
+			return this.multPos;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<Vector2>(value, ref this.multPos, 1U);
 		}
 	}
 }

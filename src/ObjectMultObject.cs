@@ -1,3 +1,4 @@
+using System.Runtime.InteropServices;
 using UnityEngine;
 using Pathfinding;
 
@@ -124,6 +125,95 @@ public class ObjectMultObject : NetworkBehaviour {
 		if (!gc.serverPlayer) {
 			// Unlike the other handlers, this one does not check objectReal for null.
 			gc.spawnerMain.SpawnTalkText (objectReal, gc.nameDB.GetName (type, "Dialogue"), importantText);
+		}
+	}
+
+	private static int kRpcRpcSayDialogueObject;
+	private static int kRpcRpcDestroyLightReal;
+
+	public void CallRpcDestroyLightReal()
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcDestroyLightReal called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcDestroyLightReal);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendRPCInternal(networkWriter, 0, "RpcDestroyLightReal");
+	}
+
+	protected static void InvokeRpcRpcDestroyLightReal(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcDestroyLightReal called on server.");
+			return;
+		}
+		((ObjectMultObject)obj).RpcDestroyLightReal();
+	}
+
+	public void CallRpcSayDialogueObject(string type, bool importantText)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcSayDialogueObject called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcSayDialogueObject);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(type);
+		networkWriter.Write(importantText);
+		SendRPCInternal(networkWriter, 0, "RpcSayDialogueObject");
+	}
+
+	protected static void InvokeRpcRpcSayDialogueObject(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcSayDialogueObject called on server.");
+			return;
+		}
+		((ObjectMultObject)obj).RpcSayDialogueObject(reader.ReadString(), reader.ReadBoolean());
+	}
+
+	static ObjectMultObject()
+	{
+		kRpcRpcDestroyLightReal = -3869368;
+		NetworkBehaviour.RegisterRpcDelegate(typeof(ObjectMultObject), kRpcRpcDestroyLightReal, new NetworkBehaviour.CmdDelegate(InvokeRpcRpcDestroyLightReal));
+		kRpcRpcSayDialogueObject = 196576596;
+		NetworkBehaviour.RegisterRpcDelegate(typeof(ObjectMultObject), kRpcRpcSayDialogueObject, new NetworkBehaviour.CmdDelegate(InvokeRpcRpcSayDialogueObject));
+	}
+
+	public bool NetworkhasParticleEffect
+	{
+		get
+		{
+			return this.hasParticleEffect;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.hasParticleEffect, 1U);
+		}
+	}
+
+	public bool NetworkonFire
+	{
+		get
+		{
+			return this.onFire;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<bool>(value, ref this.onFire, 2U);
 		}
 	}
 }

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalCuriousObject : Goal
+{
+	public GoalCuriousObject()
+	{
+		goalName = "CuriousObject";
+	}
+}

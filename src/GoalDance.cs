@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalDance : Goal
+{
+	public GoalDance()
+	{
+		goalName = "Dance";
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalDoJob : Goal
+{
+	public GoalDoJob()
+	{
+		goalName = "DoJob";
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalDoNothing : Goal
+{
+	public GoalDoNothing()
+	{
+		goalName = "DoNothing";
+	}
+}

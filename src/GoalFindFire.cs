@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalFindFire : Goal
+{
+	public GoalFindFire()
+	{
+		goalName = "FindFire";
+	}
+}

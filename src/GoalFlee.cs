@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalFlee : Goal
+{
+	public GoalFlee()
+	{
+		goalName = "Flee";
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalFleeDanger : Goal
+{
+	public GoalFleeDanger()
+	{
+		goalName = "FleeDanger";
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalFollow : Goal
+{
+	public GoalFollow()
+	{
+		goalName = "Follow";
+	}
+}

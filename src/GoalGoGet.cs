@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalGoGet : Goal
+{
+	public GoalGoGet()
+	{
+		goalName = "GoGet";
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalGuard : Goal
+{
+	public GoalGuard()
+	{
+		goalName = "Guard";
+	}
+}

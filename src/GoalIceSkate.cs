@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalIceSkate : Goal
+{
+	public GoalIceSkate()
+	{
+		goalName = "IceSkate";
+	}
+}

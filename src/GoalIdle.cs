@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalIdle : Goal
+{
+	public GoalIdle()
+	{
+		goalName = "Idle";
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalInteract : Goal
+{
+	public GoalInteract()
+	{
+		goalName = "Interact";
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalNoiseReact : Goal
+{
+	public GoalNoiseReact()
+	{
+		goalName = "NoiseReact";
+	}
+}

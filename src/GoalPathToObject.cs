@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalPathToObject : Goal
+{
+	public GoalPathToObject()
+	{
+		goalName = "PathToObject";
+	}
+}

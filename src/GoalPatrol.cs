@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalPatrol : Goal
+{
+	public GoalPatrol()
+	{
+		goalName = "Patrol";
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalPause : Goal
+{
+	public GoalPause()
+	{
+		goalName = "Pause";
+	}
+}

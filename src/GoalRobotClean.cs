@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalRobotClean : Goal
+{
+	public GoalRobotClean()
+	{
+		goalName = "RobotClean";
+	}
+}

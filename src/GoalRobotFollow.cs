@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalRobotFollow : Goal
+{
+	public GoalRobotFollow()
+	{
+		goalName = "RobotFollow";
+	}
+}

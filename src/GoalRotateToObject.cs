@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalRotateToObject : Goal
+{
+	public GoalRotateToObject()
+	{
+		goalName = "RotateToObject";
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalRotateToPosition : Goal
+{
+	public GoalRotateToPosition()
+	{
+		goalName = "RotateToPosition";
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalSit : Goal
+{
+	public GoalSit()
+	{
+		goalName = "Sit";
+	}
+}

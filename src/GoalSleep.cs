@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalSleep : Goal
+{
+	public GoalSleep()
+	{
+		goalName = "Sleep";
+	}
+}

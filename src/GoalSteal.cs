@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalSteal : Goal
+{
+	public GoalSteal()
+	{
+		goalName = "Steal";
+	}
+}

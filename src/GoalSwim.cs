@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalSwim : Goal
+{
+	public GoalSwim()
+	{
+		goalName = "Swim";
+	}
+}

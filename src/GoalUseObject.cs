@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalUseObject : Goal
+{
+	public GoalUseObject()
+	{
+		goalName = "UseObject";
+	}
+}

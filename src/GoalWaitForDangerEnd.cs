@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalWaitForDangerEnd : Goal
+{
+	public GoalWaitForDangerEnd()
+	{
+		goalName = "WaitForDangerEnd";
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalWalkToExit : Goal
+{
+	public GoalWalkToExit()
+	{
+		goalName = "WalkToExit";
+	}
+}

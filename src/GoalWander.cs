@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalWander : Goal
+{
+	public GoalWander()
+	{
+		goalName = "Wander";
+	}
+}

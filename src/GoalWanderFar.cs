@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalWanderFar : Goal
+{
+	public GoalWanderFar()
+	{
+		goalName = "WanderFar";
+	}
+}

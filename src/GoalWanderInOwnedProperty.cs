@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GoalWanderInOwnedProperty : Goal
+{
+	public GoalWanderInOwnedProperty()
+	{
+		goalName = "WanderInOwnedProperty";
+	}
+}

@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Reduced form of an InvItem that keeps the plain fields needed to rebuild it (SaveGame.GetItem)
+/// when a run or the stored item is loaded again. The defaults are those of a new InvItem, so a
+/// blank InvItemLight rebuilds a blank item.
+/// </summary>
+[Serializable]
+public class InvItemLight
+{
+	public int itemNetID;
+	public int invItemID;
+	public string invItemName;
+	public string invItemRealName;
+	public string invItemDescription;
+	public string spriteName;
+	public int invItemCount;
+	public bool equipped;
+	public float hierarchy;
+	public int itemValue;
+	public int slotNum = -1;
+	public int autoSortToolbarSlot = -1;
+	public int initCount = 1;
+	public int initCountAI = 1;
+	public int rewardCount;
+	public int maxAmmo;
+	public int lowCountThreshold;
+	public bool stackable;
+	public bool stackableContents;
+	public bool canRepeatInShop;
+	public bool nonStackableInShop;
+	public bool specialDamage;
+	public bool incendiaryDamage;
+	public int throwDistance;
+	public int throwDamage;
+	public int touchDamage;
+	public int otherDamage;
+	public int meleeDamage;
+	public bool meleeNoHit;
+	public bool nonLethal;
+	public bool rapidFire;
+	public bool shortRangeProjectile;
+	public bool longerRapidFire;
+	public bool noRefills;
+	public string itemType;
+	public weaponType weaponCode;
+	public int specificChunk;
+	public int specificSector;
+	public int healthChange;
+	public string statusEffect;
+	public bool goesInToolbar;
+	public bool cantBeCloned;
+	public bool dontAutomaticallySelect;
+	public bool thiefCantSteal;
+	public bool dontSelectNPC;
+	public bool isWeapon;
+	public bool isArmor;
+	public bool isArmorHead;
+	public bool questItem;
+	public bool questItemCanBuy;
+	public bool permanentHeadPiece;
+	public bool behindHair;
+	public bool cantShowHair;
+	public bool cantShowHairAtAll;
+	public bool destroyAtLevelEnd;
+	public bool specialMeleeTexture = false;
+	public bool doSpill = true;
+	public bool canHaveStartingOwner = true;
+	public bool stealable;
+	public int treasureVal;
+	public bool used;
+	public bool addedToMoneyCount;
+	public bool noSoundOnAgentHit;
+	public bool weaponToBeLoaded;
+	public bool reactOnTouch;
+	public bool noShadow;
+	public bool canCatchFire;
+	public bool rechargingItem;
+	public bool hasCharges;
+	public bool startingItem;
+	public bool canBeUsedOnDoor;
+	public bool canBeUsedOnWindow;
+	public bool canBeUsedOnSafe;
+	public bool canBeUsedOnComputer;
+	public bool isKey;
+	public bool isSafeCombination;
+	public bool notInLoadoutMachine;
+	public bool noCountText;
+	public bool doesNoDamage;
+	public int rechargeAmount;
+	public bool identifiedContents;
+	public bool cantDrop;
+	public string cantDropSpecificCharacter;
+	public bool characterExclusive;
+	public string characterExclusiveSpecificCharacter;
+	public string hitSoundType;
+	public string armorDepletionType;
+	public int startingChunk;
+	public int ownerID;
+	public bool canFix;
+	public int tiedToItemCode;
+	public List<string> Categories = new List<string>();
+	public List<string> contents = new List<string>();
+	public List<int> chunks = new List<int>();
+	public List<int> sectors = new List<int>();
+	public int speedMod;
+	public int strengthMod;
+	public int accuracyMod;
+	public int enduranceMod;
+	public int shadowOffset;
+	public int chanceToWear = 100;
+	public int gunKnockback;
+	public bool justAddedForNewCharacterEveryLevel;
+	public bool dontFlash;
+	public string colliderSize;
+}

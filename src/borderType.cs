@@ -1,0 +1,15 @@
+public enum borderType
+{
+	None,
+	All,
+	M,
+	ME,
+	MW,
+	E,
+	W,
+	EW,
+	MS,
+	MN,
+	MAll,
+	S,
+}

@@ -1,0 +1,21 @@
+public enum bulletStatus
+{
+	None,
+	Normal,
+	Shotgun,
+	Fire,
+	Fireball,
+	Rocket,
+	Tranquilizer,
+	Taser,
+	Dart,
+	Shrink,
+	FreezeRay,
+	Water,
+	WaterPistol,
+	ZombieSpit,
+	GhostBlaster,
+	LeafBlower,
+	FireExtinguisher,
+	ResearchGun,
+}

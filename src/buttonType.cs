@@ -1,0 +1,11 @@
+public enum buttonType
+{
+	Attack,
+	Cancel,
+	Interact,
+	SpecialAbility,
+	UseHealth,
+	Inventory,
+	Stats,
+	Quests,
+}

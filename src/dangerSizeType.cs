@@ -1,0 +1,15 @@
+public enum dangerSizeType
+{
+	None,
+	Normal,
+	Medium,
+	Large,
+	Huge,
+	Spooked,
+	AnnoyedAgent,
+	ChunkSize,
+	ChunkSizePlus,
+	HoleSize,
+	ConveyorBeltSize,
+	Varied,
+}

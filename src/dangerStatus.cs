@@ -1,0 +1,20 @@
+public enum dangerStatus
+{
+	None,
+	MajorMinor,
+	Stop,
+	ReallyMinor,
+	Minor,
+	Major,
+	Gas,
+	BadMusic1,
+	BadMusic2,
+	Fire,
+	Prison,
+	Targeted,
+	Hole,
+	Water,
+	ConveyorBelt,
+	Tracks,
+	FireSpewer,
+}

@@ -1,0 +1,9 @@
+public enum questStatusType
+{
+	None,
+	Offered,
+	Accepted,
+	Completed,
+	Failed,
+	Done,
+}

@@ -1,0 +1,10 @@
+public enum relStatus
+{
+	Neutral,
+	Aligned,
+	Loyal,
+	Friendly,
+	Annoyed,
+	Hostile,
+	Submissive,
+}

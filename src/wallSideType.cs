@@ -1,0 +1,9 @@
+public enum wallSideType
+{
+	None,
+	Front,
+	Top,
+	Door,
+	Window,
+	Bars,
+}
