@@ -1,0 +1,160 @@
+// Stands in for the engine's UnityEngine.UI selectables (Selectable, Button, InputField, Scrollbar, ScrollRect): state is kept, events really run.
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public struct SpriteState
+	{
+		public Sprite highlightedSprite;
+	}
+
+	public struct ColorBlock
+	{
+	}
+
+	public class Selectable : UIBehaviour, IPointerDownHandler, ISelectHandler, IDeselectHandler
+	{
+		public bool interactable = true;
+
+		// True while the event system has this object selected.
+		protected bool hasSelection;
+
+		public SpriteState spriteState;
+
+		public virtual bool IsInteractable()
+		{
+			return interactable;
+		}
+
+		// Makes this the event system's selected object; the event system then calls the
+		// select handlers of its components.
+		public virtual void Select()
+		{
+			EventSystem es = EventSystem.current;
+			if (es == null || es.alreadySelecting)
+				return;
+			es.SetSelectedGameObject(gameObject);
+		}
+
+		// A left press on an interactable selectable selects it.
+		public virtual void OnPointerDown(PointerEventData eventData)
+		{
+			if (eventData.button != PointerEventData.InputButton.Left)
+				return;
+			if (IsInteractable() && EventSystem.current != null && !EventSystem.current.alreadySelecting)
+				EventSystem.current.SetSelectedGameObject(gameObject, eventData);
+		}
+
+		public virtual void OnSelect(BaseEventData eventData)
+		{
+			hasSelection = true;
+		}
+
+		public virtual void OnDeselect(BaseEventData eventData)
+		{
+			hasSelection = false;
+		}
+	}
+
+	public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+	{
+		public class ButtonClickedEvent : UnityEvent { }
+
+		private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+		public ButtonClickedEvent onClick
+		{
+			get { return m_OnClick; }
+			set { m_OnClick = value; }
+		}
+
+		// A click runs the listeners only on an active, interactable button.
+		private void Press()
+		{
+			if (!isActiveAndEnabled || !IsInteractable())
+				return;
+			m_OnClick.Invoke();
+		}
+
+		public virtual void OnPointerClick(PointerEventData eventData)
+		{
+			if (eventData.button != PointerEventData.InputButton.Left)
+				return;
+			Press();
+		}
+
+		public virtual void OnSubmit(BaseEventData eventData)
+		{
+			Press();
+		}
+	}
+
+	public class InputField : Selectable, ISubmitHandler
+	{
+		// The host types by setting this.
+		public string text = "";
+
+		private bool m_Focused;
+
+		public bool isFocused { get { return m_Focused; } }
+
+		// Takes keyboard focus.
+		public void ActivateInputField()
+		{
+			if (!isActiveAndEnabled || !IsInteractable())
+				return;
+			m_Focused = true;
+		}
+
+		public void DeactivateInputField()
+		{
+			m_Focused = false;
+		}
+
+		// Selecting the field focuses it, losing the selection ends the edit.
+		public override void OnSelect(BaseEventData eventData)
+		{
+			base.OnSelect(eventData);
+			ActivateInputField();
+		}
+
+		public override void OnDeselect(BaseEventData eventData)
+		{
+			DeactivateInputField();
+			base.OnDeselect(eventData);
+		}
+
+		public virtual void OnSubmit(BaseEventData eventData)
+		{
+			if (!m_Focused)
+				ActivateInputField();
+		}
+	}
+
+	public class Scrollbar : Selectable
+	{
+		private float m_Value;
+
+		private float m_Size = 0.2f;
+
+		// Position of the handle, 0 to 1.
+		public float value
+		{
+			get { return m_Value; }
+			set { m_Value = Mathf.Clamp01(value); }
+		}
+
+		// Handle size as a fraction of the bar, 0 to 1.
+		public float size
+		{
+			get { return m_Size; }
+			set { m_Size = Mathf.Clamp01(value); }
+		}
+	}
+
+	[RequireComponent(typeof(RectTransform))]
+	public class ScrollRect : UIBehaviour
+	{
+	}
+}
