@@ -113,6 +113,7 @@ public partial class Agent : PlayfieldObject
 		yield break;
 	}
 
+#if false // a repeat of Agent.Teleport2 (Agent.7.cs), which is the copy that is built
 	/// <summary>
 	/// Plays the departure effects, waits, moves the agent, then waits again before the arrival
 	/// effects. Gameplay buttons are unlocked only after arrival.
@@ -183,4 +184,5 @@ public partial class Agent : PlayfieldObject
 		}
 		yield break;
 	}
+#endif
 }

@@ -1236,7 +1236,7 @@ public partial class Agent : PlayfieldObject
     /// coroutine. In multiplayer that move is started only by the server for non-players, or by the
     /// local owner of a player. A client that does not own the agent starts nothing locally.
     /// </summary>
-    public void Teleport(Vector3 pos, bool bringOthers, bool immediate)
+    public void Teleport(Vector3 pos, bool bringOthers, bool immediate = false)
     {
         if (!this.teleporting)
         {

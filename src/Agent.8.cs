@@ -29,7 +29,7 @@ public partial class Agent : PlayfieldObject
 	/// <summary>
 	/// The 0.3s delay means jobBig and jobBigCode switch together after it, not immediately.
 	/// </summary>
-	public IEnumerator ChangeJobBig(string newJob)
+	public IEnumerator ChangeJobBig(string newJob = "")
 	{
 		yield return new WaitForSeconds(0.3f);
 		jobBig = newJob;
@@ -112,7 +112,7 @@ public partial class Agent : PlayfieldObject
 		return questGiverQuest != null || questEnderQuest != null || rescueForQuest != null || killForQuest != null;
 	}
 
-	public void Trip(Item causerObject)
+	public void Trip(Item causerObject = null)
 	{
 		statusEffects.ExitBox(false);
 		agentHitboxScript.wholeBodyMode = 2;

@@ -183,11 +183,14 @@ public partial class Agent : PlayfieldObject
 	public bool hasFinalDestPosition;
 	public bool hasFinalDestObject;
 	public bool newTargetPosition;
+	public Vector3 finalDestPosition;
+	public Vector3 previousFinalDestPosition;
 	public ObjectReal blockedByDoor;
 	public bool isBlockedByDoor;
 	public float blockedByDoorTime;
 	public Agent assignedAgent;
 	public ObjectReal assignedObject;
+	public Vector3 assignedPos;
 	public Interest interest;
 	public PatrolPointInterest patrolPointInterest;
 	public Bed chosenBed;
@@ -400,6 +403,7 @@ public partial class Agent : PlayfieldObject
 	public int investigateX;
 	public int investigateY;
 	public bool investigatingCrime;
+	public Vector3 investigatePosition;
 	public float crimeInvestigationTime;
 	public int ownerID;
 	public int initialOwnerID;
@@ -480,7 +484,23 @@ public partial class Agent : PlayfieldObject
 	public bool previousActiveState;
 	public float curPosX;
 	public float curPosY;
+	public Vector2 curPosLateUpdate;
+	public Vector2 previousPosition;
+	public Vector3 previousPositionTick;
+	public Vector2 previousPosTileDataCheck;
+	public Quaternion previousRotation;
+	public Vector2 curRightAngle;
+	public Vector3 mostRecentLandPos;
+	public Vector3 mostRecentLandPos2;
+	public Vector3 mostRecentLandPosLight;
+	public Vector3 mostRecentLandPosLight2;
+	public Vector3 wanderFarDest;
 	public float jumpSpeed;
+	public Vector2 jumpDirection;
+	public Vector3 jumpEuler;
+	public Vector2 chargeDirection;
+	public Vector3 knockBackFrom;
+	public Vector3 hitByRocket;
 	public bool justLanded;
 	public float curAngle;
 	public float previousAngle;
@@ -575,6 +595,7 @@ public partial class Agent : PlayfieldObject
 	private int teleportQuestNum;
 	private int teleportFailTries;
 	private bool teleportToOptionalQuest;
+	public Vector2 lastTeleportedLocation;
 	public bool suiciding;
 	/// <summary>
 	/// These bools shadow the Agent and target references above. Setting a reference without its

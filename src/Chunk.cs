@@ -36,6 +36,14 @@ public class Chunk : MonoBehaviour
     public GameObject chunkLeash3;
     public GameObject chunkLeash4;
 
+    // Leash points as positions, set by LoadLevel: the chunk's centre for a normal chunk; for
+    // shape 5 the centre and the centres of its two squares (2 and 3); for shape 6 the centres of
+    // its four squares.
+    public Vector2 chunkLeash1Tr;
+    public Vector2 chunkLeash2Tr;
+    public Vector2 chunkLeash3Tr;
+    public Vector2 chunkLeash4Tr;
+
     public float chunkEdgeE;
     public float chunkEdgeW;
     public float chunkEdgeN;

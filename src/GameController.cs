@@ -2806,7 +2806,7 @@ public class GameController : MonoBehaviour {
         }
     }
 
-    public void OwnCheck(Agent otherAgent, GameObject affectedGameObject, string ownCheckType, int strikes) {
+    public void OwnCheck(Agent otherAgent, GameObject affectedGameObject, string ownCheckType = "Normal", int strikes = 0) {
         OwnCheck(otherAgent, affectedGameObject, ownCheckType, strikes, null);
     }
 
@@ -2867,7 +2867,7 @@ public class GameController : MonoBehaviour {
         }
     }
 
-    public void EnforcerAlertAttack(Agent criminal, Agent victim, float noiseDist) {
+    public void EnforcerAlertAttack(Agent criminal, Agent victim, float noiseDist = 0f) {
         EnforcerAlertAttack(criminal, victim, noiseDist, Vector2.zero);
     }
 
@@ -2963,7 +2963,7 @@ public class GameController : MonoBehaviour {
     /// player within 13.44 units of the source shakes. Vector2.zero means no position was given,
     /// and in full screen that shakes the camera unconditionally.
     /// </summary>
-    public void ScreenShake(float time, float offset, Vector2 myPos, Agent myAgent) {
+    public void ScreenShake(float time, float offset, Vector2 myPos, Agent myAgent = null) {
         if (splitScreen) {
             if (myAgent != null){
                 if (myAgent == playerAgent) {

@@ -1167,7 +1167,7 @@ public partial class Gun : MonoBehaviour {
 		CheckAttack(false);
 	}
 
-	public void CheckAttack(bool specialAbility)
+	public void CheckAttack(bool specialAbility = false)
 	{
 		bool canAttack = true;
 		InvItem weapon;

@@ -1596,7 +1596,7 @@ public class InvDatabase : MonoBehaviour
         return false;
     }
 
-    public void AddItemPlayerStart(string itemName, int itemCount)
+    public void AddItemPlayerStart(string itemName, int itemCount = 0)
     {
         // On the host, a remote player's starting items are skipped because that player's client
         // adds them. A client only adds its own.

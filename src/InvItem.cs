@@ -197,7 +197,7 @@ public class InvItem : IComparable<InvItem>  {
     /// notNew is true when an existing item is being set up again. In that case the random contents
     /// of Cocktail and Syringe are not rolled again, and they keep their stored values.
     /// </summary>
-    public void SetupDetails(bool notNew) {
+    public void SetupDetails(bool notNew = false) {
         gc = GameController.gameController;
         gr = gc.gameResources;
         rnd = gc.scriptObject.GetComponent<RandomSelection> ();

@@ -1,9 +1,11 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.UI;
-
-public class ItemButton : MonoBehaviour
+/// <summary>
+/// One record of the item action buttons under InvInterface.itemButtons: which action the button
+/// carries and which inventory index it acts on. ShowItemButtons fills it, PressedItemButton reads
+/// it.
+/// </summary>
+public class ItemButton
 {
+	public string buttonName;
+
+	public int slotNum;
 }

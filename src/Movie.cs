@@ -1,9 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
+/// <summary>
+/// Marks the scene's "Movie" object, which GameController looks up by name and keeps a reference
+/// to.
+/// </summary>
 public class Movie : MonoBehaviour
 {
 }

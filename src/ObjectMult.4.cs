@@ -25,7 +25,7 @@ public partial class ObjectMult : NetworkBehaviour
         }
     }
 
-    public void SpecialAbility(string myAction, PlayfieldObject affectedObject)
+    public void SpecialAbility(string myAction, PlayfieldObject affectedObject = null)
     {
         SpecialAbility(myAction, affectedObject, string.Empty);
     }

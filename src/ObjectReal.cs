@@ -880,7 +880,7 @@ public class ObjectReal : PlayfieldObject
 		base.StartCoroutine(this.DestroyMe2(damagerObject));
 	}
 
-	public void DestroyMeGeneric(PlayfieldObject damagerObject, Agent causerAgent)
+	public void DestroyMeGeneric(PlayfieldObject damagerObject, Agent causerAgent = null)
 	{
 		this.Damage(damagerObject);
 		if (this.gc.serverPlayer)
@@ -2416,7 +2416,7 @@ public class ObjectReal : PlayfieldObject
 		myAgent.worldSpaceGUI.objectNameDisplayText.text = this.objectRealRealName;
 	}
 
-	public virtual void SimulateRb(bool isSimulated, bool changeStatus)
+	public virtual void SimulateRb(bool isSimulated, bool changeStatus = false)
 	{
 	}
 

@@ -1378,7 +1378,7 @@ public class PlayfieldObject : NetworkBehaviour {
 		}
 	}
 
-	public void ShowBigImage(string textName, string imageName, string special){
+	public void ShowBigImage(string textName, string imageName = null, string special = null){
 		interactingAgent.mainGUI.ShowBigImage(textName, imageName, special, this);
 		interactingAgent.worldSpaceGUI.intObject = go;
 	}
@@ -2682,7 +2682,7 @@ public class PlayfieldObject : NetworkBehaviour {
 		return moneyAmt;
 	}
 
-	public int DetermineLuck(int originalLuck, string luckType, bool cancelStatusEffects){
+	public int DetermineLuck(int originalLuck, string luckType, bool cancelStatusEffects = false){
 		float originalLuck2 = originalLuck;
 		// Only player agents are changed. For anything else the luck value passes through
 		// unchanged, except for truncation to int.

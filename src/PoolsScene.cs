@@ -831,7 +831,7 @@ public class PoolsScene : MonoBehaviour
 		// index lookup below picks it up.
 		if (agentIterator >= agentCount)
 		{
-			Debug.LogError("INSTANTIATE: " + agentIterator + " - " + agentCount);
+			UnityEngine.Debug.LogError("INSTANTIATE: " + agentIterator + " - " + agentCount);
 
 			tempGo = (GameObject)Instantiate(gc.spawnerMain.agentPrefab, spawnPosition, Quaternion.Euler(0, 0, 0));
 			agentListGo.Add(tempGo);
@@ -842,7 +842,7 @@ public class PoolsScene : MonoBehaviour
 		}
 		else
 		{
-			Debug.LogError("RECYCLE: " + agentIterator + " - " + agentCount);
+			UnityEngine.Debug.LogError("RECYCLE: " + agentIterator + " - " + agentCount);
 		}
 
 		tempGo = agentListGo[agentIterator];

@@ -378,7 +378,7 @@ public class Relationship
 	{
 	}
 
-    public bool HasLOS(string LOStype)
+    public bool HasLOS(string LOStype = "")
     {
         if (LOStype == "360")
         {

@@ -1112,7 +1112,7 @@ public partial class SpawnerMain : MonoBehaviour {
     /// <summary>
     /// These overloads default to attracting listeners and pass a null for the last argument.
     /// </summary>
-    public Noise SpawnNoise(Vector3 noisePos, float noiseVolume, PlayfieldObject sourceObject, string noiseType)
+    public Noise SpawnNoise(Vector3 noisePos, float noiseVolume, PlayfieldObject sourceObject, string noiseType = null)
     {
         return SpawnNoise(noisePos, noiseVolume, sourceObject, noiseType, null, false, null);
     }

@@ -78,7 +78,7 @@ public partial class SpawnerMain : MonoBehaviour
         SpawnHole(playfieldObject, holePos, holeScale, holeRot, spawnDanger, networkHole);
     }
 
-    public Hole SpawnHole(PlayfieldObject playfieldObject, Vector3 holePos, Vector3 holeScale, Quaternion holeRot, bool spawnDanger, bool networkHole)
+    public Hole SpawnHole(PlayfieldObject playfieldObject, Vector3 holePos, Vector3 holeScale, Quaternion holeRot, bool spawnDanger = false, bool networkHole = true)
     {
         Vector3 castHolePos = new Vector3(holePos.x, holePos.y, -0.7f);
         GameObject spawnObj = gc.spawnerMain.holePrefab;

@@ -524,7 +524,7 @@ public partial class SpawnerMain : MonoBehaviour {
 		}
 	}
 
-	public GameObject SpawnParticleEffect(string effectType, Vector3 particleEffectPos, float angle) {
+	public GameObject SpawnParticleEffect(string effectType, Vector3 particleEffectPos, float angle = 0f) {
 		// Passing no parent keeps the effect unattached.
 		return SpawnParticleEffect(effectType, particleEffectPos, angle, (Transform)null);
 	}

@@ -79,7 +79,7 @@ public partial class TileInfo : MonoBehaviour {
     /// the sign of each axis flipped at random. This leaves a square hole around pos of half-width
     /// rangeNear. If every try fails it returns pos itself.
     /// </summary>
-    public Vector2 FindLocationNearLocation(Vector2 pos, Agent myAgent, float rangeNear, float rangeFar, bool accountForObstacles, bool notInside) {
+    public Vector2 FindLocationNearLocation(Vector2 pos, Agent myAgent = null, float rangeNear = 0.32f, float rangeFar = 1.28f, bool accountForObstacles = true, bool notInside = false) {
         for (int tries = 0; tries < 50; tries++) {
             // Pick the random destination.
             float posX = UnityEngine.Random.Range(rangeNear, rangeFar);
@@ -236,7 +236,7 @@ public partial class TileInfo : MonoBehaviour {
         }
         return searcher.tr.position;
     }
-    public Vector2 FindWanderLocation(Agent searcher, bool wanderInOwnedProperty) {
+    public Vector2 FindWanderLocation(Agent searcher, bool wanderInOwnedProperty = false) {
         return FindWanderLocation(searcher, false, false, wanderInOwnedProperty, Vector2.zero);
     }
     public Vector2 FindWanderLocation(Agent searcher, bool wanderInOwnedProperty, Vector2 customPosition) {

@@ -188,7 +188,7 @@ public class Unlocks : MonoBehaviour
 		}
 	}
 
-	public void DoUnlockProgress(string unlockName, string unlockType, string progressItem)
+	public void DoUnlockProgress(string unlockName, string unlockType, string progressItem = "")
 	{
 		DoUnlockProgress(unlockName, unlockType, progressItem, 0);
 	}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class ItemHitbox : MonoBehaviour {
+	public Item item;
+	public List<GameObject> objectList = new List<GameObject>();
+}
