@@ -126,7 +126,7 @@ public partial class Agent : PlayfieldObject
 			{
 				// The local player loses gameplay input for 1 second. The index is isPlayer - 1,
 				// so player 1 maps to slot 0.
-				gc.playerControl.SetCantPressGameplayButtons("Trip", 1f, isPlayer - 1);
+				gc.playerControl.SetCantPressGameplayButtons("Trip", 1, isPlayer - 1);
 			}
 		}
 		else if (mostRecentGoal == "Battle")

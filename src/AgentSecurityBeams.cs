@@ -36,6 +36,7 @@ public partial class AgentSecurityBeams : NetworkBehaviour
     public List<Transform> beamDirHelper = new List<Transform>();
     public List<Movement> beamMovement = new List<Movement>();
     public List<int> beamDirection = new List<int>();
+    private Vector3 curAgentPos;
     private RaycastHit2D[] hitsAlloc;
     public int numBeams;
     public float blindSpotDistance;

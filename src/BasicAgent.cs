@@ -216,22 +216,22 @@ public class BasicAgent : MonoBehaviour
                 // Each direction needs two clear tiles in a row to count as open. The order N, S,
                 // E, W that letters are appended here fixes the spellings the switch below must
                 // match.
-                if (tileInfo.tileArray[xVal, yVal + 1].wallMaterial == TileData.material.none && tileInfo.tileArray[xVal, yVal + 2].wallMaterial == TileData.material.none)
+                if (tileInfo.tileArray[xVal, yVal + 1].wallMaterial == wallMaterialType.None && tileInfo.tileArray[xVal, yVal + 2].wallMaterial == wallMaterialType.None)
                 {
                     spawner.direction = spawner.direction + "N";
 
                 }
-                if (tileInfo.tileArray[xVal, yVal - 1].wallMaterial == TileData.material.none && tileInfo.tileArray[xVal, yVal - 2].wallMaterial == TileData.material.none)
+                if (tileInfo.tileArray[xVal, yVal - 1].wallMaterial == wallMaterialType.None && tileInfo.tileArray[xVal, yVal - 2].wallMaterial == wallMaterialType.None)
                 {
                     spawner.direction = spawner.direction + "S";
                 }
 
-                if (tileInfo.tileArray[xVal + 1, yVal].wallMaterial == TileData.material.none && tileInfo.tileArray[xVal + 2, yVal].wallMaterial == TileData.material.none)
+                if (tileInfo.tileArray[xVal + 1, yVal].wallMaterial == wallMaterialType.None && tileInfo.tileArray[xVal + 2, yVal].wallMaterial == wallMaterialType.None)
                 {
                     spawner.direction = spawner.direction + "E";
 
                 }
-                if (tileInfo.tileArray[xVal - 1, yVal].wallMaterial == TileData.material.none && tileInfo.tileArray[xVal - 2, yVal].wallMaterial == TileData.material.none)
+                if (tileInfo.tileArray[xVal - 1, yVal].wallMaterial == wallMaterialType.None && tileInfo.tileArray[xVal - 2, yVal].wallMaterial == wallMaterialType.None)
                 {
                     spawner.direction = spawner.direction + "W";
                 }
@@ -241,22 +241,22 @@ public class BasicAgent : MonoBehaviour
                 // any of the four.
                 if (spawner.direction == string.Empty)
                 {
-                    if (tileInfo.tileArray[xVal, yVal + 1].wallMaterial == TileData.material.none)
+                    if (tileInfo.tileArray[xVal, yVal + 1].wallMaterial == wallMaterialType.None)
                     {
                         spawner.direction = spawner.direction + "N";
 
                     }
-                    if (tileInfo.tileArray[xVal, yVal - 1].wallMaterial == TileData.material.none)
+                    if (tileInfo.tileArray[xVal, yVal - 1].wallMaterial == wallMaterialType.None)
                     {
                         spawner.direction = spawner.direction + "S";
                     }
 
-                    if (tileInfo.tileArray[xVal + 1, yVal].wallMaterial == TileData.material.none)
+                    if (tileInfo.tileArray[xVal + 1, yVal].wallMaterial == wallMaterialType.None)
                     {
                         spawner.direction = spawner.direction + "E";
 
                     }
-                    if (tileInfo.tileArray[xVal - 1, yVal].wallMaterial == TileData.material.none)
+                    if (tileInfo.tileArray[xVal - 1, yVal].wallMaterial == wallMaterialType.None)
                     {
                         spawner.direction = spawner.direction + "W";
                     }

@@ -110,6 +110,8 @@ public class Bullet : PlayfieldObject
 
 	public LayerMask myLayerMask;
 
+	public Vector3 particleStoppingPoint;
+
 	public float stoppingPointDistance;
 
 	public PlayfieldObject stoppingPointObject;

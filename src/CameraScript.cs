@@ -66,6 +66,10 @@ public partial class CameraScript : MonoBehaviour {
 
 	public float zoomLevel;
 	public float cameraOffset;
+	public float cameraSize;
+
+	public Vector2 curPosition;
+	Vector3 targetHelperItemPos;
 
 	int cameraMaxDist;
 
@@ -2089,6 +2093,7 @@ public partial class CameraScript : MonoBehaviour {
 		// draws. For example, a factor of 0.9 gives 5.4 / 0.9 = 6 world units of half-height, and
 		// a factor of 0.6 gives 9.
 		originalCamera.orthographicSize = 5.4f / actualCamera.ZoomFactor;
+		cameraSize = originalCamera.orthographicSize;
 
 		curPosition = tr.position;
 	}

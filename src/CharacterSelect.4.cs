@@ -682,7 +682,7 @@ public partial class CharacterSelect : MonoBehaviour
 		// alone, 2 in coop, or 3 or 4 in four-player mode, depending on threePlayer.
 		if (isChoiceAccepted())
 		{
-			StartCoroutine(PauseBeforeRestart());
+			StartCoroutine(WaitForAllPlayersCharSelect());
 		}
 	}
 

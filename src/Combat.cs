@@ -33,6 +33,7 @@ public partial class Combat : NetworkBehaviour
 
     [SyncVar]
     public bool canSee;
+    Vector3 clientLastSawPosition;
     public float personalCooldown;
 
     public float meleeJustHitCooldown;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
@@ -7,58 +8,46 @@ using UnityEngine.Networking.Types;
 
 /// <summary>
 /// The game's side of a console build: saves and loads the game's data objects through the
-/// platform's save service and hands each loaded object to the method that asked for it, keeps
-/// the lobby data of matchmaking, and passes user, language, trophy and keyboard requests on to
-/// the platform (Sony.NP, SonySavedGames). Made by StartScreen (InitializeConsole) or by
-/// GameController (RealAwake) only when consoleVersion is set; it outlives scene loads so that
-/// GameController finds it by its name.
+/// platform's save data (SonySavedGames) and hands each loaded object on through
+/// SaveLoad.ConsoleDataLoadCompleted/Failed, keeps the lobby of matchmaking (Sony.NP.Matching),
+/// and answers user, language, trophy and keyboard requests. Made by StartScreen
+/// (InitializeConsole) or by GameController (RealAwake) only when consoleVersion is set; it
+/// outlives scene loads so that GameController finds it by its name.
 /// </summary>
 public class ConsoleFunctions : MonoBehaviour
 {
 	public GameController gc;
 
 	public bool consoleInitialized;
-	public bool multiplayerInitialized;
 
 	/// <summary>
-	/// Lobbies found by the last RequestLobbyList, by the index the menu uses; inviteLobbyData is
-	/// the lobby of an invite, asked for with index -99.
+	/// Lobbies found by the last RequestLobbyList, by the number the menu lists them with;
+	/// inviteLobbyData is the lobby of an invite, asked for with number -99.
 	/// </summary>
 	public List<Dictionary<string, string>> foundLobbies = new List<Dictionary<string, string>>();
 	public Dictionary<string, string> inviteLobbyData;
-	public bool inLobby;
 
+	/// <summary>The lobby of the match this console hosts; null when it hosts none.</summary>
+	public Dictionary<string, string> myLobbyData;
+
+	/// <summary>
+	/// Made by the start screen: nothing of the platform needs starting here, so the start screen,
+	/// which waits for this, is told at once and goes on to load the game.
+	/// </summary>
 	public void InitializeConsole()
 	{
 		DontDestroyOnLoad(gameObject);
-		InitializePlatform();
-		StartScreen startScreen = FindObjectOfType<StartScreen>();
-		if (startScreen != null && consoleInitialized)
-		{
-			startScreen.SetConsoleInitialized();
-		}
+		FindObjectOfType<StartScreen>().SetConsoleInitialized();
 	}
 
 	public void RealAwake()
 	{
 		gc = GameController.gameController;
-		// Made by GameController without the start screen: the platform is set up here instead.
+		// Made by GameController without the start screen.
 		if (!consoleInitialized)
 		{
 			DontDestroyOnLoad(gameObject);
-			InitializePlatform();
-		}
-	}
-
-	void InitializePlatform()
-	{
-		if (Sony.NP.Main.Initialize())
-		{
 			consoleInitialized = true;
-		}
-		else
-		{
-			Debug.LogError("ConsoleFunctions: platform services did not start");
 		}
 	}
 
@@ -66,7 +55,7 @@ public class ConsoleFunctions : MonoBehaviour
 
 	/// <summary>
 	/// Writes the object as the desktop build writes its .dat files (BinaryFormatter), under the
-	/// given name in the platform's save service.
+	/// given name in the platform's save data.
 	/// </summary>
 	public void SaveData(object mySaveObject, string saveName)
 	{
@@ -75,10 +64,7 @@ public class ConsoleFunctions : MonoBehaviour
 			BinaryFormatter binaryFormatter = new BinaryFormatter();
 			MemoryStream memoryStream = new MemoryStream();
 			binaryFormatter.Serialize(memoryStream, mySaveObject);
-			if (!SonySavedGames.SavedGames.Save(saveName, memoryStream.ToArray()))
-			{
-				Debug.LogError("Couldn't save " + saveName);
-			}
+			SonySavedGames.SavedGames.Save(saveName, memoryStream.ToArray());
 		}
 		catch (Exception e)
 		{
@@ -92,20 +78,29 @@ public class ConsoleFunctions : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Reads the object saved under saveName and passes it on to the second half of the load that
-	/// asked for it (loadType names it, e.g. "Load" goes to SaveGame.Load2), as the desktop build
-	/// does after finding its file. Nothing saved gives foundFile false; data that cannot be read
-	/// gives foundFile true with a null object, which the load methods treat as a broken file.
-	/// myNum is the slot or button number of the character loads.
+	/// Reads the object saved under saveName and hands it to SaveLoad.ConsoleDataLoadCompleted,
+	/// which passes it to the second half of the load named by loadType (e.g. "Load" goes to
+	/// SaveGame.Load2); nothing saved goes to ConsoleDataLoadFailed. Data that cannot be read is
+	/// handed on as a null object, which the load methods treat as a broken file, as the desktop
+	/// build does with a file it cannot read. myNum is the slot or button number of the character
+	/// loads.
 	/// </summary>
 	public void LoadData(string saveName, string loadType, bool secondTry, int myNum)
 	{
-		if (gc == null)
+		// SaveLoad tells the saved games apart by their names without the save slot ("2_SavedGame"
+		// is "SavedGame"); the character loads take the character's name (saved as "Ch_" + name).
+		string slotText = gc.sessionDataBig.GetSaveSlotText();
+		string fileName = saveName;
+		if (slotText != string.Empty && saveName.StartsWith(slotText))
 		{
-			gc = GameController.gameController;
+			fileName = saveName.Substring(slotText.Length);
 		}
-		object mySaveObject = null;
-		bool foundFile = false;
+		string characterName = string.Empty;
+		if (saveName.StartsWith("Ch_"))
+		{
+			characterName = saveName.Substring("Ch_".Length);
+		}
+
 		byte[] bytes = null;
 		try
 		{
@@ -115,89 +110,35 @@ public class ConsoleFunctions : MonoBehaviour
 		{
 			Debug.LogError("Couldn't load " + saveName + ": " + e.Message);
 		}
-		if (bytes != null)
+		if (bytes == null)
 		{
-			foundFile = true;
-			try
-			{
-				BinaryFormatter binaryFormatter = new BinaryFormatter();
-				mySaveObject = binaryFormatter.Deserialize(new MemoryStream(bytes));
-			}
-			catch (Exception e)
-			{
-				Debug.LogError("Couldn't read " + saveName + ": " + e.Message);
-			}
+			gc.saveLoad.ConsoleDataLoadFailed(fileName, loadType, secondTry, myNum, characterName);
+			return;
 		}
 
-		switch (loadType)
+		object mySaveObject = null;
+		try
 		{
-			case "OpenLoad":
-				FindCharacterCreation().OpenLoad2(myNum, mySaveObject);
-				break;
-			case "LoadCharacterLight":
-				FindCharacterCreation().LoadCharacterLight2(myNum, secondTry, foundFile, mySaveObject);
-				break;
-			case "LoadCharacter":
-				FindCharacterCreation().LoadCharacter2(saveName.Substring("Ch_".Length), secondTry, foundFile, mySaveObject);
-				break;
-			case "LoadUnlockData":
-				gc.unlocks.LoadUnlockData2(secondTry, foundFile, mySaveObject);
-				break;
-			case "IsValid":
-				// The save's name tells which game it is: SavedGame, SavedGameHost or SavedGameClient.
-				gc.saveGame.IsValid2(foundFile, mySaveObject, saveName.EndsWith("SavedGameHost") || saveName.EndsWith("SavedGameClient"), saveName.EndsWith("SavedGameClient"));
-				break;
-			case "DepleteContinue":
-				gc.saveGame.DepleteContinue2(foundFile, mySaveObject);
-				break;
-			case "Load":
-				gc.saveGame.Load2(secondTry, foundFile, mySaveObject, saveName.EndsWith("SavedGameHost"));
-				break;
-			case "LoadClient":
-				gc.saveGame.LoadClient2(secondTry, foundFile, mySaveObject);
-				break;
-			case "LoadSettings":
-				gc.saveLoad.LoadSettings2(secondTry, foundFile, mySaveObject);
-				break;
-			case "LoadTechSettings":
-				gc.saveLoad.LoadTechSettings2(secondTry, foundFile, mySaveObject);
-				break;
-			default:
-				Debug.LogError("ConsoleFunctions.LoadData: unknown load type " + loadType);
-				break;
+			BinaryFormatter binaryFormatter = new BinaryFormatter();
+			mySaveObject = binaryFormatter.Deserialize(new MemoryStream(bytes));
 		}
+		catch (Exception e)
+		{
+			Debug.LogError("Couldn't read " + saveName + ": " + e.Message);
+		}
+		gc.saveLoad.ConsoleDataLoadCompleted(mySaveObject, fileName, loadType, secondTry, myNum, characterName);
 	}
 
 	public void DeleteData(string saveName)
 	{
-		if (!SonySavedGames.SavedGames.Delete(saveName))
-		{
-			Debug.Log("Nothing to delete: " + saveName);
-		}
-	}
-
-	/// <summary>
-	/// The character creation screen that is showing, as the character loads come from it; the
-	/// one named CharacterCreation (as CharacterSelect finds it) when none is showing.
-	/// </summary>
-	CharacterCreation FindCharacterCreation()
-	{
-		MainGUI[] mainGUIs = { gc.mainGUI, gc.mainGUI2, gc.mainGUI3, gc.mainGUI4 };
-		foreach (MainGUI mainGUI in mainGUIs)
-		{
-			if (mainGUI != null && mainGUI.characterCreationScript != null && mainGUI.characterCreationScript.showingCharacterCreation)
-			{
-				return mainGUI.characterCreationScript;
-			}
-		}
-		return GameObject.Find("CharacterCreation").GetComponent<CharacterCreation>();
+		SonySavedGames.SavedGames.Delete(saveName);
 	}
 
 	// User, language, trophies, keyboard
 
 	public string GetUserName()
 	{
-		string userName = Sony.NP.Main.GetUserName();
+		string userName = Sony.NP.Main.userName;
 		if (userName == null)
 		{
 			return string.Empty;
@@ -206,16 +147,11 @@ public class ConsoleFunctions : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows the platform's account picker; when it closes the menu checks whether the user
-	/// changed (MenuGUI.ChangedUser compares the name with the one before).
+	/// The account picker: the platform offers none here, so the signed-in user stays and the menu
+	/// is told the picker has closed (MenuGUI.ChangedUser compares the name with the one before).
 	/// </summary>
 	public void ChangeUser()
 	{
-		Sony.NP.Main.ShowUserSelect();
-		if (gc == null)
-		{
-			gc = GameController.gameController;
-		}
 		gc.menuGUI.ChangedUser();
 	}
 
@@ -225,12 +161,7 @@ public class ConsoleFunctions : MonoBehaviour
 	/// </summary>
 	public string GetLanguage()
 	{
-		string code = Sony.NP.Main.GetSystemLanguage();
-		if (code == null)
-		{
-			return string.Empty;
-		}
-		switch (code.ToLowerInvariant())
+		switch (CultureInfo.CurrentUICulture.TwoLetterISOLanguageName)
 		{
 			case "en":
 				return "english";
@@ -255,16 +186,16 @@ public class ConsoleFunctions : MonoBehaviour
 
 	public void SetAchievement(string achievementName)
 	{
-		Sony.NP.Main.UnlockTrophy(achievementName);
+		Sony.NP.Main.unlockedTrophies.Add(achievementName);
 	}
 
 	public void RemoveAchievement(string achievementName)
 	{
-		Sony.NP.Main.ResetTrophy(achievementName);
+		Sony.NP.Main.unlockedTrophies.Remove(achievementName);
 	}
 
 	/// <summary>
-	/// True when the platform's text entry opened, as the Steam gamepad text input answers.
+	/// True when the system's text entry opened, as the Steam gamepad text input answers.
 	/// </summary>
 	public bool AccessVirtualKeyboard(string title, uint maxLength, string text)
 	{
@@ -273,17 +204,13 @@ public class ConsoleFunctions : MonoBehaviour
 
 	// Matchmaking
 
+	/// <summary>
+	/// Made ready when a network manager wakes: no lobby is hosted and none is listed yet.
+	/// </summary>
 	public void InitializeMultiplayer()
 	{
-		if (gc == null)
-		{
-			gc = GameController.gameController;
-		}
-		multiplayerInitialized = Sony.NP.Matching.Initialize();
-		if (!multiplayerInitialized)
-		{
-			Debug.LogError("ConsoleFunctions: matchmaking did not start");
-		}
+		LeaveLobby();
+		foundLobbies.Clear();
 	}
 
 	/// <summary>
@@ -303,32 +230,28 @@ public class ConsoleFunctions : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Opens the platform lobby of a created match; NetworkManagerExtra.CreatedLobby then fills in
-	/// the lobby data (SetLobbyData).
+	/// Opens the platform room of a created match for matchSize players; NetworkManagerExtra's
+	/// CreatedLobby then fills in the lobby data (SetLobbyData).
 	/// </summary>
 	public void CreateLobby(int matchSize)
 	{
-		if (Sony.NP.Matching.CreateRoom(matchSize))
-		{
-			inLobby = true;
-			gc.networkManagerExtra.CreatedLobby();
-		}
-		else
-		{
-			Debug.LogError("ConsoleFunctions: couldn't create lobby");
-		}
+		LeaveLobby();
+		myLobbyData = new Dictionary<string, string>();
+		myLobbyData["maxPlayers"] = string.Empty + matchSize;
+		Sony.NP.Matching.rooms.Add(myLobbyData);
+		gc.networkManagerExtra.CreatedLobby();
 	}
 
 	public void SetLobbyData(string myKey, string myVal)
 	{
-		if (inLobby)
+		if (myLobbyData != null)
 		{
-			Sony.NP.Matching.SetRoomData(myKey, myVal);
+			myLobbyData[myKey] = myVal;
 		}
 	}
 
 	/// <summary>
-	/// A value of a found lobby (index -99 is the invite's lobby); empty when there is no such
+	/// A value of a found lobby (number -99 is the invite's lobby); empty when there is no such
 	/// lobby or key.
 	/// </summary>
 	public string GetLobbyData(int lobbyNum, string myKey)
@@ -351,22 +274,19 @@ public class ConsoleFunctions : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Finds the lobbies of the region setting; like the Steam list, only lobbies that carry a
+	/// Lists the platform's rooms in the game browser. The rooms here are all made in this process,
+	/// so every region setting finds the same ones. Like the Steam list, only lobbies that carry a
 	/// version are kept, and the browser says when none was found.
 	/// </summary>
 	public void RequestLobbyList(string regionSetting)
 	{
 		foundLobbies.Clear();
-		List<Dictionary<string, string>> rooms = Sony.NP.Matching.SearchRooms(regionSetting);
-		if (rooms != null)
+		foreach (Dictionary<string, string> room in Sony.NP.Matching.rooms)
 		{
-			foreach (Dictionary<string, string> room in rooms)
+			string version;
+			if (room.TryGetValue("version", out version) && version != string.Empty)
 			{
-				string version;
-				if (room != null && room.TryGetValue("version", out version) && !string.IsNullOrEmpty(version))
-				{
-					foundLobbies.Add(room);
-				}
+				foundLobbies.Add(room);
 			}
 		}
 		if (foundLobbies.Count == 0)
@@ -377,14 +297,18 @@ public class ConsoleFunctions : MonoBehaviour
 		{
 			gc.menuGUI.gameBrowserMessage.text = string.Empty;
 		}
+		for (int i = 0; i < foundLobbies.Count; i++)
+		{
+			gc.menuGUI.ListIndividualMatchConsole(i);
+		}
 	}
 
 	public void LeaveLobby()
 	{
-		if (inLobby)
+		if (myLobbyData != null)
 		{
-			Sony.NP.Matching.LeaveRoom();
-			inLobby = false;
+			Sony.NP.Matching.rooms.Remove(myLobbyData);
+			myLobbyData = null;
 		}
 	}
 
@@ -403,10 +327,10 @@ public class ConsoleFunctions : MonoBehaviour
 	/// </summary>
 	public void CheckIfInvitedToMatch()
 	{
-		Dictionary<string, string> invitedRoom = Sony.NP.Matching.GetInvitedRoom();
-		if (invitedRoom != null)
+		if (Sony.NP.Matching.invitedRoom != null)
 		{
-			inviteLobbyData = invitedRoom;
+			inviteLobbyData = Sony.NP.Matching.invitedRoom;
+			Sony.NP.Matching.invitedRoom = null;
 			gc.loadLevel.QuitToMainMenu("InvitedToMatch");
 		}
 	}

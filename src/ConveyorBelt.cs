@@ -14,6 +14,8 @@ public class ConveyorBelt : PlayfieldObject
     public BoxCollider2D noWalkZone;
     public string direction;
     public float beltSpeed;
+    public Vector2 moveDir;
+    public Vector2 myForce;
     public bool reverseDir;
     public float minX;
     public float maxX;
@@ -209,7 +211,7 @@ public class ConveyorBelt : PlayfieldObject
                 }
             }
 
-            // This local moveDir shadows the inherited field, so the exit impulse is computed from
+            // This local moveDir shadows the moveDir field, so the exit impulse is computed from
             // direction alone.
             Vector2 moveDir = new Vector2(0, 0);
             switch (direction)

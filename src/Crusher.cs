@@ -20,6 +20,12 @@ public class Crusher : ObjectReal
 	public GameObject myBlocker;
 	public bool continuous;
     [SyncVar]
+    public Vector3 originalPosition;
+    [SyncVar]
+    public Vector3 finalPosition;
+    [SyncVar]
+    public Vector3 blockerPos;
+    [SyncVar]
     public int continuousState;
     public int previousContinuousState;
 	public float timeSinceLastPathChange;
@@ -28,6 +34,8 @@ public class Crusher : ObjectReal
 	public float state0Time;
 	public float state1Time;
 	public int stepCount;
+	public Vector3 crusherCoilOriginalPosition;
+	public Vector3 dangerHelperPosition;
 
 	List<PlayfieldObject> myCollisionObjects = new List<PlayfieldObject>();
 

@@ -368,6 +368,8 @@ public class Danger : MonoBehaviour
 
 	public Collider2D dangerCollider;
 
+	public Vector2 curPosition;
+
 	public float dangerRadius;
 
 	public float dangerHalfWidth;

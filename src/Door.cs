@@ -2849,6 +2849,8 @@ public class Door : ObjectReal
 
 	public GameObject lightObstacle;
 
+	public Vector3 lightObstacleOriginalPosition;
+
 	[SyncVar]
 	public string doorType;
 
@@ -2875,6 +2877,18 @@ public class Door : ObjectReal
 
 	[SyncVar]
 	public bool doMakeHard;
+
+	[SyncVar]
+	public Vector3 doorHelperPosition;
+
+	[SyncVar]
+	public Vector3 doorHelper2Position;
+
+	[SyncVar]
+	public Vector3 doorHelperScale;
+
+	[SyncVar]
+	public Vector3 doorHelper2Scale;
 
 	public float doorCooldown = -1f;
 

@@ -18,6 +18,7 @@ public partial class Ending : MonoBehaviour
 
 	public float timeCheck;
 	public int tutorialPeopleKilled;
+	Vector3 agentInitialPosition;
 
 	public bool noTeleport;
 	public int endingState;

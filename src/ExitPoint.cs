@@ -198,12 +198,12 @@ public class ExitPoint : ObjectReal
 				// The partner counts as gone if dead, a ghost or finished, but not while
 				// teleporting or falling in a hole. Once the ending has started, nobody is waited
 				// for.
-				if ((gc.playerAgent2.dead || gc.playerAgent2.ghost || gc.playerAgent2.finishedLevel) && (!gc.playerAgent2.teleporting && !gc.playerAgent2.fellInHole) || gc.ending.endingState != Ending.EndingState.NotReady)
+				if ((gc.playerAgent2.dead || gc.playerAgent2.ghost || gc.playerAgent2.finishedLevel) && (!gc.playerAgent2.teleporting && !gc.playerAgent2.fellInHole) || gc.ending.endingState != 0)
 				{
 					myAgent.finishedLevel = true;
 					myAgent.finishedLevelImmediate = true;
 					gc.finishedLevelPlayer = myAgent;
-					if (gc.playerAgent2.ghost && gc.ending.endingState == Ending.EndingState.NotReady)
+					if (gc.playerAgent2.ghost && gc.ending.endingState == 0)
 					{
 						gc.spawnerMain.SpawnParticleEffect("Spawn", gc.playerAgent2.tr.position);
 						gc.audioHandler.Play(gc.playerAgent2, "Spawn");
@@ -227,12 +227,12 @@ public class ExitPoint : ObjectReal
 			}
 			else if (myAgent.isPlayer == 2)
 			{
-				if ((gc.playerAgent.dead || gc.playerAgent.ghost || gc.playerAgent.finishedLevel) && (!gc.playerAgent.teleporting && !gc.playerAgent.fellInHole) || gc.ending.endingState != Ending.EndingState.NotReady)
+				if ((gc.playerAgent.dead || gc.playerAgent.ghost || gc.playerAgent.finishedLevel) && (!gc.playerAgent.teleporting && !gc.playerAgent.fellInHole) || gc.ending.endingState != 0)
 				{
 					myAgent.finishedLevel = true;
 					myAgent.finishedLevelImmediate = true;
 					gc.finishedLevelPlayer = myAgent;
-					if (gc.playerAgent.ghost && gc.ending.endingState == Ending.EndingState.NotReady)
+					if (gc.playerAgent.ghost && gc.ending.endingState == 0)
 					{
 						gc.spawnerMain.SpawnParticleEffect("Spawn", gc.playerAgent.tr.position);
 						gc.audioHandler.Play(gc.playerAgent, "Spawn");
@@ -281,7 +281,7 @@ public class ExitPoint : ObjectReal
 	/// </summary>
 	private IEnumerator FourPlayerWaitForEveryoneToFinishLevel()
 	{
-		if (gc.ending.endingState == Ending.EndingState.NotReady)
+		if (gc.ending.endingState == 0)
 		{
 			waitingForEveryoneFourPlayer = true;
 			bool everyoneLeft = false;
@@ -324,7 +324,7 @@ public class ExitPoint : ObjectReal
 			{
 				continue;
 			}
-			if (gc.ending.endingState != Ending.EndingState.NotReady)
+			if (gc.ending.endingState != 0)
 			{
 				continue;
 			}

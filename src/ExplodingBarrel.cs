@@ -72,7 +72,7 @@ public class ExplodingBarrel : ObjectReal
 		// Only the server spawns the explosion.
 		if (gc.serverPlayer)
 		{
-			gc.spawnerMain.SpawnExplosion(savedDamagerObject, tr.position, "Normal", false, -1f, false, FindMustSpawnExplosionOnClients(savedDamagerObject));
+			gc.spawnerMain.SpawnExplosion(savedDamagerObject, tr.position, "Normal", false, -1, false, FindMustSpawnExplosionOnClients(savedDamagerObject));
 		}
 	}
 

@@ -58,6 +58,9 @@ public class Fire : PlayfieldObject
     [SyncVar]
     public int timesDamaged;
 
+    [SyncVar]
+    public Vector3 fireParticlesPosition;
+
     public bool noObject;
     public bool mustDestroy;
 

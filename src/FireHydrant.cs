@@ -776,6 +776,8 @@ public class FireHydrant : ObjectReal
 
 	private string movementDirection;
 
+	public Vector3 originalPosition;
+
 	public bool agentsCanMove;
 
 	private GameObject myBlocker;

@@ -22,10 +22,14 @@ public partial class FireSpewer : ObjectReal {
 	public bool agentsCanMove;
 
 	Danger movingDanger;
+	Vector3 movingDangerPos;
+	Vector3 originalPosition;
 	GameObject myBlocker;
 	GameObject myBlockerMoving1;
 	GameObject myBlockerMoving2;
 
+	[SyncVar]
+	public Vector3 firstTrackPosition;
 	[SyncVar]
 	float northLimit;
 	[SyncVar]

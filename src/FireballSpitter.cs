@@ -17,6 +17,7 @@ public class FireballSpitter : ObjectReal
 	public float state0Time;
 	public float state1Time;
 	public bool agentsCanMove;
+	Vector3 originalPosition;
 	GameObject myBlocker;
 	static int kRpcRpcSpitFireball;
 

@@ -2306,6 +2306,19 @@ public class GameController : MonoBehaviour {
         }
     }
 
+    /// <summary>
+    /// Reads the saved run into the session data when the session is restoring one that has not
+    /// been read yet; the menus that resume a run read it themselves and mark it with gotData. In
+    /// multiplayer the host's save is read. On consoles the read finishes some frames later,
+    /// through SaveLoad.ConsoleDataLoadCompleted.
+    /// </summary>
+    public void LoadGame(bool firstTry) {
+        if (sessionDataBig.restoringGame && !sessionData.gotData) {
+            saveGame.Load(!firstTry, multiplayerMode);
+            sessionData.gotData = true;
+        }
+    }
+
     public void SetDailyRunText() {
         dailyRunText.text = string.Empty;
         if (!demoMode) {

@@ -46,6 +46,7 @@ public partial class Gun : MonoBehaviour {
 	public float timeSinceLastExtendedFire;
 	public float fleeingAndCanFire;
 	public bool stopHoldAttack;
+	public Vector3 holdAttackAimPoint;
 	public int clientNPCAngle;
 	public bool dontAttackOneFrame;
 	public bool firstShotCompleted;

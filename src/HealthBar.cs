@@ -19,6 +19,9 @@ public partial class HealthBar : MonoBehaviour
     public Image healthBarDynamic2Image;
     public Transform dTr;
     public Transform dTr2;
+    Color healthBarStaticColor;
+    Color healthBarDynamic2Color;
+    Vector3 myLocalScale;
     public float healthBar2ChangeTime = 0f;
     public bool healthBarFlashingPeriodic = false;
     public Sprite healthBarYellowSprite;

@@ -586,6 +586,8 @@ public class Hole : PlayfieldObject
 
 	public BoxCollider2D boxCollider;
 
+	public Vector3 holePos;
+
 	public bool holeJustOpened;
 
 	public bool smallHole;

@@ -65,6 +65,7 @@ public partial class InteractionHelper : MonoBehaviour {
     float highestDistanceObject = 1000;
     float highestDistanceItem = 1000;
     bool doRefresh;
+    Vector3 previousAgentPos;
 
     void OnTriggerStay2D(Collider2D other) {
         if (doRefresh) {

@@ -57,6 +57,7 @@ public class Item : PlayfieldObject
 	public int dangerPenaltyAmount;
 	public bool underwater;
 	public bool wasAirborne;
+	public Vector2 previousPosTileDataCheck;
 	public bool canCleanUp;
 
 	public tk2dSprite itemImage;

@@ -390,7 +390,7 @@ public class ItemFunctions
                                     item.database.SubtractFromItemCount(item, 1);
                                     gc.audioHandler.Play(agent, "UseDrink");
                                     UseItemAnim(item, agent);
-                                    List<int> list;
+                                    int[] list;
                                     (list = gc.sessionData.drankAlcoholicBeverages)[agent.isPlayer] = list[agent.isPlayer] + 1;
                                     if (agent.localPlayer && gc.sessionData.drankAlcoholicBeverages[agent.isPlayer] >= gc.unlocks.bartenderUnlockAmount)
                                     {
@@ -1275,7 +1275,7 @@ public class ItemFunctions
                                 item.database.SubtractFromItemCount(item, 1);
                                 gc.audioHandler.Play(agent, "UseDrink");
                                 UseItemAnim(item, agent);
-                                List<int> list2;
+                                int[] list2;
                                 (list2 = gc.sessionData.drankAlcoholicBeverages)[agent.isPlayer] = list2[agent.isPlayer] + 1;
                                 if (agent.localPlayer && gc.sessionData.drankAlcoholicBeverages[agent.isPlayer] >= gc.unlocks.bartenderUnlockAmount)
                                 {

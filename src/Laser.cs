@@ -27,6 +27,10 @@ public class Laser : ObjectReal
 	public NetworkInstanceId laserEmitterID; //laserEmitter
 	[SyncVar]
 	public NetworkInstanceId laserEmitter2ID;
+	[SyncVar]
+	public Color laserColor;
+	[SyncVar]
+	public Vector3 laserScale;
 
 	public bool clientFoundLaserEmitters;
 

@@ -239,7 +239,7 @@ public class LaserEmitter : ObjectReal
 		this.Networkinteractable = false;
 		this.Networkhackable = false;
 		this.gc.playerAgent.SetCheckUseWithItemsAgain(this);
-		this.interactingAgent.objectMult.ObjectAction(this.objectNetID, "UseWrenchToDeactivate", string.Empty, 0f, null);
+		this.interactingAgent.objectMult.ObjectAction(this.objectNetID, "UseWrenchToDeactivate", string.Empty, 0f, NetworkInstanceId.Invalid);
 	}
 
 	public override void MakeNonFunctional(PlayfieldObject damagerObject)
@@ -953,6 +953,10 @@ public class LaserEmitter : ObjectReal
 	public bool emittingLaser = true;
 
 	private int stepCount;
+
+	private Vector3 laserPosition;
+
+	private Vector3 laserScale;
 
 	[SyncVar]
 	public NetworkInstanceId laserID;

@@ -29,8 +29,11 @@ public partial class LightReal : MonoBehaviour {
 
 	public int lightSize;
 
+	public Vector2 curPosition;
 	public float curPosX;
 	public float curPosY;
+
+	public Color lightReal2Color;
 
 	/// <summary>
 	/// Caches scene references, takes the next id from the game's counter and registers in its

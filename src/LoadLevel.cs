@@ -1407,6 +1407,8 @@ public class LoadLevel : MonoBehaviour
 		if (gc.serverPlayer)
 		{
 			SpawnFollowersFromPreviousLevel();
+			// The level's quests, now that its agents and objects are in place.
+			gc.quests.SetupQuests();
 		}
 		gc.loadCompleteEarly = true;
 

@@ -393,6 +393,50 @@ public partial class MainGUI : MonoBehaviour, IPointerEnterHandler, IPointerExit
         }
     }
 
+    /// <summary>
+    /// True on the frames this player's menu direction (stick, or d-pad buttons while a menu is
+    /// open) reads myDir. PlayerControl.analogNEWSUpdate sets it for one frame per step, with
+    /// auto-repeat while held.
+    /// </summary>
+    public bool dPadDir(string myDir) {
+        return gc.playerControl.analogNEWSDir[agent.isPlayer - 1] == myDir;
+    }
+
+    /// <summary>
+    /// The selectable one step from curSelected in direction myDir ("N", "S", "E" or "W"), or
+    /// curSelected itself when nothing lies that way. Entries of the quest panel follow its own
+    /// layout (QuestButtonSelect); everything else uses the interface's navigation.
+    /// </summary>
+    public Selectable findSelectable(string myDir) {
+        Selectable current = curSelected;
+        Transform parent = current.transform.parent;
+        if (parent != null && parent.name.StartsWith("QuestSlot")) {
+            QuestButtonSelect(myDir);
+            Selectable questSelected = curSelected;
+            curSelected = current;
+            return questSelected;
+        }
+        Selectable found = null;
+        switch (myDir) {
+            case "N":
+                found = current.FindSelectableOnUp();
+                break;
+            case "S":
+                found = current.FindSelectableOnDown();
+                break;
+            case "E":
+                found = current.FindSelectableOnRight();
+                break;
+            case "W":
+                found = current.FindSelectableOnLeft();
+                break;
+        }
+        if (found == null) {
+            return current;
+        }
+        return found;
+    }
+
     public void CharacterCreationCurSelected() {
         // Handle character CharacterCreation selection in GUI based on curSelected
         if (openedCharacterCreation) {

@@ -46,6 +46,11 @@ public class Melee : PlayfieldObject {
 	public float visibleTime = 0f;
 	public InvItem visibleMelee;
 	public MeleeHitbox meleeHitbox;
+	public Vector3 attackPosition;
+	public List<Vector2> attackPositionList;
+	public Vector3 meleeScale;
+	public Vector3 heldItemScale;
+	public Vector3 diminutiveScale;
 
 	public bool canAttackAgain = true;
 	public bool didAttackAgain = false;

@@ -591,6 +591,209 @@ public partial class MenuGUI : MonoBehaviour
 		}
 	}
 	
+	public void OpenMultiplayerHost()
+	{
+		multiplayerHost.SetActive(true);
+		instructionText = multiplayerHost.transform.Find("InstructionText").GetComponent<Text>();
+		instructionText.text = string.Empty;
+		curSelected.GetComponent<MenuButtonHelper>().mouseEnteredSlot = false;
+		curSelected = multiplayerHostContent.transform.Find("HostNameButton").GetComponent<Selectable>();
+
+		// The fields start from the last match hosted. Off Steam the saved title carries the
+		// "^"-joined match details after the game name, so only the name is put back.
+		string gameTitle = gc.sessionDataBig.multGameTitle;
+		if (gameTitle != null && gameTitle.Contains("^"))
+		{
+			gameTitle = gameTitle.Substring(0, gameTitle.IndexOf('^'));
+		}
+		if (gameTitle != null && gameTitle != string.Empty)
+		{
+			GameObject.Find("HostNameField").GetComponent<InputField>().text = gameTitle;
+		}
+		if (gc.sessionDataBig.multPlayerName != null)
+		{
+			GameObject.Find("HostPlayerNameField").GetComponent<InputField>().text = gc.sessionDataBig.multPlayerName;
+		}
+		if (gc.sessionDataBig.multPassword != null)
+		{
+			GameObject.Find("HostPasswordField").GetComponent<InputField>().text = gc.sessionDataBig.multPassword;
+		}
+
+		// The limit stays within the 2..4 that PressedIncrease/DecreasePlayerLimit allow.
+		playerLimitSetting = Mathf.Clamp(gc.sessionDataBig.multPlayerLimit, 2, 4);
+		SetPlayerLimitText();
+		levelSettingHost = SavedMultLevelSetting(gc.sessionDataBig.multInternetLevelSetting);
+		SetLevelTextHost();
+	}
+	
+	public void CloseMultiplayerHost()
+	{
+		if (multiplayerHost != null)
+		{
+			multiplayerHost.SetActive(false);
+			foreach (Transform child in multiplayerHostContent.transform)
+			{
+				if (child.GetComponent<MenuButtonHelper>())
+				{
+					child.GetComponent<MenuButtonHelper>().mouseEnteredSlot = false;
+				}
+			}
+		}
+		if (multiplayerMenuContent != null)
+		{
+			curSelected = multiplayerMenuContent.transform.Find("MultiplayerHostButton").GetComponent<Selectable>();
+		}
+	}
+	
+	public void OpenMultiplayerJoin()
+	{
+		multiplayerJoin.SetActive(true);
+		instructionText = multiplayerJoin.transform.Find("InstructionText").GetComponent<Text>();
+		instructionText.text = string.Empty;
+		curSelected.GetComponent<MenuButtonHelper>().mouseEnteredSlot = false;
+		// The top entry, as SelectDown wraps to it from the back button.
+		if (gc.freeVersion)
+		{
+			curSelected = multiplayerJoinContent.transform.Find("ClientPlayerNameButton").GetComponent<Selectable>();
+		}
+		else
+		{
+			curSelected = multiplayerJoinContent.transform.Find("RegionButton").GetComponent<Selectable>();
+		}
+
+		if (gc.sessionDataBig.multPlayerName != null)
+		{
+			multiplayerJoinContent.transform.Find("ClientPlayerNameButton").transform.Find("ClientPlayerNameField").GetComponent<InputField>().text = gc.sessionDataBig.multPlayerName;
+		}
+
+		// The saved region, when it is one this build offers (see PressedIncreaseRegion).
+		matchRegion = gc.sessionDataBig.regionSetting;
+		if (gc.freeVersion)
+		{
+			if (matchRegion != "ClosestRegion" && matchRegion != "US" && matchRegion != "EU" && matchRegion != "AP")
+			{
+				matchRegion = "ClosestRegion";
+			}
+		}
+		else if (matchRegion != "Far" && matchRegion != "Worldwide" && matchRegion != "Close")
+		{
+			matchRegion = "Far";
+		}
+		gc.sessionDataBig.regionSetting = matchRegion;
+		SetRegionText();
+
+		// The saved filter; the free build's browser has no filter button (SelectDown skips it).
+		if (!gc.freeVersion)
+		{
+			multFilter = gc.sessionDataBig.multFilter;
+			prevMultFilter = multFilter;
+			justFilteredReverse = false;
+			SetFilterText();
+		}
+
+		RefreshMatches();
+	}
+	
+	public void CloseMultiplayerJoin()
+	{
+		if (multiplayerJoin != null)
+		{
+			multiplayerJoin.SetActive(false);
+			foreach (Transform child in multiplayerJoinContent.transform)
+			{
+				if (child.GetComponent<MenuButtonHelper>())
+				{
+					child.GetComponent<MenuButtonHelper>().mouseEnteredSlot = false;
+				}
+			}
+			// The listings go with the browser; opening it again lists afresh.
+			ClearMatchListings();
+		}
+		if (multiplayerMenuContent != null)
+		{
+			curSelected = multiplayerMenuContent.transform.Find("MultiplayerJoinButton").GetComponent<Selectable>();
+		}
+	}
+	
+	public void OpenMultiplayerLAN()
+	{
+		multiplayerLAN.SetActive(true);
+		instructionText = multiplayerLAN.transform.Find("InstructionText").GetComponent<Text>();
+		instructionText.text = string.Empty;
+		curSelected.GetComponent<MenuButtonHelper>().mouseEnteredSlot = false;
+		curSelected = multiplayerLANContent.transform.Find("LANPlayerNameButton").GetComponent<Selectable>();
+
+		// The fields start from the last LAN game hosted or joined.
+		if (gc.sessionDataBig.multLANPlayerName != null)
+		{
+			GameObject.Find("LANPlayerNameField").GetComponent<InputField>().text = gc.sessionDataBig.multLANPlayerName;
+		}
+		if (gc.sessionDataBig.multHostPort != null)
+		{
+			GameObject.Find("LANHostPortField").GetComponent<InputField>().text = gc.sessionDataBig.multHostPort;
+		}
+		if (gc.sessionDataBig.multIPAddress != null)
+		{
+			GameObject.Find("LANClientAddressField").GetComponent<InputField>().text = gc.sessionDataBig.multIPAddress;
+		}
+		if (gc.sessionDataBig.multClientPort != null)
+		{
+			GameObject.Find("LANClientPortField").GetComponent<InputField>().text = gc.sessionDataBig.multClientPort;
+		}
+
+		levelSettingLAN = SavedMultLevelSetting(gc.sessionDataBig.multLANLevelSetting);
+		SetLevelTextLAN();
+	}
+	
+	public void CloseMultiplayerLAN()
+	{
+		if (multiplayerLAN != null)
+		{
+			multiplayerLAN.SetActive(false);
+			foreach (Transform child in multiplayerLANContent.transform)
+			{
+				if (child.GetComponent<MenuButtonHelper>())
+				{
+					child.GetComponent<MenuButtonHelper>().mouseEnteredSlot = false;
+				}
+			}
+		}
+		if (multiplayerMenuContent != null)
+		{
+			curSelected = multiplayerMenuContent.transform.Find("MultiplayerLANButton").GetComponent<Selectable>();
+		}
+	}
+	
+	public void CloseMultiplayerSettings()
+	{
+		if (multiplayerSettings != null)
+		{
+			multiplayerSettings.SetActive(false);
+			foreach (Transform child in multiplayerSettingsContent.transform)
+			{
+				if (child.GetComponent<MenuButtonHelper>())
+				{
+					child.GetComponent<MenuButtonHelper>().mouseEnteredSlot = false;
+				}
+			}
+		}
+		if (multiplayerMenuContent != null)
+		{
+			curSelected = multiplayerMenuContent.transform.Find("MultiplayerSettingsButton").GetComponent<Selectable>();
+		}
+	}
+	
+	// A saved starting level for the host and LAN menus: a saved game can only be resumed while
+	// there is one (canResumeSavedMultGame), as in the level cycles; otherwise a new game.
+	string SavedMultLevelSetting(string mySetting)
+	{
+		if (mySetting == null || mySetting == string.Empty || (mySetting == "ResumeSavedGame" && !canResumeSavedMultGame))
+		{
+			return "NewGame";
+		}
+		return mySetting;
+	}
+	
 	private IEnumerator FindExternalIP()
 	{
 		findingExternalIP = true;

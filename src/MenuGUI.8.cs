@@ -27,21 +27,21 @@ public partial class MenuGUI : MonoBehaviour
 		string text2 = GameObject.Find("LANHostPortField").GetComponent<InputField>().text;
 		if (text.Length > 20)
 		{
-			this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo", false, false);
+			this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo");
 			this.notificationType = "PlayerNameTooLong";
 			this.OpenNotification();
 			this.resumingMultGame = false;
 		}
 		else if (text.Length == 0)
 		{
-			this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo", false, false);
+			this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo");
 			this.notificationType = "PlayerNameBlank";
 			this.OpenNotification();
 			this.resumingMultGame = false;
 		}
 		else if (text2.Length == 0)
 		{
-			this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo", false, false);
+			this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo");
 			this.notificationType = "PortBlank";
 			this.OpenNotification();
 			this.resumingMultGame = false;
@@ -239,7 +239,7 @@ public partial class MenuGUI : MonoBehaviour
 
 	public void CreateMatchFailed(string failReason)
 	{
-		this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo", false, false);
+		this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo");
 		this.CloseConnecting();
 		this.notificationType = "CreateMatchFailed";
 		this.OpenNotification();
@@ -281,28 +281,28 @@ public partial class MenuGUI : MonoBehaviour
 		{
 			if (text.Length > 20)
 			{
-				this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo", false, false);
+				this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo");
 				this.notificationType = "PlayerNameTooLong";
 				this.OpenNotification();
 				return;
 			}
 			if (text.Length == 0)
 			{
-				this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo", false, false);
+				this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo");
 				this.notificationType = "PlayerNameBlank";
 				this.OpenNotification();
 				return;
 			}
 			if (text.Contains("^") || text.Contains("|") || text.Contains(":"))
 			{
-				this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo", false, false);
+				this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo");
 				this.notificationType = "NamesCantContainChar";
 				this.OpenNotification();
 				return;
 			}
 			if ((text.ToLower().Contains("studiodev") || text.ToLower().Contains("leaddev")) && !this.devCheat)
 			{
-				this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo", false, false);
+				this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo");
 				this.notificationType = "NiceTry";
 				this.OpenNotification();
 				return;
@@ -310,7 +310,7 @@ public partial class MenuGUI : MonoBehaviour
 		}
 		if (this.gc.version != myMatchVersion)
 		{
-			this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo", false, false);
+			this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo");
 			this.notificationType = "DifferentVersions";
 			this.OpenNotification();
 		}
@@ -349,7 +349,7 @@ public partial class MenuGUI : MonoBehaviour
 		}
 		else
 		{
-			this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo", false, false);
+			this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo");
 			this.ClosePasswordEntry();
 			this.notificationType = "PasswordIncorrect";
 			this.OpenNotification();
@@ -363,25 +363,25 @@ public partial class MenuGUI : MonoBehaviour
 		string text3 = GameObject.Find("LANClientAddressField").GetComponent<InputField>().text;
 		if (text.Length > 20)
 		{
-			this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo", false, false);
+			this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo");
 			this.notificationType = "PlayerNameTooLong";
 			this.OpenNotification();
 		}
 		else if (text.Length == 0)
 		{
-			this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo", false, false);
+			this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo");
 			this.notificationType = "PlayerNameBlank";
 			this.OpenNotification();
 		}
 		else if (text2.Length == 0)
 		{
-			this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo", false, false);
+			this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo");
 			this.notificationType = "PortBlank";
 			this.OpenNotification();
 		}
 		else if (text3.Length == 0)
 		{
-			this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo", false, false);
+			this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo");
 			this.notificationType = "IPAddressBlank";
 			this.OpenNotification();
 		}
@@ -589,7 +589,7 @@ public partial class MenuGUI : MonoBehaviour
 		}
 		else
 		{
-			this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo", false, false);
+			this.gc.audioHandler.PlayMust(this.gc.playerAgent, "CantDo");
 			this.CloseConnecting();
 			this.notificationType = "JoinMatchFailed";
 			if (failReason.Contains("match is already full"))
@@ -648,6 +648,227 @@ public partial class MenuGUI : MonoBehaviour
 	public void PressedRefreshMatches()
 	{
 		this.RefreshMatches();
+	}
+
+	/// <summary>
+	/// Empties the game browser and asks for the matches again; they come back through ListMatches
+	/// (matchmaker), ListIndividualMatchSteam (a Steam lobby at a time) or
+	/// ListIndividualMatchConsole (a console lobby at a time).
+	/// </summary>
+	public void RefreshMatches()
+	{
+		this.ClearMatchListings();
+		this.gameBrowserMessage.text = string.Empty;
+		base.StartCoroutine(this.SetGameListingScrolling(true));
+		this.gc.networkManagerExtra.ListMatches();
+	}
+
+	/// <summary>
+	/// The matchmaker's list. A match hosted by this game is named "game^host^version^password^"
+	/// (see PressedStartHostMatch2); others are left out, as Steam lobbies without a version are.
+	/// </summary>
+	public void ListMatches(List<MatchInfoSnapshot> matches)
+	{
+		// A list that comes back after the browser closed is dropped.
+		if (!this.multiplayerJoin.activeSelf)
+		{
+			return;
+		}
+		this.ClearMatchListings();
+		foreach (MatchInfoSnapshot match in matches)
+		{
+			string[] nameParts = match.name.Split('^');
+			if (nameParts.Length < 4 || nameParts[2] == string.Empty)
+			{
+				continue;
+			}
+			MenuButtonHelper menuButtonHelper = this.AddMatchListing(this.matchesGo.Count, nameParts[0], nameParts[1], nameParts[2], nameParts[3], match.currentSize, match.maxSize, string.Empty, new List<string>());
+			menuButtonHelper.myMatch = match;
+		}
+		if (this.matchesGo.Count == 0)
+		{
+			this.gameBrowserMessage.text = this.gc.nameDB.GetName("NoGamesFound", "Interface");
+		}
+		else
+		{
+			this.gameBrowserMessage.text = string.Empty;
+		}
+		this.PlaceMatchListings();
+	}
+
+	public void ListMatchesFailed(string failReason)
+	{
+		if (!this.multiplayerJoin.activeSelf)
+		{
+			return;
+		}
+		this.ClearMatchListings();
+		this.gameBrowserMessage.text = this.gc.nameDB.GetName("NoGamesFound", "Interface");
+		this.PlaceMatchListings();
+	}
+
+	/// <summary>
+	/// A Steam lobby whose data has come (NetworkManagerExtra.OnGetLobbyInfo); matchNum is its place
+	/// in the lobbies found. The keys are the ones NetworkManagerExtra.CreatedLobby sets.
+	/// </summary>
+	public void ListIndividualMatchSteam(CSteamID myLobby, int matchNum)
+	{
+		if (!this.multiplayerJoin.activeSelf)
+		{
+			return;
+		}
+		List<string> mutators = new List<string>();
+		mutators.Add(SteamMatchmaking.GetLobbyData(myLobby, "mutator1"));
+		mutators.Add(SteamMatchmaking.GetLobbyData(myLobby, "mutator2"));
+		mutators.Add(SteamMatchmaking.GetLobbyData(myLobby, "mutator3"));
+		MenuButtonHelper menuButtonHelper = this.AddMatchListing(matchNum, SteamMatchmaking.GetLobbyData(myLobby, "name"), SteamMatchmaking.GetLobbyData(myLobby, "hostName"), SteamMatchmaking.GetLobbyData(myLobby, "version"), SteamMatchmaking.GetLobbyData(myLobby, "password"), this.LobbyNumber(SteamMatchmaking.GetLobbyData(myLobby, "curPlayers")), this.LobbyNumber(SteamMatchmaking.GetLobbyData(myLobby, "maxPlayers")), SteamMatchmaking.GetLobbyData(myLobby, "levelName"), mutators);
+		menuButtonHelper.myMatchSteam = myLobby;
+		this.PlaceMatchListings();
+	}
+
+	/// <summary>
+	/// A console lobby found by ConsoleFunctions.RequestLobbyList, by its number there; the same keys
+	/// as a Steam lobby.
+	/// </summary>
+	public void ListIndividualMatchConsole(int lobbyNum)
+	{
+		if (!this.multiplayerJoin.activeSelf)
+		{
+			return;
+		}
+		ConsoleFunctions consoleFunctions = this.gc.consoleFunctions;
+		List<string> mutators = new List<string>();
+		mutators.Add(consoleFunctions.GetLobbyData(lobbyNum, "mutator1"));
+		mutators.Add(consoleFunctions.GetLobbyData(lobbyNum, "mutator2"));
+		mutators.Add(consoleFunctions.GetLobbyData(lobbyNum, "mutator3"));
+		MenuButtonHelper menuButtonHelper = this.AddMatchListing(lobbyNum, consoleFunctions.GetLobbyData(lobbyNum, "name"), consoleFunctions.GetLobbyData(lobbyNum, "hostName"), consoleFunctions.GetLobbyData(lobbyNum, "version"), consoleFunctions.GetLobbyData(lobbyNum, "password"), this.LobbyNumber(consoleFunctions.GetLobbyData(lobbyNum, "curPlayers")), this.LobbyNumber(consoleFunctions.GetLobbyData(lobbyNum, "maxPlayers")), consoleFunctions.GetLobbyData(lobbyNum, "levelName"), mutators);
+		menuButtonHelper.myMatchConsole = lobbyNum;
+		this.PlaceMatchListings();
+	}
+
+	private int LobbyNumber(string lobbyValue)
+	{
+		int num = 0;
+		int.TryParse(lobbyValue, out num);
+		return num;
+	}
+
+	/// <summary>
+	/// Makes a listing from gameListingPrefab in the browser. The listing's children show the match
+	/// under the filter headings' names: GameName, HostName, NumPlayers ("1/4"), LevelName,
+	/// Mutators and VersionNum texts, and PasswordProtected, shown when the match has a password.
+	/// Its MenuButtonHelper keeps what the filters sort by and joins the match when pressed.
+	/// </summary>
+	private MenuButtonHelper AddMatchListing(int matchNum, string matchName, string hostName, string matchVersion, string matchPassword, int curPlayers, int maxPlayers, string levelName, List<string> mutators)
+	{
+		GameObject listing = UnityEngine.Object.Instantiate<GameObject>(this.gameListingPrefab, this.gameBrowserContent.transform);
+		// The name SelectDown and SelectUp know browser rows by.
+		listing.name = "GameListing" + matchNum;
+		if (matchPassword == null)
+		{
+			matchPassword = string.Empty;
+		}
+		string mutatorsText = string.Empty;
+		int numMutators = 0;
+		foreach (string mutator in mutators)
+		{
+			if (mutator == null || mutator == string.Empty)
+			{
+				continue;
+			}
+			if (numMutators > 0)
+			{
+				mutatorsText += ", ";
+			}
+			mutatorsText += this.gc.nameDB.GetName(mutator, "Unlock");
+			numMutators++;
+		}
+		MenuButtonHelper component = listing.GetComponent<MenuButtonHelper>();
+		component.matchName = matchName;
+		component.hostName = hostName;
+		component.matchVersion = matchVersion;
+		component.matchPassword = matchPassword;
+		component.numPlayers = curPlayers;
+		component.levelName = levelName;
+		component.numMutators = numMutators;
+		this.SetMatchListingText(listing, "GameName", matchName);
+		this.SetMatchListingText(listing, "HostName", hostName);
+		this.SetMatchListingText(listing, "NumPlayers", curPlayers + "/" + maxPlayers);
+		this.SetMatchListingText(listing, "LevelName", levelName);
+		this.SetMatchListingText(listing, "Mutators", mutatorsText);
+		this.SetMatchListingText(listing, "VersionNum", matchVersion);
+		listing.transform.Find("PasswordProtected").gameObject.SetActive(matchPassword != string.Empty);
+		this.matchesGo.Add(listing);
+		this.matchHelpers.Add(component);
+		return component;
+	}
+
+	private void SetMatchListingText(GameObject listing, string textName, string myText)
+	{
+		Text component = listing.transform.Find(textName).GetComponent<Text>();
+		component.text = myText;
+		if (this.gc.changeFont)
+		{
+			this.gc.SetFont(component);
+		}
+	}
+
+	/// <summary>
+	/// Puts the listings in the current filter's order as a newly chosen filter orders them (see
+	/// FilterMatches: ascending, most first for players, level and mutators), one row of 60 under
+	/// the other.
+	/// </summary>
+	private void PlaceMatchListings()
+	{
+		if (this.multFilter != "None" && this.multFilter != string.Empty && this.multFilter != null)
+		{
+			this.matchHelpers.Sort();
+			if (this.multFilter == "NumPlayers" || this.multFilter == "LevelName" || this.multFilter == "Mutators")
+			{
+				this.matchHelpers.Reverse();
+			}
+		}
+		int num = 0;
+		foreach (MenuButtonHelper menuButtonHelper in this.matchHelpers)
+		{
+			menuButtonHelper.transform.localPosition = new Vector2(-20f, (float)(num * -60 + this.matchListingYOffset));
+			num++;
+		}
+		base.StartCoroutine(this.SetGameListingScrolling(false));
+	}
+
+	private void ClearMatchListings()
+	{
+		foreach (GameObject listing in this.matchesGo)
+		{
+			if (this.curSelected != null && this.curSelected.gameObject == listing)
+			{
+				this.curSelected = this.multiplayerJoinContent.transform.Find("RefreshGamesButton").GetComponent<Selectable>();
+			}
+			UnityEngine.Object.Destroy(listing);
+		}
+		this.matchesGo.Clear();
+		this.matchHelpers.Clear();
+	}
+
+	/// <summary>
+	/// Fits the browser's content to its rows (60 each) and makes its scrollbar the one the mouse
+	/// wheel and SelectDown move (5 rows show at once); toTop puts it back at the top. It waits a
+	/// frame so that listings made or removed this frame have taken their places.
+	/// </summary>
+	public IEnumerator SetGameListingScrolling(bool toTop)
+	{
+		yield return null;
+		this.gameBrowserContent.GetComponent<RectTransform>().sizeDelta = new Vector2(0f, (float)this.matchHelpers.Count * 60f);
+		if (this.multiplayerJoin.activeSelf)
+		{
+			this.curScrollBar = this.gameBrowser.transform.Find("Scrollbar").GetComponent<Scrollbar>();
+			if (toTop)
+			{
+				this.curScrollBar.value = 1f;
+			}
+		}
+		yield break;
 	}
 
 	public void SetRegionText()
@@ -714,7 +935,7 @@ public partial class MenuGUI : MonoBehaviour
 
 	public void PressedIncreaseRegion()
 	{
-		this.gc.audioHandler.PlayMust(this.gc.playerAgent, "MenuChangeOption", false, false);
+		this.gc.audioHandler.PlayMust(this.gc.playerAgent, "MenuChangeOption");
 		if (this.gc.freeVersion)
 		{
 			if (this.matchRegion == "ClosestRegion")
@@ -753,7 +974,7 @@ public partial class MenuGUI : MonoBehaviour
 
 	public void PressedDecreaseRegion()
 	{
-		this.gc.audioHandler.PlayMust(this.gc.playerAgent, "MenuChangeOption", false, false);
+		this.gc.audioHandler.PlayMust(this.gc.playerAgent, "MenuChangeOption");
 		if (this.gc.freeVersion)
 		{
 			if (this.matchRegion == "ClosestRegion")
@@ -855,7 +1076,7 @@ public partial class MenuGUI : MonoBehaviour
 
 	public void PressedIncreaseFilter()
 	{
-		this.gc.audioHandler.PlayMust(this.gc.playerAgent, "MenuChangeOption", false, false);
+		this.gc.audioHandler.PlayMust(this.gc.playerAgent, "MenuChangeOption");
 		this.prevMultFilter = this.multFilter;
 		this.justFilteredReverse = false;
 		if (this.multFilter == "None" || this.multFilter == string.Empty || this.multFilter == null)
@@ -895,7 +1116,7 @@ public partial class MenuGUI : MonoBehaviour
 
 	public void PressedDecreaseFilter()
 	{
-		this.gc.audioHandler.PlayMust(this.gc.playerAgent, "MenuChangeOption", false, false);
+		this.gc.audioHandler.PlayMust(this.gc.playerAgent, "MenuChangeOption");
 		this.prevMultFilter = this.multFilter;
 		this.justFilteredReverse = false;
 		if (this.multFilter == "None" || this.multFilter == string.Empty || this.multFilter == null)

@@ -135,4 +135,14 @@ public class Mine : ObjectReal {
 			}
 		}
 	}
+
+	public bool NetworksetOff {
+		get {
+			return setOff;
+		}
+		[param: System.Runtime.InteropServices.In]
+		set {
+			SetSyncVar(value, ref setOff, 1048576u);
+		}
+	}
 }

@@ -579,6 +579,13 @@ public class MineCart : ObjectReal
         }
     }
 
+    [SyncVar]
+    public Vector3 originalPosition;
+
+    public Vector3 pathingHelperOriginalPos;
+
+    public Vector3 dangerHelperOriginalPos;
+
     private string movementDirection;
 
     public bool agentsCanMove;

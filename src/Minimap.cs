@@ -32,6 +32,9 @@ public partial class Minimap : MonoBehaviour
 	public bool isMinimapBig;
 
 	private Texture2D texture;
+	private Color waterColor;
+	private Color windowColor;
+	private Vector3 originalPosition;
 	public Canvas canvas;
 	public CanvasGroup canvasGroup;
 

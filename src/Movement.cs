@@ -30,6 +30,7 @@ public partial class Movement : MonoBehaviour
     private string tagDangerDetector = "DangerDetector";
     public bool isAgent;
     public static List<int> recentlySpilledAngles = new List<int>();
+    public Vector2 prevPosition;
     public bool knockBackBumpedRecently;
     private bool continueBumping;
     private Coroutine knockBackBumpWait2Coroutine;

@@ -68,6 +68,8 @@ public class Noise : PlayfieldObject
 
 	public PlayfieldObject playfieldObject;
 
+	public Vector3 playfieldObjectPos;
+
 	public Agent searchAgentSource;
 
 	public bool dontAttract;
@@ -87,6 +89,8 @@ public class Noise : PlayfieldObject
 	public Item item;
 
 	public Noise outsideWindowNoise;
+
+	public Vector3 outsideWindowNoisePos;
 
 	public bool stopInvoke;
 

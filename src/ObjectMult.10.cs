@@ -110,6 +110,119 @@ public partial class ObjectMult : NetworkBehaviour
         }
     }
 
+    /// <summary>
+    /// Passes on a quest accepted on the quest sheet (already added locally): a client tells the
+    /// host, the host tells the clients.
+    /// </summary>
+    public void AcceptQuest()
+    {
+        if (gc.multiplayerMode)
+        {
+            if (gc.serverPlayer)
+            {
+                CallRpcAcceptQuest();
+            }
+            else
+            {
+                CallCmdAcceptQuest();
+            }
+        }
+    }
+
+    /// <summary>
+    /// A client hands in a completed quest through the host.
+    /// </summary>
+    public void CompleteQuest()
+    {
+        CallCmdCompleteQuest();
+    }
+
+    [Command] //Client
+    public void CmdAcceptQuest()
+    {
+        Quest quest = FindQuestWithAgent("NotAccepted");
+        if (quest != null)
+        {
+            gc.quests.AddQuest(agent, quest);
+            CallRpcAcceptQuest();
+        }
+    }
+
+    [Command] //Client
+    public void CmdCompleteQuest()
+    {
+        Quest quest = FindQuestWithAgent("Completed");
+        if (quest != null)
+        {
+            gc.quests.CompleteQuest(agent, quest);
+        }
+    }
+
+    [ClientRpc] //Server
+    public void RpcAcceptQuest() //Called by server
+    {
+        if (!gc.serverPlayer)
+        {
+            Quest quest = FindQuestWithAgent("NotAccepted");
+            if (quest != null)
+            {
+                gc.quests.AddQuest(agent, quest);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The quest in the given status that this agent deals with: the one whose giver or ender it
+    /// is talking to, else the first offered by a giver.
+    /// </summary>
+    private Quest FindQuestWithAgent(string questStatus)
+    {
+        Quest found = null;
+        for (int i = 0; i < gc.quests.unchangingQuestList.Count; i++)
+        {
+            Quest quest = gc.quests.unchangingQuestList[i];
+            if (quest.questStatus != questStatus || (quest.questGiver == null && quest.questEnder == null))
+            {
+                continue;
+            }
+            if ((quest.questGiver != null && quest.questGiver.interactingAgent == agent) || (quest.questEnder != null && quest.questEnder.interactingAgent == agent))
+            {
+                return quest;
+            }
+            if (found == null && (questStatus == "NotAccepted" || quest.player == agent))
+            {
+                found = quest;
+            }
+        }
+        return found;
+    }
+
+    /// <summary>
+    /// On a client, before a quest target's own marker goes: a killed or destroyed holder leaves
+    /// the quest item behind, which gets the marker.
+    /// </summary>
+    public void CheckForQuestMarkerTransition(Quest myQuest)
+    {
+        if (myQuest == null)
+        {
+            return;
+        }
+        if ((myQuest.questType == "KillAndRetrieve" || myQuest.questType == "DestroyAndRetrieve") && myQuest.triggerPoint == 0)
+        {
+            myQuest.triggerPoint = 1;
+            gc.quests.StartCoroutine(gc.quests.MarkDroppedQuestItem(myQuest));
+        }
+    }
+
+    [TargetRpc] //Server
+    public void TargetGotAllQuests(NetworkConnection targetConnection)
+    {
+        if (!gc.serverPlayer)
+        {
+            gotAllQuests = true;
+        }
+    }
+
     [ClientRpc] //Server
     public void RpcCreateBigQuestMarker(NetworkInstanceId myPlayerID, string questMarkerType) //Called by server
     {
@@ -1639,5 +1752,65 @@ public partial class ObjectMult : NetworkBehaviour
 			return;
 		}
 		((ObjectMult)obj).TargetCheckIfOnHomeBaseCharacterSelect(ClientScene.readyConnection);
+	}
+
+	private static int kTargetRpcTargetGotAllQuests;
+	private static int kRpcRpcAcceptQuest;
+	private static int kCmdCmdCompleteQuest;
+	private static int kCmdCmdAcceptQuest;
+
+	public void CallCmdAcceptQuest()
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("Command function CmdAcceptQuest called on server.");
+			return;
+		}
+		if (isServer)
+		{
+			CmdAcceptQuest();
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)5);
+		networkWriter.WritePackedUInt32((uint)kCmdCmdAcceptQuest);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendCommandInternal(networkWriter, 0, "CmdAcceptQuest");
+	}
+
+	public void CallCmdCompleteQuest()
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("Command function CmdCompleteQuest called on server.");
+			return;
+		}
+		if (isServer)
+		{
+			CmdCompleteQuest();
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)5);
+		networkWriter.WritePackedUInt32((uint)kCmdCmdCompleteQuest);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendCommandInternal(networkWriter, 0, "CmdCompleteQuest");
+	}
+
+	public void CallRpcAcceptQuest()
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcAcceptQuest called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcAcceptQuest);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendRPCInternal(networkWriter, 0, "RpcAcceptQuest");
 	}
 }

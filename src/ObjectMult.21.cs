@@ -518,7 +518,7 @@ public partial class ObjectMult : NetworkBehaviour
 	/// <summary>
 	/// Sends the walls destroyed during this frame in one batch rather than one message per wall.
 	/// </summary>
-	public IEnumerator RetrieveLoadLevelStuff()
+	public IEnumerator DestroyWallsEndOfFrame()
 	{
 		// Waits a frame and then until its end, so walls destroyed later in the same frame are
 		// collected into this batch too.
@@ -551,6 +551,7 @@ public partial class ObjectMult : NetworkBehaviour
 		yield break;
 	}
 
+#if false // a repeat of ChangeLakeColorClientWait (ObjectMult.9.cs), which is the copy that is built
 	/// <summary>
 	/// Lake colours can only be applied once the level has loaded; when not set at start, one extra
 	/// frame is waited before applying.
@@ -568,8 +569,9 @@ public partial class ObjectMult : NetworkBehaviour
 		this.ChangeLakeColorClient(changedLakeColorArray, lakeColor);
 		yield break;
 	}
+#endif
 
-	public IEnumerator ChangeLakeColorClientWait2(Color[] changedLakeColorArray, byte[] changedLakeColorByteArray, bool setAtStart)
+	public IEnumerator ChangeLakeColorClientWait2(Vector2[] changedLakeColorArray, byte[] changedLakeColorByteArray, bool setAtStart)
 	{
 		while (!this.gc.loadComplete)
 		{
@@ -584,10 +586,58 @@ public partial class ObjectMult : NetworkBehaviour
 	}
 
 	/// <summary>
+	/// Server side: sends a joining client the state of the level as it is now. The game state is 1
+	/// when everyone is dead, 2 when the level is finished, 3 when only the floor is complete and 4
+	/// during the ending, as RetrieveGameState reads it; 0 otherwise.
+	/// </summary>
+	public void RetrieveLoadLevelStuff(NetworkConnection conn)
+	{
+		int gameState = 0;
+		ObjectMult hostObjectMult = this.gc.playerAgent.objectMult;
+		if (this.gc.ending.endingState != 0)
+		{
+			gameState = 4;
+		}
+		else if (hostObjectMult.allDead)
+		{
+			gameState = 1;
+		}
+		else if (hostObjectMult.finishedLevelAll)
+		{
+			gameState = 2;
+		}
+		else if (this.gc.quests.floorComplete)
+		{
+			gameState = 3;
+		}
+		TileInfo tileInfo = this.gc.tileInfo;
+		this.CallTargetRetrieveLoadLevelStuff(conn, gameState, tileInfo.destroyedWalls.ToArray(), tileInfo.lakeTiles.ToArray(), tileInfo.lakeLightLocations.ToArray(), tileInfo.changedLakeColorTiles.ToArray(), tileInfo.changedLakeColor.ToArray(), tileInfo.waterTiles.ToArray(), tileInfo.oilTiles.ToArray(), tileInfo.oozeTiles.ToArray(), tileInfo.doorPositions.ToArray(), tileInfo.windowPositionsNS.ToArray(), tileInfo.windowPositionsEW.ToArray(), tileInfo.simpleObjects.ToArray(), tileInfo.simpleObjectPositions.ToArray(), tileInfo.lightsOffList.ToArray(), this.gc.challenges.ToArray(), this.gc.sessionData.charactersExceed);
+	}
+
+	[Command]
+	public void CmdRetrieveLoadLevelStuff()
+	{
+		Debug.Log("CmdRetrieveLoadLevelStuff: " + this.agent + " - " + this.agent.playerUniqueID);
+		this.RetrieveLoadLevelStuff(base.connectionToClient);
+	}
+
+	[TargetRpc]
+	public void TargetRetrieveLoadLevelStuff(NetworkConnection targetConnection, int gameState, Vector2[] destroyedWallArray, Vector2[] lakeArray, Vector2[] lakeLightArray, Vector2[] changedLakeColorArray, byte[] changedLakeColorByteArray, Vector2[] waterArray, Vector2[] oilArray, Vector2[] oozeArray, Vector2[] doorPositionsArray, Vector2[] windowPositionsNSArray, Vector2[] windowPositionsEWArray, string[] simpleObjectArray, Vector2[] simpleObjectPositionArray, int[] lightsOffArray, string[] challengesArray, bool charactersExceed)
+	{
+		Debug.Log("TargetRetrieveLoadLevelStuff - " + gameState);
+		// The host already holds this state; only a joining client rebuilds from it.
+		if (this.gc.serverPlayer)
+		{
+			return;
+		}
+		base.StartCoroutine(this.RetrieveLoadLevelStuff2(gameState, destroyedWallArray, lakeArray, lakeLightArray, changedLakeColorArray, changedLakeColorByteArray, waterArray, oilArray, oozeArray, doorPositionsArray, windowPositionsNSArray, windowPositionsEWArray, simpleObjectArray, simpleObjectPositionArray, lightsOffArray, challengesArray, charactersExceed));
+	}
+
+	/// <summary>
 	/// Rebuilds a late joiner's level from server-sent arrays; nothing is applied until the level
 	/// setup reports readyForSetupMore2.
 	/// </summary>
-	public IEnumerator RetrieveLoadLevelStuff2(int gameState, Vector2[] destroyedWallArray, Vector2[] lakeArray, Vector2[] lakeLightArray, Color[] changedLakeColorArray, byte[] changedLakeColorByteArray, Vector2[] waterArray, Vector2[] oilArray, Vector2[] oozeArray, Vector2[] doorPositionsArray, Vector2[] windowPositionsNSArray, Vector2[] windowPositionsEWArray, string[] simpleObjectArray, Vector2[] simpleObjectPositionArray, int[] lightsOffArray, string[] challengesArray, bool charactersExceed)
+	public IEnumerator RetrieveLoadLevelStuff2(int gameState, Vector2[] destroyedWallArray, Vector2[] lakeArray, Vector2[] lakeLightArray, Vector2[] changedLakeColorArray, byte[] changedLakeColorByteArray, Vector2[] waterArray, Vector2[] oilArray, Vector2[] oozeArray, Vector2[] doorPositionsArray, Vector2[] windowPositionsNSArray, Vector2[] windowPositionsEWArray, string[] simpleObjectArray, Vector2[] simpleObjectPositionArray, int[] lightsOffArray, string[] challengesArray, bool charactersExceed)
 	{
 		Debug.Log("RetrieveLoadLevelStuff2 - " + gameState + " - " + this.gc.loadLevel.readyForSetupMore2);
 		while (!this.gc.loadLevel.readyForSetupMore2)
@@ -595,10 +645,10 @@ public partial class ObjectMult : NetworkBehaviour
 			yield return null;
 		}
 		Debug.Log("RetrieveLoadLevelStuff2 - " + gameState + " - " + destroyedWallArray.Length);
-		// Marks the game state as received before running RetrieveGameState2, which is started
+		// Marks the game state as received before running RetrieveGameState, which is started
 		// here and runs alongside the rest of the rebuild.
 		this.gotGameState = true;
-		base.StartCoroutine(this.RetrieveGameState2(gameState));
+		base.StartCoroutine(this.RetrieveGameState(gameState));
 		for (int j = 0; j < destroyedWallArray.Length; j++)
 		{
 			this.gc.tileInfo.DestroyWallTileAtPosition(destroyedWallArray[j].x, destroyedWallArray[j].y, Vector3.zero, false, null, false);
@@ -785,5 +835,28 @@ public partial class ObjectMult : NetworkBehaviour
 			}
 		}
 		yield break;
+	}
+
+	private static int kTargetRpcTargetRetrieveLoadLevelStuff;
+	private static int kCmdCmdRetrieveLoadLevelStuff;
+
+	public void CallCmdRetrieveLoadLevelStuff()
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("Command function CmdRetrieveLoadLevelStuff called on server.");
+			return;
+		}
+		if (isServer)
+		{
+			CmdRetrieveLoadLevelStuff();
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)5);
+		networkWriter.WritePackedUInt32((uint)kCmdCmdRetrieveLoadLevelStuff);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		SendCommandInternal(networkWriter, 0, "CmdRetrieveLoadLevelStuff");
 	}
 }

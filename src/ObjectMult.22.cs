@@ -8,6 +8,11 @@ using Debug = UnityEngine.Debug;
 
 public partial class ObjectMult : NetworkBehaviour
 {
+    private IEnumerator PlayerReadyWait()
+    {
+        return new ReappearWhenLoaded { owner = this };
+    }
+
     /// <summary>
     /// Hand-written coroutine that polls once per frame until the early load flag is set, then
     /// makes the owner's agent visible again and marks it ready to enter the level.
@@ -92,6 +97,11 @@ public partial class ObjectMult : NetworkBehaviour
         internal bool disposed;
 
         internal int state;
+    }
+
+    private IEnumerator AllDead2(bool suicided)
+    {
+        return new AllDeadWhenLoaded { owner = this, suicided = suicided };
     }
 
     /// <summary>
@@ -197,6 +207,11 @@ public partial class ObjectMult : NetworkBehaviour
         internal bool disposed;
 
         internal int state;
+    }
+
+    private IEnumerator FinishLevelAll2()
+    {
+        return new qi { dtl = this };
     }
 
     private sealed partial class qi : IEnumerator, IDisposable, IEnumerator<object>
@@ -308,5 +323,13 @@ public partial class ObjectMult : NetworkBehaviour
         {
             throw new NotSupportedException();
         }
+
+        internal ObjectMult dtl;
+
+        internal object dtm;
+
+        internal bool dtn;
+
+        internal int dto;
     }
 }

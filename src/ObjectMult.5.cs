@@ -946,4 +946,33 @@ public partial class ObjectMult : NetworkBehaviour
 		}
 		((ObjectMult)obj).RpcSpawnExplosion(reader.ReadNetworkId(), reader.ReadVector2(), (byte)reader.ReadPackedUInt32(), reader.ReadBoolean(), (int)reader.ReadPackedUInt32(), reader.ReadBoolean(), reader.ReadBoolean());
 	}
+
+	private static int kRpcRpcSubtractFromItemCount;
+
+	public void CallRpcSubtractFromItemCount(string itemName, int amount)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcSubtractFromItemCount called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcSubtractFromItemCount);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(itemName);
+		networkWriter.WritePackedUInt32((uint)amount);
+		SendRPCInternal(networkWriter, 0, "RpcSubtractFromItemCount");
+	}
+
+	protected static void InvokeRpcRpcSubtractFromItemCount(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcSubtractFromItemCount called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcSubtractFromItemCount(reader.ReadString(), (int)reader.ReadPackedUInt32());
+	}
 }

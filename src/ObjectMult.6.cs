@@ -1399,4 +1399,32 @@ public partial class ObjectMult : NetworkBehaviour
 		}
 		((ObjectMult)obj).RpcUnequipArmorHead();
 	}
+
+	private static int kRpcRpcIdentifySyringe;
+
+	public void CallRpcIdentifySyringe(string myEffect)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcIdentifySyringe called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcIdentifySyringe);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(myEffect);
+		SendRPCInternal(networkWriter, 0, "RpcIdentifySyringe");
+	}
+
+	protected static void InvokeRpcRpcIdentifySyringe(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcIdentifySyringe called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcIdentifySyringe(reader.ReadString());
+	}
 }

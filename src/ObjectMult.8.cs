@@ -731,4 +731,32 @@ public partial class ObjectMult : NetworkBehaviour
 		}
 		((ObjectMult)obj).RpcSpillOoze(reader.ReadVector2());
 	}
+
+	private static int kRpcRpcAgentSpillOil;
+
+	public void CallRpcAgentSpillOil(Vector2 pos)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError("RPC Function RpcAgentSpillOil called on client.");
+			return;
+		}
+		NetworkWriter networkWriter = new NetworkWriter();
+		networkWriter.Write((short)0);
+		networkWriter.Write((short)2);
+		networkWriter.WritePackedUInt32((uint)kRpcRpcAgentSpillOil);
+		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+		networkWriter.Write(pos);
+		SendRPCInternal(networkWriter, 0, "RpcAgentSpillOil");
+	}
+
+	protected static void InvokeRpcRpcAgentSpillOil(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("RPC RpcAgentSpillOil called on server.");
+			return;
+		}
+		((ObjectMult)obj).RpcAgentSpillOil(reader.ReadVector2());
+	}
 }

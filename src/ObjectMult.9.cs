@@ -938,6 +938,34 @@ public partial class ObjectMult : NetworkBehaviour
 		gc.tileInfo.tilemapFloors4.Build();
 	}
 
+	// Applies a whole level's lake colours at once. Each byte pairs with the tile at the same index
+	// and holds the colour class Water records: 0 clean water, 1 a coloured lake, 2 green (poisoned).
+	// The tiles are grouped by class and each group goes through ChangeLakeColorClient.
+	public void ChangeLakeColorClient2(Vector2[] lakeArray, byte[] lakeArrayByte)
+	{
+		List<Vector2> cleanTiles = new List<Vector2>();
+		List<Vector2> coloredTiles = new List<Vector2>();
+		List<Vector2> greenTiles = new List<Vector2>();
+		for (int i = 0; i < lakeArray.Length && i < lakeArrayByte.Length; i++)
+		{
+			if (lakeArrayByte[i] == 0)
+			{
+				cleanTiles.Add(lakeArray[i]);
+			}
+			else if (lakeArrayByte[i] == 1)
+			{
+				coloredTiles.Add(lakeArray[i]);
+			}
+			else if (lakeArrayByte[i] == 2)
+			{
+				greenTiles.Add(lakeArray[i]);
+			}
+		}
+		ChangeLakeColorClient(cleanTiles.ToArray(), "Clean");
+		ChangeLakeColorClient(coloredTiles.ToArray(), "Colored");
+		ChangeLakeColorClient(greenTiles.ToArray(), "Green");
+	}
+
 	public void ChangeLakeColor2()
 	{
 		if (gc.multiplayerMode)

@@ -142,6 +142,8 @@ public partial class ObjectMult : NetworkBehaviour {
 	
 	private bool destroyingWallsEndOfFrame;
 	private bool destroyingWallsBurntDown;
+	private List<Vector2> destroyingWallsPos = new List<Vector2>();
+	private List<Vector2> destroyingWallsObjectPos = new List<Vector2>();
 	
 	private bool gotGameState;
 	
@@ -640,6 +642,24 @@ public partial class ObjectMult : NetworkBehaviour {
 
 	static ObjectMult()
 	{
+		kRpcRpcAgentSpillOil = -617726592;
+		NetworkBehaviour.RegisterRpcDelegate(typeof(ObjectMult), kRpcRpcAgentSpillOil, new NetworkBehaviour.CmdDelegate(InvokeRpcRpcAgentSpillOil));
+		kRpcRpcSubtractFromItemCount = 2040998837;
+		NetworkBehaviour.RegisterRpcDelegate(typeof(ObjectMult), kRpcRpcSubtractFromItemCount, new NetworkBehaviour.CmdDelegate(InvokeRpcRpcSubtractFromItemCount));
+		kCmdCmdAcceptQuest = 1634861996;
+		NetworkBehaviour.RegisterCommandDelegate(typeof(ObjectMult), kCmdCmdAcceptQuest, new NetworkBehaviour.CmdDelegate(InvokeCmdCmdAcceptQuest));
+		kCmdCmdCompleteQuest = 469687921;
+		NetworkBehaviour.RegisterCommandDelegate(typeof(ObjectMult), kCmdCmdCompleteQuest, new NetworkBehaviour.CmdDelegate(InvokeCmdCmdCompleteQuest));
+		kCmdCmdRetrieveLoadLevelStuff = 247086210;
+		NetworkBehaviour.RegisterCommandDelegate(typeof(ObjectMult), kCmdCmdRetrieveLoadLevelStuff, new NetworkBehaviour.CmdDelegate(InvokeCmdCmdRetrieveLoadLevelStuff));
+		kRpcRpcAcceptQuest = 804673149;
+		NetworkBehaviour.RegisterRpcDelegate(typeof(ObjectMult), kRpcRpcAcceptQuest, new NetworkBehaviour.CmdDelegate(InvokeRpcRpcAcceptQuest));
+		kRpcRpcIdentifySyringe = -337558158;
+		NetworkBehaviour.RegisterRpcDelegate(typeof(ObjectMult), kRpcRpcIdentifySyringe, new NetworkBehaviour.CmdDelegate(InvokeRpcRpcIdentifySyringe));
+		kTargetRpcTargetGotAllQuests = -1253811739;
+		NetworkBehaviour.RegisterRpcDelegate(typeof(ObjectMult), kTargetRpcTargetGotAllQuests, new NetworkBehaviour.CmdDelegate(InvokeRpcTargetGotAllQuests));
+		kTargetRpcTargetRetrieveLoadLevelStuff = -392358325;
+		NetworkBehaviour.RegisterRpcDelegate(typeof(ObjectMult), kTargetRpcTargetRetrieveLoadLevelStuff, new NetworkBehaviour.CmdDelegate(InvokeRpcTargetRetrieveLoadLevelStuff));
 		kCmdCmdAddBigQuestPoints = -1155426682;
 		NetworkBehaviour.RegisterCommandDelegate(typeof(ObjectMult), kCmdCmdAddBigQuestPoints, new NetworkBehaviour.CmdDelegate(InvokeCmdCmdAddBigQuestPoints));
 		kCmdCmdAddItem = -1465259518;

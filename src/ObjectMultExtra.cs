@@ -423,6 +423,19 @@ public class ObjectMultExtra : NetworkBehaviour {
 		}
 	}
 
+	public int NetworksittingDir
+	{
+		get
+		{
+			return this.sittingDir;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<int>(value, ref this.sittingDir, 131072U);
+		}
+	}
+
 	public string NetworkstartingHeadPiece
 	{
 		get

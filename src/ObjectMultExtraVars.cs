@@ -76,6 +76,32 @@ public class ObjectMultExtraVars : NetworkBehaviour
 		}
 	}
 
+	public int NetworkbigQuestObjectCount
+	{
+		get
+		{
+			return this.bigQuestObjectCount;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<int>(value, ref this.bigQuestObjectCount, 4U);
+		}
+	}
+
+	public int NetworkbigQuestObjectCountTotal
+	{
+		get
+		{
+			return this.bigQuestObjectCountTotal;
+		}
+		[param: In]
+		set
+		{
+			base.SetSyncVar<int>(value, ref this.bigQuestObjectCountTotal, 8U);
+		}
+	}
+
 	public string NetworkbigQuestTarget2
 	{
 		get

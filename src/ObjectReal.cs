@@ -1595,21 +1595,21 @@ public class ObjectReal : PlayfieldObject
 		int x;
 		int y;
 		this.gc.tileInfo.tilemapWalls.GetTileAtPosition(new Vector2(base.transform.position.x, base.transform.position.y), out x, out y);
-		if (this.gc.tileInfo.tileArray[x, y + 1].wallMaterial != TileInfo.TileMaterial.Null && (myDir == string.Empty || myDir == "S"))
+		if (this.gc.tileInfo.tileArray[x, y + 1].wallMaterial != wallMaterialType.Null && (myDir == string.Empty || myDir == "S"))
 		{
 			base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y + this.shiftAmountN, base.transform.position.z);
 		}
 		// The south amount is subtracted, so with the default -0.16 a wall below moves the object
 		// up by 0.16.
-		if (this.gc.tileInfo.tileArray[x, y - 1].wallMaterial != TileInfo.TileMaterial.Null && (myDir == string.Empty || myDir == "N"))
+		if (this.gc.tileInfo.tileArray[x, y - 1].wallMaterial != wallMaterialType.Null && (myDir == string.Empty || myDir == "N"))
 		{
 			base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y - this.shiftAmountS, base.transform.position.z);
 		}
-		if (this.gc.tileInfo.tileArray[x - 1, y].wallMaterial != TileInfo.TileMaterial.Null && (myDir == string.Empty || myDir == "E"))
+		if (this.gc.tileInfo.tileArray[x - 1, y].wallMaterial != wallMaterialType.Null && (myDir == string.Empty || myDir == "E"))
 		{
 			base.transform.position = new Vector3(base.transform.position.x - this.shiftAmountEW, base.transform.position.y, base.transform.position.z);
 		}
-		if (this.gc.tileInfo.tileArray[x + 1, y].wallMaterial != TileInfo.TileMaterial.Null && (myDir == string.Empty || myDir == "W"))
+		if (this.gc.tileInfo.tileArray[x + 1, y].wallMaterial != wallMaterialType.Null && (myDir == string.Empty || myDir == "W"))
 		{
 			base.transform.position = new Vector3(base.transform.position.x + this.shiftAmountEW, base.transform.position.y, base.transform.position.z);
 		}
@@ -1637,19 +1637,19 @@ public class ObjectReal : PlayfieldObject
 		int x;
 		int y;
 		this.gc.tileInfo.tilemapWalls.GetTileAtPosition(new Vector2(base.transform.position.x, base.transform.position.y), out x, out y);
-		if (this.gc.tileInfo.tileArray[x, y + 1].wallMaterial != TileInfo.TileMaterial.Null && (tempDir == "N" || tempDir == "S"))
+		if (this.gc.tileInfo.tileArray[x, y + 1].wallMaterial != wallMaterialType.Null && (tempDir == "N" || tempDir == "S"))
 		{
 			base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y + this.shiftAmountN, base.transform.position.z);
 		}
-		else if (this.gc.tileInfo.tileArray[x, y - 1].wallMaterial != TileInfo.TileMaterial.Null && (tempDir == "N" || tempDir == "S"))
+		else if (this.gc.tileInfo.tileArray[x, y - 1].wallMaterial != wallMaterialType.Null && (tempDir == "N" || tempDir == "S"))
 		{
 			base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y - this.shiftAmountS, base.transform.position.z);
 		}
-		else if (this.gc.tileInfo.tileArray[x - 1, y].wallMaterial != TileInfo.TileMaterial.Null && (tempDir == "E" || tempDir == "W"))
+		else if (this.gc.tileInfo.tileArray[x - 1, y].wallMaterial != wallMaterialType.Null && (tempDir == "E" || tempDir == "W"))
 		{
 			base.transform.position = new Vector3(base.transform.position.x - this.shiftAmountEW, base.transform.position.y, base.transform.position.z);
 		}
-		else if (this.gc.tileInfo.tileArray[x + 1, y].wallMaterial != TileInfo.TileMaterial.Null && (tempDir == "E" || tempDir == "W"))
+		else if (this.gc.tileInfo.tileArray[x + 1, y].wallMaterial != wallMaterialType.Null && (tempDir == "E" || tempDir == "W"))
 		{
 			base.transform.position = new Vector3(base.transform.position.x + this.shiftAmountEW, base.transform.position.y, base.transform.position.z);
 		}
@@ -3052,6 +3052,21 @@ public class ObjectReal : PlayfieldObject
 	public string direction;
 
 	[SyncVar]
+	public Vector2 startingBoxColliderSize;
+
+	[SyncVar]
+	public Vector2 startingBoxColliderOffset;
+
+	[SyncVar]
+	public Vector2 startingSpriteBoxColliderSize;
+
+	[SyncVar]
+	public Vector2 startingSpriteBoxColliderOffset;
+
+	[SyncVar]
+	public Vector3 startingObjectSpritePosition;
+
+	[SyncVar]
 	public bool destroyed;
 
 	[SyncVar]
@@ -3093,9 +3108,17 @@ public class ObjectReal : PlayfieldObject
 	[SyncVar]
 	public bool questChest;
 
+	public Vector2 originalBoxColliderSize;
+
+	public Vector2 originalBoxColliderOffset;
+
 	public bool originalBoxColliderActive;
 
 	public bool originalSpriteBoxColliderActive;
+
+	public Vector2 originalSpriteBoxColliderSize;
+
+	public Vector2 originalSpriteBoxColliderOffset;
 
 	public int originalLayer;
 
@@ -3128,6 +3151,8 @@ public class ObjectReal : PlayfieldObject
 	public bool hasLateUpdate;
 
 	public bool beingAttacked;
+
+	public Vector3 particleStoppingPoint;
 
 	public bool destroyedSimpleObject;
 

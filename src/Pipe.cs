@@ -21,6 +21,7 @@ public class Pipe : ObjectReal
 	public bool agentsCanMove;
 
 	private GameObject myBlocker;
+	private Vector3 originalPosition;
 	private bool foundWall;
 	private int stepCount;
 

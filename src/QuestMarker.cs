@@ -76,6 +76,13 @@ public partial class QuestMarker : NetworkBehaviour {
 	public bool isHomeBaseMarker;
 	public bool hasRogueVision;
 	public int hasQuestInvolvement;
+	public Color32 vis;
+	public Color32 invis;
+	public Color32 transparent;
+	public Color32 transparentMore;
+	public Color32 orangeish;
+	public Color32 orange;
+	public Vector2 objectPos;
 
 	/// <summary>
 	/// Registers in gc.questMarkerList. The animator starts off and is enabled only while the

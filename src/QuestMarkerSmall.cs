@@ -43,6 +43,7 @@ public partial class QuestMarkerSmall : NetworkBehaviour, IPointerEnterHandler, 
 
     public bool isBigQuest;
     public string bigQuest;
+    public Color32 orange;
 
 	void Awake()
 	{

@@ -418,7 +418,7 @@ public class QuestSheet : MonoBehaviour
                             }
                             else
                             {
-                                quests.CompleteQuest(quest.player, questSlot[3].quest);
+                                quests.CompleteQuest(questSlot[3].quest.player, questSlot[3].quest);
                             }
                             gc.audioHandler.Play(gc.playerAgent, "OpenMenu");
                             lastMainGUI.HideQuestSheet();

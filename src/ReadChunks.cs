@@ -557,6 +557,8 @@ public class Relationship
 
     public int relStrikes;
 
+    public Vector3 lastSawPosition;
+
     public float lastSawAngle;
 
     public float distance;

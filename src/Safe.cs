@@ -46,7 +46,7 @@ public class Safe : ObjectReal {
 
         // Only a single hit of at least 100 damage destroys the safe, because damage does not
         // accumulate.
-        NetworkdamageThreshold = 100f;
+        NetworkdamageThreshold = 100;
 
         chestType = "Treasure";
 

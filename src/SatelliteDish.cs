@@ -303,22 +303,22 @@ public class SatelliteDish : ObjectReal {
 
                 TileData goonTile3 = gc.tileInfo.GetTileData(goonPos3);
 
-                if (goonTile0.wallMaterial == TileData.WallMaterialEnum.None)
+                if (goonTile0.wallMaterial == wallMaterialType.None)
                 {
                     spawnPos = goonPos0;
                 }
 
-                else if (goonTile1.wallMaterial == TileData.WallMaterialEnum.None)
+                else if (goonTile1.wallMaterial == wallMaterialType.None)
                 {
                     spawnPos = goonPos1;
                 }
 
-                else if (goonTile2.wallMaterial == TileData.WallMaterialEnum.None)
+                else if (goonTile2.wallMaterial == wallMaterialType.None)
                 {
                     spawnPos = goonPos2;
                 }
 
-                else if (goonTile3.wallMaterial == TileData.WallMaterialEnum.None)
+                else if (goonTile3.wallMaterial == wallMaterialType.None)
                 {
                     spawnPos = goonPos3;
                 }

@@ -21,7 +21,13 @@ public class SawBlade : ObjectReal
     private GameObject myBlocker;
     private Transform sawBladeTrack;
     public bool clientCanStartMoving;
+    public Vector3 pathingHelperOriginalPos;
+    public Vector3 dangerHelperOriginalPos;
 
+    [SyncVar]
+    public Vector3 originalPosition;
+    [SyncVar]
+    public Vector3 sawBladeTrackOriginalPos;
     [SyncVar]
     public float northLimit;
     [SyncVar]

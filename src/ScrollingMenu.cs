@@ -45,6 +45,8 @@ public partial class ScrollingMenu : MonoBehaviour
     public Image instructionTextImage3;
     public Image instructionTextImage4;
     public Image instructionTextImage5;
+    Vector3 instructionText2OriginalPosition;
+    Vector3 instructionTextImage2OriginalPosition;
 
     public Transform instructionTextB;
     public Text instructionTextB1;

@@ -240,12 +240,12 @@ public class SecurityCam : ObjectReal
                     tr.rotation = Quaternion.Euler(0, 0, 90);
                     // When the wall tile has a wall beside it, the camera turns 45 degrees and
                     // shifts toward the corner.
-                    if (gc.tileInfo.tileArray[tileX - 1, tileY].wallMaterial != TileData.WallType.NoWall) //is the wall at the left
+                    if (gc.tileInfo.tileArray[tileX - 1, tileY].wallMaterial != wallMaterialType.None) //is the wall at the left
                     {
                         tr.rotation = Quaternion.Euler(0, 0, 45);
                         tr.position = new Vector3(tr.position.x - 0.16f, tr.position.y - 0.16f, tr.position.z);
                     }
-                    else if (gc.tileInfo.tileArray[tileX + 1, tileY].wallMaterial != TileData.WallType.NoWall) //is the wall at the right
+                    else if (gc.tileInfo.tileArray[tileX + 1, tileY].wallMaterial != wallMaterialType.None) //is the wall at the right
                     {
                         tr.rotation = Quaternion.Euler(0, 0, 135);
                         tr.position = new Vector3(tr.position.x + 0.16f, tr.position.y - 0.16f, tr.position.z);
@@ -257,12 +257,12 @@ public class SecurityCam : ObjectReal
                     break;
                 case "S":
                     tr.rotation = Quaternion.Euler(0, 0, 270);
-                    if (gc.tileInfo.tileArray[tileX - 1, tileY].wallMaterial != TileData.WallType.NoWall) //is the wall at the left
+                    if (gc.tileInfo.tileArray[tileX - 1, tileY].wallMaterial != wallMaterialType.None) //is the wall at the left
                     {
                         tr.rotation = Quaternion.Euler(0, 0, 315);
                         tr.position = new Vector3(tr.position.x - 0.16f, tr.position.y + 0.14f, tr.position.z);
                     }
-                    else if (gc.tileInfo.tileArray[tileX + 1, tileY].wallMaterial != TileData.WallType.NoWall) //is the wall at the right
+                    else if (gc.tileInfo.tileArray[tileX + 1, tileY].wallMaterial != wallMaterialType.None) //is the wall at the right
                     {
                         tr.rotation = Quaternion.Euler(0, 0, 225);
                         tr.position = new Vector3(tr.position.x + 0.16f, tr.position.y + 0.14f, tr.position.z);

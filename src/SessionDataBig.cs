@@ -181,6 +181,7 @@ public class SessionDataBig : MonoBehaviour {
     public bool cheatMode;
     public int fourPlayerStarted;
     public bool restoringGame;
+    public bool inGameMenu;
     public bool comingFromElevator;
     public int elevatorLevel = -1;
 

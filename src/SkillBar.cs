@@ -25,6 +25,8 @@ public partial class SkillBar : MonoBehaviour {
     public Transform dTr;
     public Transform dTr2;
     public float skillBar2ChangeTime;
+    Color skillBarStaticColor;
+    Color skillBarDynamicColor;
 
     public Sprite skillBarYellowSprite;
     public Sprite skillBarOrangeSprite;

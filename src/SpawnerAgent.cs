@@ -186,19 +186,19 @@ public class SpawnerAgent : Spawner {
 
             // A side counts as open only if both the next two tiles have no wall. Letters are
             // added in N, S, E, W order, and the switch below relies on that order.
-            if(tileInfo.tileArray[tileX, tileY + 1].wallMaterial == TileInfo.TileWallMaterial.None && tileInfo.tileArray[tileX, tileY + 2].wallMaterial == TileInfo.TileWallMaterial.None)
+            if(tileInfo.tileArray[tileX, tileY + 1].wallMaterial == wallMaterialType.None && tileInfo.tileArray[tileX, tileY + 2].wallMaterial == wallMaterialType.None)
             {
                 direction += "N";
             }
-            if (tileInfo.tileArray[tileX, tileY - 1].wallMaterial == TileInfo.TileWallMaterial.None && tileInfo.tileArray[tileX, tileY - 2].wallMaterial == TileInfo.TileWallMaterial.None)
+            if (tileInfo.tileArray[tileX, tileY - 1].wallMaterial == wallMaterialType.None && tileInfo.tileArray[tileX, tileY - 2].wallMaterial == wallMaterialType.None)
             {
                 direction += "S";
             }
-            if (tileInfo.tileArray[tileX + 1, tileY].wallMaterial == TileInfo.TileWallMaterial.None && tileInfo.tileArray[tileX + 2, tileY].wallMaterial == TileInfo.TileWallMaterial.None)
+            if (tileInfo.tileArray[tileX + 1, tileY].wallMaterial == wallMaterialType.None && tileInfo.tileArray[tileX + 2, tileY].wallMaterial == wallMaterialType.None)
             {
                 direction += "E";
             }
-            if (tileInfo.tileArray[tileX - 1, tileY].wallMaterial == TileInfo.TileWallMaterial.None && tileInfo.tileArray[tileX - 2, tileY].wallMaterial == TileInfo.TileWallMaterial.None)
+            if (tileInfo.tileArray[tileX - 1, tileY].wallMaterial == wallMaterialType.None && tileInfo.tileArray[tileX - 2, tileY].wallMaterial == wallMaterialType.None)
             {
                 direction += "W";
             }
@@ -206,19 +206,19 @@ public class SpawnerAgent : Spawner {
             // last resort -- check 1 tile only
             if(direction == "")
             {
-                if (tileInfo.tileArray[tileX, tileY + 1].wallMaterial == TileInfo.TileWallMaterial.None)
+                if (tileInfo.tileArray[tileX, tileY + 1].wallMaterial == wallMaterialType.None)
                 {
                     direction += "N";
                 }
-                if (tileInfo.tileArray[tileX, tileY - 1].wallMaterial == TileInfo.TileWallMaterial.None)
+                if (tileInfo.tileArray[tileX, tileY - 1].wallMaterial == wallMaterialType.None)
                 {
                     direction += "S";
                 }
-                if (tileInfo.tileArray[tileX + 1, tileY].wallMaterial == TileInfo.TileWallMaterial.None)
+                if (tileInfo.tileArray[tileX + 1, tileY].wallMaterial == wallMaterialType.None)
                 {
                     direction += "E";
                 }
-                if (tileInfo.tileArray[tileX - 1, tileY].wallMaterial == TileInfo.TileWallMaterial.None)
+                if (tileInfo.tileArray[tileX - 1, tileY].wallMaterial == wallMaterialType.None)
                 {
                     direction += "W";
                 }

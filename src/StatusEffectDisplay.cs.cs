@@ -19,6 +19,9 @@ public partial class StatusEffectDisplay : MonoBehaviour
 	public float pieceXPosition2;
 	public float pieceYPosition;
 	public float pieceYSeparation;
+	Vector3 realOriginalPosition;
+	Vector3 originalPosition;
+	Vector3 modPosition;
 	bool realStarted;
 
 	/// <summary>

@@ -18,6 +18,7 @@ public class SwitchFloor : ObjectReal
 	/// north-south.
 	/// </summary>
 	public bool moveNS;
+	public Vector3 originalPosition;
 	/// <summary>
 	/// Each count is the number of 0.64-unit steps to the first wall tile in that direction, capped
 	/// at 100.

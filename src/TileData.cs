@@ -106,6 +106,7 @@ public class PrisonBroken {
 
 [System.Serializable]
 public class OozeEdge {
-	public int oozeEdgeTime;
-	public int oozeEdgeTimeLimit;
+	public Vector2 oozeEdgePosition;
+	public float oozeEdgeTime;
+	public float oozeEdgeTimeLimit;
 }

@@ -13,8 +13,19 @@ public partial class TileInfo : MonoBehaviour
 
 	///Numbers and variables
 	public List<PrisonBroken> prisonsBroken = new List<PrisonBroken>();
+	public List<Vector2> changedLakeColorTiles = new List<Vector2>();
 	public List<byte> changedLakeColor = new List<byte>();
+	public List<Vector2> destroyedWalls = new List<Vector2>();
+	public List<Vector2> lakeTiles = new List<Vector2>();
+	public List<Vector2> lakeLightLocations = new List<Vector2>();
+	public List<Vector2> waterTiles = new List<Vector2>();
+	public List<Vector2> oilTiles = new List<Vector2>();
+	public List<Vector2> oozeTiles = new List<Vector2>();
+	public List<Vector2> doorPositions = new List<Vector2>();
+	public List<Vector2> windowPositionsNS = new List<Vector2>();
+	public List<Vector2> windowPositionsEW = new List<Vector2>();
 	public List<string> simpleObjects = new List<string>();
+	public List<Vector2> simpleObjectPositions = new List<Vector2>();
 	public List<TileData> conveyorBeltList = new List<TileData>();
 	public List<string> doorLightObstacles = new List<string>();
 	public List<OozeEdge> oozeEdges = new List<OozeEdge>();
@@ -29,6 +40,7 @@ public partial class TileInfo : MonoBehaviour
 	private Collider2D[] hitsAlloc;
 	private Collider2D[] hitsAlloc2;
 	public List<int> lightsOffList = new List<int>();
+	public List<Vector2> minimapUpdates = new List<Vector2>();
 
 	/// <summary>
 	/// Runtime variables for lake

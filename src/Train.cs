@@ -17,6 +17,10 @@ public class Train : ObjectReal {
     private string movementDirection;
     public bool agentsCanMove;
     private GameObject myBlocker;
+    [SyncVar]
+    public Vector3 originalPosition;
+    public Vector3 pathingHelperOriginalPos;
+    public Vector3 dangerHelperOriginalPos;
     /// <summary>
     /// Static, so every train shares one list: an agent hit by any train is skipped by all trains
     /// for one second.

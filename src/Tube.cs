@@ -26,6 +26,10 @@ public class Tube : ObjectReal
 
 	private Danger movingDanger;
 
+	private Vector3 movingDangerPos;
+
+	private Vector3 originalPosition;
+
 	private GameObject myBlocker;
 
 	private GameObject myBlockerMoving1;
@@ -850,7 +854,7 @@ public class Tube : ObjectReal
 		}
 		InvItem invItem = new InvItem();
 		invItem.invItemName = "FactoryObject";
-		invItem.SetupDetails(determineEffectiveness: false);
+		invItem.SetupDetails(false);
 		Vector3 position = Vector3.zero;
 		switch (direction)
 		{
@@ -870,7 +874,7 @@ public class Tube : ObjectReal
 		Item item = gc.spawnerMain.SpawnItem(position, invItem);
 		// Launch force scales with the distance to the belt. For example, a belt 2 tiles north
 		// gives 60 × 2 = 120, and the same distance east gives 60 × 2.5 = 150.
-		item.movement.KnockBackBullet(go, 60f * conveyorBeltDist, kickNotKnockback: false, this);
+		item.movement.KnockBackBullet(go, 60f * conveyorBeltDist, false, this);
 		item.cameFromTube = this;
 	}
 

@@ -126,12 +126,12 @@ public class Turret : ObjectReal
 						// a non-normal wall on the right turns it to 225°, each with a 0.16
 						// sideways shift. All three cases move it up 0.14.
 						this.tr.rotation = Quaternion.Euler(0f, 0f, 270f);
-						if (this.gc.tileInfo.tileArray[num - 1, num2].wallMaterial != Tile.WallMaterial.normal)
+						if (this.gc.tileInfo.tileArray[num - 1, num2].wallMaterial != wallMaterialType.Normal)
 						{
 							this.tr.rotation = Quaternion.Euler(0f, 0f, 315f);
 							this.tr.position = new Vector3(this.tr.position.x - 0.16f, this.tr.position.y + 0.14f, this.tr.position.z);
 						}
-						else if (this.gc.tileInfo.tileArray[num + 1, num2].wallMaterial != Tile.WallMaterial.normal)
+						else if (this.gc.tileInfo.tileArray[num + 1, num2].wallMaterial != wallMaterialType.Normal)
 						{
 							this.tr.rotation = Quaternion.Euler(0f, 0f, 225f);
 							this.tr.position = new Vector3(this.tr.position.x + 0.16f, this.tr.position.y + 0.14f, this.tr.position.z);
@@ -147,12 +147,12 @@ public class Turret : ObjectReal
 					// N mirrors the S case: 90°, or 45°/135° diagonals, with a 0.16 downward shift
 					// instead of 0.14 upward.
 					this.tr.rotation = Quaternion.Euler(0f, 0f, 90f);
-					if (this.gc.tileInfo.tileArray[num - 1, num2].wallMaterial != Tile.WallMaterial.normal)
+					if (this.gc.tileInfo.tileArray[num - 1, num2].wallMaterial != wallMaterialType.Normal)
 					{
 						this.tr.rotation = Quaternion.Euler(0f, 0f, 45f);
 						this.tr.position = new Vector3(this.tr.position.x - 0.16f, this.tr.position.y - 0.16f, this.tr.position.z);
 					}
-					else if (this.gc.tileInfo.tileArray[num + 1, num2].wallMaterial != Tile.WallMaterial.normal)
+					else if (this.gc.tileInfo.tileArray[num + 1, num2].wallMaterial != wallMaterialType.Normal)
 					{
 						this.tr.rotation = Quaternion.Euler(0f, 0f, 135f);
 						this.tr.position = new Vector3(this.tr.position.x + 0.16f, this.tr.position.y - 0.16f, this.tr.position.z);

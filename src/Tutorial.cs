@@ -12,6 +12,7 @@ public partial class Tutorial : MonoBehaviour
     public Agent beatUpAgent;
     public Agent shopkeeperAgent;
     public Agent tutorialAgent2;
+    Vector3 agentInitialPosition;
     public float timeCheck;
     public int tutorialPeopleKilled;
     public bool noTeleport;

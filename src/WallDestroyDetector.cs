@@ -13,6 +13,8 @@ public partial class WallDestroyDetector: MonoBehaviour
 	public int breakSpeedModifier;
 	public List<ObjectReal> destroyedObjects = new List<ObjectReal>();
 
+	public Vector3 previousPosition;
+	public Vector3 previousPreviousPosition;
 	public float previousMagnitude;
 	public float previousPreviousMagnitude;
 	RaycastHit2D[] hitsAlloc;

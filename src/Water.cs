@@ -14,6 +14,7 @@ public class Water: PlayfieldObject
 	public int lakeETile;
 	public int lakeWTile;
 
+	public List<Vector2> waterTiles;
 	public List<string> effectContents = new List<string>();
 	public List<string> syringeContents = new List<string>();
 

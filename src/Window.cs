@@ -27,6 +27,9 @@ public class Window : ObjectReal
     public wallMaterialType wallMaterial;
 
     [SyncVar]
+    public Vector3 windowHelperPosition;
+
+    [SyncVar]
     public bool windowMeleeCanPass;
     public bool reallyDestroyedWindow;
 

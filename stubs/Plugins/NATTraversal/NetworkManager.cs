@@ -4,6 +4,7 @@ using System.Net;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.Networking.Match;
 using UnityEngine.Networking.Types;
 
@@ -35,6 +36,22 @@ namespace NATTraversal
 				}
 				return helper;
 			}
+		}
+
+		// With Unity matchmaking the matchmaker is there from the start, so matches can be listed
+		// before any is hosted or joined.
+		void Start()
+		{
+			if (useUnityMatchmaking)
+			{
+				EnsureMatchMaker();
+			}
+		}
+
+		/// <summary>Registers a handler for a message type on this manager's client.</summary>
+		public void RegisterHandlerClient(short msgType, NetworkMessageDelegate handler)
+		{
+			client.RegisterHandler(msgType, handler);
 		}
 
 		/// <summary>Called with the id the facilitator gave (0: not connected).</summary>

@@ -27,4 +27,9 @@ namespace Rewired.UI.ControlMapper
 			open = false;
 		}
 	}
+
+	// The control mapper's own button; it clicks like the UI button it extends.
+	public class CustomButton : UnityEngine.UI.Button
+	{
+	}
 }

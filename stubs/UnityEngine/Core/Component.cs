@@ -92,6 +92,13 @@ namespace UnityEngine
 
 		// Whether the component should take part in the frame now: its object is active in a scene
 		// and, for a Behaviour, it is enabled.
+		// Calls the named method on every script of this object and its active children.
+		public void BroadcastMessage(string methodName)
+		{
+			foreach (MonoBehaviour script in GetComponentsInChildren<MonoBehaviour>())
+				script.CallMessage(script.Messages.Find(methodName));
+		}
+
 		internal virtual bool ShouldBeLive()
 		{
 			return !m_beingDestroyed && m_gameObject != null && m_gameObject.IsRunning;

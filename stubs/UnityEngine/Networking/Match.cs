@@ -53,6 +53,8 @@ namespace UnityEngine.Networking.Match
 		public NetworkID networkId { get; private set; }
 		public string name { get; private set; }
 		public bool isPrivate { get; private set; }
+		public int currentSize { get; private set; }
+		public int maxSize { get; private set; }
 	}
 }
 

@@ -2,5 +2,5 @@
 namespace UnityEngine
 {
 	public enum ForceMode2D { Force = 0, Impulse = 1 }
-	public enum CollisionDetectionMode2D { None = 0, Discrete = 0, Continuous = 1 }
+	public enum CollisionDetectionMode2D { Discrete = 0, Continuous = 1 }
 }

@@ -55,6 +55,41 @@ namespace UnityEngine.UI
 		{
 			hasSelection = false;
 		}
+
+		// Automatic navigation: of the active, interactable selectables whose centre lies on the
+		// dir side of this one, the one scoring highest on dot(dir, offset) / distance squared,
+		// so nearer and straighter-ahead ones win. Null when there is none.
+		public Selectable FindSelectable(Vector3 dir)
+		{
+			dir = dir.normalized;
+			Vector3 pos = transform.position;
+			Selectable best = null;
+			float bestScore = float.NegativeInfinity;
+			foreach (Selectable sel in FindObjectsOfType<Selectable>())
+			{
+				if (sel == this || !sel.isActiveAndEnabled || !sel.IsInteractable())
+					continue;
+				Vector3 offset = sel.transform.position - pos;
+				float dot = Vector3.Dot(dir, offset);
+				if (dot <= 0f)
+					continue;
+				float score = dot / offset.sqrMagnitude;
+				if (score > bestScore)
+				{
+					bestScore = score;
+					best = sel;
+				}
+			}
+			return best;
+		}
+
+		public Selectable FindSelectableOnUp() { return FindSelectable(Vector3.up); }
+
+		public Selectable FindSelectableOnDown() { return FindSelectable(-Vector3.up); }
+
+		public Selectable FindSelectableOnRight() { return FindSelectable(Vector3.right); }
+
+		public Selectable FindSelectableOnLeft() { return FindSelectable(-Vector3.right); }
 	}
 
 	public class Button : Selectable, IPointerClickHandler, ISubmitHandler

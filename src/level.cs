@@ -1,0 +1,8 @@
+public enum level
+{
+	Slums,
+	Industrial,
+	Park,
+	Downtown,
+	Uptown,
+}
