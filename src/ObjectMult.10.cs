@@ -214,6 +214,19 @@ public partial class ObjectMult : NetworkBehaviour
         }
     }
 
+    /// <summary>
+    /// A joining client receives the level's quests one message each, in the host's order, so a
+    /// quest's index means the same quest on both.
+    /// </summary>
+    [TargetRpc] //Server
+    public void TargetRetrieveQuests(NetworkConnection targetConnection, int totalNumQuests, string questType, NetworkInstanceId questGiverID, NetworkInstanceId questEnderID, NetworkInstanceId questTarget1ID, NetworkInstanceId questTarget2ID, NetworkInstanceId questTarget3ID, string questTargetName1, string questTargetName2, string questTargetName3, string startingItemName, string rewardItemName, string targetItemName, int questSlotNum, int startingItemCount, int rewardItemCount, int chunkTarget, int chosenChunkID, int triggerPoint, int extraVar)
+    {
+        if (!gc.serverPlayer && gc.quests.unchangingQuestList.Count < totalNumQuests)
+        {
+            gc.quests.AddQuestFromServer(questType, questGiverID, questEnderID, questTarget1ID, questTarget2ID, questTarget3ID, questTargetName1, questTargetName2, questTargetName3, startingItemName, rewardItemName, targetItemName, questSlotNum, startingItemCount, rewardItemCount, chunkTarget, chosenChunkID, triggerPoint, extraVar);
+        }
+    }
+
     [TargetRpc] //Server
     public void TargetGotAllQuests(NetworkConnection targetConnection)
     {
@@ -1812,5 +1825,17 @@ public partial class ObjectMult : NetworkBehaviour
 		networkWriter.WritePackedUInt32((uint)kRpcRpcAcceptQuest);
 		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
 		SendRPCInternal(networkWriter, 0, "RpcAcceptQuest");
+	}
+
+	private static int kTargetRpcTargetRetrieveQuests;
+
+	protected static void InvokeRpcTargetRetrieveQuests(NetworkBehaviour obj, NetworkReader reader)
+	{
+		if (!NetworkClient.active)
+		{
+			Debug.LogError("TargetRPC TargetRetrieveQuests called on server.");
+			return;
+		}
+		((ObjectMult)obj).TargetRetrieveQuests(ClientScene.readyConnection, (int)reader.ReadPackedUInt32(), reader.ReadString(), reader.ReadNetworkId(), reader.ReadNetworkId(), reader.ReadNetworkId(), reader.ReadNetworkId(), reader.ReadNetworkId(), reader.ReadString(), reader.ReadString(), reader.ReadString(), reader.ReadString(), reader.ReadString(), reader.ReadString(), (int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32());
 	}
 }

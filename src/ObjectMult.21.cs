@@ -612,6 +612,7 @@ public partial class ObjectMult : NetworkBehaviour
 		}
 		TileInfo tileInfo = this.gc.tileInfo;
 		this.CallTargetRetrieveLoadLevelStuff(conn, gameState, tileInfo.destroyedWalls.ToArray(), tileInfo.lakeTiles.ToArray(), tileInfo.lakeLightLocations.ToArray(), tileInfo.changedLakeColorTiles.ToArray(), tileInfo.changedLakeColor.ToArray(), tileInfo.waterTiles.ToArray(), tileInfo.oilTiles.ToArray(), tileInfo.oozeTiles.ToArray(), tileInfo.doorPositions.ToArray(), tileInfo.windowPositionsNS.ToArray(), tileInfo.windowPositionsEW.ToArray(), tileInfo.simpleObjects.ToArray(), tileInfo.simpleObjectPositions.ToArray(), tileInfo.lightsOffList.ToArray(), this.gc.challenges.ToArray(), this.gc.sessionData.charactersExceed);
+		this.gc.quests.SendQuests(this, conn);
 	}
 
 	[Command]

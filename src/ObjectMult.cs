@@ -642,6 +642,8 @@ public partial class ObjectMult : NetworkBehaviour {
 
 	static ObjectMult()
 	{
+		kTargetRpcTargetRetrieveQuests = 940827160;
+		NetworkBehaviour.RegisterRpcDelegate(typeof(ObjectMult), kTargetRpcTargetRetrieveQuests, new NetworkBehaviour.CmdDelegate(InvokeRpcTargetRetrieveQuests));
 		kRpcRpcAgentSpillOil = -617726592;
 		NetworkBehaviour.RegisterRpcDelegate(typeof(ObjectMult), kRpcRpcAgentSpillOil, new NetworkBehaviour.CmdDelegate(InvokeRpcRpcAgentSpillOil));
 		kRpcRpcSubtractFromItemCount = 2040998837;

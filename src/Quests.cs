@@ -881,6 +881,135 @@ public class Quests : MonoBehaviour
 	}
 
 	//------------------------------------------------------------------------------------------
+	// Online play
+
+	/// <summary>
+	/// Host: sends a joining client every quest of the level, then tells it it has them all.
+	/// </summary>
+	public void SendQuests(ObjectMult clientObjectMult, NetworkConnection conn)
+	{
+		for (int i = 0; i < unchangingQuestList.Count; i++)
+		{
+			Quest quest = unchangingQuestList[i];
+			int slotNum = -1;
+			if (questSheet != null && quest.questSlot != null)
+			{
+				slotNum = System.Array.IndexOf(questSheet.questSlot, quest.questSlot);
+			}
+			clientObjectMult.CallTargetRetrieveQuests(conn, unchangingQuestList.Count, quest.questType, NetIDOf(quest.questGiver), NetIDOf(quest.questEnder), NetIDOf(quest.questTarget1), NetIDOf(quest.questTarget2), NetIDOf(quest.questTarget3), quest.questTargetName1 ?? string.Empty, quest.questTargetName2 ?? string.Empty, quest.questTargetName3 ?? string.Empty, ItemNameOf(quest.startingItem1), ItemNameOf(quest.reward1), ItemNameOf(quest.targetItem), slotNum, quest.startingItem1 != null ? quest.startingItem1.invItemCount : 0, quest.reward1 != null ? quest.reward1.invItemCount : 0, quest.chunkTarget, quest.chosenChunk != null ? quest.chosenChunk.chunkID : -1, quest.triggerPoint, quest.extraVar);
+		}
+		clientObjectMult.CallTargetGotAllQuests(conn);
+	}
+
+	private NetworkInstanceId NetIDOf(PlayfieldObject myObject)
+	{
+		return myObject != null ? myObject.objectNetID : NetworkInstanceId.Invalid;
+	}
+
+	private string ItemNameOf(InvItem item)
+	{
+		return item != null && item.invItemName != null ? item.invItemName : string.Empty;
+	}
+
+	/// <summary>
+	/// Client: rebuilds one of the host's quests from its message. Its status comes after, from
+	/// the host's agent.
+	/// </summary>
+	public void AddQuestFromServer(string questType, NetworkInstanceId questGiverID, NetworkInstanceId questEnderID, NetworkInstanceId questTarget1ID, NetworkInstanceId questTarget2ID, NetworkInstanceId questTarget3ID, string questTargetName1, string questTargetName2, string questTargetName3, string startingItemName, string rewardItemName, string targetItemName, int questSlotNum, int startingItemCount, int rewardItemCount, int chunkTarget, int chosenChunkID, int triggerPoint, int extraVar)
+	{
+		gc = GameController.gameController;
+		questSheet = gc.mainGUI.questSheetScript;
+		Quest quest = new Quest();
+		quest.questType = questType;
+		quest.questGiver = FindNetObject(questGiverID) as Agent;
+		quest.questEnder = FindNetObject(questEnderID) as Agent;
+		quest.hasQuestGiver = quest.questGiver != null;
+		PlayfieldObject[] targets = new PlayfieldObject[] { FindNetObject(questTarget1ID), FindNetObject(questTarget2ID), FindNetObject(questTarget3ID) };
+		quest.questTarget1 = targets[0];
+		quest.questTarget2 = targets[1];
+		quest.questTarget3 = targets[2];
+		quest.numTargets = targets[2] != null ? 3 : targets[1] != null ? 2 : targets[0] != null ? 1 : 0;
+		quest.questTargetName1 = questTargetName1;
+		quest.questTargetName2 = questTargetName2;
+		quest.questTargetName3 = questTargetName3;
+		if (startingItemName != string.Empty)
+		{
+			quest.startingItem1 = MakeItem(startingItemName);
+			quest.startingItem1.invItemCount = startingItemCount;
+		}
+		if (rewardItemName != string.Empty)
+		{
+			quest.reward1 = MakeItem(rewardItemName);
+			quest.reward1.invItemCount = rewardItemCount;
+		}
+		if (targetItemName != string.Empty)
+		{
+			quest.targetItem = startingItemName == targetItemName ? quest.startingItem1 : MakeItem(targetItemName);
+		}
+		quest.chunkTarget = chunkTarget;
+		for (int i = 0; i < gc.loadLevel.levelChunks.Count; i++)
+		{
+			if (gc.loadLevel.levelChunks[i].chunkID == chosenChunkID)
+			{
+				quest.chosenChunk = gc.loadLevel.levelChunks[i];
+			}
+		}
+		if (quest.questGiver != null)
+		{
+			quest.chunkQuestGiver = quest.questGiver.startingChunk;
+			quest.questGiver.questGiverQuest = quest;
+		}
+		if (quest.questEnder != null)
+		{
+			quest.chunkQuestEnder = quest.questEnder.startingChunk;
+		}
+		quest.triggerPoint = triggerPoint;
+		quest.extraVar = extraVar;
+		if (quest.questTarget1 != null && quest.questTarget1.isAgent)
+		{
+			Agent target = (Agent)quest.questTarget1;
+			if (questType == "Rescue")
+			{
+				target.rescueForQuest = quest;
+			}
+			else if (questType == "Kill" || questType == "KillAll" || questType == "KillAndRetrieve")
+			{
+				for (int i = 0; i < quest.numTargets; i++)
+				{
+					((Agent)targets[i]).killForQuest = quest;
+				}
+			}
+		}
+		if (quest.questGiver == null)
+		{
+			quest.player = gc.playerAgent;
+			quest.questStatus = "Accepted";
+			quest.questStatusCode = questStatusType.Accepted;
+			gc.playerAgent.myQuests.Add(quest);
+		}
+		if (questSlotNum >= 0)
+		{
+			AssignQuestSlot(quest, questSlotNum);
+		}
+		mainQuestList.Add(quest);
+		unchangingQuestList.Add(quest);
+		if (!levelQuestTypes.Contains(questType))
+		{
+			levelQuestTypes.Add(questType);
+		}
+	}
+
+	private PlayfieldObject FindNetObject(NetworkInstanceId netID)
+	{
+		if (netID == NetworkInstanceId.Invalid)
+		{
+			return null;
+		}
+		GameObject found = ClientScene.FindLocalObject(netID);
+		return found != null ? found.GetComponent<PlayfieldObject>() : null;
+	}
+
+	//------------------------------------------------------------------------------------------
 	// Markers
 
 	/// <summary>
