@@ -495,7 +495,8 @@ public class LoadLevel : MonoBehaviour
 	/// <summary>
 	/// The chunks come as ChunkData files (Chunks/NAME.dat, as ReadChunks saves them). The ones the
 	/// game ships (in Data/Chunks beside the program) are put where ReadChunks reads them, unless a
-	/// chunk of that name is there already, and read with ReadChunks.LoadChunk.
+	/// newer chunk of that name is there already (one saved from the editor), and read with
+	/// ReadChunks.LoadChunk.
 	/// </summary>
 	private void LoadChunkFiles()
 	{
@@ -522,9 +523,9 @@ public class LoadLevel : MonoBehaviour
 		{
 			string chunkName = Path.GetFileNameWithoutExtension(files[i]);
 			string target = savedFolder + chunkName + ".dat";
-			if (!File.Exists(target))
+			if (!File.Exists(target) || File.GetLastWriteTimeUtc(target) < File.GetLastWriteTimeUtc(files[i]))
 			{
-				File.Copy(files[i], target);
+				File.Copy(files[i], target, true);
 			}
 			reader.LoadChunk(false, chunkName);
 		}
@@ -692,6 +693,10 @@ public class LoadLevel : MonoBehaviour
 		{
 			int index = FindChunkData(staticName);
 			Chunk chunk = CreateChunk(list[index], index, levelWest, levelNorth, 1, 1);
+			// A level made of one chunk is laid out as it was drawn.
+			chunk.chunkDirX = "Normal";
+			chunk.chunkDirY = "Normal";
+			chunk.chunkRotate = 0;
 			staticChunk = chunk;
 			return;
 		}
@@ -1018,6 +1023,9 @@ public class LoadLevel : MonoBehaviour
 		{
 			GameObject prefab = FindChunkPrefab(staticName);
 			staticChunk = InstantiateChunkPrefab(prefab, list.IndexOf(prefab), levelWest, levelNorth);
+			staticChunk.chunkDirX = "Normal";
+			staticChunk.chunkDirY = "Normal";
+			staticChunk.chunkRotate = 0;
 			return;
 		}
 		if (list.Count == 0)
@@ -1319,25 +1327,40 @@ public class LoadLevel : MonoBehaviour
 		}
 	}
 
-	// A tile with plain floor and no wall, at least two tiles inside the border; zero if none was
-	// found in a few tries.
+	// An outdoor spot: a tile whose 5 by 5 block has no floor, wall or water (where a lake can
+	// start), at least three tiles inside the border; zero if none was found in a few tries.
 	private Vector2 RandomOpenGround()
 	{
 		int westTile = levelWest * 16 + 3;
 		int eastTile = (levelEast + 1) * 16 - 4;
 		int southTile = (levelSizeAxis - 1 - levelSouth) * 16 + 3;
 		int northTile = (levelSizeAxis - levelNorth) * 16 - 4;
-		for (int tries = 0; tries < 50; tries++)
+		for (int tries = 0; tries < 100; tries++)
 		{
 			int x = Random.Range(westTile, eastTile + 1);
 			int y = Random.Range(southTile, northTile + 1);
-			TileData tileData = gc.tileInfo.tileArray[x, y];
-			if (tileData.wallMaterial == wallMaterialType.None && tileData.floorMaterial == floorMaterialType.Normal && !tileData.water && !tileData.hole)
+			if (IsOpenGround(x, y, 2))
 			{
 				return new Vector2((float)x * 0.64f, (float)y * 0.64f);
 			}
 		}
 		return Vector2.zero;
+	}
+
+	private bool IsOpenGround(int x, int y, int radius)
+	{
+		for (int i = -radius; i <= radius; i++)
+		{
+			for (int j = -radius; j <= radius; j++)
+			{
+				TileData tileData = gc.tileInfo.tileArray[x + i, y + j];
+				if (tileData.wallMaterial != wallMaterialType.None || tileData.floorMaterial != floorMaterialType.None || tileData.water || tileData.ice || tileData.hole)
+				{
+					return false;
+				}
+			}
+		}
+		return true;
 	}
 
 	//------------------------------------------------------------------------------------------
@@ -1818,7 +1841,7 @@ public class LoadLevel : MonoBehaviour
 			StopCoroutine(AIOffsetGroupsCoroutine);
 			AIOffsetGroupsCoroutine = null;
 		}
-		gc.StartCoroutine(gc.mainGUI.proTip.SetProTipLevelEnd());
+		gc.StartCoroutine(gc.proTip.SetProTipLevelEnd());
 	}
 
 	/// <summary>

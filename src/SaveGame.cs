@@ -184,7 +184,7 @@ public class SaveGame : MonoBehaviour
 	{
 		InvItemLight tempItem = new InvItemLight();
 
-		tempItem.invItemID = myItem.itemNetID;
+		tempItem.itemNetID = myItem.itemNetID;
 		tempItem.invItemID = myItem.invItemID;
 
 		tempItem.invItemName = myItem.invItemName;
