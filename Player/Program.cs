@@ -49,7 +49,7 @@ static class Program
 		return errors.Exceptions > 0 ? 1 : 0;
 	}
 
-	static void BuildScene(string name)
+	internal static void BuildScene(string name)
 	{
 		string file = Path.Combine(ScenesDir, name + ".txt");
 		Console.WriteLine("[player] building scene " + name + " from " + file);
@@ -183,7 +183,7 @@ static class Program
 	}
 
 	// Passes the engine's error stream through and counts the exceptions it reports.
-	sealed class ErrorCounter : TextWriter
+	internal sealed class ErrorCounter : TextWriter
 	{
 		readonly TextWriter inner;
 		public int Exceptions;

@@ -1900,21 +1900,16 @@ public class Quests : MonoBehaviour
 	// Rewards and items
 
 	/// <summary>
-	/// A reward item: a reward kind from QuestRewardItem, then an item of that kind, skipping items
-	/// taken out of the game. For a Twitch reward, items the player already carries are skipped
-	/// too. Empty when nothing fits.
+	/// A reward item: QuestRewardItem picks a reward kind, whose table RandomSelect follows down
+	/// to an item of that kind, skipping items taken out of the game. For a Twitch reward, items
+	/// the player already carries are skipped too. Empty when nothing fits.
 	/// </summary>
 	public string GetRewardItem(bool twitch)
 	{
 		gc = GameController.gameController;
 		for (int tries = 0; tries < 50; tries++)
 		{
-			string rewardKind = gc.randomSelection.RandomSelect("QuestRewardItem", "Items");
-			if (string.IsNullOrEmpty(rewardKind))
-			{
-				continue;
-			}
-			string itemName = gc.randomSelection.RandomSelect(rewardKind, "Items");
+			string itemName = gc.randomSelection.RandomSelect("QuestRewardItem", "Items");
 			if (string.IsNullOrEmpty(itemName) || ItemRemovedFromGame(itemName))
 			{
 				continue;

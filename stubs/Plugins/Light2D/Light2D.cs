@@ -15,7 +15,8 @@ namespace Light2D
 		}
 	}
 
-	/// <summary>A light drawn from a sprite.</summary>
+	/// <summary>A light drawn from a sprite (a sprite always comes with its renderer).</summary>
+	[RequireComponent(typeof(MeshRenderer))]
 	public class LightSprite : MonoBehaviour
 	{
 		public Color Color = Color.white;
@@ -30,6 +31,7 @@ namespace Light2D
 	}
 
 	/// <summary>A sprite that blocks light.</summary>
+	[RequireComponent(typeof(MeshRenderer))]
 	public class LightObstacleSprite : MonoBehaviour
 	{
 		public Color Color = Color.white;

@@ -3,6 +3,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+// As in the toolkit, a sprite always comes with the renderer that shows it.
+[RequireComponent(typeof(MeshRenderer))]
 public class tk2dBaseSprite : MonoBehaviour
 {
 	public tk2dSpriteCollectionData Collection;
