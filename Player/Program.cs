@@ -151,13 +151,13 @@ static class Program
 		Console.Write(last);
 	}
 
-	// The active Text components' texts, each with the button it belongs to (for click:).
+	// The shown Text components' texts, each with the button it belongs to (for click:).
 	static string InterfaceText()
 	{
 		StringBuilder sb = new StringBuilder();
 		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
 		{
-			if (!t.isActiveAndEnabled || string.IsNullOrEmpty(t.text))
+			if (!t.isActiveAndEnabled || string.IsNullOrEmpty(t.text) || !Shown(t.transform))
 				continue;
 			Button b = t.GetComponentInParent<Button>();
 			sb.Append("  ");
@@ -167,6 +167,21 @@ static class Program
 			sb.Append('\n');
 		}
 		return sb.ToString();
+	}
+
+	// A text is drawn only when no canvas above it is switched off and no canvas group above it is clear.
+	static bool Shown(Transform t)
+	{
+		for (; t != null; t = t.parent)
+		{
+			Canvas canvas = t.GetComponent<Canvas>();
+			if (canvas != null && !canvas.enabled)
+				return false;
+			CanvasGroup group = t.GetComponent<CanvasGroup>();
+			if (group != null && group.alpha <= 0f)
+				return false;
+		}
+		return true;
 	}
 
 	static string PathOf(Transform t)

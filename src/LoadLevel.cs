@@ -1963,14 +1963,22 @@ public class LoadLevel : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Drops what is left of an online game (the network manager and the online flags).
+	/// Drops what is left of an online game: the host stops hosting (a client leaves), the network
+	/// manager goes with it, and the online flags are cleared.
 	/// </summary>
 	public void QuitToMainMenuClearStuff()
 	{
 		gc = GameController.gameController;
 		if (NetworkManagerExtra.networkManagerExtra != null)
 		{
-			Destroy(NetworkManagerExtra.networkManagerExtra.gameObject);
+			if (gc.serverPlayer)
+			{
+				NetworkManagerExtra.networkManagerExtra.StopHostingExtra();
+			}
+			else
+			{
+				NetworkManagerExtra.networkManagerExtra.StopClientingExtra();
+			}
 			NetworkManagerExtra.networkManagerExtra = null;
 		}
 		gc.networkManagerExtra = null;

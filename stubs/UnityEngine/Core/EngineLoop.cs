@@ -99,7 +99,7 @@ namespace UnityEngine
 		}
 
 		// Destroys every object (prefabs too), drops all coroutines, Invokes and pending work, and
-		// puts the clock, time scale and input back to their start. For tests.
+		// puts the clock, time scale, input and the network back to their start. For tests.
 		public static void Reset()
 		{
 			foreach (GameObject go in s_objects.ToArray())
@@ -128,6 +128,7 @@ namespace UnityEngine
 			Time.s_fixedDeltaTime = 0.02f;
 			Input.ResetAll();
 			SceneManager.ResetScenes();
+			Networking.NetworkManager.ResetNetwork();
 		}
 
 		// Makes an empty prefab: an object outside the scene whose scripts do not run. Children
@@ -403,11 +404,15 @@ namespace UnityEngine
 			public AsyncOperation Operation;
 		}
 
+		// Between frames the load happens at once, after the destroys asked for before it (as at a frame's end).
 		internal static void RequestScene(SceneRequest request)
 		{
 			s_sceneRequests.Add(request);
 			if (!s_inFrame)
+			{
+				RunDestroys();
 				RunSceneRequests();
+			}
 		}
 
 		private static void RunSceneRequests()

@@ -104,6 +104,17 @@ namespace UnityEngine.Networking
 				s_IsActive = false;
 		}
 
+		// Every client leaves and the client's view of the objects is emptied.
+		internal static void ShutdownAll()
+		{
+			foreach (NetworkClient client in s_Clients.ToArray())
+			{
+				client.Disconnect();
+				client.Shutdown();
+			}
+			ClientScene.DestroyAllClientObjects();
+		}
+
 		// A message from the server; it is handled at the next network update.
 		internal void PostMessage(byte[] bytes, int channelId)
 		{

@@ -47,6 +47,15 @@ namespace UnityEngine.Networking
 			NetworkClient.UpdateClients();
 		}
 
+		// The engine's reset: the server stops, every client leaves, and the network's update runs
+		// again from the first frame.
+		internal static void ResetNetwork()
+		{
+			NetworkServer.Shutdown();
+			NetworkClient.ShutdownAll();
+			s_LastUpdateFrame = -1;
+		}
+
 		// ---- Starting ----
 
 		public bool StartServer()
