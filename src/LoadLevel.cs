@@ -1496,9 +1496,26 @@ public class LoadLevel : MonoBehaviour
 			StopCoroutine(AIOffsetGroupsCoroutine);
 		}
 		AIOffsetGroupsCoroutine = StartCoroutine(RunAIOffsetGroups());
+		StartNPCBrains();
 		Debug.Log("------- LEVEL LOADED: " + levelChunks.Count + " chunks, " + gc.agentList.Count + " agents, " + gc.objectRealList.Count + " objects -------");
 		yield return new WaitForSeconds(3f);
 		recentlyStartedLevel = false;
+	}
+
+	// The NPCs the chunks placed start thinking once the level is open: each brain is switched on
+	// and joins an AI offset group (agents spawned later start their own through SpawnerMain).
+	private void StartNPCBrains()
+	{
+		for (int i = 0; i < gc.agentList.Count; i++)
+		{
+			Agent agent = gc.agentList[i];
+			if (agent == null || agent.isPlayer != 0 || agent.objectAgent || agent.brainUpdate == null || agent.brainUpdate.startedBrain)
+			{
+				continue;
+			}
+			agent.SetBrainActive(true);
+			StartCoroutine(agent.brainUpdate.StartBrain(totalAISpeedOffset));
+		}
 	}
 
 	// Each frame the brains of one group run; after six frames every agent has thought once.
@@ -1557,6 +1574,12 @@ public class LoadLevel : MonoBehaviour
 			if (player.GetComponent<Rigidbody2D>() != null)
 			{
 				player.GetComponent<Rigidbody2D>().position = spot;
+			}
+			// A local player's brain runs in the AI groups too: it keeps curPosition (which the
+			// NPCs' brains measure against) and the player's nearby checks up to date.
+			if (!player.brainUpdate.startedBrain)
+			{
+				StartCoroutine(player.brainUpdate.StartBrain(totalAISpeedOffset));
 			}
 		}
 	}

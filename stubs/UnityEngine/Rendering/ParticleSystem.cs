@@ -10,19 +10,28 @@ namespace UnityEngine
 		[SerializeField] private bool m_EmissionEnabled = true;
 		[SerializeField] private float m_RateOverTime = 10f;
 		[SerializeField] private float m_ShapeLength = 5f;
+		// A system that does not loop stops by itself once its duration has passed.
+		[SerializeField] private bool m_Looping = true;
 
 		[NonSerialized] private bool m_playing;
 		[NonSerialized] private bool m_paused;
+		[NonSerialized] private float m_playStart;
 
 		public bool isPlaying
 		{
-			get { return m_playing && !m_paused; }
+			get
+			{
+				if (m_playing && !m_paused && !m_Looping && Time.time - m_playStart >= m_Duration)
+					m_playing = false;
+				return m_playing && !m_paused;
+			}
 		}
 
 		public void Play()
 		{
 			m_playing = true;
 			m_paused = false;
+			m_playStart = Time.time;
 		}
 
 		public void Stop()

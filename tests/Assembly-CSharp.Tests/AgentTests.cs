@@ -1,0 +1,103 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// A started level (LevelTest, QuestTests.cs) with the scene pieces these tests need that MainGame.txt does not give yet:
+// the agent's ObjectMultExtraVars (AgentUpdate reads it every frame), the dizzy stars' animator, the status effect
+// display's text piece, the status text's parts, a particle effect prefab's (one-shot) system and the item hitbox's trigger.
+public abstract class PiecedLevelTest : LevelTest
+{
+	protected override void SceneBuilt(string name)
+	{
+		if (name != "MainGame")
+			return;
+		SpawnerMain spawner = Object.FindObjectOfType<SpawnerMain>();
+		if (spawner.dizzyStarsPrefab.GetComponent<Animator>() == null)
+			spawner.dizzyStarsPrefab.AddComponent<Animator>();
+		if (spawner.particleBulletHitPrefab.GetComponent<ParticleEffect>() == null)
+		{
+			// A bullet hit is a short burst that does not loop.
+			ParticleSystem ps = spawner.particleBulletHitPrefab.AddComponent<ParticleSystem>();
+			typeof(ParticleSystem).GetField("m_Looping", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ps, false);
+			typeof(ParticleSystem).GetField("m_Duration", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ps, 0.5f);
+			spawner.particleBulletHitPrefab.AddComponent<ParticleEffect>();
+		}
+		if (spawner.statusEffectDisplayPiecePrefab.GetComponent<Text>() == null)
+			spawner.statusEffectDisplayPiecePrefab.AddComponent<Text>();
+		if (spawner.statusTextPrefab.GetComponent<Text>() == null)
+		{
+			spawner.statusTextPrefab.gameObject.AddComponent<Animator>();
+			spawner.statusTextPrefab.gameObject.AddComponent<Canvas>();
+			spawner.statusTextPrefab.gameObject.AddComponent<Text>();
+		}
+		if (spawner.agentPrefab.GetComponent<ObjectMultExtraVars>() == null)
+			spawner.agentPrefab.AddComponent<ObjectMultExtraVars>();
+		Object.FindObjectOfType<LoadLevel>().itemPrefab.transform.GetChild(0).GetComponent<CircleCollider2D>().isTrigger = true;
+	}
+
+	// As StartLevel, but waits for the new level's own load: the home base's GameController still reads loadComplete
+	// and "Normal" for a frame after Accept restarts the game.
+	protected void StartFirstLevel()
+	{
+		StartHomeBase();
+		Click("CharacterSelectMenu/Player1/AcceptButton");
+		RunUntil(() => gc == null || !gc.loadComplete, 600);
+		RunUntil(() => gc != null && gc.loadComplete, 600);
+		Assert.True(gc.levelType == "Normal" && gc.agentList.Count > 1, "the first level did not start");
+		EngineLoop.RunFrames(2);
+	}
+}
+
+// The agent's status effects, traits and health (issue 8), on the agents of a started level.
+public class AgentTests : PiecedLevelTest
+{
+	static Agent Npc(GameController gc, string name)
+	{
+		return gc.agentList.First(a => a.agentName == name && !a.dead);
+	}
+
+	// An effect counts down once a second and ends when its time runs out, taking the trait it brought; a trait the agent
+	// was given stays.
+	[Fact]
+	public void StatusEffectCountsDownAndEndsWithItsTraitWhileAddedTraitStays()
+	{
+		StartFirstLevel();
+		StatusEffects se = gc.playerAgent.statusEffects;
+		se.AddTrait("Likeable");
+		se.AddStatusEffect("Dizzy", 2);
+		StatusEffect dizzy = se.StatusEffectList.Single(e => e.statusEffectName == "Dizzy");
+
+		EngineLoop.RunFrames(70);
+		Assert.True(dizzy.curTime == 1 && se.hasStatusEffect("Dizzy") && se.hasTrait("Dizzy"));
+		EngineLoop.RunFrames(130);
+		Assert.False(se.hasStatusEffect("Dizzy"));
+		Assert.False(se.hasTrait("Dizzy"));
+		Assert.True(se.hasTrait("Likeable"));
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
+	// Damage lowers health; at 0 the agent dies, or is knocked out when that was the aim; Invincible takes no damage.
+	[Fact]
+	public void ChangeHealthDamagesKillsAndKnocksOut()
+	{
+		StartFirstLevel();
+		Agent a = Npc(gc, "Worker"), b = Npc(gc, "Bartender"), c = Npc(gc, "Thief");
+		float health = a.health;
+		a.statusEffects.ChangeHealth(-health / 2f);
+		Assert.Equal(health / 2f, a.health);
+		a.statusEffects.ChangeHealth(-200f);
+		Assert.True(a.dead && !a.knockedOut && a.health == 0f);
+
+		b.statusEffects.AddStatusEffectSpecial("KnockedOut", null, null);
+		Assert.True(b.dead && b.knockedOut);
+
+		c.statusEffects.AddStatusEffect("Invincible");
+		health = c.health;
+		c.statusEffects.ChangeHealth(-50f);
+		Assert.Equal(health, c.health);
+		EngineLoop.RunFrames(10);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+}

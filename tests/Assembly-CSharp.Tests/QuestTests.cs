@@ -1,0 +1,113 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+// A game started from the menu as the Player does: Quick Start, one player, the home base's character select, then the
+// first level (its seed fixed, so the level and its quests are the same each run).
+public abstract class LevelTest : GameTest
+{
+	// The scene's agent prefab lacks the ObjectMultExtraVars every agent has (StatusEffects reads it when an agent dies).
+	protected override void SceneBuilt(string name)
+	{
+		if (name != "MainGame")
+			return;
+		GameObject agentPrefab = Object.FindObjectOfType<SpawnerMain>().agentPrefab;
+		if (agentPrefab.GetComponent<ObjectMultExtraVars>() == null)
+			agentPrefab.AddComponent<ObjectMultExtraVars>();
+	}
+
+	protected static void Click(string path)
+	{
+		GameObject.Find(path).GetComponent<Button>().OnSubmit(new BaseEventData(EventSystem.current));
+		EngineLoop.RunFrames(30);
+	}
+
+	// To the home base, where the player's character is chosen.
+	protected void StartHomeBase()
+	{
+		Boot();
+		gc.sessionDataBig.userSetSeed = "f";
+		Click("MainGUI/MainMenu/StartNewGame");
+		Click("MainGUI/MainMenu/GameStartMenu/ScrollView/Content/QuickStartButton");
+		Click("MainGUI/MainMenu/CharacterSelect/StartButton");
+		Assert.True(gc.loadComplete && gc.levelType == "HomeBase" && gc.playerAgent != null, "the home base did not start");
+	}
+
+	protected void StartLevel()
+	{
+		StartHomeBase();
+		Click("CharacterSelectMenu/Player1/AcceptButton");
+		RunUntil(() => gc != null && gc.loadComplete && gc.levelType == "Normal" && gc.agentList.Count > 1, 600);
+		Assert.True(gc.loadComplete && gc.levelType == "Normal" && gc.agentList.Count > 1, "the first level did not start");
+		EngineLoop.RunFrames(2);
+	}
+
+	// Frames until the condition holds (at most max).
+	protected static void RunUntil(System.Func<bool> done, int max)
+	{
+		for (int i = 0; i < max && !done(); i++)
+			EngineLoop.Frame();
+	}
+}
+
+// The level's quests (issue 11): made when the level is set up, on the quest sheet, moved on by what happens to their
+// targets, paying their reward.
+public class QuestTests : LevelTest
+{
+	[Fact]
+	public void KillQuestOnTheSheetIsDoneWhenItsTargetDiesAndItsRewardReachesThePlayer()
+	{
+		StartLevel();
+		Quest quest = gc.quests.mainQuestList.Find(q => q.questType == "Kill");
+		Assert.True(quest != null, string.Join(",", gc.quests.mainQuestList.ConvertAll(q => q.questType + ":" + q.questStatus + ":" + q.numTargets)));
+		Agent target = (Agent)quest.questTarget1;
+		string reward = quest.reward1.invItemName;
+		Assert.False(gc.playerAgent.inventory.HasItem(reward));
+
+		gc.mainGUI.ToggleQuestSheet();
+		QuestSlot slot = quest.questSlot;
+		Assert.True(gc.mainGUI.questSheetScript.canvas.enabled);
+		Assert.Same(quest, slot.quest);
+		Assert.Same(quest.reward1, slot.questReward1.item);
+		Assert.Equal("Accepted", quest.questStatus);
+
+		target.statusEffects.ChangeHealth(-10000f, gc.playerAgent);
+		RunUntil(() => quest.questStatus == "Done", 30);
+		EngineLoop.RunFrames(2);
+
+		Assert.Equal("Done", quest.questStatus);
+		Assert.True(gc.playerAgent.inventory.HasItem(reward), "the reward " + reward + " is not in the player's inventory");
+		slot.UpdateQuest();
+		Assert.Contains(gc.nameDB.GetName("QuestDone", "Interface"), slot.questStatus.text);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
+	// A quest on several targets stays open until the last of them is gone; once every quest of the level is over the
+	// floor is complete.
+	[Fact]
+	public void KillAllIsDoneOnlyWithItsLastTargetAndTheFloorCompletesWithTheLevelsLastQuest()
+	{
+		StartLevel();
+		Quest quest = gc.quests.mainQuestList.Find(q => q.questType == "KillAll");
+		Assert.NotNull(quest);
+		Assert.True(quest.numTargets > 1);
+		foreach (Quest other in gc.quests.mainQuestList)
+			if (other != quest && other.questGiver == null)
+				gc.quests.SetQuestProgress(other, "Done", string.Empty);
+
+		((Agent)quest.questTarget1).statusEffects.ChangeHealth(-10000f, gc.playerAgent);
+		EngineLoop.RunFrames(30);
+		Assert.Equal("Accepted", quest.questStatus);
+		Assert.False(gc.quests.floorComplete);
+
+		((Agent)quest.questTarget2).statusEffects.ChangeHealth(-10000f, gc.playerAgent);
+		if (quest.numTargets > 2)
+			((Agent)quest.questTarget3).statusEffects.ChangeHealth(-10000f, gc.playerAgent);
+		RunUntil(() => gc.quests.floorComplete, 30);
+
+		Assert.Equal("Done", quest.questStatus);
+		Assert.True(gc.quests.floorComplete);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+}
