@@ -91,10 +91,10 @@ public class ButtonHelper : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
 		{
 			this.gc.SetFont(this.myText);
 		}
-		// Item buttons keep the default sprites and colours and skip agent lookup, so agent stays
-		// unset for them.
+		// Item buttons keep the default sprites and colours; their agent is their GUI's.
 		if (base.name.Contains("ItemButton"))
 		{
+			this.agent = this.mainGUI.agent;
 			return;
 		}
 		if (this.mainGUI == null)

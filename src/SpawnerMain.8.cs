@@ -301,18 +301,17 @@ public partial class SpawnerMain : MonoBehaviour
 
                 TalkText myTalkText = talkTextPrefab.Spawn(newPos);
 
-                // First-time setup for pooled instances only. A reused instance keeps the earlier
-                // state of these flags and its timer.
+                // First-time setup for pooled instances only; a reused instance is shown again as well.
                 if (!myTalkText.hasSetParent)
                 {
                     myTalkText.tr.SetParent(gc.worldSpaceGUI.talkTextNest.transform);
                     myTalkText.hasSetParent = true;
                     myTalkText.canvas.enabled = true;
-                    myTalkText.isActive = true;
-                    myTalkText.fakeActive = true;
-                    myTalkText.setTalkTextTime = false;
-                    myTalkText.textTimer = 3;
                 }
+                myTalkText.isActive = true;
+                myTalkText.fakeActive = true;
+                myTalkText.setTalkTextTime = false;
+                myTalkText.textTimer = 3;
 
                 myTalkText.myText.text = myText;
                 myTalkText.justSpawnedNewText = true;
