@@ -59,17 +59,10 @@ public class ConsoleFunctions : MonoBehaviour
 	/// </summary>
 	public void SaveData(object mySaveObject, string saveName)
 	{
-		try
-		{
-			BinaryFormatter binaryFormatter = new BinaryFormatter();
-			MemoryStream memoryStream = new MemoryStream();
-			binaryFormatter.Serialize(memoryStream, mySaveObject);
-			SonySavedGames.SavedGames.Save(saveName, memoryStream.ToArray());
-		}
-		catch (Exception e)
-		{
-			Debug.LogError("Couldn't save " + saveName + ": " + e.Message);
-		}
+		BinaryFormatter binaryFormatter = new BinaryFormatter();
+		MemoryStream memoryStream = new MemoryStream();
+		binaryFormatter.Serialize(memoryStream, mySaveObject);
+		SonySavedGames.SavedGames.Save(saveName, memoryStream.ToArray());
 	}
 
 	public void LoadData(string saveName, string loadType, bool secondTry)
@@ -101,15 +94,7 @@ public class ConsoleFunctions : MonoBehaviour
 			characterName = saveName.Substring("Ch_".Length);
 		}
 
-		byte[] bytes = null;
-		try
-		{
-			bytes = SonySavedGames.SavedGames.Load(saveName);
-		}
-		catch (Exception e)
-		{
-			Debug.LogError("Couldn't load " + saveName + ": " + e.Message);
-		}
+		byte[] bytes = SonySavedGames.SavedGames.Load(saveName);
 		if (bytes == null)
 		{
 			gc.saveLoad.ConsoleDataLoadFailed(fileName, loadType, secondTry, myNum, characterName);

@@ -20,12 +20,12 @@ public class Crusher : ObjectReal
 	public GameObject myBlocker;
 	public bool continuous;
     [SyncVar]
-    public Vector3 originalPosition;
-    [SyncVar]
-    public Vector3 finalPosition;
-    [SyncVar]
-    public Vector3 blockerPos;
-    [SyncVar]
+	public Vector3 originalPosition;
+	[SyncVar]
+	public Vector3 finalPosition;
+	[SyncVar]
+	public Vector3 blockerPos;
+	[SyncVar]
     public int continuousState;
     public int previousContinuousState;
 	public float timeSinceLastPathChange;

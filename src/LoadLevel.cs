@@ -356,14 +356,7 @@ public class LoadLevel : MonoBehaviour
 			clientDifficulty = difficulty;
 		}
 
-		try
-		{
-			gc.audioHandler.MusicLoad();
-		}
-		catch (System.Exception e)
-		{
-			Debug.LogError("LoadLevel: music could not be loaded: " + e.Message);
-		}
+		gc.audioHandler.MusicLoad();
 	}
 
 	/// <summary>
@@ -1147,14 +1140,7 @@ public class LoadLevel : MonoBehaviour
 				{
 					continue;
 				}
-				try
-				{
-					gc.basicSpawn.DetermineSpawnType(spawner);
-				}
-				catch (System.Exception e)
-				{
-					Debug.LogError("LoadLevel: spawner " + spawner.spawnerName + " in " + spawner.startingChunkReal + " failed: " + e);
-				}
+				gc.basicSpawn.DetermineSpawnType(spawner);
 				spawner.spawned = true;
 			}
 		}
@@ -1197,14 +1183,7 @@ public class LoadLevel : MonoBehaviour
 				{
 					continue;
 				}
-				try
-				{
-					spawner.DetermineSpawnType();
-				}
-				catch (System.Exception e)
-				{
-					Debug.LogError("LoadLevel: spawner " + spawner.name + " failed: " + e);
-				}
+				spawner.DetermineSpawnType();
 			}
 		}
 		spawners.RemoveAll(s => s == null);
@@ -1279,14 +1258,7 @@ public class LoadLevel : MonoBehaviour
 		if (hasTracks)
 		{
 			Random.InitState(levelSeed + 101);
-			try
-			{
-				gc.tileInfo.PlaceTracks();
-			}
-			catch (System.Exception e)
-			{
-				Debug.LogError("LoadLevel: tracks failed: " + e);
-			}
+			gc.tileInfo.PlaceTracks();
 		}
 		if (gc.serverPlayer && gc.levelTheme == 2)
 		{
@@ -1298,14 +1270,7 @@ public class LoadLevel : MonoBehaviour
 				Vector2 spot = RandomOpenGround();
 				if (spot != Vector2.zero)
 				{
-					try
-					{
-						gc.tileInfo.CreateLake(spot, 0, Random.Range(3, 6), lakeType);
-					}
-					catch (System.Exception e)
-					{
-						Debug.LogError("LoadLevel: lake failed: " + e);
-					}
+					gc.tileInfo.CreateLake(spot, 0, Random.Range(3, 6), lakeType);
 				}
 			}
 			int bushes = Random.Range(3, 6);
@@ -1314,14 +1279,7 @@ public class LoadLevel : MonoBehaviour
 				Vector2 spot = RandomOpenGround();
 				if (spot != Vector2.zero)
 				{
-					try
-					{
-						gc.tileInfo.CreateBushCluster(spot, 0);
-					}
-					catch (System.Exception e)
-					{
-						Debug.LogError("LoadLevel: bushes failed: " + e);
-					}
+					gc.tileInfo.CreateBushCluster(spot, 0);
 				}
 			}
 		}
@@ -1382,27 +1340,13 @@ public class LoadLevel : MonoBehaviour
 		if (gc.serverPlayer)
 		{
 			// The level's event is picked now so a lockdown can put its walls in.
-			try
-			{
-				gc.levelFeelingsScript.StartLevelFeelings();
-			}
-			catch (System.Exception e)
-			{
-				Debug.LogError("LoadLevel: level feeling failed: " + e);
-			}
+			gc.levelFeelingsScript.StartLevelFeelings();
 		}
 		if (gc.levelFeeling == "Lockdown" && levelSize > 1)
 		{
 			hasLockdownWalls = true;
 			Random.InitState(levelSeed + 102);
-			try
-			{
-				tileInfo.PlaceLockdownWalls();
-			}
-			catch (System.Exception e)
-			{
-				Debug.LogError("LoadLevel: lockdown walls failed: " + e);
-			}
+			tileInfo.PlaceLockdownWalls();
 		}
 
 		tileInfo.SetupFloorTiles();
@@ -1483,14 +1427,7 @@ public class LoadLevel : MonoBehaviour
 				fader.FadeIn();
 			}
 		}
-		try
-		{
-			gc.audioHandler.MusicPlay();
-		}
-		catch (System.Exception e)
-		{
-			Debug.LogError("LoadLevel: music could not start: " + e.Message);
-		}
+		gc.audioHandler.MusicPlay();
 		if (AIOffsetGroupsCoroutine != null)
 		{
 			StopCoroutine(AIOffsetGroupsCoroutine);

@@ -1078,764 +1078,764 @@ public partial class ObjectMult : NetworkBehaviour
         gc.mainGUI.ShowCharacterSelect();
     }
 
-	private static int kTargetRpcTargetCheckIfOnHomeBaseCharacterSelect;
-	private static int kRpcRpcWaitForEveryoneToFinishLevelTimeout;
-	private static int kRpcRpcUpdateQuest;
-	private static int kRpcRpcUnlockProgressAll;
-	private static int kRpcRpcUnlockAll;
-	private static int kRpcRpcUnlock;
-	private static int kRpcRpcStopClock;
-	private static int kRpcRpcSpawnBombFalling;
-	private static int kRpcRpcPlayQuestNotification;
-	private static int kRpcRpcLoadSavedClient;
-	private static int kRpcRpcLevelFeelingEvent;
-	private static int kRpcRpcForceShowCharacterSelect;
-	private static int kRpcRpcForceHideCharacterSelect;
-	private static int kRpcRpcFinishLevelAll;
-	private static int kRpcRpcFinishLevel;
-	private static int kRpcRpcEndLevelFeeling;
-	private static int kRpcRpcCreateBigQuestMarker;
-	private static int kRpcRpcCharactersExceed;
-	private static int kRpcRpcCharacterSelectedCustom;
-	private static int kRpcRpcCharacterSelected;
-	private static int kRpcRpcAddToStatInt;
-	private static int kRpcRpcAddToStatBool;
-	private static int kRpcRpcAddSkillPoints;
-	private static int kRpcRpcAddNuggets;
-	private static int kCmdCmdLoadSavedClient;
-	private static int kCmdCmdForceShowCharacterSelect;
-	private static int kCmdCmdForceHideCharacterSelect;
-	private static int kCmdCmdFinishLevelRealMult;
-	private static int kCmdCmdFinishLevel;
-	private static int kCmdCmdCheckIfOnHomeBaseCharacterSelect;
-	private static int kCmdCmdCharacterSelectedInitialCustom;
-	private static int kCmdCmdCharacterSelectedInitial;
-	private static int kCmdCmdCharacterSelectedCustom;
-	private static int kCmdCmdCharacterSelected;
-	private static int kCmdCmdAddBigQuestPoints;
+    private static int kTargetRpcTargetCheckIfOnHomeBaseCharacterSelect;
+    private static int kRpcRpcWaitForEveryoneToFinishLevelTimeout;
+    private static int kRpcRpcUpdateQuest;
+    private static int kRpcRpcUnlockProgressAll;
+    private static int kRpcRpcUnlockAll;
+    private static int kRpcRpcUnlock;
+    private static int kRpcRpcStopClock;
+    private static int kRpcRpcSpawnBombFalling;
+    private static int kRpcRpcPlayQuestNotification;
+    private static int kRpcRpcLoadSavedClient;
+    private static int kRpcRpcLevelFeelingEvent;
+    private static int kRpcRpcForceShowCharacterSelect;
+    private static int kRpcRpcForceHideCharacterSelect;
+    private static int kRpcRpcFinishLevelAll;
+    private static int kRpcRpcFinishLevel;
+    private static int kRpcRpcEndLevelFeeling;
+    private static int kRpcRpcCreateBigQuestMarker;
+    private static int kRpcRpcCharactersExceed;
+    private static int kRpcRpcCharacterSelectedCustom;
+    private static int kRpcRpcCharacterSelected;
+    private static int kRpcRpcAddToStatInt;
+    private static int kRpcRpcAddToStatBool;
+    private static int kRpcRpcAddSkillPoints;
+    private static int kRpcRpcAddNuggets;
+    private static int kCmdCmdLoadSavedClient;
+    private static int kCmdCmdForceShowCharacterSelect;
+    private static int kCmdCmdForceHideCharacterSelect;
+    private static int kCmdCmdFinishLevelRealMult;
+    private static int kCmdCmdFinishLevel;
+    private static int kCmdCmdCheckIfOnHomeBaseCharacterSelect;
+    private static int kCmdCmdCharacterSelectedInitialCustom;
+    private static int kCmdCmdCharacterSelectedInitial;
+    private static int kCmdCmdCharacterSelectedCustom;
+    private static int kCmdCmdCharacterSelected;
+    private static int kCmdCmdAddBigQuestPoints;
 
-	public void CallCmdAddBigQuestPoints(string pointsType)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("Command function CmdAddBigQuestPoints called on server.");
-			return;
-		}
-		if (isServer)
-		{
-			CmdAddBigQuestPoints(pointsType);
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)5);
-		networkWriter.WritePackedUInt32((uint)kCmdCmdAddBigQuestPoints);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(pointsType);
-		SendCommandInternal(networkWriter, 0, "CmdAddBigQuestPoints");
-	}
+    public void CallCmdAddBigQuestPoints(string pointsType)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function CmdAddBigQuestPoints called on server.");
+            return;
+        }
+        if (isServer)
+        {
+            CmdAddBigQuestPoints(pointsType);
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)5);
+        networkWriter.WritePackedUInt32((uint)kCmdCmdAddBigQuestPoints);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(pointsType);
+        SendCommandInternal(networkWriter, 0, "CmdAddBigQuestPoints");
+    }
 
-	public void CallCmdCharacterSelected(string characterName)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("Command function CmdCharacterSelected called on server.");
-			return;
-		}
-		if (isServer)
-		{
-			CmdCharacterSelected(characterName);
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)5);
-		networkWriter.WritePackedUInt32((uint)kCmdCmdCharacterSelected);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(characterName);
-		SendCommandInternal(networkWriter, 0, "CmdCharacterSelected");
-	}
+    public void CallCmdCharacterSelected(string characterName)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function CmdCharacterSelected called on server.");
+            return;
+        }
+        if (isServer)
+        {
+            CmdCharacterSelected(characterName);
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)5);
+        networkWriter.WritePackedUInt32((uint)kCmdCmdCharacterSelected);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(characterName);
+        SendCommandInternal(networkWriter, 0, "CmdCharacterSelected");
+    }
 
-	public void CallCmdCharacterSelectedCustom(string characterName, string realName, string bodyType, string bodyColorName, string myHairType, string hairColorName, string facialHair, string skinColorName, string legsColorName, string eyesType, string eyesColorName, string startingHeadPiece, bool exceededPoints, string[] traitArray, string[] statusEffectArray)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("Command function CmdCharacterSelectedCustom called on server.");
-			return;
-		}
-		if (isServer)
-		{
-			CmdCharacterSelectedCustom(characterName, realName, bodyType, bodyColorName, myHairType, hairColorName, facialHair, skinColorName, legsColorName, eyesType, eyesColorName, startingHeadPiece, exceededPoints, traitArray, statusEffectArray);
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)5);
-		networkWriter.WritePackedUInt32((uint)kCmdCmdCharacterSelectedCustom);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(characterName);
-		networkWriter.Write(realName);
-		networkWriter.Write(bodyType);
-		networkWriter.Write(bodyColorName);
-		networkWriter.Write(myHairType);
-		networkWriter.Write(hairColorName);
-		networkWriter.Write(facialHair);
-		networkWriter.Write(skinColorName);
-		networkWriter.Write(legsColorName);
-		networkWriter.Write(eyesType);
-		networkWriter.Write(eyesColorName);
-		networkWriter.Write(startingHeadPiece);
-		networkWriter.Write(exceededPoints);
-		Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, traitArray);
-		Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, statusEffectArray);
-		SendCommandInternal(networkWriter, 0, "CmdCharacterSelectedCustom");
-	}
+    public void CallCmdCharacterSelectedCustom(string characterName, string realName, string bodyType, string bodyColorName, string myHairType, string hairColorName, string facialHair, string skinColorName, string legsColorName, string eyesType, string eyesColorName, string startingHeadPiece, bool exceededPoints, string[] traitArray, string[] statusEffectArray)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function CmdCharacterSelectedCustom called on server.");
+            return;
+        }
+        if (isServer)
+        {
+            CmdCharacterSelectedCustom(characterName, realName, bodyType, bodyColorName, myHairType, hairColorName, facialHair, skinColorName, legsColorName, eyesType, eyesColorName, startingHeadPiece, exceededPoints, traitArray, statusEffectArray);
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)5);
+        networkWriter.WritePackedUInt32((uint)kCmdCmdCharacterSelectedCustom);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(characterName);
+        networkWriter.Write(realName);
+        networkWriter.Write(bodyType);
+        networkWriter.Write(bodyColorName);
+        networkWriter.Write(myHairType);
+        networkWriter.Write(hairColorName);
+        networkWriter.Write(facialHair);
+        networkWriter.Write(skinColorName);
+        networkWriter.Write(legsColorName);
+        networkWriter.Write(eyesType);
+        networkWriter.Write(eyesColorName);
+        networkWriter.Write(startingHeadPiece);
+        networkWriter.Write(exceededPoints);
+        Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, traitArray);
+        Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, statusEffectArray);
+        SendCommandInternal(networkWriter, 0, "CmdCharacterSelectedCustom");
+    }
 
-	public void CallCmdCharacterSelectedInitial(string characterName)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("Command function CmdCharacterSelectedInitial called on server.");
-			return;
-		}
-		if (isServer)
-		{
-			CmdCharacterSelectedInitial(characterName);
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)5);
-		networkWriter.WritePackedUInt32((uint)kCmdCmdCharacterSelectedInitial);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(characterName);
-		SendCommandInternal(networkWriter, 0, "CmdCharacterSelectedInitial");
-	}
+    public void CallCmdCharacterSelectedInitial(string characterName)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function CmdCharacterSelectedInitial called on server.");
+            return;
+        }
+        if (isServer)
+        {
+            CmdCharacterSelectedInitial(characterName);
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)5);
+        networkWriter.WritePackedUInt32((uint)kCmdCmdCharacterSelectedInitial);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(characterName);
+        SendCommandInternal(networkWriter, 0, "CmdCharacterSelectedInitial");
+    }
 
-	public void CallCmdCharacterSelectedInitialCustom(string characterName, string realName, string bodyType, string bodyColorName, string myHairType, string hairColorName, string facialHair, string skinColorName, string legsColorName, string eyesType, string eyesColorName, string startingHeadPiece, bool exceededPoints, string[] traitArray)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("Command function CmdCharacterSelectedInitialCustom called on server.");
-			return;
-		}
-		if (isServer)
-		{
-			CmdCharacterSelectedInitialCustom(characterName, realName, bodyType, bodyColorName, myHairType, hairColorName, facialHair, skinColorName, legsColorName, eyesType, eyesColorName, startingHeadPiece, exceededPoints, traitArray);
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)5);
-		networkWriter.WritePackedUInt32((uint)kCmdCmdCharacterSelectedInitialCustom);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(characterName);
-		networkWriter.Write(realName);
-		networkWriter.Write(bodyType);
-		networkWriter.Write(bodyColorName);
-		networkWriter.Write(myHairType);
-		networkWriter.Write(hairColorName);
-		networkWriter.Write(facialHair);
-		networkWriter.Write(skinColorName);
-		networkWriter.Write(legsColorName);
-		networkWriter.Write(eyesType);
-		networkWriter.Write(eyesColorName);
-		networkWriter.Write(startingHeadPiece);
-		networkWriter.Write(exceededPoints);
-		Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, traitArray);
-		SendCommandInternal(networkWriter, 0, "CmdCharacterSelectedInitialCustom");
-	}
+    public void CallCmdCharacterSelectedInitialCustom(string characterName, string realName, string bodyType, string bodyColorName, string myHairType, string hairColorName, string facialHair, string skinColorName, string legsColorName, string eyesType, string eyesColorName, string startingHeadPiece, bool exceededPoints, string[] traitArray)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function CmdCharacterSelectedInitialCustom called on server.");
+            return;
+        }
+        if (isServer)
+        {
+            CmdCharacterSelectedInitialCustom(characterName, realName, bodyType, bodyColorName, myHairType, hairColorName, facialHair, skinColorName, legsColorName, eyesType, eyesColorName, startingHeadPiece, exceededPoints, traitArray);
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)5);
+        networkWriter.WritePackedUInt32((uint)kCmdCmdCharacterSelectedInitialCustom);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(characterName);
+        networkWriter.Write(realName);
+        networkWriter.Write(bodyType);
+        networkWriter.Write(bodyColorName);
+        networkWriter.Write(myHairType);
+        networkWriter.Write(hairColorName);
+        networkWriter.Write(facialHair);
+        networkWriter.Write(skinColorName);
+        networkWriter.Write(legsColorName);
+        networkWriter.Write(eyesType);
+        networkWriter.Write(eyesColorName);
+        networkWriter.Write(startingHeadPiece);
+        networkWriter.Write(exceededPoints);
+        Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, traitArray);
+        SendCommandInternal(networkWriter, 0, "CmdCharacterSelectedInitialCustom");
+    }
 
-	public void CallCmdCheckIfOnHomeBaseCharacterSelect()
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("Command function CmdCheckIfOnHomeBaseCharacterSelect called on server.");
-			return;
-		}
-		if (isServer)
-		{
-			CmdCheckIfOnHomeBaseCharacterSelect();
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)5);
-		networkWriter.WritePackedUInt32((uint)kCmdCmdCheckIfOnHomeBaseCharacterSelect);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		SendCommandInternal(networkWriter, 0, "CmdCheckIfOnHomeBaseCharacterSelect");
-	}
+    public void CallCmdCheckIfOnHomeBaseCharacterSelect()
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function CmdCheckIfOnHomeBaseCharacterSelect called on server.");
+            return;
+        }
+        if (isServer)
+        {
+            CmdCheckIfOnHomeBaseCharacterSelect();
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)5);
+        networkWriter.WritePackedUInt32((uint)kCmdCmdCheckIfOnHomeBaseCharacterSelect);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        SendCommandInternal(networkWriter, 0, "CmdCheckIfOnHomeBaseCharacterSelect");
+    }
 
-	public void CallCmdFinishLevel()
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("Command function CmdFinishLevel called on server.");
-			return;
-		}
-		if (isServer)
-		{
-			CmdFinishLevel();
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)5);
-		networkWriter.WritePackedUInt32((uint)kCmdCmdFinishLevel);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		SendCommandInternal(networkWriter, 0, "CmdFinishLevel");
-	}
+    public void CallCmdFinishLevel()
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function CmdFinishLevel called on server.");
+            return;
+        }
+        if (isServer)
+        {
+            CmdFinishLevel();
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)5);
+        networkWriter.WritePackedUInt32((uint)kCmdCmdFinishLevel);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        SendCommandInternal(networkWriter, 0, "CmdFinishLevel");
+    }
 
-	public void CallCmdFinishLevelRealMult()
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("Command function CmdFinishLevelRealMult called on server.");
-			return;
-		}
-		if (isServer)
-		{
-			CmdFinishLevelRealMult();
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)5);
-		networkWriter.WritePackedUInt32((uint)kCmdCmdFinishLevelRealMult);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		SendCommandInternal(networkWriter, 0, "CmdFinishLevelRealMult");
-	}
+    public void CallCmdFinishLevelRealMult()
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function CmdFinishLevelRealMult called on server.");
+            return;
+        }
+        if (isServer)
+        {
+            CmdFinishLevelRealMult();
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)5);
+        networkWriter.WritePackedUInt32((uint)kCmdCmdFinishLevelRealMult);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        SendCommandInternal(networkWriter, 0, "CmdFinishLevelRealMult");
+    }
 
-	public void CallCmdForceHideCharacterSelect()
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("Command function CmdForceHideCharacterSelect called on server.");
-			return;
-		}
-		if (isServer)
-		{
-			CmdForceHideCharacterSelect();
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)5);
-		networkWriter.WritePackedUInt32((uint)kCmdCmdForceHideCharacterSelect);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		SendCommandInternal(networkWriter, 0, "CmdForceHideCharacterSelect");
-	}
+    public void CallCmdForceHideCharacterSelect()
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function CmdForceHideCharacterSelect called on server.");
+            return;
+        }
+        if (isServer)
+        {
+            CmdForceHideCharacterSelect();
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)5);
+        networkWriter.WritePackedUInt32((uint)kCmdCmdForceHideCharacterSelect);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        SendCommandInternal(networkWriter, 0, "CmdForceHideCharacterSelect");
+    }
 
-	public void CallCmdForceShowCharacterSelect(string floorName)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("Command function CmdForceShowCharacterSelect called on server.");
-			return;
-		}
-		if (isServer)
-		{
-			CmdForceShowCharacterSelect(floorName);
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)5);
-		networkWriter.WritePackedUInt32((uint)kCmdCmdForceShowCharacterSelect);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(floorName);
-		SendCommandInternal(networkWriter, 0, "CmdForceShowCharacterSelect");
-	}
+    public void CallCmdForceShowCharacterSelect(string floorName)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function CmdForceShowCharacterSelect called on server.");
+            return;
+        }
+        if (isServer)
+        {
+            CmdForceShowCharacterSelect(floorName);
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)5);
+        networkWriter.WritePackedUInt32((uint)kCmdCmdForceShowCharacterSelect);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(floorName);
+        SendCommandInternal(networkWriter, 0, "CmdForceShowCharacterSelect");
+    }
 
-	public void CallCmdLoadSavedClient(string characterName, string[] traitArray, string[] statusEffectArray)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("Command function CmdLoadSavedClient called on server.");
-			return;
-		}
-		if (isServer)
-		{
-			CmdLoadSavedClient(characterName, traitArray, statusEffectArray);
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)5);
-		networkWriter.WritePackedUInt32((uint)kCmdCmdLoadSavedClient);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(characterName);
-		Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, traitArray);
-		Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, statusEffectArray);
-		SendCommandInternal(networkWriter, 0, "CmdLoadSavedClient");
-	}
+    public void CallCmdLoadSavedClient(string characterName, string[] traitArray, string[] statusEffectArray)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function CmdLoadSavedClient called on server.");
+            return;
+        }
+        if (isServer)
+        {
+            CmdLoadSavedClient(characterName, traitArray, statusEffectArray);
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)5);
+        networkWriter.WritePackedUInt32((uint)kCmdCmdLoadSavedClient);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(characterName);
+        Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, traitArray);
+        Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, statusEffectArray);
+        SendCommandInternal(networkWriter, 0, "CmdLoadSavedClient");
+    }
 
-	public void CallRpcAddNuggets(int nuggetNum)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcAddNuggets called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcAddNuggets);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.WritePackedUInt32((uint)nuggetNum);
-		SendRPCInternal(networkWriter, 0, "RpcAddNuggets");
-	}
+    public void CallRpcAddNuggets(int nuggetNum)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcAddNuggets called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcAddNuggets);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.WritePackedUInt32((uint)nuggetNum);
+        SendRPCInternal(networkWriter, 0, "RpcAddNuggets");
+    }
 
-	public void CallRpcAddSkillPoints(string pointsType, int extraNum)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcAddSkillPoints called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcAddSkillPoints);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(pointsType);
-		networkWriter.WritePackedUInt32((uint)extraNum);
-		SendRPCInternal(networkWriter, 0, "RpcAddSkillPoints");
-	}
+    public void CallRpcAddSkillPoints(string pointsType, int extraNum)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcAddSkillPoints called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcAddSkillPoints);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(pointsType);
+        networkWriter.WritePackedUInt32((uint)extraNum);
+        SendRPCInternal(networkWriter, 0, "RpcAddSkillPoints");
+    }
 
-	public void CallRpcAddToStatBool(string statName, bool trueFalse)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcAddToStatBool called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcAddToStatBool);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(statName);
-		networkWriter.Write(trueFalse);
-		SendRPCInternal(networkWriter, 0, "RpcAddToStatBool");
-	}
+    public void CallRpcAddToStatBool(string statName, bool trueFalse)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcAddToStatBool called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcAddToStatBool);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(statName);
+        networkWriter.Write(trueFalse);
+        SendRPCInternal(networkWriter, 0, "RpcAddToStatBool");
+    }
 
-	public void CallRpcAddToStatInt(string statName, int numPoints)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcAddToStatInt called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcAddToStatInt);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(statName);
-		networkWriter.WritePackedUInt32((uint)numPoints);
-		SendRPCInternal(networkWriter, 0, "RpcAddToStatInt");
-	}
+    public void CallRpcAddToStatInt(string statName, int numPoints)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcAddToStatInt called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcAddToStatInt);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(statName);
+        networkWriter.WritePackedUInt32((uint)numPoints);
+        SendRPCInternal(networkWriter, 0, "RpcAddToStatInt");
+    }
 
-	public void CallRpcCharacterSelected(string characterName)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcCharacterSelected called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcCharacterSelected);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(characterName);
-		SendRPCInternal(networkWriter, 0, "RpcCharacterSelected");
-	}
+    public void CallRpcCharacterSelected(string characterName)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcCharacterSelected called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcCharacterSelected);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(characterName);
+        SendRPCInternal(networkWriter, 0, "RpcCharacterSelected");
+    }
 
-	public void CallRpcCharacterSelectedCustom(string characterName, string realName, string bodyType, string bodyColorName, string myHairType, string hairColorName, string facialHair, string skinColorName, string legsColorName, string eyesType, string eyesColorName, string startingHeadPiece, bool exceededPoints, string[] traitArray, string[] statusEffectArray)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcCharacterSelectedCustom called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcCharacterSelectedCustom);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(characterName);
-		networkWriter.Write(realName);
-		networkWriter.Write(bodyType);
-		networkWriter.Write(bodyColorName);
-		networkWriter.Write(myHairType);
-		networkWriter.Write(hairColorName);
-		networkWriter.Write(facialHair);
-		networkWriter.Write(skinColorName);
-		networkWriter.Write(legsColorName);
-		networkWriter.Write(eyesType);
-		networkWriter.Write(eyesColorName);
-		networkWriter.Write(startingHeadPiece);
-		networkWriter.Write(exceededPoints);
-		Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, traitArray);
-		Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, statusEffectArray);
-		SendRPCInternal(networkWriter, 0, "RpcCharacterSelectedCustom");
-	}
+    public void CallRpcCharacterSelectedCustom(string characterName, string realName, string bodyType, string bodyColorName, string myHairType, string hairColorName, string facialHair, string skinColorName, string legsColorName, string eyesType, string eyesColorName, string startingHeadPiece, bool exceededPoints, string[] traitArray, string[] statusEffectArray)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcCharacterSelectedCustom called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcCharacterSelectedCustom);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(characterName);
+        networkWriter.Write(realName);
+        networkWriter.Write(bodyType);
+        networkWriter.Write(bodyColorName);
+        networkWriter.Write(myHairType);
+        networkWriter.Write(hairColorName);
+        networkWriter.Write(facialHair);
+        networkWriter.Write(skinColorName);
+        networkWriter.Write(legsColorName);
+        networkWriter.Write(eyesType);
+        networkWriter.Write(eyesColorName);
+        networkWriter.Write(startingHeadPiece);
+        networkWriter.Write(exceededPoints);
+        Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, traitArray);
+        Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, statusEffectArray);
+        SendRPCInternal(networkWriter, 0, "RpcCharacterSelectedCustom");
+    }
 
-	public void CallRpcCharactersExceed(bool exceeds)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcCharactersExceed called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcCharactersExceed);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(exceeds);
-		SendRPCInternal(networkWriter, 0, "RpcCharactersExceed");
-	}
+    public void CallRpcCharactersExceed(bool exceeds)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcCharactersExceed called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcCharactersExceed);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(exceeds);
+        SendRPCInternal(networkWriter, 0, "RpcCharactersExceed");
+    }
 
-	public void CallRpcCreateBigQuestMarker(NetworkInstanceId myPlayerID, string questMarkerType)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcCreateBigQuestMarker called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcCreateBigQuestMarker);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(myPlayerID);
-		networkWriter.Write(questMarkerType);
-		SendRPCInternal(networkWriter, 0, "RpcCreateBigQuestMarker");
-	}
+    public void CallRpcCreateBigQuestMarker(NetworkInstanceId myPlayerID, string questMarkerType)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcCreateBigQuestMarker called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcCreateBigQuestMarker);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(myPlayerID);
+        networkWriter.Write(questMarkerType);
+        SendRPCInternal(networkWriter, 0, "RpcCreateBigQuestMarker");
+    }
 
-	public void CallRpcEndLevelFeeling()
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcEndLevelFeeling called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcEndLevelFeeling);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		SendRPCInternal(networkWriter, 0, "RpcEndLevelFeeling");
-	}
+    public void CallRpcEndLevelFeeling()
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcEndLevelFeeling called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcEndLevelFeeling);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        SendRPCInternal(networkWriter, 0, "RpcEndLevelFeeling");
+    }
 
-	public void CallRpcFinishLevel()
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcFinishLevel called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcFinishLevel);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		SendRPCInternal(networkWriter, 0, "RpcFinishLevel");
-	}
+    public void CallRpcFinishLevel()
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcFinishLevel called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcFinishLevel);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        SendRPCInternal(networkWriter, 0, "RpcFinishLevel");
+    }
 
-	public void CallRpcFinishLevelAll()
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcFinishLevelAll called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcFinishLevelAll);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		SendRPCInternal(networkWriter, 0, "RpcFinishLevelAll");
-	}
+    public void CallRpcFinishLevelAll()
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcFinishLevelAll called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcFinishLevelAll);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        SendRPCInternal(networkWriter, 0, "RpcFinishLevelAll");
+    }
 
-	public void CallRpcForceHideCharacterSelect()
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcForceHideCharacterSelect called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcForceHideCharacterSelect);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		SendRPCInternal(networkWriter, 0, "RpcForceHideCharacterSelect");
-	}
+    public void CallRpcForceHideCharacterSelect()
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcForceHideCharacterSelect called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcForceHideCharacterSelect);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        SendRPCInternal(networkWriter, 0, "RpcForceHideCharacterSelect");
+    }
 
-	public void CallRpcForceShowCharacterSelect()
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcForceShowCharacterSelect called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcForceShowCharacterSelect);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		SendRPCInternal(networkWriter, 0, "RpcForceShowCharacterSelect");
-	}
+    public void CallRpcForceShowCharacterSelect()
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcForceShowCharacterSelect called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcForceShowCharacterSelect);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        SendRPCInternal(networkWriter, 0, "RpcForceShowCharacterSelect");
+    }
 
-	public void CallRpcLevelFeelingEvent(int eventNum)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcLevelFeelingEvent called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcLevelFeelingEvent);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.WritePackedUInt32((uint)eventNum);
-		SendRPCInternal(networkWriter, 0, "RpcLevelFeelingEvent");
-	}
+    public void CallRpcLevelFeelingEvent(int eventNum)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcLevelFeelingEvent called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcLevelFeelingEvent);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.WritePackedUInt32((uint)eventNum);
+        SendRPCInternal(networkWriter, 0, "RpcLevelFeelingEvent");
+    }
 
-	public void CallRpcLoadSavedClient(string characterName, string[] traitArray, string[] statusEffectArray)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcLoadSavedClient called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcLoadSavedClient);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(characterName);
-		Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, traitArray);
-		Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, statusEffectArray);
-		SendRPCInternal(networkWriter, 0, "RpcLoadSavedClient");
-	}
+    public void CallRpcLoadSavedClient(string characterName, string[] traitArray, string[] statusEffectArray)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcLoadSavedClient called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcLoadSavedClient);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(characterName);
+        Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, traitArray);
+        Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, statusEffectArray);
+        SendRPCInternal(networkWriter, 0, "RpcLoadSavedClient");
+    }
 
-	public void CallRpcPlayQuestNotification(string notificationType, int myQuestNum, NetworkInstanceId myPlayerID, string extraString)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcPlayQuestNotification called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcPlayQuestNotification);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(notificationType);
-		networkWriter.WritePackedUInt32((uint)myQuestNum);
-		networkWriter.Write(myPlayerID);
-		networkWriter.Write(extraString);
-		SendRPCInternal(networkWriter, 0, "RpcPlayQuestNotification");
-	}
+    public void CallRpcPlayQuestNotification(string notificationType, int myQuestNum, NetworkInstanceId myPlayerID, string extraString)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcPlayQuestNotification called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcPlayQuestNotification);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(notificationType);
+        networkWriter.WritePackedUInt32((uint)myQuestNum);
+        networkWriter.Write(myPlayerID);
+        networkWriter.Write(extraString);
+        SendRPCInternal(networkWriter, 0, "RpcPlayQuestNotification");
+    }
 
-	public void CallRpcSpawnBombFalling(Vector3 bombPos)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcSpawnBombFalling called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcSpawnBombFalling);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(bombPos);
-		SendRPCInternal(networkWriter, 0, "RpcSpawnBombFalling");
-	}
+    public void CallRpcSpawnBombFalling(Vector3 bombPos)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcSpawnBombFalling called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcSpawnBombFalling);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(bombPos);
+        SendRPCInternal(networkWriter, 0, "RpcSpawnBombFalling");
+    }
 
-	public void CallRpcStopClock()
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcStopClock called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcStopClock);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		SendRPCInternal(networkWriter, 0, "RpcStopClock");
-	}
+    public void CallRpcStopClock()
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcStopClock called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcStopClock);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        SendRPCInternal(networkWriter, 0, "RpcStopClock");
+    }
 
-	public void CallRpcUnlock(string unlockName, string unlockType)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcUnlock called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcUnlock);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(unlockName);
-		networkWriter.Write(unlockType);
-		SendRPCInternal(networkWriter, 0, "RpcUnlock");
-	}
+    public void CallRpcUnlock(string unlockName, string unlockType)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcUnlock called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcUnlock);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(unlockName);
+        networkWriter.Write(unlockType);
+        SendRPCInternal(networkWriter, 0, "RpcUnlock");
+    }
 
-	public void CallRpcUnlockAll(string unlockName, string unlockType)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcUnlockAll called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcUnlockAll);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(unlockName);
-		networkWriter.Write(unlockType);
-		SendRPCInternal(networkWriter, 0, "RpcUnlockAll");
-	}
+    public void CallRpcUnlockAll(string unlockName, string unlockType)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcUnlockAll called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcUnlockAll);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(unlockName);
+        networkWriter.Write(unlockType);
+        SendRPCInternal(networkWriter, 0, "RpcUnlockAll");
+    }
 
-	public void CallRpcUnlockProgressAll(string unlockName, string unlockType)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcUnlockProgressAll called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcUnlockProgressAll);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(unlockName);
-		networkWriter.Write(unlockType);
-		SendRPCInternal(networkWriter, 0, "RpcUnlockProgressAll");
-	}
+    public void CallRpcUnlockProgressAll(string unlockName, string unlockType)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcUnlockProgressAll called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcUnlockProgressAll);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(unlockName);
+        networkWriter.Write(unlockType);
+        SendRPCInternal(networkWriter, 0, "RpcUnlockProgressAll");
+    }
 
-	public void CallRpcUpdateQuest(string newState)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcUpdateQuest called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcUpdateQuest);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(newState);
-		SendRPCInternal(networkWriter, 0, "RpcUpdateQuest");
-	}
+    public void CallRpcUpdateQuest(string newState)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcUpdateQuest called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcUpdateQuest);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(newState);
+        SendRPCInternal(networkWriter, 0, "RpcUpdateQuest");
+    }
 
-	public void CallRpcWaitForEveryoneToFinishLevelTimeout()
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcWaitForEveryoneToFinishLevelTimeout called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcWaitForEveryoneToFinishLevelTimeout);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		SendRPCInternal(networkWriter, 0, "RpcWaitForEveryoneToFinishLevelTimeout");
-	}
+    public void CallRpcWaitForEveryoneToFinishLevelTimeout()
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcWaitForEveryoneToFinishLevelTimeout called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcWaitForEveryoneToFinishLevelTimeout);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        SendRPCInternal(networkWriter, 0, "RpcWaitForEveryoneToFinishLevelTimeout");
+    }
 
-	protected static void InvokeRpcTargetCheckIfOnHomeBaseCharacterSelect(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("TargetRPC TargetCheckIfOnHomeBaseCharacterSelect called on server.");
-			return;
-		}
-		((ObjectMult)obj).TargetCheckIfOnHomeBaseCharacterSelect(ClientScene.readyConnection);
-	}
+    protected static void InvokeRpcTargetCheckIfOnHomeBaseCharacterSelect(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("TargetRPC TargetCheckIfOnHomeBaseCharacterSelect called on server.");
+            return;
+        }
+        ((ObjectMult)obj).TargetCheckIfOnHomeBaseCharacterSelect(ClientScene.readyConnection);
+    }
 
-	private static int kTargetRpcTargetGotAllQuests;
-	private static int kRpcRpcAcceptQuest;
-	private static int kCmdCmdCompleteQuest;
-	private static int kCmdCmdAcceptQuest;
+    private static int kTargetRpcTargetGotAllQuests;
+    private static int kRpcRpcAcceptQuest;
+    private static int kCmdCmdCompleteQuest;
+    private static int kCmdCmdAcceptQuest;
 
-	public void CallCmdAcceptQuest()
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("Command function CmdAcceptQuest called on server.");
-			return;
-		}
-		if (isServer)
-		{
-			CmdAcceptQuest();
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)5);
-		networkWriter.WritePackedUInt32((uint)kCmdCmdAcceptQuest);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		SendCommandInternal(networkWriter, 0, "CmdAcceptQuest");
-	}
+    public void CallCmdAcceptQuest()
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function CmdAcceptQuest called on server.");
+            return;
+        }
+        if (isServer)
+        {
+            CmdAcceptQuest();
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)5);
+        networkWriter.WritePackedUInt32((uint)kCmdCmdAcceptQuest);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        SendCommandInternal(networkWriter, 0, "CmdAcceptQuest");
+    }
 
-	public void CallCmdCompleteQuest()
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("Command function CmdCompleteQuest called on server.");
-			return;
-		}
-		if (isServer)
-		{
-			CmdCompleteQuest();
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)5);
-		networkWriter.WritePackedUInt32((uint)kCmdCmdCompleteQuest);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		SendCommandInternal(networkWriter, 0, "CmdCompleteQuest");
-	}
+    public void CallCmdCompleteQuest()
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function CmdCompleteQuest called on server.");
+            return;
+        }
+        if (isServer)
+        {
+            CmdCompleteQuest();
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)5);
+        networkWriter.WritePackedUInt32((uint)kCmdCmdCompleteQuest);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        SendCommandInternal(networkWriter, 0, "CmdCompleteQuest");
+    }
 
-	public void CallRpcAcceptQuest()
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcAcceptQuest called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcAcceptQuest);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		SendRPCInternal(networkWriter, 0, "RpcAcceptQuest");
-	}
+    public void CallRpcAcceptQuest()
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcAcceptQuest called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcAcceptQuest);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        SendRPCInternal(networkWriter, 0, "RpcAcceptQuest");
+    }
 
-	private static int kTargetRpcTargetRetrieveQuests;
+    private static int kTargetRpcTargetRetrieveQuests;
 
-	protected static void InvokeRpcTargetRetrieveQuests(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("TargetRPC TargetRetrieveQuests called on server.");
-			return;
-		}
-		((ObjectMult)obj).TargetRetrieveQuests(ClientScene.readyConnection, (int)reader.ReadPackedUInt32(), reader.ReadString(), reader.ReadNetworkId(), reader.ReadNetworkId(), reader.ReadNetworkId(), reader.ReadNetworkId(), reader.ReadNetworkId(), reader.ReadString(), reader.ReadString(), reader.ReadString(), reader.ReadString(), reader.ReadString(), reader.ReadString(), (int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32());
-	}
+    protected static void InvokeRpcTargetRetrieveQuests(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("TargetRPC TargetRetrieveQuests called on server.");
+            return;
+        }
+        ((ObjectMult)obj).TargetRetrieveQuests(ClientScene.readyConnection, (int)reader.ReadPackedUInt32(), reader.ReadString(), reader.ReadNetworkId(), reader.ReadNetworkId(), reader.ReadNetworkId(), reader.ReadNetworkId(), reader.ReadNetworkId(), reader.ReadString(), reader.ReadString(), reader.ReadString(), reader.ReadString(), reader.ReadString(), reader.ReadString(), (int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32());
+    }
 }

@@ -883,560 +883,560 @@ public partial class ObjectMult : NetworkBehaviour {
     }
     #endregion
 
-	private static int kRpcRpcTurnOffLights;
-	private static int kRpcRpcObjectActionExtraString;
-	private static int kRpcRpcObjectActionExtraFloat;
-	private static int kRpcRpcObjectAction;
-	private static int kRpcRpcInteractSuccessSimpleObject;
-	private static int kRpcRpcInteractSuccessLoadItemsFromInventory;
-	private static int kRpcRpcInteractSuccessLoadItemsFromChestAndInventory;
-	private static int kRpcRpcInteractSuccessLoadItemsFromChest;
-	private static int kRpcRpcInteractSuccess;
-	private static int kRpcRpcInteractFar;
-	private static int kRpcRpcInteractFail;
-	private static int kRpcRpcBecomeHidden;
-	private static int kRpcRpcAgentJump;
-	private static int kCmdCmdStopOperating;
-	private static int kCmdCmdStopInteractSimpleObject;
-	private static int kCmdCmdStopInteract;
-	private static int kCmdCmdStartOperating;
-	private static int kCmdCmdObjectActionExtraString;
-	private static int kCmdCmdObjectActionExtraObjectID;
-	private static int kCmdCmdObjectActionExtraFloat;
-	private static int kCmdCmdObjectAction;
-	private static int kCmdCmdNPCPickUp;
-	private static int kCmdCmdKnockBack;
-	private static int kCmdCmdInteractSimpleObject;
-	private static int kCmdCmdInteractFar;
-	private static int kCmdCmdInteract;
-	private static int kCmdCmdBecomeNotHidden;
-	private static int kCmdCmdBecomeHidden;
-	private static int kCmdCmdAgentJumpBattle;
-	private static int kCmdCmdAgentJump;
+    private static int kRpcRpcTurnOffLights;
+    private static int kRpcRpcObjectActionExtraString;
+    private static int kRpcRpcObjectActionExtraFloat;
+    private static int kRpcRpcObjectAction;
+    private static int kRpcRpcInteractSuccessSimpleObject;
+    private static int kRpcRpcInteractSuccessLoadItemsFromInventory;
+    private static int kRpcRpcInteractSuccessLoadItemsFromChestAndInventory;
+    private static int kRpcRpcInteractSuccessLoadItemsFromChest;
+    private static int kRpcRpcInteractSuccess;
+    private static int kRpcRpcInteractFar;
+    private static int kRpcRpcInteractFail;
+    private static int kRpcRpcBecomeHidden;
+    private static int kRpcRpcAgentJump;
+    private static int kCmdCmdStopOperating;
+    private static int kCmdCmdStopInteractSimpleObject;
+    private static int kCmdCmdStopInteract;
+    private static int kCmdCmdStartOperating;
+    private static int kCmdCmdObjectActionExtraString;
+    private static int kCmdCmdObjectActionExtraObjectID;
+    private static int kCmdCmdObjectActionExtraFloat;
+    private static int kCmdCmdObjectAction;
+    private static int kCmdCmdNPCPickUp;
+    private static int kCmdCmdKnockBack;
+    private static int kCmdCmdInteractSimpleObject;
+    private static int kCmdCmdInteractFar;
+    private static int kCmdCmdInteract;
+    private static int kCmdCmdBecomeNotHidden;
+    private static int kCmdCmdBecomeHidden;
+    private static int kCmdCmdAgentJumpBattle;
+    private static int kCmdCmdAgentJump;
 
-	protected static void InvokeCmdCmdAgentJump(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdAgentJump called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdAgentJump();
-	}
+    protected static void InvokeCmdCmdAgentJump(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdAgentJump called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdAgentJump();
+    }
 
-	protected static void InvokeCmdCmdAgentJumpBattle(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdAgentJumpBattle called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdAgentJumpBattle(reader.ReadNetworkId());
-	}
+    protected static void InvokeCmdCmdAgentJumpBattle(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdAgentJumpBattle called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdAgentJumpBattle(reader.ReadNetworkId());
+    }
 
-	protected static void InvokeCmdCmdBecomeHidden(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdBecomeHidden called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdBecomeHidden();
-	}
+    protected static void InvokeCmdCmdBecomeHidden(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdBecomeHidden called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdBecomeHidden();
+    }
 
-	protected static void InvokeCmdCmdBecomeNotHidden(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdBecomeNotHidden called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdBecomeNotHidden();
-	}
+    protected static void InvokeCmdCmdBecomeNotHidden(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdBecomeNotHidden called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdBecomeNotHidden();
+    }
 
-	protected static void InvokeCmdCmdInteract(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdInteract called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdInteract(reader.ReadNetworkId());
-	}
+    protected static void InvokeCmdCmdInteract(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdInteract called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdInteract(reader.ReadNetworkId());
+    }
 
-	protected static void InvokeCmdCmdInteractFar(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdInteractFar called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdInteractFar(reader.ReadNetworkId());
-	}
+    protected static void InvokeCmdCmdInteractFar(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdInteractFar called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdInteractFar(reader.ReadNetworkId());
+    }
 
-	protected static void InvokeCmdCmdInteractSimpleObject(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdInteractSimpleObject called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdInteractSimpleObject(reader.ReadVector2());
-	}
+    protected static void InvokeCmdCmdInteractSimpleObject(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdInteractSimpleObject called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdInteractSimpleObject(reader.ReadVector2());
+    }
 
-	protected static void InvokeCmdCmdKnockBack(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdKnockBack called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdKnockBack(reader.ReadNetworkId(), reader.ReadQuaternion(), (int)reader.ReadPackedUInt32());
-	}
+    protected static void InvokeCmdCmdKnockBack(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdKnockBack called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdKnockBack(reader.ReadNetworkId(), reader.ReadQuaternion(), (int)reader.ReadPackedUInt32());
+    }
 
-	protected static void InvokeCmdCmdNPCPickUp(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdNPCPickUp called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdNPCPickUp(reader.ReadNetworkId(), reader.ReadNetworkId());
-	}
+    protected static void InvokeCmdCmdNPCPickUp(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdNPCPickUp called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdNPCPickUp(reader.ReadNetworkId(), reader.ReadNetworkId());
+    }
 
-	protected static void InvokeCmdCmdObjectAction(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdObjectAction called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdObjectAction(reader.ReadNetworkId(), reader.ReadString());
-	}
+    protected static void InvokeCmdCmdObjectAction(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdObjectAction called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdObjectAction(reader.ReadNetworkId(), reader.ReadString());
+    }
 
-	protected static void InvokeCmdCmdObjectActionExtraFloat(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdObjectActionExtraFloat called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdObjectActionExtraFloat(reader.ReadNetworkId(), reader.ReadString(), reader.ReadSingle());
-	}
+    protected static void InvokeCmdCmdObjectActionExtraFloat(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdObjectActionExtraFloat called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdObjectActionExtraFloat(reader.ReadNetworkId(), reader.ReadString(), reader.ReadSingle());
+    }
 
-	protected static void InvokeCmdCmdObjectActionExtraObjectID(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdObjectActionExtraObjectID called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdObjectActionExtraObjectID(reader.ReadNetworkId(), reader.ReadString(), reader.ReadNetworkId());
-	}
+    protected static void InvokeCmdCmdObjectActionExtraObjectID(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdObjectActionExtraObjectID called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdObjectActionExtraObjectID(reader.ReadNetworkId(), reader.ReadString(), reader.ReadNetworkId());
+    }
 
-	protected static void InvokeCmdCmdObjectActionExtraString(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdObjectActionExtraString called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdObjectActionExtraString(reader.ReadNetworkId(), reader.ReadString(), reader.ReadString());
-	}
+    protected static void InvokeCmdCmdObjectActionExtraString(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdObjectActionExtraString called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdObjectActionExtraString(reader.ReadNetworkId(), reader.ReadString(), reader.ReadString());
+    }
 
-	protected static void InvokeCmdCmdStartOperating(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdStartOperating called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdStartOperating();
-	}
+    protected static void InvokeCmdCmdStartOperating(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdStartOperating called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdStartOperating();
+    }
 
-	protected static void InvokeCmdCmdStopInteract(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdStopInteract called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdStopInteract(reader.ReadNetworkId());
-	}
+    protected static void InvokeCmdCmdStopInteract(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdStopInteract called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdStopInteract(reader.ReadNetworkId());
+    }
 
-	protected static void InvokeCmdCmdStopInteractSimpleObject(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdStopInteractSimpleObject called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdStopInteractSimpleObject(reader.ReadVector2());
-	}
+    protected static void InvokeCmdCmdStopInteractSimpleObject(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdStopInteractSimpleObject called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdStopInteractSimpleObject(reader.ReadVector2());
+    }
 
-	protected static void InvokeCmdCmdStopOperating(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdStopOperating called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdStopOperating();
-	}
+    protected static void InvokeCmdCmdStopOperating(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdStopOperating called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdStopOperating();
+    }
 
-	public void CallRpcAgentJump()
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcAgentJump called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcAgentJump);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		SendRPCInternal(networkWriter, 0, "RpcAgentJump");
-	}
+    public void CallRpcAgentJump()
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcAgentJump called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcAgentJump);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        SendRPCInternal(networkWriter, 0, "RpcAgentJump");
+    }
 
-	protected static void InvokeRpcRpcAgentJump(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("RPC RpcAgentJump called on server.");
-			return;
-		}
-		((ObjectMult)obj).RpcAgentJump();
-	}
+    protected static void InvokeRpcRpcAgentJump(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC RpcAgentJump called on server.");
+            return;
+        }
+        ((ObjectMult)obj).RpcAgentJump();
+    }
 
-	public void CallRpcBecomeHidden()
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcBecomeHidden called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcBecomeHidden);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		SendRPCInternal(networkWriter, 0, "RpcBecomeHidden");
-	}
+    public void CallRpcBecomeHidden()
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcBecomeHidden called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcBecomeHidden);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        SendRPCInternal(networkWriter, 0, "RpcBecomeHidden");
+    }
 
-	protected static void InvokeRpcRpcBecomeHidden(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("RPC RpcBecomeHidden called on server.");
-			return;
-		}
-		((ObjectMult)obj).RpcBecomeHidden();
-	}
+    protected static void InvokeRpcRpcBecomeHidden(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC RpcBecomeHidden called on server.");
+            return;
+        }
+        ((ObjectMult)obj).RpcBecomeHidden();
+    }
 
-	public void CallRpcInteractFail(NetworkInstanceId myNetID)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcInteractFail called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcInteractFail);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(myNetID);
-		SendRPCInternal(networkWriter, 0, "RpcInteractFail");
-	}
+    public void CallRpcInteractFail(NetworkInstanceId myNetID)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcInteractFail called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcInteractFail);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(myNetID);
+        SendRPCInternal(networkWriter, 0, "RpcInteractFail");
+    }
 
-	protected static void InvokeRpcRpcInteractFail(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("RPC RpcInteractFail called on server.");
-			return;
-		}
-		((ObjectMult)obj).RpcInteractFail(reader.ReadNetworkId());
-	}
+    protected static void InvokeRpcRpcInteractFail(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC RpcInteractFail called on server.");
+            return;
+        }
+        ((ObjectMult)obj).RpcInteractFail(reader.ReadNetworkId());
+    }
 
-	public void CallRpcInteractFar(NetworkInstanceId myNetID)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcInteractFar called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcInteractFar);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(myNetID);
-		SendRPCInternal(networkWriter, 0, "RpcInteractFar");
-	}
+    public void CallRpcInteractFar(NetworkInstanceId myNetID)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcInteractFar called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcInteractFar);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(myNetID);
+        SendRPCInternal(networkWriter, 0, "RpcInteractFar");
+    }
 
-	protected static void InvokeRpcRpcInteractFar(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("RPC RpcInteractFar called on server.");
-			return;
-		}
-		((ObjectMult)obj).RpcInteractFar(reader.ReadNetworkId());
-	}
+    protected static void InvokeRpcRpcInteractFar(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC RpcInteractFar called on server.");
+            return;
+        }
+        ((ObjectMult)obj).RpcInteractFar(reader.ReadNetworkId());
+    }
 
-	public void CallRpcInteractSuccess(NetworkInstanceId myNetID)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcInteractSuccess called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcInteractSuccess);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(myNetID);
-		SendRPCInternal(networkWriter, 0, "RpcInteractSuccess");
-	}
+    public void CallRpcInteractSuccess(NetworkInstanceId myNetID)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcInteractSuccess called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcInteractSuccess);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(myNetID);
+        SendRPCInternal(networkWriter, 0, "RpcInteractSuccess");
+    }
 
-	protected static void InvokeRpcRpcInteractSuccess(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("RPC RpcInteractSuccess called on server.");
-			return;
-		}
-		((ObjectMult)obj).RpcInteractSuccess(reader.ReadNetworkId());
-	}
+    protected static void InvokeRpcRpcInteractSuccess(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC RpcInteractSuccess called on server.");
+            return;
+        }
+        ((ObjectMult)obj).RpcInteractSuccess(reader.ReadNetworkId());
+    }
 
-	public void CallRpcInteractSuccessLoadItemsFromChest(NetworkInstanceId myNetID, string[] itemArray, bool[] stealableArray, bool[] questItemArray, int[] invItemCountArray)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcInteractSuccessLoadItemsFromChest called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcInteractSuccessLoadItemsFromChest);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(myNetID);
-		Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, itemArray);
-		Unity.GeneratedNetworkCode._WriteArrayBoolean_None(networkWriter, stealableArray);
-		Unity.GeneratedNetworkCode._WriteArrayBoolean_None(networkWriter, questItemArray);
-		Unity.GeneratedNetworkCode._WriteArrayInt32_None(networkWriter, invItemCountArray);
-		SendRPCInternal(networkWriter, 0, "RpcInteractSuccessLoadItemsFromChest");
-	}
+    public void CallRpcInteractSuccessLoadItemsFromChest(NetworkInstanceId myNetID, string[] itemArray, bool[] stealableArray, bool[] questItemArray, int[] invItemCountArray)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcInteractSuccessLoadItemsFromChest called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcInteractSuccessLoadItemsFromChest);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(myNetID);
+        Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, itemArray);
+        Unity.GeneratedNetworkCode._WriteArrayBoolean_None(networkWriter, stealableArray);
+        Unity.GeneratedNetworkCode._WriteArrayBoolean_None(networkWriter, questItemArray);
+        Unity.GeneratedNetworkCode._WriteArrayInt32_None(networkWriter, invItemCountArray);
+        SendRPCInternal(networkWriter, 0, "RpcInteractSuccessLoadItemsFromChest");
+    }
 
-	protected static void InvokeRpcRpcInteractSuccessLoadItemsFromChest(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("RPC RpcInteractSuccessLoadItemsFromChest called on server.");
-			return;
-		}
-		((ObjectMult)obj).RpcInteractSuccessLoadItemsFromChest(reader.ReadNetworkId(), Unity.GeneratedNetworkCode._ReadArrayString_None(reader), Unity.GeneratedNetworkCode._ReadArrayBoolean_None(reader), Unity.GeneratedNetworkCode._ReadArrayBoolean_None(reader), Unity.GeneratedNetworkCode._ReadArrayInt32_None(reader));
-	}
+    protected static void InvokeRpcRpcInteractSuccessLoadItemsFromChest(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC RpcInteractSuccessLoadItemsFromChest called on server.");
+            return;
+        }
+        ((ObjectMult)obj).RpcInteractSuccessLoadItemsFromChest(reader.ReadNetworkId(), Unity.GeneratedNetworkCode._ReadArrayString_None(reader), Unity.GeneratedNetworkCode._ReadArrayBoolean_None(reader), Unity.GeneratedNetworkCode._ReadArrayBoolean_None(reader), Unity.GeneratedNetworkCode._ReadArrayInt32_None(reader));
+    }
 
-	public void CallRpcInteractSuccessLoadItemsFromChestAndInventory(NetworkInstanceId myNetID, string[] itemArray, bool[] stealableArray, bool[] questItemArray, string[] invItemArray, bool[] invStealableArray, bool[] invQuestItemArray, int[] invItemCountArray)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcInteractSuccessLoadItemsFromChestAndInventory called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcInteractSuccessLoadItemsFromChestAndInventory);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(myNetID);
-		Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, itemArray);
-		Unity.GeneratedNetworkCode._WriteArrayBoolean_None(networkWriter, stealableArray);
-		Unity.GeneratedNetworkCode._WriteArrayBoolean_None(networkWriter, questItemArray);
-		Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, invItemArray);
-		Unity.GeneratedNetworkCode._WriteArrayBoolean_None(networkWriter, invStealableArray);
-		Unity.GeneratedNetworkCode._WriteArrayBoolean_None(networkWriter, invQuestItemArray);
-		Unity.GeneratedNetworkCode._WriteArrayInt32_None(networkWriter, invItemCountArray);
-		SendRPCInternal(networkWriter, 0, "RpcInteractSuccessLoadItemsFromChestAndInventory");
-	}
+    public void CallRpcInteractSuccessLoadItemsFromChestAndInventory(NetworkInstanceId myNetID, string[] itemArray, bool[] stealableArray, bool[] questItemArray, string[] invItemArray, bool[] invStealableArray, bool[] invQuestItemArray, int[] invItemCountArray)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcInteractSuccessLoadItemsFromChestAndInventory called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcInteractSuccessLoadItemsFromChestAndInventory);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(myNetID);
+        Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, itemArray);
+        Unity.GeneratedNetworkCode._WriteArrayBoolean_None(networkWriter, stealableArray);
+        Unity.GeneratedNetworkCode._WriteArrayBoolean_None(networkWriter, questItemArray);
+        Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, invItemArray);
+        Unity.GeneratedNetworkCode._WriteArrayBoolean_None(networkWriter, invStealableArray);
+        Unity.GeneratedNetworkCode._WriteArrayBoolean_None(networkWriter, invQuestItemArray);
+        Unity.GeneratedNetworkCode._WriteArrayInt32_None(networkWriter, invItemCountArray);
+        SendRPCInternal(networkWriter, 0, "RpcInteractSuccessLoadItemsFromChestAndInventory");
+    }
 
-	protected static void InvokeRpcRpcInteractSuccessLoadItemsFromChestAndInventory(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("RPC RpcInteractSuccessLoadItemsFromChestAndInventory called on server.");
-			return;
-		}
-		((ObjectMult)obj).RpcInteractSuccessLoadItemsFromChestAndInventory(reader.ReadNetworkId(), Unity.GeneratedNetworkCode._ReadArrayString_None(reader), Unity.GeneratedNetworkCode._ReadArrayBoolean_None(reader), Unity.GeneratedNetworkCode._ReadArrayBoolean_None(reader), Unity.GeneratedNetworkCode._ReadArrayString_None(reader), Unity.GeneratedNetworkCode._ReadArrayBoolean_None(reader), Unity.GeneratedNetworkCode._ReadArrayBoolean_None(reader), Unity.GeneratedNetworkCode._ReadArrayInt32_None(reader));
-	}
+    protected static void InvokeRpcRpcInteractSuccessLoadItemsFromChestAndInventory(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC RpcInteractSuccessLoadItemsFromChestAndInventory called on server.");
+            return;
+        }
+        ((ObjectMult)obj).RpcInteractSuccessLoadItemsFromChestAndInventory(reader.ReadNetworkId(), Unity.GeneratedNetworkCode._ReadArrayString_None(reader), Unity.GeneratedNetworkCode._ReadArrayBoolean_None(reader), Unity.GeneratedNetworkCode._ReadArrayBoolean_None(reader), Unity.GeneratedNetworkCode._ReadArrayString_None(reader), Unity.GeneratedNetworkCode._ReadArrayBoolean_None(reader), Unity.GeneratedNetworkCode._ReadArrayBoolean_None(reader), Unity.GeneratedNetworkCode._ReadArrayInt32_None(reader));
+    }
 
-	public void CallRpcInteractSuccessLoadItemsFromInventory(NetworkInstanceId myNetID, string[] itemArray, bool[] stealableArray, bool[] questItemArray, int[] invItemCountArray)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcInteractSuccessLoadItemsFromInventory called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcInteractSuccessLoadItemsFromInventory);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(myNetID);
-		Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, itemArray);
-		Unity.GeneratedNetworkCode._WriteArrayBoolean_None(networkWriter, stealableArray);
-		Unity.GeneratedNetworkCode._WriteArrayBoolean_None(networkWriter, questItemArray);
-		Unity.GeneratedNetworkCode._WriteArrayInt32_None(networkWriter, invItemCountArray);
-		SendRPCInternal(networkWriter, 0, "RpcInteractSuccessLoadItemsFromInventory");
-	}
+    public void CallRpcInteractSuccessLoadItemsFromInventory(NetworkInstanceId myNetID, string[] itemArray, bool[] stealableArray, bool[] questItemArray, int[] invItemCountArray)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcInteractSuccessLoadItemsFromInventory called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcInteractSuccessLoadItemsFromInventory);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(myNetID);
+        Unity.GeneratedNetworkCode._WriteArrayString_None(networkWriter, itemArray);
+        Unity.GeneratedNetworkCode._WriteArrayBoolean_None(networkWriter, stealableArray);
+        Unity.GeneratedNetworkCode._WriteArrayBoolean_None(networkWriter, questItemArray);
+        Unity.GeneratedNetworkCode._WriteArrayInt32_None(networkWriter, invItemCountArray);
+        SendRPCInternal(networkWriter, 0, "RpcInteractSuccessLoadItemsFromInventory");
+    }
 
-	protected static void InvokeRpcRpcInteractSuccessLoadItemsFromInventory(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("RPC RpcInteractSuccessLoadItemsFromInventory called on server.");
-			return;
-		}
-		((ObjectMult)obj).RpcInteractSuccessLoadItemsFromInventory(reader.ReadNetworkId(), Unity.GeneratedNetworkCode._ReadArrayString_None(reader), Unity.GeneratedNetworkCode._ReadArrayBoolean_None(reader), Unity.GeneratedNetworkCode._ReadArrayBoolean_None(reader), Unity.GeneratedNetworkCode._ReadArrayInt32_None(reader));
-	}
+    protected static void InvokeRpcRpcInteractSuccessLoadItemsFromInventory(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC RpcInteractSuccessLoadItemsFromInventory called on server.");
+            return;
+        }
+        ((ObjectMult)obj).RpcInteractSuccessLoadItemsFromInventory(reader.ReadNetworkId(), Unity.GeneratedNetworkCode._ReadArrayString_None(reader), Unity.GeneratedNetworkCode._ReadArrayBoolean_None(reader), Unity.GeneratedNetworkCode._ReadArrayBoolean_None(reader), Unity.GeneratedNetworkCode._ReadArrayInt32_None(reader));
+    }
 
-	public void CallRpcInteractSuccessSimpleObject(Vector2 objectPos)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcInteractSuccessSimpleObject called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcInteractSuccessSimpleObject);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(objectPos);
-		SendRPCInternal(networkWriter, 0, "RpcInteractSuccessSimpleObject");
-	}
+    public void CallRpcInteractSuccessSimpleObject(Vector2 objectPos)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcInteractSuccessSimpleObject called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcInteractSuccessSimpleObject);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(objectPos);
+        SendRPCInternal(networkWriter, 0, "RpcInteractSuccessSimpleObject");
+    }
 
-	protected static void InvokeRpcRpcInteractSuccessSimpleObject(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("RPC RpcInteractSuccessSimpleObject called on server.");
-			return;
-		}
-		((ObjectMult)obj).RpcInteractSuccessSimpleObject(reader.ReadVector2());
-	}
+    protected static void InvokeRpcRpcInteractSuccessSimpleObject(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC RpcInteractSuccessSimpleObject called on server.");
+            return;
+        }
+        ((ObjectMult)obj).RpcInteractSuccessSimpleObject(reader.ReadVector2());
+    }
 
-	public void CallRpcObjectAction(NetworkInstanceId objectID, string myAction)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcObjectAction called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcObjectAction);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(objectID);
-		networkWriter.Write(myAction);
-		SendRPCInternal(networkWriter, 0, "RpcObjectAction");
-	}
+    public void CallRpcObjectAction(NetworkInstanceId objectID, string myAction)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcObjectAction called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcObjectAction);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(objectID);
+        networkWriter.Write(myAction);
+        SendRPCInternal(networkWriter, 0, "RpcObjectAction");
+    }
 
-	protected static void InvokeRpcRpcObjectAction(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("RPC RpcObjectAction called on server.");
-			return;
-		}
-		((ObjectMult)obj).RpcObjectAction(reader.ReadNetworkId(), reader.ReadString());
-	}
+    protected static void InvokeRpcRpcObjectAction(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC RpcObjectAction called on server.");
+            return;
+        }
+        ((ObjectMult)obj).RpcObjectAction(reader.ReadNetworkId(), reader.ReadString());
+    }
 
-	public void CallRpcObjectActionExtraFloat(NetworkInstanceId objectID, string myAction, float extraFloat)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcObjectActionExtraFloat called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcObjectActionExtraFloat);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(objectID);
-		networkWriter.Write(myAction);
-		networkWriter.Write(extraFloat);
-		SendRPCInternal(networkWriter, 0, "RpcObjectActionExtraFloat");
-	}
+    public void CallRpcObjectActionExtraFloat(NetworkInstanceId objectID, string myAction, float extraFloat)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcObjectActionExtraFloat called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcObjectActionExtraFloat);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(objectID);
+        networkWriter.Write(myAction);
+        networkWriter.Write(extraFloat);
+        SendRPCInternal(networkWriter, 0, "RpcObjectActionExtraFloat");
+    }
 
-	protected static void InvokeRpcRpcObjectActionExtraFloat(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("RPC RpcObjectActionExtraFloat called on server.");
-			return;
-		}
-		((ObjectMult)obj).RpcObjectActionExtraFloat(reader.ReadNetworkId(), reader.ReadString(), reader.ReadSingle());
-	}
+    protected static void InvokeRpcRpcObjectActionExtraFloat(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC RpcObjectActionExtraFloat called on server.");
+            return;
+        }
+        ((ObjectMult)obj).RpcObjectActionExtraFloat(reader.ReadNetworkId(), reader.ReadString(), reader.ReadSingle());
+    }
 
-	public void CallRpcObjectActionExtraString(NetworkInstanceId objectID, string myAction, string extraString)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcObjectActionExtraString called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcObjectActionExtraString);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(objectID);
-		networkWriter.Write(myAction);
-		networkWriter.Write(extraString);
-		SendRPCInternal(networkWriter, 0, "RpcObjectActionExtraString");
-	}
+    public void CallRpcObjectActionExtraString(NetworkInstanceId objectID, string myAction, string extraString)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcObjectActionExtraString called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcObjectActionExtraString);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(objectID);
+        networkWriter.Write(myAction);
+        networkWriter.Write(extraString);
+        SendRPCInternal(networkWriter, 0, "RpcObjectActionExtraString");
+    }
 
-	protected static void InvokeRpcRpcObjectActionExtraString(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("RPC RpcObjectActionExtraString called on server.");
-			return;
-		}
-		((ObjectMult)obj).RpcObjectActionExtraString(reader.ReadNetworkId(), reader.ReadString(), reader.ReadString());
-	}
+    protected static void InvokeRpcRpcObjectActionExtraString(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC RpcObjectActionExtraString called on server.");
+            return;
+        }
+        ((ObjectMult)obj).RpcObjectActionExtraString(reader.ReadNetworkId(), reader.ReadString(), reader.ReadString());
+    }
 
-	public void CallRpcTurnOffLights(int chunkID)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcTurnOffLights called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcTurnOffLights);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.WritePackedUInt32((uint)chunkID);
-		SendRPCInternal(networkWriter, 0, "RpcTurnOffLights");
-	}
+    public void CallRpcTurnOffLights(int chunkID)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcTurnOffLights called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcTurnOffLights);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.WritePackedUInt32((uint)chunkID);
+        SendRPCInternal(networkWriter, 0, "RpcTurnOffLights");
+    }
 
-	protected static void InvokeRpcRpcTurnOffLights(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("RPC RpcTurnOffLights called on server.");
-			return;
-		}
-		((ObjectMult)obj).RpcTurnOffLights((int)reader.ReadPackedUInt32());
-	}
+    protected static void InvokeRpcRpcTurnOffLights(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC RpcTurnOffLights called on server.");
+            return;
+        }
+        ((ObjectMult)obj).RpcTurnOffLights((int)reader.ReadPackedUInt32());
+    }
 }

@@ -808,264 +808,264 @@ public partial class ObjectMult : NetworkBehaviour
         Explosion newExplosion = gc.spawnerMain.SpawnExplosion(myAgent, explosionPos, myExplosionType, immediateHit, explosionNetID, mustHitOnServer);
     }
 
-	private static int kTargetRpcTargetRetrieveAllSlaveOwners;
-	private static int kRpcRpcTakeItemFromShop;
-	private static int kRpcRpcTakeItemFromChest;
-	private static int kRpcRpcTakeItemFromAgent;
-	private static int kRpcRpcSpecialAbility;
-	private static int kRpcRpcObjectActionExtraObjectID;
-	private static int kRpcRpcChangeSlaveOwners;
-	private static int kCmdCmdTakeItemFromShop;
-	private static int kCmdCmdTakeItemFromChest;
-	private static int kCmdCmdTakeItemFromAgent;
-	private static int kCmdCmdSpecialAbility;
-	private static int kCmdCmdSpawnExplosion;
-	private static int kCmdCmdClientUseItem;
-	private static int kCmdCmdAgentGoHere;
-	private static int kCmdCmdAgentAttack;
+    private static int kTargetRpcTargetRetrieveAllSlaveOwners;
+    private static int kRpcRpcTakeItemFromShop;
+    private static int kRpcRpcTakeItemFromChest;
+    private static int kRpcRpcTakeItemFromAgent;
+    private static int kRpcRpcSpecialAbility;
+    private static int kRpcRpcObjectActionExtraObjectID;
+    private static int kRpcRpcChangeSlaveOwners;
+    private static int kCmdCmdTakeItemFromShop;
+    private static int kCmdCmdTakeItemFromChest;
+    private static int kCmdCmdTakeItemFromAgent;
+    private static int kCmdCmdSpecialAbility;
+    private static int kCmdCmdSpawnExplosion;
+    private static int kCmdCmdClientUseItem;
+    private static int kCmdCmdAgentGoHere;
+    private static int kCmdCmdAgentAttack;
 
-	protected static void InvokeCmdCmdAgentAttack(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdAgentAttack called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdAgentAttack(reader.ReadNetworkId(), reader.ReadNetworkId());
-	}
+    protected static void InvokeCmdCmdAgentAttack(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdAgentAttack called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdAgentAttack(reader.ReadNetworkId(), reader.ReadNetworkId());
+    }
 
-	protected static void InvokeCmdCmdAgentGoHere(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdAgentGoHere called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdAgentGoHere(reader.ReadNetworkId(), reader.ReadVector2(), reader.ReadString());
-	}
+    protected static void InvokeCmdCmdAgentGoHere(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdAgentGoHere called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdAgentGoHere(reader.ReadNetworkId(), reader.ReadVector2(), reader.ReadString());
+    }
 
-	protected static void InvokeCmdCmdClientUseItem(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdClientUseItem called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdClientUseItem((int)reader.ReadPackedUInt32(), reader.ReadString());
-	}
+    protected static void InvokeCmdCmdClientUseItem(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdClientUseItem called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdClientUseItem((int)reader.ReadPackedUInt32(), reader.ReadString());
+    }
 
-	protected static void InvokeCmdCmdSpawnExplosion(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdSpawnExplosion called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdSpawnExplosion(reader.ReadNetworkId(), reader.ReadVector2(), (byte)reader.ReadPackedUInt32(), reader.ReadBoolean(), (int)reader.ReadPackedUInt32(), reader.ReadBoolean());
-	}
+    protected static void InvokeCmdCmdSpawnExplosion(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdSpawnExplosion called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdSpawnExplosion(reader.ReadNetworkId(), reader.ReadVector2(), (byte)reader.ReadPackedUInt32(), reader.ReadBoolean(), (int)reader.ReadPackedUInt32(), reader.ReadBoolean());
+    }
 
-	protected static void InvokeCmdCmdSpecialAbility(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdSpecialAbility called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdSpecialAbility(reader.ReadString(), reader.ReadNetworkId());
-	}
+    protected static void InvokeCmdCmdSpecialAbility(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdSpecialAbility called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdSpecialAbility(reader.ReadString(), reader.ReadNetworkId());
+    }
 
-	protected static void InvokeCmdCmdTakeItemFromAgent(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdTakeItemFromAgent called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdTakeItemFromAgent(reader.ReadNetworkId(), reader.ReadString());
-	}
+    protected static void InvokeCmdCmdTakeItemFromAgent(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdTakeItemFromAgent called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdTakeItemFromAgent(reader.ReadNetworkId(), reader.ReadString());
+    }
 
-	protected static void InvokeCmdCmdTakeItemFromChest(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdTakeItemFromChest called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdTakeItemFromChest(reader.ReadNetworkId(), reader.ReadString());
-	}
+    protected static void InvokeCmdCmdTakeItemFromChest(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdTakeItemFromChest called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdTakeItemFromChest(reader.ReadNetworkId(), reader.ReadString());
+    }
 
-	protected static void InvokeCmdCmdTakeItemFromShop(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdTakeItemFromShop called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdTakeItemFromShop(reader.ReadNetworkId(), reader.ReadString(), reader.ReadBoolean());
-	}
+    protected static void InvokeCmdCmdTakeItemFromShop(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdTakeItemFromShop called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdTakeItemFromShop(reader.ReadNetworkId(), reader.ReadString(), reader.ReadBoolean());
+    }
 
-	public void CallRpcChangeSlaveOwners(NetworkInstanceId myAgentID, NetworkInstanceId[] slaveOwnerArray)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcChangeSlaveOwners called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcChangeSlaveOwners);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(myAgentID);
-		Unity.GeneratedNetworkCode._WriteArrayNetworkInstanceId_None(networkWriter, slaveOwnerArray);
-		SendRPCInternal(networkWriter, 0, "RpcChangeSlaveOwners");
-	}
+    public void CallRpcChangeSlaveOwners(NetworkInstanceId myAgentID, NetworkInstanceId[] slaveOwnerArray)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcChangeSlaveOwners called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcChangeSlaveOwners);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(myAgentID);
+        Unity.GeneratedNetworkCode._WriteArrayNetworkInstanceId_None(networkWriter, slaveOwnerArray);
+        SendRPCInternal(networkWriter, 0, "RpcChangeSlaveOwners");
+    }
 
-	protected static void InvokeRpcRpcChangeSlaveOwners(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("RPC RpcChangeSlaveOwners called on server.");
-			return;
-		}
-		((ObjectMult)obj).RpcChangeSlaveOwners(reader.ReadNetworkId(), Unity.GeneratedNetworkCode._ReadArrayNetworkInstanceId_None(reader));
-	}
+    protected static void InvokeRpcRpcChangeSlaveOwners(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC RpcChangeSlaveOwners called on server.");
+            return;
+        }
+        ((ObjectMult)obj).RpcChangeSlaveOwners(reader.ReadNetworkId(), Unity.GeneratedNetworkCode._ReadArrayNetworkInstanceId_None(reader));
+    }
 
-	public void CallRpcObjectActionExtraObjectID(NetworkInstanceId objectID, string myAction, NetworkInstanceId extraObjectID)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcObjectActionExtraObjectID called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcObjectActionExtraObjectID);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(objectID);
-		networkWriter.Write(myAction);
-		networkWriter.Write(extraObjectID);
-		SendRPCInternal(networkWriter, 0, "RpcObjectActionExtraObjectID");
-	}
+    public void CallRpcObjectActionExtraObjectID(NetworkInstanceId objectID, string myAction, NetworkInstanceId extraObjectID)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcObjectActionExtraObjectID called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcObjectActionExtraObjectID);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(objectID);
+        networkWriter.Write(myAction);
+        networkWriter.Write(extraObjectID);
+        SendRPCInternal(networkWriter, 0, "RpcObjectActionExtraObjectID");
+    }
 
-	protected static void InvokeRpcRpcObjectActionExtraObjectID(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("RPC RpcObjectActionExtraObjectID called on server.");
-			return;
-		}
-		((ObjectMult)obj).RpcObjectActionExtraObjectID(reader.ReadNetworkId(), reader.ReadString(), reader.ReadNetworkId());
-	}
+    protected static void InvokeRpcRpcObjectActionExtraObjectID(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC RpcObjectActionExtraObjectID called on server.");
+            return;
+        }
+        ((ObjectMult)obj).RpcObjectActionExtraObjectID(reader.ReadNetworkId(), reader.ReadString(), reader.ReadNetworkId());
+    }
 
-	public void CallRpcSpecialAbility(string myAction, NetworkInstanceId affectedObjectID, string extraString)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcSpecialAbility called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcSpecialAbility);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(myAction);
-		networkWriter.Write(affectedObjectID);
-		networkWriter.Write(extraString);
-		SendRPCInternal(networkWriter, 0, "RpcSpecialAbility");
-	}
+    public void CallRpcSpecialAbility(string myAction, NetworkInstanceId affectedObjectID, string extraString)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcSpecialAbility called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcSpecialAbility);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(myAction);
+        networkWriter.Write(affectedObjectID);
+        networkWriter.Write(extraString);
+        SendRPCInternal(networkWriter, 0, "RpcSpecialAbility");
+    }
 
-	protected static void InvokeRpcRpcSpecialAbility(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("RPC RpcSpecialAbility called on server.");
-			return;
-		}
-		((ObjectMult)obj).RpcSpecialAbility(reader.ReadString(), reader.ReadNetworkId(), reader.ReadString());
-	}
+    protected static void InvokeRpcRpcSpecialAbility(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC RpcSpecialAbility called on server.");
+            return;
+        }
+        ((ObjectMult)obj).RpcSpecialAbility(reader.ReadString(), reader.ReadNetworkId(), reader.ReadString());
+    }
 
-	public void CallRpcTakeItemFromAgent(NetworkInstanceId agentID, string itemName)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcTakeItemFromAgent called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcTakeItemFromAgent);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(agentID);
-		networkWriter.Write(itemName);
-		SendRPCInternal(networkWriter, 0, "RpcTakeItemFromAgent");
-	}
+    public void CallRpcTakeItemFromAgent(NetworkInstanceId agentID, string itemName)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcTakeItemFromAgent called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcTakeItemFromAgent);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(agentID);
+        networkWriter.Write(itemName);
+        SendRPCInternal(networkWriter, 0, "RpcTakeItemFromAgent");
+    }
 
-	protected static void InvokeRpcRpcTakeItemFromAgent(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("RPC RpcTakeItemFromAgent called on server.");
-			return;
-		}
-		((ObjectMult)obj).RpcTakeItemFromAgent(reader.ReadNetworkId(), reader.ReadString());
-	}
+    protected static void InvokeRpcRpcTakeItemFromAgent(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC RpcTakeItemFromAgent called on server.");
+            return;
+        }
+        ((ObjectMult)obj).RpcTakeItemFromAgent(reader.ReadNetworkId(), reader.ReadString());
+    }
 
-	public void CallRpcTakeItemFromChest(NetworkInstanceId chestID, string itemName)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcTakeItemFromChest called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcTakeItemFromChest);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(chestID);
-		networkWriter.Write(itemName);
-		SendRPCInternal(networkWriter, 0, "RpcTakeItemFromChest");
-	}
+    public void CallRpcTakeItemFromChest(NetworkInstanceId chestID, string itemName)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcTakeItemFromChest called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcTakeItemFromChest);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(chestID);
+        networkWriter.Write(itemName);
+        SendRPCInternal(networkWriter, 0, "RpcTakeItemFromChest");
+    }
 
-	protected static void InvokeRpcRpcTakeItemFromChest(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("RPC RpcTakeItemFromChest called on server.");
-			return;
-		}
-		((ObjectMult)obj).RpcTakeItemFromChest(reader.ReadNetworkId(), reader.ReadString());
-	}
+    protected static void InvokeRpcRpcTakeItemFromChest(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC RpcTakeItemFromChest called on server.");
+            return;
+        }
+        ((ObjectMult)obj).RpcTakeItemFromChest(reader.ReadNetworkId(), reader.ReadString());
+    }
 
-	public void CallRpcTakeItemFromShop(NetworkInstanceId agentID, string itemName, bool specialDatabase)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcTakeItemFromShop called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcTakeItemFromShop);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(agentID);
-		networkWriter.Write(itemName);
-		networkWriter.Write(specialDatabase);
-		SendRPCInternal(networkWriter, 0, "RpcTakeItemFromShop");
-	}
+    public void CallRpcTakeItemFromShop(NetworkInstanceId agentID, string itemName, bool specialDatabase)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcTakeItemFromShop called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcTakeItemFromShop);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(agentID);
+        networkWriter.Write(itemName);
+        networkWriter.Write(specialDatabase);
+        SendRPCInternal(networkWriter, 0, "RpcTakeItemFromShop");
+    }
 
-	protected static void InvokeRpcRpcTakeItemFromShop(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("RPC RpcTakeItemFromShop called on server.");
-			return;
-		}
-		((ObjectMult)obj).RpcTakeItemFromShop(reader.ReadNetworkId(), reader.ReadString(), reader.ReadBoolean());
-	}
+    protected static void InvokeRpcRpcTakeItemFromShop(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC RpcTakeItemFromShop called on server.");
+            return;
+        }
+        ((ObjectMult)obj).RpcTakeItemFromShop(reader.ReadNetworkId(), reader.ReadString(), reader.ReadBoolean());
+    }
 }

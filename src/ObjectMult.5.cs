@@ -763,216 +763,216 @@ public partial class ObjectMult : NetworkBehaviour
         }
     }
 
-	private static int kRpcRpcSpawnExplosion;
-	private static int kRpcRpcDestroyQuestMarker;
-	private static int kCmdCmdTakeItemFromPlayerFail;
-	private static int kCmdCmdTakeItemFromPlayer;
-	private static int kCmdCmdSpawnGas;
-	private static int kCmdCmdSpawnFireSimple;
-	private static int kCmdCmdSpawnFire;
-	private static int kCmdCmdGiveItem;
-	private static int kCmdCmdFireAddTimesDamaged;
-	private static int kCmdCmdExplosionHitObject2;
-	private static int kCmdCmdExplosionHitObject;
-	private static int kCmdCmdDestroyItemFromClient;
-	private static int kCmdCmdAddTraitsPlayerStart;
-	private static int kCmdCmdAddItemsPlayerStart;
-	private static int kCmdCmdAddItem;
+    private static int kRpcRpcSpawnExplosion;
+    private static int kRpcRpcDestroyQuestMarker;
+    private static int kCmdCmdTakeItemFromPlayerFail;
+    private static int kCmdCmdTakeItemFromPlayer;
+    private static int kCmdCmdSpawnGas;
+    private static int kCmdCmdSpawnFireSimple;
+    private static int kCmdCmdSpawnFire;
+    private static int kCmdCmdGiveItem;
+    private static int kCmdCmdFireAddTimesDamaged;
+    private static int kCmdCmdExplosionHitObject2;
+    private static int kCmdCmdExplosionHitObject;
+    private static int kCmdCmdDestroyItemFromClient;
+    private static int kCmdCmdAddTraitsPlayerStart;
+    private static int kCmdCmdAddItemsPlayerStart;
+    private static int kCmdCmdAddItem;
 
-	protected static void InvokeCmdCmdAddItem(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdAddItem called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdAddItem((int)reader.ReadPackedUInt32(), reader.ReadString(), (int)reader.ReadPackedUInt32(), Unity.GeneratedNetworkCode._ReadArrayString_None(reader), Unity.GeneratedNetworkCode._ReadArrayInt32_None(reader), Unity.GeneratedNetworkCode._ReadArrayInt32_None(reader), (int)reader.ReadPackedUInt32(), reader.ReadBoolean(), reader.ReadBoolean(), reader.ReadString(), reader.ReadBoolean(), (int)reader.ReadPackedUInt32(), reader.ReadBoolean(), (int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32());
-	}
+    protected static void InvokeCmdCmdAddItem(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdAddItem called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdAddItem((int)reader.ReadPackedUInt32(), reader.ReadString(), (int)reader.ReadPackedUInt32(), Unity.GeneratedNetworkCode._ReadArrayString_None(reader), Unity.GeneratedNetworkCode._ReadArrayInt32_None(reader), Unity.GeneratedNetworkCode._ReadArrayInt32_None(reader), (int)reader.ReadPackedUInt32(), reader.ReadBoolean(), reader.ReadBoolean(), reader.ReadString(), reader.ReadBoolean(), (int)reader.ReadPackedUInt32(), reader.ReadBoolean(), (int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32());
+    }
 
-	protected static void InvokeCmdCmdAddItemsPlayerStart(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdAddItemsPlayerStart called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdAddItemsPlayerStart(Unity.GeneratedNetworkCode._ReadArrayString_None(reader), Unity.GeneratedNetworkCode._ReadArrayInt32_None(reader));
-	}
+    protected static void InvokeCmdCmdAddItemsPlayerStart(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdAddItemsPlayerStart called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdAddItemsPlayerStart(Unity.GeneratedNetworkCode._ReadArrayString_None(reader), Unity.GeneratedNetworkCode._ReadArrayInt32_None(reader));
+    }
 
-	protected static void InvokeCmdCmdAddTraitsPlayerStart(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdAddTraitsPlayerStart called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdAddTraitsPlayerStart(Unity.GeneratedNetworkCode._ReadArrayString_None(reader));
-	}
+    protected static void InvokeCmdCmdAddTraitsPlayerStart(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdAddTraitsPlayerStart called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdAddTraitsPlayerStart(Unity.GeneratedNetworkCode._ReadArrayString_None(reader));
+    }
 
-	protected static void InvokeCmdCmdDestroyItemFromClient(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdDestroyItemFromClient called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdDestroyItemFromClient(reader.ReadNetworkId());
-	}
+    protected static void InvokeCmdCmdDestroyItemFromClient(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdDestroyItemFromClient called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdDestroyItemFromClient(reader.ReadNetworkId());
+    }
 
-	protected static void InvokeCmdCmdExplosionHitObject(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdExplosionHitObject called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdExplosionHitObject(reader.ReadNetworkId(), (int)reader.ReadPackedUInt32());
-	}
+    protected static void InvokeCmdCmdExplosionHitObject(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdExplosionHitObject called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdExplosionHitObject(reader.ReadNetworkId(), (int)reader.ReadPackedUInt32());
+    }
 
-	protected static void InvokeCmdCmdExplosionHitObject2(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdExplosionHitObject2 called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdExplosionHitObject2(reader.ReadNetworkId(), (int)reader.ReadPackedUInt32(), reader.ReadVector3(), (int)reader.ReadPackedUInt32(), reader.ReadVector3());
-	}
+    protected static void InvokeCmdCmdExplosionHitObject2(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdExplosionHitObject2 called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdExplosionHitObject2(reader.ReadNetworkId(), (int)reader.ReadPackedUInt32(), reader.ReadVector3(), (int)reader.ReadPackedUInt32(), reader.ReadVector3());
+    }
 
-	protected static void InvokeCmdCmdFireAddTimesDamaged(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdFireAddTimesDamaged called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdFireAddTimesDamaged(reader.ReadNetworkId());
-	}
+    protected static void InvokeCmdCmdFireAddTimesDamaged(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdFireAddTimesDamaged called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdFireAddTimesDamaged(reader.ReadNetworkId());
+    }
 
-	protected static void InvokeCmdCmdGiveItem(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdGiveItem called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdGiveItem((int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32(), reader.ReadString(), (int)reader.ReadPackedUInt32(), Unity.GeneratedNetworkCode._ReadArrayString_None(reader), Unity.GeneratedNetworkCode._ReadArrayInt32_None(reader), Unity.GeneratedNetworkCode._ReadArrayInt32_None(reader), (int)reader.ReadPackedUInt32(), reader.ReadBoolean(), reader.ReadBoolean(), reader.ReadString(), reader.ReadBoolean(), (int)reader.ReadPackedUInt32(), reader.ReadBoolean(), (int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32(), reader.ReadNetworkId());
-	}
+    protected static void InvokeCmdCmdGiveItem(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdGiveItem called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdGiveItem((int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32(), reader.ReadString(), (int)reader.ReadPackedUInt32(), Unity.GeneratedNetworkCode._ReadArrayString_None(reader), Unity.GeneratedNetworkCode._ReadArrayInt32_None(reader), Unity.GeneratedNetworkCode._ReadArrayInt32_None(reader), (int)reader.ReadPackedUInt32(), reader.ReadBoolean(), reader.ReadBoolean(), reader.ReadString(), reader.ReadBoolean(), (int)reader.ReadPackedUInt32(), reader.ReadBoolean(), (int)reader.ReadPackedUInt32(), (int)reader.ReadPackedUInt32(), reader.ReadNetworkId());
+    }
 
-	protected static void InvokeCmdCmdSpawnFire(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdSpawnFire called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdSpawnFire(reader.ReadVector2(), reader.ReadNetworkId(), reader.ReadBoolean(), (int)reader.ReadPackedUInt32(), reader.ReadBoolean(), reader.ReadBoolean());
-	}
+    protected static void InvokeCmdCmdSpawnFire(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdSpawnFire called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdSpawnFire(reader.ReadVector2(), reader.ReadNetworkId(), reader.ReadBoolean(), (int)reader.ReadPackedUInt32(), reader.ReadBoolean(), reader.ReadBoolean());
+    }
 
-	protected static void InvokeCmdCmdSpawnFireSimple(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdSpawnFireSimple called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdSpawnFireSimple(reader.ReadVector2(), (int)reader.ReadPackedUInt32());
-	}
+    protected static void InvokeCmdCmdSpawnFireSimple(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdSpawnFireSimple called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdSpawnFireSimple(reader.ReadVector2(), (int)reader.ReadPackedUInt32());
+    }
 
-	protected static void InvokeCmdCmdSpawnGas(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("Command CmdSpawnGas called on client.");
-			return;
-		}
-		((ObjectMult)obj).CmdSpawnGas(reader.ReadNetworkId(), reader.ReadVector2(), Unity.GeneratedNetworkCode._ReadArrayString_None(reader));
-	}
+    protected static void InvokeCmdCmdSpawnGas(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdSpawnGas called on client.");
+            return;
+        }
+        ((ObjectMult)obj).CmdSpawnGas(reader.ReadNetworkId(), reader.ReadVector2(), Unity.GeneratedNetworkCode._ReadArrayString_None(reader));
+    }
 
-	public void CallRpcDestroyQuestMarker(NetworkInstanceId questMarkerObjectID)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcDestroyQuestMarker called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcDestroyQuestMarker);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(questMarkerObjectID);
-		SendRPCInternal(networkWriter, 0, "RpcDestroyQuestMarker");
-	}
+    public void CallRpcDestroyQuestMarker(NetworkInstanceId questMarkerObjectID)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcDestroyQuestMarker called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcDestroyQuestMarker);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(questMarkerObjectID);
+        SendRPCInternal(networkWriter, 0, "RpcDestroyQuestMarker");
+    }
 
-	protected static void InvokeRpcRpcDestroyQuestMarker(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("RPC RpcDestroyQuestMarker called on server.");
-			return;
-		}
-		((ObjectMult)obj).RpcDestroyQuestMarker(reader.ReadNetworkId());
-	}
+    protected static void InvokeRpcRpcDestroyQuestMarker(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC RpcDestroyQuestMarker called on server.");
+            return;
+        }
+        ((ObjectMult)obj).RpcDestroyQuestMarker(reader.ReadNetworkId());
+    }
 
-	public void CallRpcSpawnExplosion(NetworkInstanceId agentID, Vector2 explosionPos, byte explosionTypeByte, bool immediateHit, int explosionNetID, bool mustHitOnServer, bool mustSpawnOnClients)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcSpawnExplosion called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcSpawnExplosion);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(agentID);
-		networkWriter.Write(explosionPos);
-		networkWriter.WritePackedUInt32((uint)explosionTypeByte);
-		networkWriter.Write(immediateHit);
-		networkWriter.WritePackedUInt32((uint)explosionNetID);
-		networkWriter.Write(mustHitOnServer);
-		networkWriter.Write(mustSpawnOnClients);
-		SendRPCInternal(networkWriter, 0, "RpcSpawnExplosion");
-	}
+    public void CallRpcSpawnExplosion(NetworkInstanceId agentID, Vector2 explosionPos, byte explosionTypeByte, bool immediateHit, int explosionNetID, bool mustHitOnServer, bool mustSpawnOnClients)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcSpawnExplosion called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcSpawnExplosion);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(agentID);
+        networkWriter.Write(explosionPos);
+        networkWriter.WritePackedUInt32((uint)explosionTypeByte);
+        networkWriter.Write(immediateHit);
+        networkWriter.WritePackedUInt32((uint)explosionNetID);
+        networkWriter.Write(mustHitOnServer);
+        networkWriter.Write(mustSpawnOnClients);
+        SendRPCInternal(networkWriter, 0, "RpcSpawnExplosion");
+    }
 
-	protected static void InvokeRpcRpcSpawnExplosion(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("RPC RpcSpawnExplosion called on server.");
-			return;
-		}
-		((ObjectMult)obj).RpcSpawnExplosion(reader.ReadNetworkId(), reader.ReadVector2(), (byte)reader.ReadPackedUInt32(), reader.ReadBoolean(), (int)reader.ReadPackedUInt32(), reader.ReadBoolean(), reader.ReadBoolean());
-	}
+    protected static void InvokeRpcRpcSpawnExplosion(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC RpcSpawnExplosion called on server.");
+            return;
+        }
+        ((ObjectMult)obj).RpcSpawnExplosion(reader.ReadNetworkId(), reader.ReadVector2(), (byte)reader.ReadPackedUInt32(), reader.ReadBoolean(), (int)reader.ReadPackedUInt32(), reader.ReadBoolean(), reader.ReadBoolean());
+    }
 
-	private static int kRpcRpcSubtractFromItemCount;
+    private static int kRpcRpcSubtractFromItemCount;
 
-	public void CallRpcSubtractFromItemCount(string itemName, int amount)
-	{
-		if (!NetworkServer.active)
-		{
-			Debug.LogError("RPC Function RpcSubtractFromItemCount called on client.");
-			return;
-		}
-		NetworkWriter networkWriter = new NetworkWriter();
-		networkWriter.Write((short)0);
-		networkWriter.Write((short)2);
-		networkWriter.WritePackedUInt32((uint)kRpcRpcSubtractFromItemCount);
-		networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-		networkWriter.Write(itemName);
-		networkWriter.WritePackedUInt32((uint)amount);
-		SendRPCInternal(networkWriter, 0, "RpcSubtractFromItemCount");
-	}
+    public void CallRpcSubtractFromItemCount(string itemName, int amount)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function RpcSubtractFromItemCount called on client.");
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)2);
+        networkWriter.WritePackedUInt32((uint)kRpcRpcSubtractFromItemCount);
+        networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(itemName);
+        networkWriter.WritePackedUInt32((uint)amount);
+        SendRPCInternal(networkWriter, 0, "RpcSubtractFromItemCount");
+    }
 
-	protected static void InvokeRpcRpcSubtractFromItemCount(NetworkBehaviour obj, NetworkReader reader)
-	{
-		if (!NetworkClient.active)
-		{
-			Debug.LogError("RPC RpcSubtractFromItemCount called on server.");
-			return;
-		}
-		((ObjectMult)obj).RpcSubtractFromItemCount(reader.ReadString(), (int)reader.ReadPackedUInt32());
-	}
+    protected static void InvokeRpcRpcSubtractFromItemCount(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC RpcSubtractFromItemCount called on server.");
+            return;
+        }
+        ((ObjectMult)obj).RpcSubtractFromItemCount(reader.ReadString(), (int)reader.ReadPackedUInt32());
+    }
 }
