@@ -87,6 +87,12 @@ public class EquippedItemSlot : MonoBehaviour
 
 	public void LateUpdateEquippedItemSlot()
 	{
+		// A box added after the row started (armour, ability) takes its player from the row.
+		if (agent == null && transform.parent != null)
+		{
+			agent = transform.parent.GetComponent<BuffDisplay>().agent;
+			RealStartB();
+		}
 		if (!gc.gameEventsStarted || database == null)
 		{
 			return;

@@ -1,0 +1,105 @@
+using Rewired;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+// The playfield's panels (issue 23): talk text, the object buttons of an NPC, the item buttons of the inventory and
+// the buff row's armour box.
+public class PlayfieldPanelTests : LevelTest
+{
+	static void Submit(string path)
+	{
+		GameObject.Find(path).GetComponent<Button>().OnSubmit(new BaseEventData(EventSystem.current));
+		EngineLoop.RunFrames(20);
+	}
+
+	// T on a fresh level has nowhere to go: the player says so once a press, the second time after the first line has
+	// faded away and gone back to its pool.
+	[Fact]
+	public void TeleportToObjectiveSaysItsLineEachPress()
+	{
+		StartLevel();
+		Agent player = gc.playerAgent;
+		ReInput.players.GetPlayer(0).TapButton("TeleportToObjective");
+		EngineLoop.RunFrames(30);
+		TalkText talk = player.talkText;
+		Assert.True(talk != null && talk.isActive, "no talk text");
+		Assert.Equal("E_CantTeleportNoDiscoveries", talk.myText.text);
+		Assert.Same(gc.worldSpaceGUI.talkTextNest.transform, talk.tr.parent);
+
+		RunUntil(() => player.talkText == null, 600);
+		Assert.Null(player.talkText);
+		ReInput.players.GetPlayer(0).TapButton("TeleportToObjective");
+		EngineLoop.RunFrames(30);
+		Assert.True(player.talkText != null && player.talkText.isActive && player.talkText.canvasGroup.alpha > 0f);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
+	// An NPC's menu shows its choices on the object buttons; a click on one reaches the NPC, which answers.
+	[Fact]
+	public void ObjectButtonClickReachesTheNpcWhichAnswers()
+	{
+		StartLevel();
+		Agent player = gc.playerAgent;
+		player.inventory.AddItem("Money", 100);
+		Agent npc = gc.agentList.Find(a => a.agentName == "GangbangerB");
+		npc.Interact(player);
+		EngineLoop.RunFrames(20);
+
+		Assert.True(player.worldSpaceGUI.openedObjectButtons);
+		Transform buttons = player.worldSpaceGUI.objectButtons.transform.GetChild(0);
+		Assert.Equal("E_HireAsProtection - $40", buttons.GetChild(0).Find("Text").GetComponent<Text>().text);
+		Assert.Equal("E_Done", buttons.GetChild(1).Find("Text").GetComponent<Text>().text);
+
+		Submit("WorldSpaceGUI/Scaler/ObjectButtons/Buttons/ObjectButton1");
+		Assert.Same(player, npc.following);
+		Assert.Equal("E_Joined", npc.talkText.myText.text);
+		Assert.Equal(60, player.inventory.money.invItemCount);
+		Assert.False(player.worldSpaceGUI.openedObjectButtons);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
+	// A right click on the equipped weapon in the inventory opens its item buttons; Unequip puts the fist back.
+	[Fact]
+	public void EquippedWeaponIsUnequippedThroughItsItemButton()
+	{
+		StartLevel();
+		Agent player = gc.playerAgent;
+		InvInterface invInterface = gc.mainGUI.invInterface;
+		InvItem pistol = player.inventory.AddItem("Pistol", 1);
+		player.inventory.EquipWeapon(pistol);
+		InvSlot slot = invInterface.Slots.Find(s => s.slotType == "Player" && s.slotNumber == player.inventory.InvItemList.IndexOf(pistol));
+		gc.mainGUI.ShowInventory();
+		EngineLoop.RunFrames(20);
+		Input.mousePosition = slot.tr.position;
+		EngineLoop.Frame();
+		Input.PressMouseButton(1);
+		EngineLoop.Frame();
+		Input.ReleaseMouseButton(1);
+		EngineLoop.RunFrames(20);
+
+		Assert.True(gc.mainGUI.openedItemButtons);
+		Assert.Equal("E_Unequip", invInterface.itemButtons.transform.Find("ItemButton1/Text").GetComponent<Text>().text);
+		Submit("MainGUI/ItemButtons/ItemButton1");
+		Assert.False(pistol.equipped);
+		Assert.Equal("Fist", player.inventory.equippedWeapon.invItemName);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
+	// Worn armour gets its own box in the buff row, showing the armour.
+	[Fact]
+	public void WornArmourGetsItsBoxInTheBuffRow()
+	{
+		StartLevel();
+		Agent player = gc.playerAgent;
+		InvItem vest = player.inventory.AddItem("BulletproofVest", 1);
+		player.inventory.EquipArmor(vest);
+		EngineLoop.RunFrames(10);
+
+		EquippedItemSlot box = player.inventory.buffDisplay.myArmors.Find(s => s.slotType == "ArmorSlot");
+		Assert.True(box != null, "no armour box");
+		Assert.Same(vest, box.item);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+}
