@@ -6,10 +6,11 @@ using System.Collections.Generic;
 /// achievement...) with its state and prices. Saved in UnlockSaveData through BinaryFormatter, so
 /// an Unlock read from an older save may lack lists added since (the callers check
 /// recommendations for null). The static counts are per-type totals that Unlocks recounts when it
-/// sorts the unlocks into the session's lists.
+/// sorts the unlocks into the session's lists. The unlock menus sort them by the name shown;
+/// character creation, unless set to sort by name, by the points they cost there (cost3).
 /// </summary>
 [Serializable]
-public class Unlock
+public class Unlock : IComparable<Unlock>
 {
 	public static int extraCount;
 	public static int homeBaseCount;
@@ -96,5 +97,15 @@ public class Unlock
 				unlockDescriptionType = "Unlock";
 				break;
 		}
+	}
+
+	public int CompareTo(Unlock other)
+	{
+		GameController gc = GameController.gameController;
+		if (gc.mainGUI.openedCharacterCreation && !gc.mainGUI.characterCreationScript.sortByName && cost3 != other.cost3)
+		{
+			return cost3.CompareTo(other.cost3);
+		}
+		return string.Compare(gc.nameDB.GetName(unlockName, unlockNameType), gc.nameDB.GetName(other.unlockName, other.unlockNameType), StringComparison.CurrentCulture);
 	}
 }
