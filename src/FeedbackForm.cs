@@ -7,11 +7,12 @@ using UnityEngine.UI;
 /// The feedback form of the main menu. Its input fields are sent, each under its GameObject's
 /// name together with the game version, to feedbackURL. isRunning is set while a submission is
 /// on its way, so the menu does not close the form under it. The status line tells the player how
-/// it went.
+/// it went. The address is a setting of the machine: the FEEDBACK_URL environment variable.
 /// </summary>
 public class FeedbackForm : MonoBehaviour
 {
 	private GameController gc;
+	public const string FeedbackURLVariable = "FEEDBACK_URL";
 	public string feedbackURL = string.Empty;
 	public InputField[] fields;
 	public Text statusText;
@@ -20,6 +21,11 @@ public class FeedbackForm : MonoBehaviour
 	private void Awake()
 	{
 		gc = GameController.gameController;
+		string setting = Environment.GetEnvironmentVariable(FeedbackURLVariable);
+		if (!string.IsNullOrEmpty(setting))
+		{
+			feedbackURL = setting;
+		}
 		fields = GetComponentsInChildren<InputField>(true);
 		Transform status = transform.Find("InfoText");
 		if (status != null)
