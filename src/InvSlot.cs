@@ -198,6 +198,10 @@ public class InvSlot : MonoBehaviour
 				}
 			}
 		}
+		else if (overSlot && gc.playerControl.mouseButtonDown(0))
+		{
+			PressedSlot();
+		}
 	}
 
 	private void LateUpdate()
