@@ -1,10 +1,13 @@
 // The start: does the engine's host part with the game's real classes. It builds the boot scene, builds each scene the
 // game asks for from scenes/<name>.txt, runs frames, prints the engine's log and the texts of the active interface,
-// and presses the keys and input actions given on the command line, in order, e.g.
-//   dotnet run --project Player -- click:MainGUI/MainMenu/StartNewGame key:Escape action:Interact action:1:Interact button:Menu frames:60
-// key: taps a key, button: a virtual button, action: a Rewired action (of player 0 unless a number is given), click: a
-// button by its path (printed beside each text), frames: runs frames. After each step the frames run until the
-// interface's texts settle, then they are printed. The exit code is 1 if the engine reported any exception.
+// and carries out the commands given on the command line, in order, e.g.
+//   dotnet run --project Player -- click:MainGUI/MainMenu/StartNewGame key:Escape hold:MoveRightK frames:30 release:MoveRightK look
+// key: taps a key, button: a virtual button, action: taps a Rewired action, hold:/release: keeps one pressed until
+// released (of player 1 unless a number is given: action:2:Name), mouse:X,Y moves the pointer (screen pixels) and
+// mouse:X,Y:B clicks mouse button B there, type: types into the focused input field, click: a button or input field by
+// its path (printed beside each text), frames: runs frames, look: prints what is on the playfield. After each step the
+// frames run until the interface's texts settle, then they are printed. The exit code is 1 if the engine reported any
+// exception.
 using System;
 using System.IO;
 using System.Text;
@@ -20,6 +23,8 @@ static class Program
 	const int MaxFrames = 1800;
 
 	static readonly string ScenesDir = Path.Combine(AppContext.BaseDirectory, "scenes");
+	const string Commands = "key:Return button:Name action:[player:]Name hold:[player:]Name release:[player:]Name "
+		+ "mouse:X,Y[:button] type:Text click:Path/To/Button frames:N look";
 	static ErrorCounter errors;
 	static bool quit;
 
@@ -45,7 +50,7 @@ static class Program
 		if (quit)
 			Console.WriteLine("[player] the game quit");
 		else if (args.Length == 0)
-			Console.WriteLine("[player] to go on, give commands: key:Return button:Name action:[player:]Name click:Path/To/Button frames:N");
+			Console.WriteLine("[player] to go on, give commands: " + Commands);
 		return errors.Exceptions > 0 ? 1 : 0;
 	}
 
@@ -105,21 +110,55 @@ static class Program
 				EngineLoop.Frame();
 				break;
 			case "action":
-				int player = 0;
-				int c2 = arg.IndexOf(':');
-				if (c2 > 0 && int.TryParse(arg.Substring(0, c2), out player))
-					arg = arg.Substring(c2 + 1);
-				Rewired.ReInput.players.GetPlayer(player).TapButton(arg);
+				InputPlayer(ref arg).TapButton(arg);
 				EngineLoop.Frame();
+				break;
+			case "hold":
+				InputPlayer(ref arg).PressButton(arg);
+				break;
+			case "release":
+				InputPlayer(ref arg).ReleaseButton(arg);
+				break;
+			case "mouse":
+				string[] parts = arg.Split(':');
+				string[] xy = parts[0].Split(',');
+				float x, y;
+				int mouseButton = -1;
+				if (xy.Length != 2 || !float.TryParse(xy[0], out x) || !float.TryParse(xy[1], out y)
+					|| (parts.Length > 1 && !int.TryParse(parts[1], out mouseButton)))
+					throw new CommandException("mouse: needs X,Y in screen pixels, and a button number to click");
+				Input.mousePosition = new Vector3(x, y, 0f);
+				EngineLoop.Frame();
+				if (mouseButton >= 0)
+				{
+					Input.PressMouseButton(mouseButton);
+					EngineLoop.Frame();
+					Input.ReleaseMouseButton(mouseButton);
+					EngineLoop.Frame();
+				}
+				break;
+			case "type":
+				GameObject selected = EventSystem.current == null ? null : EventSystem.current.currentSelectedGameObject;
+				InputField field = selected == null ? null : selected.GetComponent<InputField>();
+				if (field == null || !field.isFocused)
+					throw new CommandException("no input field has focus (click: one first)");
+				foreach (char ch in arg)
+				{
+					field.text += ch;
+					EngineLoop.Frame();
+				}
 				break;
 			case "click":
 				GameObject go = GameObject.Find(arg);
-				Button b = go == null ? null : go.GetComponent<Button>();
-				if (b == null)
-					throw new CommandException("no active button at " + arg);
-				if (!b.interactable)
+				Selectable sel = go == null ? null : go.GetComponent<Selectable>();
+				if (sel == null)
+					throw new CommandException("no active button or input field at " + arg);
+				if (!sel.interactable)
 					Console.WriteLine("[player] " + arg + " is not interactable now");
-				b.OnSubmit(new BaseEventData(EventSystem.current));
+				if (sel is Button)
+					((Button)sel).OnSubmit(new BaseEventData(EventSystem.current));
+				else
+					sel.OnPointerDown(new PointerEventData(EventSystem.current));
 				break;
 			case "frames":
 				int n;
@@ -127,9 +166,75 @@ static class Program
 					throw new CommandException("frames: needs a number");
 				EngineLoop.RunFrames(n);
 				break;
+			case "look":
+				Look();
+				break;
 			default:
-				throw new CommandException("unknown command " + command + " (key:, button:, action:, click:, frames:)");
+				throw new CommandException("unknown command " + command + " (" + Commands + ")");
 		}
+	}
+
+	// The Rewired player a command names ("2:Name" is player 2's action), 1 if none; arg is left with the action's name.
+	static Rewired.Player InputPlayer(ref string arg)
+	{
+		int number = 1;
+		int colon = arg.IndexOf(':');
+		if (colon > 0 && int.TryParse(arg.Substring(0, colon), out number))
+			arg = arg.Substring(colon + 1);
+		Rewired.Player p = Rewired.ReInput.players.GetPlayer(number - 1);
+		if (p == null)
+			throw new CommandException("no input player " + number);
+		return p;
+	}
+
+	// What the screen shows of the playfield: the players' agents, then the agents, objects and floor items in view.
+	static void Look()
+	{
+		GameController gc = GameController.gameController;
+		if (gc == null || gc.playerAgent == null || !gc.loadComplete)
+			throw new CommandException("no playfield is shown now");
+		Camera cam = gc.playerAgent.agentCamera.actualCamera.ScreenCamera;
+		Console.WriteLine("[player] the playfield, frame " + Time.frameCount + " (positions in the world, and on the screen in pixels):");
+		foreach (Agent a in gc.playerAgentList)
+		{
+			StringBuilder items = new StringBuilder();
+			foreach (InvItem item in a.inventory.InvItemList)
+				if (!string.IsNullOrEmpty(item.invItemName))
+					items.Append((items.Length > 0 ? ", " : "") + item.invItemName + (item.invItemCount > 1 ? " x" + item.invItemCount : "")
+						+ (item == a.inventory.equippedWeapon ? " (equipped)" : ""));
+			Console.WriteLine("  player " + a.agentName + Where(a.tr.position, cam) + ", health " + a.health + "/" + a.healthMax
+				+ (a.dead ? ", dead" : "") + ", holds: " + (items.Length > 0 ? items.ToString() : "nothing")
+				+ (a.inventory.equippedWeapon != null ? ", wields " + a.inventory.equippedWeapon.invItemName : ""));
+		}
+		foreach (Agent a in gc.agentList)
+		{
+			if (a.isPlayer != 0 || !OnScreen(a.tr.position, cam))
+				continue;
+			Goal goal = a.brain.Goals.Count > 0 ? a.brain.Goals[0] : null;
+			string rel = a.relationships.GetRel(gc.playerAgent);
+			Console.WriteLine("  agent " + a.agentName + Where(a.tr.position, cam) + ", health " + a.health + "/" + a.healthMax
+				+ (a.dead ? ", dead" : "") + ", goal " + (goal == null ? "none" : goal.goalName != "" ? goal.goalName : goal.goalCode.ToString())
+				+ ", to the player: " + (rel ?? "none"));
+		}
+		foreach (ObjectReal o in gc.objectRealList)
+			if (o != null && !o.destroyed && !o.notRealObject && OnScreen(o.tr.position, cam))
+				Console.WriteLine("  object " + o.objectName + Where(o.tr.position, cam));
+		foreach (Item i in gc.itemList)
+			if (i != null && i.invItem != null && OnScreen(i.tr.position, cam))
+				Console.WriteLine("  item " + i.invItem.invItemName + (i.invItem.invItemCount > 1 ? " x" + i.invItem.invItemCount : "")
+					+ Where(i.tr.position, cam));
+	}
+
+	static bool OnScreen(Vector3 position, Camera cam)
+	{
+		Vector3 v = cam.WorldToViewportPoint(position);
+		return v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f;
+	}
+
+	static string Where(Vector3 position, Camera cam)
+	{
+		Vector3 s = cam.WorldToScreenPoint(position);
+		return string.Format(" at {0:0.00},{1:0.00} (screen {2:0},{3:0})", position.x, position.y, s.x, s.y);
 	}
 
 	// Runs frames until the interface's texts stay the same, then prints them.
@@ -165,6 +270,12 @@ static class Program
 				sb.Append("[click:" + PathOf(b.transform) + "] ");
 			sb.Append(t.text.Replace("\n", " / "));
 			sb.Append('\n');
+		}
+		// An input field shows what is typed in it.
+		foreach (InputField f in UnityEngine.Object.FindObjectsOfType<InputField>())
+		{
+			if (f.isActiveAndEnabled && Shown(f.transform))
+				sb.Append("  [click:" + PathOf(f.transform) + "] (input field" + (f.isFocused ? ", focused" : "") + ") " + f.text + "\n");
 		}
 		return sb.ToString();
 	}

@@ -134,12 +134,15 @@ namespace UnityEngine.UI
 
 		public bool isFocused { get { return m_Focused; } }
 
-		// Takes keyboard focus.
+		// Takes keyboard focus, and becomes the event system's selected object if it is not yet.
 		public void ActivateInputField()
 		{
 			if (!isActiveAndEnabled || !IsInteractable())
 				return;
 			m_Focused = true;
+			EventSystem es = EventSystem.current;
+			if (es != null && es.currentSelectedGameObject != gameObject && !es.alreadySelecting)
+				es.SetSelectedGameObject(gameObject);
 		}
 
 		public void DeactivateInputField()
