@@ -1,42 +1,10 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-// A started level (LevelTest, QuestTests.cs) with the scene pieces these tests need that MainGame.txt does not give yet:
-// the agent's ObjectMultExtraVars (AgentUpdate reads it every frame), the dizzy stars' animator, the status effect
-// display's text piece, the status text's parts, a particle effect prefab's (one-shot) system and the item hitbox's trigger.
+// A started level (LevelTest, QuestTests.cs), entered from the home base as its own load.
 public abstract class PiecedLevelTest : LevelTest
 {
-	protected override void SceneBuilt(string name)
-	{
-		if (name != "MainGame")
-			return;
-		SpawnerMain spawner = Object.FindObjectOfType<SpawnerMain>();
-		if (spawner.dizzyStarsPrefab.GetComponent<Animator>() == null)
-			spawner.dizzyStarsPrefab.AddComponent<Animator>();
-		if (spawner.particleBulletHitPrefab.GetComponent<ParticleEffect>() == null)
-		{
-			// A bullet hit is a short burst that does not loop.
-			ParticleSystem ps = spawner.particleBulletHitPrefab.AddComponent<ParticleSystem>();
-			typeof(ParticleSystem).GetField("m_Looping", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ps, false);
-			typeof(ParticleSystem).GetField("m_Duration", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ps, 0.5f);
-			spawner.particleBulletHitPrefab.AddComponent<ParticleEffect>();
-		}
-		if (spawner.statusEffectDisplayPiecePrefab.GetComponent<Text>() == null)
-			spawner.statusEffectDisplayPiecePrefab.AddComponent<Text>();
-		if (spawner.statusTextPrefab.GetComponent<Text>() == null)
-		{
-			spawner.statusTextPrefab.gameObject.AddComponent<Animator>();
-			spawner.statusTextPrefab.gameObject.AddComponent<Canvas>();
-			spawner.statusTextPrefab.gameObject.AddComponent<Text>();
-		}
-		if (spawner.agentPrefab.GetComponent<ObjectMultExtraVars>() == null)
-			spawner.agentPrefab.AddComponent<ObjectMultExtraVars>();
-		Object.FindObjectOfType<LoadLevel>().itemPrefab.transform.GetChild(0).GetComponent<CircleCollider2D>().isTrigger = true;
-	}
-
 	// As StartLevel, but waits for the new level's own load: the home base's GameController still reads loadComplete
 	// and "Normal" for a frame after Accept restarts the game.
 	protected void StartFirstLevel()

@@ -5,27 +5,6 @@ using Xunit;
 // and their goals move them along paths the Seeker finds over the level's grid.
 public class AiTests : StartedRunTest
 {
-	// Scene pieces the scene file lacks (left to its maker): the agent prefab's ObjectMultExtraVars, which an agent's update
-	// reads; its child colliders are triggers on kinematic bodies (AgentHitbox takes OnTriggerEnter2D), not solids pushing
-	// their own agent away; its body has an agent's normal mass and drag (Movement.SetPhysics("Normal")); a floor's penalty
-	// area is a trigger, found by overlap queries, not a solid agents cannot cross.
-	protected override void SceneBuilt(string name)
-	{
-		SpawnerMain spawner = name == "MainGame" ? Object.FindObjectOfType<SpawnerMain>() : null;
-		if (spawner == null)
-			return;
-		spawner.floorPenaltyPrefab.GetComponent<BoxCollider2D>().isTrigger = true;
-		GameObject agent = spawner.agentPrefab;
-		if (agent.GetComponent<ObjectMultExtraVars>() == null)
-			agent.AddComponent<ObjectMultExtraVars>();
-		foreach (Collider2D c in agent.GetComponentsInChildren<Collider2D>(true))
-			c.isTrigger = c.gameObject != agent;
-		foreach (Rigidbody2D body in agent.GetComponentsInChildren<Rigidbody2D>(true))
-			body.isKinematic = body.gameObject != agent;
-		agent.GetComponent<Rigidbody2D>().mass = 0.5f;
-		agent.GetComponent<Rigidbody2D>().drag = 10f;
-	}
-
 	// An NPC made as a level's spawners make them.
 	Agent SpawnNpc(Vector3 at)
 	{

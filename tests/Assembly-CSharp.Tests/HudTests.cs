@@ -5,15 +5,6 @@ using Xunit;
 // The HUD's pieces (issue 12): the dialogue box, an inventory slot, a cinematic.
 public class HudTests : LevelTest
 {
-	// The scene's inventory slot prefab lacks the tag MainGUI's pointer check looks for.
-	protected override void SceneBuilt(string name)
-	{
-		base.SceneBuilt(name);
-		if (name == "MainGame")
-			foreach (InvInterface invInterface in Object.FindObjectsOfType<InvInterface>())
-				invInterface.slots.tag = "InvSlot";
-	}
-
 	static void PressContinue()
 	{
 		ReInput.players.GetPlayer(0).TapButton("UISubmit");

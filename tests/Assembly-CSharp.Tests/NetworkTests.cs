@@ -8,13 +8,6 @@ using Xunit;
 // the reader.
 public class NetworkTests : GameTest
 {
-	// The manager makes the host's player from its playerPrefab: the agent prefab, as SpawnerMain makes agents.
-	protected override void SceneBuilt(string name)
-	{
-		if (name == "MainGame")
-			Object.FindObjectOfType<GameController>().networkManagerPrefab.playerPrefab = Object.FindObjectOfType<SpawnerMain>().agentPrefab;
-	}
-
 	// Hosts as the menu's LAN host button does once its fields are read; the manager makes the host's player agent.
 	Agent HostGame()
 	{

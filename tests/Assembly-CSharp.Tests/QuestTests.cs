@@ -7,16 +7,6 @@ using Xunit;
 // first level (its seed fixed, so the level and its quests are the same each run).
 public abstract class LevelTest : GameTest
 {
-	// The scene's agent prefab lacks the ObjectMultExtraVars every agent has (StatusEffects reads it when an agent dies).
-	protected override void SceneBuilt(string name)
-	{
-		if (name != "MainGame")
-			return;
-		GameObject agentPrefab = Object.FindObjectOfType<SpawnerMain>().agentPrefab;
-		if (agentPrefab.GetComponent<ObjectMultExtraVars>() == null)
-			agentPrefab.AddComponent<ObjectMultExtraVars>();
-	}
-
 	protected static void Click(string path)
 	{
 		GameObject.Find(path).GetComponent<Button>().OnSubmit(new BaseEventData(EventSystem.current));

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Physics2D: queries answered from the shapes of the enabled colliders on running
 // objects, and the fixed step (bodies moved by their velocity, pushed out of solid colliders, then the
-// trigger and collision messages sent for the colliders that overlap).
+// trigger and collision messages sent for the colliders that overlap). The layer collision settings of the
+// project (which layers never meet) are given by the host from the scene data.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -16,6 +17,8 @@ namespace UnityEngine
 		private const float ContactOffset = 0.01f;
 
 		private static readonly HashSet<long> s_ignoredPairs = new HashSet<long>();
+		// Bit j of entry i: colliders on layers i and j never meet.
+		private static readonly int[] s_ignoredLayers = new int[32];
 
 		// ---- Queries ----
 
@@ -146,6 +149,20 @@ namespace UnityEngine
 				s_ignoredPairs.Remove(PairKey(collider1, collider2));
 		}
 
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			if (ignore)
+			{
+				s_ignoredLayers[layer1] |= 1 << layer2;
+				s_ignoredLayers[layer2] |= 1 << layer1;
+			}
+			else
+			{
+				s_ignoredLayers[layer1] &= ~(1 << layer2);
+				s_ignoredLayers[layer2] &= ~(1 << layer1);
+			}
+		}
+
 		// ---- The fixed step ----
 
 		private sealed class Contact
@@ -169,7 +186,8 @@ namespace UnityEngine
 			FindContacts();
 		}
 
-		// Candidate pairs: at least one collider on a body, both simulated, not both on the same body, not ignored.
+		// Candidate pairs: at least one collider on a body, both simulated, not both on the same body, not ignored
+		// (as a pair or by their layers).
 		private static List<KeyValuePair<Collider2D, Collider2D>> Pairs(bool solidOnly)
 		{
 			List<KeyValuePair<Collider2D, Collider2D>> pairs = new List<KeyValuePair<Collider2D, Collider2D>>();
@@ -185,7 +203,7 @@ namespace UnityEngine
 				{
 					if (ReferenceEquals(a, b) || (solidOnly && b.isTrigger) || !b.IsSimulated)
 						continue;
-					if (ReferenceEquals(b.Body, ra))
+					if (ReferenceEquals(b.Body, ra) || (s_ignoredLayers[a.gameObject.layer] & (1 << b.gameObject.layer)) != 0)
 						continue;
 					long key = PairKey(a, b);
 					if (s_ignoredPairs.Contains(key) || !done.Add(key))
@@ -198,11 +216,14 @@ namespace UnityEngine
 
 		// Dynamic bodies are pushed out of the solid colliders they went into, and the speed at which they
 		// close on each other is taken away (shared by their masses, as in a collision that does not bounce).
+		// A body and the bodies of its object's children move together here, so they never push each other.
 		private static void ResolvePenetrations()
 		{
 			foreach (KeyValuePair<Collider2D, Collider2D> p in Pairs(true))
 			{
 				Rigidbody2D ra = p.Key.Body, rb = p.Value.Body;
+				if (ra != null && rb != null && (Inside(ra.transform, rb.transform) || Inside(rb.transform, ra.transform)))
+					continue;
 				float invA = ra != null && ra.IsDynamic ? 1f / ra.mass : 0f;
 				float invB = rb != null && rb.IsDynamic ? 1f / rb.mass : 0f;
 				float invSum = invA + invB;
@@ -229,6 +250,14 @@ namespace UnityEngine
 						rb.velocity = vb + normal * (j * invB);
 				}
 			}
+		}
+
+		private static bool Inside(Transform t, Transform ancestor)
+		{
+			for (; !ReferenceEquals(t, null); t = t.m_parent)
+				if (ReferenceEquals(t, ancestor))
+					return true;
+			return false;
 		}
 
 		private static void FindContacts()
