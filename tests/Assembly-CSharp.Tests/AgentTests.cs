@@ -68,4 +68,36 @@ public class AgentTests : PiecedLevelTest
 		EngineLoop.RunFrames(10);
 		Assert.Equal(0, Errors.Exceptions);
 	}
+
+	// A held move key walks the player, whose body no part of its own pushes; released, its drag stops it within a
+	// moment; held towards a wall, the wall stops it.
+	[Fact]
+	public void HeldMoveKeyWalksThePlayerUntilAWallStopsItAndItStopsWhenReleased()
+	{
+		StartFirstLevel();
+		Agent player = gc.playerAgent;
+		Rewired.Player input = Rewired.ReInput.players.GetPlayer(0);
+		Vector3 start = player.tr.position;
+		EngineLoop.RunFrames(30);
+		Assert.Equal(start, player.tr.position);
+
+		input.PressButton("MoveUpK");
+		EngineLoop.RunFrames(30);
+		input.ReleaseButton("MoveUpK");
+		EngineLoop.RunFrames(40);
+		Vector3 stopped = player.tr.position;
+		Assert.True(stopped.y > start.y + 1f, "the player did not walk: " + start + " -> " + stopped);
+		EngineLoop.RunFrames(30);
+		Assert.True(Vector3.Distance(stopped, player.tr.position) < 0.01f, "the player slid on after the key was let go");
+
+		input.PressButton("MoveUpK");
+		EngineLoop.RunFrames(10);
+		RunUntil(() => player.rb.velocity.magnitude < 0.01f, 600);
+		Vector3 atWall = player.tr.position;
+		EngineLoop.RunFrames(30);
+		input.ReleaseButton("MoveUpK");
+		Assert.Equal(atWall, player.tr.position);
+		Assert.Contains(Physics2D.RaycastAll(atWall, Vector2.up, 1f, ~0), hit => hit.collider.CompareTag("Wall"));
+		Assert.Equal(0, Errors.Exceptions);
+	}
 }
