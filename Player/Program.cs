@@ -5,9 +5,9 @@
 // key: taps a key, button: a virtual button, action: taps a Rewired action, hold:/release: keeps one pressed until
 // released (of player 1 unless a number is given: action:2:Name), mouse:X,Y moves the pointer (screen pixels) and
 // mouse:X,Y:B clicks mouse button B there, type: types into the focused input field, click: a button or input field by
-// its path (printed beside each text), frames: runs frames, look: prints what is on the playfield. After each step the
-// frames run until the interface's texts settle, then they are printed. The exit code is 1 if the engine reported any
-// exception.
+// its path (printed beside each text), frames: runs frames, look: prints what is on the playfield, twitch:Name:Text hands
+// a Twitch viewer's chat line to the game's channel (what the game sends there is printed). After each step the frames
+// run until the interface's texts settle, then they are printed. The exit code is 1 if the engine reported any exception.
 using System;
 using System.IO;
 using System.Text;
@@ -24,7 +24,7 @@ static class Program
 
 	static readonly string ScenesDir = Path.Combine(AppContext.BaseDirectory, "scenes");
 	const string Commands = "key:Return button:Name action:[player:]Name hold:[player:]Name release:[player:]Name "
-		+ "mouse:X,Y[:button] type:Text click:Path/To/Button frames:N look";
+		+ "mouse:X,Y[:button] type:Text click:Path/To/Button frames:N look twitch:Name:Text";
 	static ErrorCounter errors;
 	static bool quit;
 
@@ -166,6 +166,18 @@ static class Program
 					throw new CommandException("frames: needs a number");
 				EngineLoop.RunFrames(n);
 				break;
+			case "twitch":
+				int c3 = arg.IndexOf(':');
+				TwitchChatClient chat = TwitchChatClient.singleton;
+				if (c3 <= 0)
+					throw new CommandException("twitch: needs Name:Text");
+				if (chat == null || chat.joinedChannels.Count == 0)
+					throw new CommandException("the game has joined no Twitch channel");
+				string channel = chat.joinedChannels[chat.joinedChannels.Count - 1];
+				Console.WriteLine("[twitch] #" + channel + " " + arg.Substring(0, c3) + ": " + arg.Substring(c3 + 1));
+				chat.ReceiveMessage(channel, arg.Substring(0, c3), arg.Substring(c3 + 1));
+				EngineLoop.Frame();
+				break;
 			case "look":
 				Look();
 				break;
@@ -245,6 +257,7 @@ static class Program
 		for (int i = 0; i < MaxFrames && same < SettleFrames && !quit; i++)
 		{
 			EngineLoop.Frame();
+			PrintChatSent();
 			string now = InterfaceText();
 			same = now == last ? same + 1 : 0;
 			last = now;
@@ -254,6 +267,22 @@ static class Program
 		Console.WriteLine();
 		Console.WriteLine("[player] frame " + Time.frameCount + ", " + errors.Exceptions + " exceptions so far. Interface:");
 		Console.Write(last);
+	}
+
+	// What the game sent to its Twitch channel since last time.
+	static TwitchChatClient chatSeen;
+	static int chatSentSeen;
+
+	static void PrintChatSent()
+	{
+		TwitchChatClient chat = TwitchChatClient.singleton;
+		if (chat != chatSeen)
+		{
+			chatSeen = chat;
+			chatSentSeen = 0;
+		}
+		for (; chat != null && chatSentSeen < chat.sentMessages.Count; chatSentSeen++)
+			Console.WriteLine("[twitch] #" + chat.sentMessages[chatSentSeen].Key + " the game: " + chat.sentMessages[chatSentSeen].Value);
 	}
 
 	// The shown Text components' texts, each with the button it belongs to (for click:).

@@ -22,7 +22,9 @@ public class MailingList : MonoBehaviour {
 	// Basic Scene Managerment, yo.
 	public string loadLevelOnSuccess = string.Empty;
 
+	// The form is what holds the address field: hidden on success, shown again after an alert.
 	void Awake(){
+		form = emailText.transform.parent.gameObject;
 	}
 
 	// Very rough, very nasty basic validator. Mostly meant to remind the user they need an email address.

@@ -1,5 +1,8 @@
-// Stand-in for the MailChimp mailing-list client: the mailing list service is not contacted here, so every
-// subscription ends in an error (isErrored) with an empty error document.
+// Stand-in for the MailChimp mailing-list client: the mailing list service is not contacted here. The list is kept in
+// this process: a new address is subscribed (success), one already on it is refused with the service's error code 214
+// (already subscribed), in the service's answer form (<MCAPI> with <error> and <code>).
+using System;
+using System.Collections.Generic;
 using System.Xml;
 
 public class MailChimpCore
@@ -7,6 +10,7 @@ public class MailChimpCore
 	public delegate void ResponseDelegate(XmlDocument doc);
 
 	static MailChimpCore instance;
+	static readonly HashSet<string> subscribed = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
 	public string apiKey;
 	public string listId;
@@ -24,12 +28,23 @@ public class MailChimpCore
 		return instance;
 	}
 
-	/// <summary>Asks to add the address to the list. No request is sent: the answer is an error.</summary>
+	/// <summary>Adds the address to the list and answers; an address already on the list is an error (code 214).</summary>
 	public void Subscribe(string firstName, string lastName, string email, ResponseDelegate callback)
 	{
-		isErrored = true;
 		XmlDocument doc = new XmlDocument();
-		doc.AppendChild(doc.CreateElement("error"));
+		XmlElement root = doc.CreateElement("MCAPI");
+		doc.AppendChild(root);
+		string address = email.Trim();
+		isErrored = !subscribed.Add(address);
+		if (isErrored)
+		{
+			root.AppendChild(doc.CreateElement("error")).InnerText = address + " is already subscribed to the list.";
+			root.AppendChild(doc.CreateElement("code")).InnerText = "214";
+		}
+		else
+		{
+			root.InnerText = "1";
+		}
 		if (callback != null)
 		{
 			callback(doc);
