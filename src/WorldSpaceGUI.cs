@@ -89,15 +89,13 @@ public class WorldSpaceGUI : MonoBehaviour
     /// names used here must match the scene. Must run after gc exists, which Awake sets.
     /// </summary>
     public void RealAwake () {
-        // The shared counter is incremented before it is read, so the first instance gets ID 1,
-        // not 0. RealAwakeB reads first and increments after, so the two paths number instances
-        // differently.
-        gc.worldSpaceGUICount++;
+        // The shared counter is read before it is incremented, as in RealAwakeB, so the first
+        // instance gets ID 0.
         worldSpaceGUIID = gc.worldSpaceGUICount;
+        gc.worldSpaceGUICount++;
 
         // In coop the ID-to-agent map is not in player order: 0 maps to the second player agent
-        // and 1 to the first. With this method's numbering starting at 1, the first instance gets
-        // gc.playerAgent.
+        // (whose GUI GameController wakes first) and 1 to the first.
         if (gc.coopMode) {
             if (worldSpaceGUIID == 0) {
                 agent = gc.playerAgent2;
