@@ -121,6 +121,9 @@ static class Program
 					Console.WriteLine("[player] " + arg + " is not interactable now");
 				b.OnSubmit(new BaseEventData(EventSystem.current));
 				break;
+			case "client":
+				SecondClient.Do(arg);
+				break;
 			case "frames":
 				int n;
 				if (!int.TryParse(arg, out n))
@@ -190,7 +193,7 @@ static class Program
 	}
 
 	// A command the Player cannot carry out.
-	sealed class CommandException : Exception
+	internal sealed class CommandException : Exception
 	{
 		public CommandException(string message) : base(message)
 		{

@@ -195,11 +195,11 @@ public partial class ObjectMult : NetworkBehaviour
 			{
 				if (gc.serverPlayer)
 				{
-					gc.playerAgent.objectMult.RpcSendChatMessage(myMessage);
+					gc.playerAgent.objectMult.CallRpcSendChatMessage(myMessage);
 				}
 				else
 				{
-					gc.playerAgent.objectMult.CmdSendChatMessage(myMessage);
+					gc.playerAgent.objectMult.CallCmdSendChatMessage(myMessage);
 				}
 			}
 		}
@@ -209,7 +209,7 @@ public partial class ObjectMult : NetworkBehaviour
 	public void CmdSendChatMessage(string myMessage)
 	{
 		ShowChatMessage(myMessage);
-		RpcSendChatMessage(myMessage);
+		CallRpcSendChatMessage(myMessage);
 	}
 
 	[ClientRpc]

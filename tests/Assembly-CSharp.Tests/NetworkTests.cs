@@ -60,6 +60,35 @@ public class NetworkTests : GameTest
 		Assert.True(agent.statusEffects.hasStatusEffect("Dizzy"));
 	}
 
+	// A second client in this process joins the hosted game, as a joining game's manager does once connected: the server
+	// makes an agent for its connection, the client learns that agent is its player, and a chat line sent from its copy
+	// of it shows in the host's chat log.
+	[Fact]
+	public void SecondClientJoinsGetsItsAgentAndItsChatLineShows()
+	{
+		Boot();
+		Agent host = HostGame();
+		NetworkClient second = new NetworkClient();
+		second.RegisterHandler(MsgType.Connect, msg =>
+		{
+			ClientScene.Ready(msg.conn);
+			ClientScene.AddPlayer(msg.conn, 0);
+		});
+		second.Connect("localhost", gc.networkManagerExtra.networkPort);
+		for (int i = 0; i < 1200 && second.localPlayer == null; i++)
+			EngineLoop.Frame();
+
+		Assert.NotNull(second.localPlayer);
+		Agent agent = NetworkServer.FindLocalObject(second.localPlayer.netId).GetComponent<Agent>();
+		Assert.NotEqual(host, agent);
+		Assert.Equal(second.connection.connectionId, agent.connectionToClient.connectionId);
+		Assert.Contains(agent, gc.playerAgentList);
+		second.localPlayer.GetComponent<ObjectMult>().CallCmdSendChatMessage("hello from the second player");
+		EngineLoop.RunFrames(2);
+		Assert.Contains("hello from the second player", gc.chatLog.chatlogText.text);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
 	// Quitting a hosted game to the main menu stops hosting; hosting again makes the new player on a new connection.
 	[Fact]
 	public void QuitToMainMenuStopsHostingAndTheNextHostedGameMakesItsPlayer()

@@ -22,9 +22,21 @@ namespace UnityEngine.Networking
 			get { return s_ReadyConnection; }
 		}
 
-		// Tells the server this client is ready to receive objects and messages.
+		// Tells the server this client is ready to receive objects and messages. A second client's connection makes
+		// that client ready (it keeps its own view; this one is the host's client's).
 		public static bool Ready(NetworkConnection conn)
 		{
+			URemoteConnectionToServer remote = conn as URemoteConnectionToServer;
+			if (remote != null)
+			{
+				if (remote.m_Client.m_Ready)
+				{
+					Debug.LogError("A connection has already been set as ready. There can only be one.");
+					return false;
+				}
+				remote.m_Client.m_Ready = true;
+				return conn.Send(MsgType.Ready, new EmptyMessage());
+			}
 			if (s_IsReady)
 			{
 				Debug.LogError("A connection has already been set as ready. There can only be one.");
@@ -39,6 +51,28 @@ namespace UnityEngine.Networking
 			s_IsReady = true;
 			conn.Send(MsgType.Ready, new EmptyMessage());
 			return true;
+		}
+
+		// Asks the server for a player object over the connection, which becomes ready first if it is not.
+		public static bool AddPlayer(NetworkConnection readyConn, short playerControllerId)
+		{
+			URemoteConnectionToServer remote = readyConn as URemoteConnectionToServer;
+			if (remote == null)
+			{
+				if (readyConn != null && !s_IsReady)
+					Ready(readyConn);
+				return AddPlayer(playerControllerId);
+			}
+			if (!remote.m_Client.m_Ready)
+				Ready(readyConn);
+			if (remote.m_Client.localPlayer != null)
+			{
+				Debug.LogError("ClientScene::AddPlayer: playerControllerId of " + playerControllerId + " already in use.");
+				return false;
+			}
+			AddPlayerMessage msg = new AddPlayerMessage();
+			msg.playerControllerId = playerControllerId;
+			return readyConn.Send(MsgType.AddPlayer, msg);
 		}
 
 		// Asks the server for a player object.

@@ -3,11 +3,15 @@ namespace UnityEngine.Networking
 {
 	public class MsgType
 	{
+		internal const short ObjectDestroy = 1;
 		internal const short Rpc = 2;
+		internal const short ObjectSpawn = 3;
+		internal const short Owner = 4;
 		public const short Command = 5;
+		internal const short LocalPlayerTransform = 6;
 		internal const short UpdateVars = 8;
 		public const short Connect = 32;
-		internal const short Disconnect = 33;
+		public const short Disconnect = 33;
 		internal const short Ready = 35;
 		internal const short NotReady = 36;
 		internal const short AddPlayer = 37;

@@ -201,6 +201,8 @@ namespace UnityEngine.Networking
 			return false;
 		}
 
+		// The command goes to the server over the connection of the client that holds this object: the host's own
+		// client, or a second client's copy of the object.
 		protected void SendCommandInternal(NetworkWriter writer, int channelId, string cmdName)
 		{
 			if (!isLocalPlayer && !hasAuthority)
@@ -208,12 +210,23 @@ namespace UnityEngine.Networking
 				Debug.LogWarning("Trying to send command for object without authority: " + cmdName);
 				return;
 			}
-			if (ClientScene.readyConnection == null)
+			NetworkConnection conn = myView.connectionToServer ?? ClientScene.readyConnection;
+			if (conn == null)
 			{
 				Debug.LogError("Send command attempted with no client running: " + cmdName);
 				return;
 			}
-			ClientScene.readyConnection.SendWriter(writer, channelId);
+			conn.SendWriter(writer, channelId);
+		}
+
+		// The name of the command or RPC a hash stands for (its generated handler is named Invoke + kind + name).
+		internal static string GetCmdHashHandlerName(int cmdHash)
+		{
+			Invoker inv;
+			if (!s_CmdHandlerDelegates.TryGetValue(cmdHash, out inv))
+				return cmdHash.ToString();
+			string name = inv.invokeFunction.Method.Name;
+			return name.StartsWith("InvokeCmd") || name.StartsWith("InvokeRpc") ? name.Substring(9) : name;
 		}
 
 		protected void SendRPCInternal(NetworkWriter writer, int channelId, string rpcName)

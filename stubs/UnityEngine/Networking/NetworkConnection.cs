@@ -177,6 +177,59 @@ namespace UnityEngine.Networking
 		}
 	}
 
+	// The client's end of a connection to the server of this process that is not the host's own client (a second
+	// client): what it sends reaches the server through the writer and reader, handled at its next network update.
+	public class URemoteConnectionToServer : NetworkConnection
+	{
+		internal NetworkClient m_Client;
+		internal URemoteConnectionToClient m_ServerSide;
+
+		internal URemoteConnectionToServer(NetworkClient client)
+		{
+			m_Client = client;
+			isConnected = true;
+		}
+
+		internal override void Deliver(byte[] bytes, int channelId)
+		{
+			NetworkServer.PostFromClient(m_ServerSide, bytes, channelId);
+		}
+
+		// The client leaves: the server learns of it at its next update.
+		internal override void OnDisconnected()
+		{
+			NetworkServer.PostFromClient(m_ServerSide, null, 0);
+		}
+	}
+
+	// The server's end of a second client's connection: what it sends waits in that client for its next update.
+	public class URemoteConnectionToClient : NetworkConnection
+	{
+		internal URemoteConnectionToServer m_ClientSide;
+
+		internal URemoteConnectionToClient(URemoteConnectionToServer clientSide, int id)
+		{
+			m_ClientSide = clientSide;
+			hostId = NetworkServer.serverHostId;
+			connectionId = id;
+			clientSide.hostId = hostId;
+			clientSide.connectionId = id;
+			isConnected = true;
+		}
+
+		internal override void Deliver(byte[] bytes, int channelId)
+		{
+			m_ClientSide.m_Client.PostMessage(bytes, channelId);
+		}
+
+		// The server closes the connection: the client learns of it (its Disconnect handler runs).
+		internal override void OnDisconnected()
+		{
+			NetworkServer.RemoveConnection(this);
+			m_ClientSide.m_Client.ServerClosedConnection();
+		}
+	}
+
 	// A player object of a connection.
 	public class PlayerController
 	{

@@ -222,6 +222,23 @@ namespace UnityEngine.Networking
 				behaviour.OnStartLocalPlayer();
 		}
 
+		// A second client's copy of a spawned object: the server's netId, seen from that client.
+		internal void SetClientCopy(NetworkInstanceId netId, NetworkConnection connectionToServer)
+		{
+			m_NetId = netId;
+			OnStartClient(connectionToServer);
+		}
+
+		// The copy is that client's player: it has the authority over it (the joined game's own code, which would
+		// start it as the local player, is not in this process).
+		internal void SetLocalPlayerCopy(short playerControllerId)
+		{
+			m_IsLocalPlayer = true;
+			m_HasAuthority = true;
+			m_PlayerId = playerControllerId;
+			m_HasPlayerId = true;
+		}
+
 		internal void ClearClientState()
 		{
 			m_IsClient = false;

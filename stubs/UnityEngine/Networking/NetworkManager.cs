@@ -53,6 +53,7 @@ namespace UnityEngine.Networking
 		{
 			NetworkServer.Shutdown();
 			NetworkClient.ShutdownAll();
+			NetworkMatch.Reset();
 			s_LastUpdateFrame = -1;
 		}
 
@@ -83,7 +84,7 @@ namespace UnityEngine.Networking
 			return StartHost();
 		}
 
-		// A client of a server elsewhere: see NetworkClient, the attempt fails (no transport).
+		// A client of a server at networkAddress:networkPort: see NetworkClient (one in this process is reached).
 		public NetworkClient StartClient()
 		{
 			client = new NetworkClient();
@@ -93,9 +94,14 @@ namespace UnityEngine.Networking
 			return client;
 		}
 
+		// A client of a joined match's server.
 		public NetworkClient StartClient(MatchInfo info)
 		{
-			return StartClient();
+			client = new NetworkClient();
+			RegisterClientMessages(client);
+			isNetworkActive = true;
+			client.Connect(info);
+			return client;
 		}
 
 		public bool IsClientConnected()
@@ -106,6 +112,7 @@ namespace UnityEngine.Networking
 		private void RegisterServerMessages()
 		{
 			NetworkServer.RegisterHandler(MsgType.Connect, OnServerConnectInternal);
+			NetworkServer.RegisterHandler(MsgType.Disconnect, OnServerDisconnectInternal);
 			NetworkServer.RegisterHandler(MsgType.Ready, OnServerReadyMessageInternal);
 			NetworkServer.RegisterHandler(MsgType.AddPlayer, OnServerAddPlayerMessageInternal);
 		}
@@ -150,7 +157,7 @@ namespace UnityEngine.Networking
 			ClientScene.DestroyAllClientObjects();
 		}
 
-		// Where the matchmaker would be asked; the address is kept (no matchmaking service here).
+		// Where the matchmaker would be asked; the address is kept (the matchmaker is in this process).
 		public void SetMatchHost(string newHost, int port, bool https)
 		{
 			m_MatchHost = newHost;
@@ -201,6 +208,11 @@ namespace UnityEngine.Networking
 		private void OnServerConnectInternal(NetworkMessage netMsg)
 		{
 			OnServerConnect(netMsg.conn);
+		}
+
+		private void OnServerDisconnectInternal(NetworkMessage netMsg)
+		{
+			OnServerDisconnect(netMsg.conn);
 		}
 
 		private void OnServerReadyMessageInternal(NetworkMessage netMsg)

@@ -4,16 +4,53 @@ using UnityEngine.Networking.Types;
 
 namespace UnityEngine.Networking
 {
-	// Keeps the sync settings of an object's transform. On the host server and client share the
-	// object, so there is no position to send.
+	// Sends its object's position and facing from the server to the clients that see it (on the host the server and
+	// its own client share the object, which stays where it is). A client's player, which has the authority, is sent
+	// the other way by its client (see NetworkClient).
 	public class NetworkTransform : NetworkBehaviour
 	{
 		public float sendInterval = 0.1f;
 		public float interpolateMovement = 1f;
 
+		private Vector3 m_SentPosition;
+		private float m_SentRotation;
+
 		public override float GetNetworkSendInterval()
 		{
 			return sendInterval;
+		}
+
+		private void FixedUpdate()
+		{
+			if (isServer && (Vector3.Distance(transform.position, m_SentPosition) > 0.001f || Mathf.Abs(transform.eulerAngles.z - m_SentRotation) > 0.1f))
+				SetDirtyBit(1u);
+		}
+
+		public override bool OnSerialize(NetworkWriter writer, bool initialState)
+		{
+			bool moved = initialState || (syncVarDirtyBits & 1u) != 0u;
+			writer.Write(moved);
+			if (moved)
+			{
+				m_SentPosition = transform.position;
+				m_SentRotation = transform.eulerAngles.z;
+				writer.Write(m_SentPosition);
+				writer.Write(m_SentRotation);
+			}
+			return moved;
+		}
+
+		public override void OnDeserialize(NetworkReader reader, bool initialState)
+		{
+			if (!reader.ReadBoolean())
+				return;
+			Vector3 position = reader.ReadVector3();
+			float rotation = reader.ReadSingle();
+			if (!isServer && !isLocalPlayer)
+			{
+				transform.position = position;
+				transform.eulerAngles = new Vector3(0f, 0f, rotation);
+			}
 		}
 	}
 

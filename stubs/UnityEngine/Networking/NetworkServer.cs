@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Networking.NetworkServer: the host's server, in process. It spawns objects (giving
-// netIds), keeps the connections (the host's own local client), handles commands and sends RPCs and state.
+// netIds), keeps the connections (the host's own local client, and second clients that connect to its port in this
+// process), handles commands and sends RPCs and state. A second client's messages wait for the next network update.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using UnityEngine.Networking.Match;
@@ -15,6 +16,19 @@ namespace UnityEngine.Networking
 		private static readonly List<NetworkConnection> s_Connections = new List<NetworkConnection>();
 		private static readonly Dictionary<short, NetworkMessageDelegate> s_Handlers = new Dictionary<short, NetworkMessageDelegate>();
 		private static readonly Dictionary<NetworkInstanceId, NetworkIdentity> s_Objects = new Dictionary<NetworkInstanceId, NetworkIdentity>();
+		private static int s_ListenPort = -1;
+		private static int s_NextConnectionId = 1;
+
+		// What second clients sent (no bytes: the client left), and their connects, waiting for the next update.
+		private sealed class Incoming
+		{
+			public URemoteConnectionToClient conn;
+			public byte[] bytes;
+			public int channelId;
+			public bool connect;
+		}
+
+		private static readonly Queue<Incoming> s_Incoming = new Queue<Incoming>();
 
 		private NetworkServer()
 		{
@@ -45,9 +59,11 @@ namespace UnityEngine.Networking
 			{
 				s_Active = true;
 				s_ServerHostId = 0;
+				s_ListenPort = serverPort;
 				s_Handlers.Clear();
 				RegisterHandler(MsgType.Command, OnCommandMessage);
 				RegisterHandler(MsgType.Ready, OnClientReadyMessage);
+				RegisterHandler(MsgType.LocalPlayerTransform, OnLocalPlayerTransform);
 			}
 			return true;
 		}
@@ -65,8 +81,14 @@ namespace UnityEngine.Networking
 			{
 				conn.isConnected = false;
 				conn.isReady = false;
+				// A second client learns that the server has gone.
+				URemoteConnectionToClient remote = conn as URemoteConnectionToClient;
+				if (remote != null)
+					remote.m_ClientSide.m_Client.ServerClosedConnection();
 			}
 			s_Connections.Clear();
+			s_Incoming.Clear();
+			s_ListenPort = -1;
 			foreach (NetworkIdentity uv in s_Objects.Values)
 				if (uv != null)
 					uv.ClearServerState();
@@ -89,6 +111,64 @@ namespace UnityEngine.Networking
 		{
 			s_Connections.Add(conn);
 			InvokeHandler(MsgType.Connect, conn);
+		}
+
+		// Whether a client that connects to this port in this process reaches this server.
+		internal static bool ListensOn(int port)
+		{
+			return s_Active && s_ListenPort == port;
+		}
+
+		// A second client connects: its connection joins at the next update, when the Connect handler runs for it.
+		internal static void AcceptRemoteClient(URemoteConnectionToServer clientSide)
+		{
+			URemoteConnectionToClient conn = new URemoteConnectionToClient(clientSide, s_NextConnectionId++);
+			clientSide.m_ServerSide = conn;
+			Incoming connect = new Incoming();
+			connect.conn = conn;
+			connect.connect = true;
+			s_Incoming.Enqueue(connect);
+		}
+
+		// What a second client sent (no bytes: it left); handled at the next update.
+		internal static void PostFromClient(URemoteConnectionToClient conn, byte[] bytes, int channelId)
+		{
+			if (!s_Active)
+				return;
+			Incoming item = new Incoming();
+			item.conn = conn;
+			item.bytes = bytes;
+			item.channelId = channelId;
+			s_Incoming.Enqueue(item);
+		}
+
+		// Handles what second clients sent since the last update (not what that sends in turn).
+		private static void ProcessIncoming()
+		{
+			int count = s_Incoming.Count;
+			for (int i = 0; i < count && s_Incoming.Count > 0 && s_Active; i++)
+			{
+				Incoming item = s_Incoming.Dequeue();
+				if (item.connect)
+				{
+					s_Connections.Add(item.conn);
+					Debug.Log("NetworkServer: client connection " + item.conn.connectionId + " connected");
+					InvokeHandler(MsgType.Connect, item.conn);
+				}
+				else if (item.bytes != null)
+				{
+					if (item.conn.isConnected)
+						item.conn.HandleBytes(item.bytes, item.channelId, s_Handlers);
+				}
+				else if (s_Connections.Contains(item.conn))
+				{
+					item.conn.isConnected = false;
+					item.conn.isReady = false;
+					RemoveConnection(item.conn);
+					Debug.Log("NetworkServer: client connection " + item.conn.connectionId + " left");
+					InvokeHandler(MsgType.Disconnect, item.conn);
+				}
+			}
 		}
 
 		internal static void RemoveConnection(NetworkConnection conn)
@@ -183,8 +263,20 @@ namespace UnityEngine.Networking
 		internal static void RemoveObject(NetworkIdentity uv)
 		{
 			NetworkIdentity known;
-			if (s_Objects.TryGetValue(uv.netId, out known) && ReferenceEquals(known, uv))
-				s_Objects.Remove(uv.netId);
+			if (!s_Objects.TryGetValue(uv.netId, out known) || !ReferenceEquals(known, uv))
+				return;
+			s_Objects.Remove(uv.netId);
+			// Second clients that saw it let their copies go.
+			foreach (NetworkConnection conn in uv.observers)
+			{
+				if (conn is URemoteConnectionToClient && conn.isConnected)
+				{
+					NetworkWriter writer = new NetworkWriter();
+					writer.StartMessage(MsgType.ObjectDestroy);
+					writer.Write(uv.netId);
+					conn.SendWriter(writer, 0);
+				}
+			}
 		}
 
 		public static GameObject FindLocalObject(NetworkInstanceId netId)
@@ -201,7 +293,23 @@ namespace UnityEngine.Networking
 		{
 			ULocalConnectionToClient local = conn as ULocalConnectionToClient;
 			if (local != null)
+			{
 				ClientScene.OnLocalObjectSpawn(uv, local.m_LocalClient);
+				return;
+			}
+			// A second client makes its copy from what the spawn message names: the object's netId, name, whether it is
+			// a player's, its networked scripts (the prefab, as its asset id would name it) and where it is.
+			NetworkWriter writer = new NetworkWriter();
+			writer.StartMessage(MsgType.ObjectSpawn);
+			writer.Write(uv.netId);
+			writer.Write(uv.gameObject.name);
+			writer.Write(uv.connectionToClient != null);
+			writer.WritePackedUInt32((uint)uv.NetworkBehaviours.Length);
+			foreach (NetworkBehaviour behaviour in uv.NetworkBehaviours)
+				writer.Write(behaviour.GetType().FullName);
+			writer.Write(uv.transform.position);
+			writer.Write(uv.transform.eulerAngles.z);
+			conn.SendWriter(writer, 0);
 		}
 
 		// Makes the object the player of the connection: it is spawned, owned by the connection and,
@@ -233,6 +341,16 @@ namespace UnityEngine.Networking
 			ULocalConnectionToClient local = conn as ULocalConnectionToClient;
 			if (local != null)
 				ClientScene.AddLocalPlayer(uv, playerControllerId);
+			else
+			{
+				// A second client learns which of its copies is its player.
+				Debug.Log("NetworkServer: client connection " + conn.connectionId + "'s player is " + player.name + " (netId " + uv.netId + ")");
+				NetworkWriter writer = new NetworkWriter();
+				writer.StartMessage(MsgType.Owner);
+				writer.Write(uv.netId);
+				writer.Write(playerControllerId);
+				conn.SendWriter(writer, 0);
+			}
 			return true;
 		}
 
@@ -241,6 +359,7 @@ namespace UnityEngine.Networking
 		{
 			if (!s_Active)
 				return;
+			ProcessIncoming();
 			foreach (NetworkIdentity uv in new List<NetworkIdentity>(s_Objects.Values))
 				if (uv != null)
 					uv.SendChangedState();
@@ -258,7 +377,34 @@ namespace UnityEngine.Networking
 				Debug.LogWarning("Instance not found when handling Command message [netId=" + netId + "]");
 				return;
 			}
+			// A second client commands only the objects it owns.
+			if (netMsg.conn is URemoteConnectionToClient)
+			{
+				if (!netMsg.conn.clientOwnedObjects.Contains(netId))
+				{
+					Debug.LogWarning("Command for object without authority [netId=" + netId + "]");
+					return;
+				}
+				Debug.Log("NetworkServer: client connection " + netMsg.conn.connectionId + ": " + NetworkBehaviour.GetCmdHashHandlerName(cmdHash) + " on " + cmdObject.name);
+			}
 			NetworkBehaviour.InvokeHandler(cmdObject.GetComponent<NetworkIdentity>(), true, cmdHash, netMsg.reader);
+		}
+
+		// A second client moved its player (its NetworkTransform has the authority): the server's object goes there.
+		private static void OnLocalPlayerTransform(NetworkMessage netMsg)
+		{
+			NetworkInstanceId netId = netMsg.reader.ReadNetworkId();
+			Vector3 position = netMsg.reader.ReadVector3();
+			float rotation = netMsg.reader.ReadSingle();
+			GameObject go = FindLocalObject(netId);
+			if (go == null || !netMsg.conn.clientOwnedObjects.Contains(netId))
+			{
+				Debug.LogWarning("Transform for object without authority [netId=" + netId + "]");
+				return;
+			}
+			go.transform.position = position;
+			go.transform.eulerAngles = new Vector3(0f, 0f, rotation);
+			Debug.Log("NetworkServer: client connection " + netMsg.conn.connectionId + " moved " + go.name + " to " + position);
 		}
 	}
 }
