@@ -1,6 +1,7 @@
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Networking;
+using UnityEngine.Networking.Match;
 using Xunit;
 
 // Online play on the engine's networking (issues 5 and 16): a hosted game, its player agent's ObjectMult, and the generated
@@ -53,27 +54,35 @@ public class NetworkTests : GameTest
 		Assert.True(agent.statusEffects.hasStatusEffect("Dizzy"));
 	}
 
-	// A second client in this process joins the hosted game, as a joining game's manager does once connected: the server
-	// makes an agent for its connection, the client learns that agent is its player, and a chat line sent from its copy
-	// of it shows in the host's chat log.
+	// An online game, hosted as the host panel does (under Steam's name, Steam not running: through the matchmaker), is
+	// listed by the matchmaker; a second client in this process joins it and connects as a joining game's manager does:
+	// the server makes an agent for its connection, the client learns that agent is its player, and a chat line sent
+	// from its copy of it shows in the host's chat log.
 	[Fact]
-	public void SecondClientJoinsGetsItsAgentAndItsChatLineShows()
+	public void SecondClientJoinsAnOnlineMatchGetsItsAgentAndItsChatLineShows()
 	{
 		Boot();
-		Agent host = HostGame();
+		gc.menuGUI.startingGame = true;
+		gc.networkManagerExtra.CreateMatchSteam("Brawl", "", 4, "");
+		for (int i = 0; i < 60 && (gc.playerAgent == null || !gc.playerAgent.startedLocalPlayer); i++)
+			EngineLoop.Frame();
+		Assert.True(gc.playerAgent != null && gc.playerAgent.startedLocalPlayer, "the host's player agent was not made");
+
 		NetworkClient second = new NetworkClient();
 		second.RegisterHandler(MsgType.Connect, msg =>
 		{
 			ClientScene.Ready(msg.conn);
 			ClientScene.AddPlayer(msg.conn, 0);
 		});
-		second.Connect("localhost", gc.networkManagerExtra.networkPort);
-		for (int i = 0; i < 1200 && second.localPlayer == null; i++)
+		NetworkMatch matchmaker = new GameObject("Second client's matchmaker").AddComponent<NetworkMatch>();
+		matchmaker.ListMatches(0, 10, "", false, 0, 0, (listed, info, matches) =>
+			matchmaker.JoinMatch(Assert.Single(matches).networkId, "", "", "", 0, 0, (joined, why, match) => second.Connect(match)));
+		for (int i = 0; i < 600 && second.localPlayer == null; i++)
 			EngineLoop.Frame();
 
 		Assert.NotNull(second.localPlayer);
 		Agent agent = NetworkServer.FindLocalObject(second.localPlayer.netId).GetComponent<Agent>();
-		Assert.NotEqual(host, agent);
+		Assert.NotEqual(gc.playerAgent, agent);
 		Assert.Equal(second.connection.connectionId, agent.connectionToClient.connectionId);
 		Assert.Contains(agent, gc.playerAgentList);
 		second.localPlayer.GetComponent<ObjectMult>().CallCmdSendChatMessage("hello from the second player");
