@@ -304,7 +304,7 @@ static class Program
 	}
 
 	// A command the Player cannot carry out.
-	internal sealed class CommandException : Exception
+	sealed class CommandException : Exception
 	{
 		public CommandException(string message) : base(message)
 		{

@@ -29,14 +29,20 @@ static class SecondClient
 		}
 		NetworkIdentity player = client == null ? null : client.localPlayer;
 		if (player == null)
-			throw new Program.CommandException("the second client has no player (client:join first)");
+		{
+			Console.WriteLine("[player] the second client has no player (client:join first)");
+			return;
+		}
 		switch (verb)
 		{
 			case "move":
 				string[] d = rest.Split(',');
 				float dx, dy;
 				if (d.Length != 2 || !float.TryParse(d[0], NumberStyles.Float, CultureInfo.InvariantCulture, out dx) || !float.TryParse(d[1], NumberStyles.Float, CultureInfo.InvariantCulture, out dy))
-					throw new Program.CommandException("client:move needs DX,DY");
+				{
+					Console.WriteLine("[player] client:move needs DX,DY");
+					return;
+				}
 				player.transform.position += new Vector3(dx, dy, 0f);
 				break;
 			case "attack":
@@ -49,7 +55,8 @@ static class SecondClient
 				player.GetComponent<ObjectMult>().CallCmdSendChatMessage(rest);
 				break;
 			default:
-				throw new Program.CommandException("unknown client command " + verb + " (join, move:DX,DY, attack, say:Text)");
+				Console.WriteLine("[player] unknown client command " + verb + " (join, move:DX,DY, attack, say:Text)");
+				return;
 		}
 		EngineLoop.Frame();
 	}
@@ -58,7 +65,10 @@ static class SecondClient
 	static void Join(string where)
 	{
 		if (client != null && client.isConnected)
-			throw new Program.CommandException("the second client is connected already");
+		{
+			Console.WriteLine("[player] the second client is connected already");
+			return;
+		}
 		client = new NetworkClient();
 		client.RegisterHandler(MsgType.Connect, msg =>
 		{
@@ -71,7 +81,10 @@ static class SecondClient
 			int colon = where.LastIndexOf(':');
 			int port;
 			if (colon < 0 || !int.TryParse(where.Substring(colon + 1), out port))
-				throw new Program.CommandException("client:join:ADDRESS:PORT needs a port");
+			{
+				Console.WriteLine("[player] client:join:ADDRESS:PORT needs a port");
+				return;
+			}
 			client.Connect(where.Substring(0, colon), port);
 			EngineLoop.Frame();
 			return;
