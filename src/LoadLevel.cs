@@ -185,7 +185,33 @@ public class LoadLevel : MonoBehaviour
 		{
 			return;
 		}
+		SetupPlayers();
 		StartCoroutine(BuildLevel());
+	}
+
+	/// <summary>
+	/// Players the session does not carry over (a new run, the home base) are the characters
+	/// chosen for them: named before their stats are set up from the name (online the host's
+	/// network manager names them).
+	/// </summary>
+	private void SetupPlayers()
+	{
+		SessionDataBig big = gc.sessionDataBig;
+		if (gc.multiplayerMode || gc.sessionData.gotData)
+		{
+			return;
+		}
+		string[] chosen = { big.newCharacter, big.newCharacter2, big.newCharacter3, big.newCharacter4 };
+		SaveCharacterData[] custom = { big.customData1, big.customData2, big.customData3, big.customData4 };
+		for (int i = 0; i < gc.playerAgentList.Count; i++)
+		{
+			Agent player = gc.playerAgentList[i];
+			if (player.isPlayer >= 1 && player.isPlayer <= 4 && !string.IsNullOrEmpty(chosen[player.isPlayer - 1]))
+			{
+				player.NetworkagentName = chosen[player.isPlayer - 1];
+				player.customCharacterData = custom[player.isPlayer - 1];
+			}
+		}
 	}
 
 	/// <summary>
@@ -1429,6 +1455,7 @@ public class LoadLevel : MonoBehaviour
 		PlacePlayers();
 		if (gc.serverPlayer)
 		{
+			SetupRelationships();
 			SpawnFollowersFromPreviousLevel();
 			// The level's quests, now that its agents and objects are in place.
 			gc.quests.SetupQuests();
@@ -1580,6 +1607,24 @@ public class LoadLevel : MonoBehaviour
 			if (!player.brainUpdate.startedBrain)
 			{
 				StartCoroutine(player.brainUpdate.StartBrain(totalAISpeedOffset));
+			}
+		}
+	}
+
+	// The level's agents, spawned by its chunks, know each other: each gets its relationship list,
+	// both ways, then its starting relationship with each agent before it, as SpawnerMain's
+	// SetRelsLate does for an agent spawned later.
+	private void SetupRelationships()
+	{
+		List<Agent> agents = new List<Agent>(gc.agentList);
+		for (int i = 0; i < agents.Count; i++)
+		{
+			agents[i].relationships.SetupRelationshipList();
+			agents[i].relationships.SetupRelationshipList2();
+			for (int j = 0; j < i; j++)
+			{
+				agents[i].relationships.SetupRelationshipOriginal(agents[j]);
+				agents[j].relationships.SetupRelationshipOriginal(agents[i]);
 			}
 		}
 	}
