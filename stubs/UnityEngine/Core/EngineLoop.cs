@@ -50,7 +50,7 @@ namespace UnityEngine
 		// ---- Host API ----
 
 		// Runs one frame: Start for new scripts, fixed updates (with the physics step),
-		// Update, Invokes, coroutines, LateUpdate, end-of-frame coroutines, then pending Destroys
+		// Update, Invokes, coroutines, animation events, LateUpdate, end-of-frame coroutines, then pending Destroys
 		// and scene loads.
 		public static void Frame()
 		{
@@ -75,6 +75,7 @@ namespace UnityEngine
 
 				RunInvokes();
 				RunCoroutines(Coroutine.WaitKind.NextFrame);
+				Animator.RunEvents(s_deltaTime);
 
 				foreach (MonoBehaviour mb in s_behaviours.ToArray())
 					if (CanRun(mb))
@@ -113,6 +114,7 @@ namespace UnityEngine
 			s_pendingDestroy.Clear();
 			s_timedDestroy.Clear();
 			s_sceneRequests.Clear();
+			Animator.ResetEvents();
 			s_creatingAssets = 0;
 			s_buildingScene = null;
 			s_deferredObjects = null;

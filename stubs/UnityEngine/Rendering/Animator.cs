@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Animator and Animation (the state played and the parameters are kept; nothing moves).
+// Stand-in for UnityEngine.Animator and Animation (the state played and the parameters are kept; nothing moves). The
+// events of a played state's clip call their functions on the object's scripts when the clip reaches them.
 using System;
 using System.Collections.Generic;
 
@@ -12,6 +13,11 @@ namespace UnityEngine
 		[NonSerialized] internal string m_stateName;
 		[NonSerialized] internal int m_stateLayer;
 		[NonSerialized] internal float m_stateTime;
+
+		// The clip events of the states, as the engine reads them from the clips: "State time Function", the time in
+		// the clip's seconds (its clip taken as one second long, so the normalized time).
+		[SerializeField] private string[] m_Events;
+		private static readonly List<Animator> s_withEvents = new List<Animator>();
 
 		public float speed
 		{
@@ -41,6 +47,44 @@ namespace UnityEngine
 			m_stateName = stateName;
 			m_stateLayer = layer < 0 ? 0 : layer;
 			m_stateTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
+			if (m_Events != null && !s_withEvents.Contains(this))
+				s_withEvents.Add(this);
+		}
+
+		// Each frame the enabled animators' states run on at their speed; an event whose time is passed calls its
+		// function on the scripts of the animator's object (an event may start another state, which stops the rest).
+		internal static void RunEvents(float deltaTime)
+		{
+			foreach (Animator a in s_withEvents.ToArray())
+			{
+				if (a == null)
+				{
+					s_withEvents.Remove(a);
+					continue;
+				}
+				if (!a.isActiveAndEnabled)
+					continue;
+				string state = a.m_stateName;
+				float from = a.m_stateTime;
+				a.m_stateTime += deltaTime * a.m_Speed;
+				float to = a.m_stateTime;
+				foreach (string e in a.m_Events)
+				{
+					string[] parts = e.Split(' ');
+					float time = float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
+					if (parts[0] != state || time <= from || time > to)
+						continue;
+					foreach (MonoBehaviour script in a.GetComponents<MonoBehaviour>())
+						script.CallMessage(script.Messages.Find(parts[2]));
+					if (a.m_stateName != state || a.m_stateTime != to)
+						break;
+				}
+			}
+		}
+
+		internal static void ResetEvents()
+		{
+			s_withEvents.Clear();
 		}
 
 		public void SetInteger(string name, int value)
