@@ -50,8 +50,8 @@ namespace UnityEngine
 		// ---- Host API ----
 
 		// Runs one frame: Start for new scripts, fixed updates (with the physics step),
-		// Update, Invokes, coroutines, animation events, LateUpdate, end-of-frame coroutines, then pending Destroys
-		// and scene loads.
+		// Update, Invokes, coroutines, animation events, LateUpdate, end-of-frame coroutines, then
+		// pending Destroys and scene loads.
 		public static void Frame()
 		{
 			if (s_inFrame)
