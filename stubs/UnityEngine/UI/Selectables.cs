@@ -94,6 +94,7 @@ namespace UnityEngine.UI
 
 	public class Button : Selectable, IPointerClickHandler, ISubmitHandler
 	{
+		[System.Serializable]
 		public class ButtonClickedEvent : UnityEvent { }
 
 		private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
