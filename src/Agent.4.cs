@@ -1632,14 +1632,17 @@ public partial class Agent : PlayfieldObject
 			if (gc.multiplayerMode && playerColor != 0 && (gc.sessionData.gotData || (gc.clientRestoringCharacter && this == gc.playerAgent)) && gc.sessionData.filled[playerColor])
 			{
 				gc.sessionData.RetrieveStats(playerColor, null);
+				gc.sessionData.RetrieveStatusEffects(playerColor, null);
 			}
 			else if (isPlayer > 0 && gc.sessionData.gotData && localPlayer && (!gc.fourPlayerMode || gc.sessionData.fourPlayerActive[isPlayer - 1]))
 			{
 				gc.sessionData.RetrieveStats(isPlayer, null);
+				gc.sessionData.RetrieveStatusEffects(isPlayer, null);
 			}
 			else if (npcFromPreviousLevel > 0 && !transforming && !possessing)
 			{
 				gc.sessionData.RetrieveStats(npcFromPreviousLevel, this);
+				gc.sessionData.RetrieveStatusEffects(npcFromPreviousLevel, this);
 			}
 			else if (isPlayer == 1 && gc.sessionDataBig.hairType[1] != null && gc.sessionDataBig.hairType[1] != string.Empty)
 			{
