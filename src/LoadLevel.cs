@@ -1689,8 +1689,8 @@ public class LoadLevel : MonoBehaviour
 	// Moving between levels
 
 	/// <summary>
-	/// Ends the level: the players are stored in the session, the level counter goes up, and the
-	/// loading screen loads the next level (online the server first tells the clients).
+	/// Ends the level: the players are stored in the session, the run is saved, the level counter
+	/// goes up, and the loading screen loads the next level (online the server first tells the clients).
 	/// </summary>
 	public void NextLevel()
 	{
@@ -1711,6 +1711,8 @@ public class LoadLevel : MonoBehaviour
 			gc.challenges.Add("Endless");
 		}
 		StorePlayers();
+		// The run is saved as the floor ends: Resume (MenuGUI.RestoreGame) goes on to the next floor.
+		gc.saveGame.Save();
 		IncreaseLevel();
 		ChangeScene();
 	}
