@@ -1483,14 +1483,7 @@ public class LoadLevel : MonoBehaviour
 				fader.FadeIn();
 			}
 		}
-		try
-		{
-			gc.audioHandler.MusicPlay();
-		}
-		catch (System.Exception e)
-		{
-			Debug.LogError("LoadLevel: music could not start: " + e.Message);
-		}
+		StartCoroutine(StartMusic());
 		if (AIOffsetGroupsCoroutine != null)
 		{
 			StopCoroutine(AIOffsetGroupsCoroutine);
@@ -1500,6 +1493,28 @@ public class LoadLevel : MonoBehaviour
 		Debug.Log("------- LEVEL LOADED: " + levelChunks.Count + " chunks, " + gc.agentList.Count + " agents, " + gc.objectRealList.Count + " objects -------");
 		yield return new WaitForSeconds(3f);
 		recentlyStartedLevel = false;
+	}
+
+	// The level's track is chosen 0.1 s after MusicLoad (AudioHandler.MusicLoad2); a level built sooner starts it then.
+	// A fade begun as the last level ended (ChangeScene) goes on across the scene load, so it is stopped first, as
+	// LevelTransition's reset stops it on its path.
+	private IEnumerator StartMusic()
+	{
+		yield return new WaitForSeconds(0.1f);
+		AudioHandler audioHandler = gc.audioHandler;
+		if (audioHandler.musicFadeCoroutine != null)
+		{
+			audioHandler.StopCoroutine(audioHandler.musicFadeCoroutine);
+			audioHandler.musicFadeCoroutine = null;
+		}
+		try
+		{
+			audioHandler.MusicPlay();
+		}
+		catch (System.Exception e)
+		{
+			Debug.LogError("LoadLevel: music could not start: " + e.Message);
+		}
 	}
 
 	// The NPCs the chunks placed start thinking once the level is open: each brain is switched on

@@ -46,4 +46,16 @@ public class NextFloorTests : LevelTest
 		Assert.Equal(experience, gc.sessionData.skillPoints[1]);
 		Assert.Equal(0, Errors.Exceptions);
 	}
+
+	// From the home base to the first floor the music fades out; the floor's track then plays at the set volume.
+	[Fact]
+	public void LevelsMusicPlaysAtTheSetVolumeAfterALevelChange()
+	{
+		StartLevel();
+		EngineLoop.RunFrames(30);
+
+		Assert.True(gc.musicPlayer.isPlaying, "no music");
+		Assert.Equal(Mathf.Pow(gc.musicVolume / 100f, 2), gc.musicPlayer.volume, 3);
+		Assert.Equal(0, Errors.Exceptions);
+	}
 }
