@@ -1,42 +1,10 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-// A started level (LevelTest, QuestTests.cs) with the scene pieces these tests need that MainGame.txt does not give yet:
-// the agent's ObjectMultExtraVars (AgentUpdate reads it every frame), the dizzy stars' animator, the status effect
-// display's text piece, the status text's parts, a particle effect prefab's (one-shot) system and the item hitbox's trigger.
+// A started level (LevelTest, QuestTests.cs), entered from the home base as its own load.
 public abstract class PiecedLevelTest : LevelTest
 {
-	protected override void SceneBuilt(string name)
-	{
-		if (name != "MainGame")
-			return;
-		SpawnerMain spawner = Object.FindObjectOfType<SpawnerMain>();
-		if (spawner.dizzyStarsPrefab.GetComponent<Animator>() == null)
-			spawner.dizzyStarsPrefab.AddComponent<Animator>();
-		if (spawner.particleBulletHitPrefab.GetComponent<ParticleEffect>() == null)
-		{
-			// A bullet hit is a short burst that does not loop.
-			ParticleSystem ps = spawner.particleBulletHitPrefab.AddComponent<ParticleSystem>();
-			typeof(ParticleSystem).GetField("m_Looping", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ps, false);
-			typeof(ParticleSystem).GetField("m_Duration", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ps, 0.5f);
-			spawner.particleBulletHitPrefab.AddComponent<ParticleEffect>();
-		}
-		if (spawner.statusEffectDisplayPiecePrefab.GetComponent<Text>() == null)
-			spawner.statusEffectDisplayPiecePrefab.AddComponent<Text>();
-		if (spawner.statusTextPrefab.GetComponent<Text>() == null)
-		{
-			spawner.statusTextPrefab.gameObject.AddComponent<Animator>();
-			spawner.statusTextPrefab.gameObject.AddComponent<Canvas>();
-			spawner.statusTextPrefab.gameObject.AddComponent<Text>();
-		}
-		if (spawner.agentPrefab.GetComponent<ObjectMultExtraVars>() == null)
-			spawner.agentPrefab.AddComponent<ObjectMultExtraVars>();
-		Object.FindObjectOfType<LoadLevel>().itemPrefab.transform.GetChild(0).GetComponent<CircleCollider2D>().isTrigger = true;
-	}
-
 	// As StartLevel, but waits for the new level's own load: the home base's GameController still reads loadComplete
 	// and "Normal" for a frame after Accept restarts the game.
 	protected void StartFirstLevel()
@@ -98,6 +66,38 @@ public class AgentTests : PiecedLevelTest
 		c.statusEffects.ChangeHealth(-50f);
 		Assert.Equal(health, c.health);
 		EngineLoop.RunFrames(10);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
+	// A held move key walks the player, whose body no part of its own pushes; released, its drag stops it within a
+	// moment; held towards a wall, the wall stops it.
+	[Fact]
+	public void HeldMoveKeyWalksThePlayerUntilAWallStopsItAndItStopsWhenReleased()
+	{
+		StartFirstLevel();
+		Agent player = gc.playerAgent;
+		Rewired.Player input = Rewired.ReInput.players.GetPlayer(0);
+		Vector3 start = player.tr.position;
+		EngineLoop.RunFrames(30);
+		Assert.Equal(start, player.tr.position);
+
+		input.PressButton("MoveUpK");
+		EngineLoop.RunFrames(30);
+		input.ReleaseButton("MoveUpK");
+		EngineLoop.RunFrames(40);
+		Vector3 stopped = player.tr.position;
+		Assert.True(stopped.y > start.y + 1f, "the player did not walk: " + start + " -> " + stopped);
+		EngineLoop.RunFrames(30);
+		Assert.True(Vector3.Distance(stopped, player.tr.position) < 0.01f, "the player slid on after the key was let go");
+
+		input.PressButton("MoveUpK");
+		EngineLoop.RunFrames(10);
+		RunUntil(() => player.rb.velocity.magnitude < 0.01f, 600);
+		Vector3 atWall = player.tr.position;
+		EngineLoop.RunFrames(30);
+		input.ReleaseButton("MoveUpK");
+		Assert.Equal(atWall, player.tr.position);
+		Assert.Contains(Physics2D.RaycastAll(atWall, Vector2.up, 1f, ~0), hit => hit.collider.CompareTag("Wall"));
 		Assert.Equal(0, Errors.Exceptions);
 	}
 }
