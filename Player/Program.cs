@@ -187,7 +187,8 @@ static class Program
 		return p;
 	}
 
-	// What the screen shows of the playfield: the players' agents, then the agents, objects and floor items in view.
+	// What the screen shows of the playfield: the players' agents, then the agents, objects and floor items in view; and
+	// the music playing.
 	static void Look()
 	{
 		GameController gc = GameController.gameController;
@@ -223,6 +224,9 @@ static class Program
 			if (i != null && i.invItem != null && OnScreen(i.tr.position, cam))
 				Console.WriteLine("  item " + i.invItem.invItemName + (i.invItem.invItemCount > 1 ? " x" + i.invItem.invItemCount : "")
 					+ Where(i.tr.position, cam));
+		// What is heard: the level's music.
+		AudioSource music = gc.musicPlayer;
+		Console.WriteLine("  music: " + (music != null && music.isPlaying ? music.clip.name + ", volume " + music.volume.ToString("0.00") : "none"));
 	}
 
 	static bool OnScreen(Vector3 position, Camera cam)
