@@ -1,20 +1,14 @@
 // Stands in for the engine's UnityEngine.Events module (UnityEvent, UnityAction): listeners are kept and called on Invoke.
-// Persistent listeners (a method of an object, as scenes and prefabs keep them) are copied with the event, and a copy
-// of an object calls the copy's component.
+// The persistent listeners a scene or prefab sets up are kept with the event, so Instantiate copies them with their
+// targets pointing into the copy; listeners added at run time are not copied.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
-
-	[Serializable]
-	public class PersistentCall
-	{
-		public Object target;
-		public string methodName;
-	}
 
 	[Serializable]
 	public class UnityEvent
@@ -24,31 +18,56 @@ namespace UnityEngine.Events
 
 		public void AddListener(UnityAction call) { listeners.Add(call); }
 
-		// What a scene or prefab keeps: a public method without arguments of target.
-		public void AddPersistentListener(Object target, string methodName)
+		// A listener set up in the scene: the target's public method, with an argument given as text or none.
+		public void AddPersistentListener(Object target, string methodName, string argument)
 		{
-			m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName });
+			m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
 		}
 
-		// Calls the persistent listeners, then the others, in the order they were added; changes made while invoking
-		// apply from the next Invoke. As the engine does, an error in a persistent listener is logged and the rest go on.
+		// Calls the persistent listeners, then the others in the order they were added; changes made while invoking
+		// apply from the next Invoke.
 		public void Invoke()
 		{
 			foreach (PersistentCall call in m_PersistentCalls.ToArray())
-			{
-				if (call.target == null)
-					continue;
-				try
-				{
-					call.target.GetType().GetMethod(call.methodName, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null).Invoke(call.target, null);
-				}
-				catch (TargetInvocationException e)
-				{
-					Debug.LogException(e.InnerException ?? e);
-				}
-			}
+				call.Invoke();
 			foreach (UnityAction call in listeners.ToArray())
 				call();
+		}
+	}
+
+	[Serializable]
+	internal class PersistentCall
+	{
+		public Object target;
+		public string methodName;
+		public string argument;
+
+		// As the engine does, an error in a listener is logged and the game goes on.
+		public void Invoke()
+		{
+			if (target == null)
+				return;
+			// A copy holds an empty text where the scene gave no argument.
+			int count = string.IsNullOrEmpty(argument) ? 0 : 1;
+			MethodInfo method = Array.Find(target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public),
+				m => m.Name == methodName && m.GetParameters().Length == count);
+			if (method == null)
+				throw new MissingMethodException(target.GetType().Name, methodName);
+			object[] args = null;
+			if (count == 1)
+			{
+				Type type = method.GetParameters()[0].ParameterType;
+				string text = argument.Length >= 2 && argument.StartsWith("\"") && argument.EndsWith("\"") ? argument.Substring(1, argument.Length - 2) : argument;
+				args = new[] { type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture) };
+			}
+			try
+			{
+				method.Invoke(target, args);
+			}
+			catch (TargetInvocationException e)
+			{
+				Debug.LogException(e.InnerException ?? e);
+			}
 		}
 	}
 }
