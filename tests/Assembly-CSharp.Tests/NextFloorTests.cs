@@ -20,6 +20,46 @@ public class NextFloorTests : LevelTest
 		EngineLoop.RunFrames(30);
 	}
 
+	// With the floor done and a level gained, the player walks onto the exit, goes on from the stats screen and clicks a
+	// trait; the next floor is laid out and the player keeps the trait, the items and the experience.
+	[Fact]
+	public void FinishedFloorLeadsToTheNextWithThePickedTraitItemsAndExperienceKept()
+	{
+		StartLevel();
+		Agent player = gc.playerAgent;
+		player.inventory.AddItem("Banana", 1);
+		player.skillPoints.AddPoints("CompleteMission", 5);
+		RunUntil(() => player.skillPoints.levelsGained > 0, 120);
+		// The floor's quests are over (see QuestTests).
+		gc.quests.floorComplete = true;
+
+		// A step below the exit, the player walks up onto it.
+		Vector3 below = gc.exitPoint.transform.position - new Vector3(0f, 1.28f, 0f);
+		player.tr.position = below;
+		player.rb.position = below;
+		Rewired.Player input = Rewired.ReInput.players.GetPlayer(0);
+		input.PressButton("MoveUpK");
+		RunUntil(() => gc.mainGUI.openedStatsScreen, 300);
+		input.ReleaseButton("MoveUpK");
+		Assert.True(gc.mainGUI.openedStatsScreen, "no stats screen: the player is at " + player.tr.position + ", the exit at " + gc.exitPoint.transform.position);
+		EngineLoop.RunFrames(60);
+		input.TapButton("UISubmit");
+		EngineLoop.RunFrames(60);
+		ButtonHelper trait = gc.mainGUI.scrollingMenuScript.GetComponentsInChildren<ButtonHelper>().First();
+		string traitName = trait.scrollingButtonType;
+		int experience = gc.sessionData.skillPoints[1];
+		GameController before = gc;
+		trait.GetComponent<Button>().OnSubmit(new BaseEventData(EventSystem.current));
+		WaitForNewLevel(before);
+
+		Assert.Equal(2, gc.sessionDataBig.curLevel);
+		player = gc.playerAgent;
+		Assert.True(player.statusEffects.hasTrait(traitName), traitName + " was not kept");
+		Assert.True(player.inventory.HasItem("Banana"));
+		Assert.Equal(experience, gc.sessionData.skillPoints[1]);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
 	// The run is saved as a floor ends: after quitting, a new start's Resume lays the next floor out again from the run's
 	// seed, with what the player had.
 	[Fact]
