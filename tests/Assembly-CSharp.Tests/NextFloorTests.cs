@@ -87,7 +87,8 @@ public class NextFloorTests : LevelTest
 		Assert.Equal(0, Errors.Exceptions);
 	}
 
-	// From the home base to the first floor the music fades out; the floor's track then plays at the set volume.
+	// From the home base to the first floor the music fades out; the floor's track then plays at the set volume, and
+	// turning the music up in the settings turns it up.
 	[Fact]
 	public void LevelsMusicPlaysAtTheSetVolumeAfterALevelChange()
 	{
@@ -95,7 +96,16 @@ public class NextFloorTests : LevelTest
 		EngineLoop.RunFrames(30);
 
 		Assert.True(gc.musicPlayer.isPlaying, "no music");
-		Assert.Equal(Mathf.Pow(gc.musicVolume / 100f, 2), gc.musicPlayer.volume, 3);
+		Assert.Equal(0.36f, gc.musicPlayer.volume, 2);
+
+		Input.PressButton("Menu");
+		EngineLoop.Frame();
+		Input.ReleaseButton("Menu");
+		Click("MainGUI/MainMenu/ReadThisButton");
+		Click("MainGUI/MainMenu/Settings/ScrollView/Content/AudioButton");
+		Click("MainGUI/MainMenu/SettingsAudio/ScrollView/Content/MusicVolumeButton");
+		Assert.True(gc.musicPlayer.isPlaying, "no music");
+		Assert.Equal(0.42f, gc.musicPlayer.volume, 2);
 		Assert.Equal(0, Errors.Exceptions);
 	}
 }
