@@ -1454,7 +1454,7 @@ public class LoadLevel : MonoBehaviour
 				fader.FadeIn();
 			}
 		}
-		gc.audioHandler.MusicPlay();
+		StartCoroutine(StartMusic());
 		if (AIOffsetGroupsCoroutine != null)
 		{
 			StopCoroutine(AIOffsetGroupsCoroutine);
@@ -1464,6 +1464,21 @@ public class LoadLevel : MonoBehaviour
 		Debug.Log("------- LEVEL LOADED: " + levelChunks.Count + " chunks, " + gc.agentList.Count + " agents, " + gc.objectRealList.Count + " objects -------");
 		yield return new WaitForSeconds(3f);
 		recentlyStartedLevel = false;
+	}
+
+	// The level's track is chosen 0.1 s after MusicLoad (AudioHandler.MusicLoad2); a level built sooner starts it then.
+	// A fade begun as the last level ended (ChangeScene) goes on across the scene load, so it is stopped first, as
+	// LevelTransition's reset stops it on its path.
+	private IEnumerator StartMusic()
+	{
+		yield return new WaitForSeconds(0.1f);
+		AudioHandler audioHandler = gc.audioHandler;
+		if (audioHandler.musicFadeCoroutine != null)
+		{
+			audioHandler.StopCoroutine(audioHandler.musicFadeCoroutine);
+			audioHandler.musicFadeCoroutine = null;
+		}
+		audioHandler.MusicPlay();
 	}
 
 	// The NPCs the chunks placed start thinking once the level is open: each brain is switched on
@@ -1671,8 +1686,8 @@ public class LoadLevel : MonoBehaviour
 	// Moving between levels
 
 	/// <summary>
-	/// Ends the level: the players are stored in the session, the level counter goes up, and the
-	/// loading screen loads the next level (online the server first tells the clients).
+	/// Ends the level: the players are stored in the session, the run is saved, the level counter
+	/// goes up, and the loading screen loads the next level (online the server first tells the clients).
 	/// </summary>
 	public void NextLevel()
 	{
@@ -1693,6 +1708,8 @@ public class LoadLevel : MonoBehaviour
 			gc.challenges.Add("Endless");
 		}
 		StorePlayers();
+		// The run is saved as the floor ends: Resume (MenuGUI.RestoreGame) goes on to the next floor.
+		gc.saveGame.Save();
 		IncreaseLevel();
 		ChangeScene();
 	}
