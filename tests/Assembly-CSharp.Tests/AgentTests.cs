@@ -100,4 +100,51 @@ public class AgentTests : PiecedLevelTest
 		Assert.Contains(Physics2D.RaycastAll(atWall, Vector2.up, 1f, ~0), hit => hit.collider.CompareTag("Wall"));
 		Assert.Equal(0, Errors.Exceptions);
 	}
+
+	// An object stands where the level put it: the player walking into it stops at it and does not push it.
+	[Fact]
+	public void PlayerWalkingIntoAnObjectStopsAtItAndDoesNotPushIt()
+	{
+		StartFirstLevel();
+		Agent player = gc.playerAgent;
+		ObjectReal chest = gc.objectRealList.Where(o => o.objectName == "ChestBasic").OrderBy(o => Vector2.Distance(o.tr.position, player.tr.position)).First();
+		Vector3 at = chest.tr.position;
+		player.tr.position = at + new Vector3(1.28f, 0f, 0f);
+		Rewired.Player input = Rewired.ReInput.players.GetPlayer(0);
+		input.PressButton("MoveLeftK");
+		EngineLoop.RunFrames(60);
+		input.ReleaseButton("MoveLeftK");
+
+		Assert.Equal(at, chest.tr.position);
+		Assert.True(player.tr.position.x > at.x + 0.3f && player.tr.position.x < at.x + 1f, "the player did not stop at the chest: " + player.tr.position + ", chest at " + at);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
+	// A wall blocks an NPC's sight: on this seed's first level a house's wall runs across the way north of the player's
+	// start; while the player walks a little east, an NPC on the player's side of it sees the player, one inside the house
+	// never does.
+	[Fact]
+	public void NpcSeesThePlayerInTheOpenButNotThroughAWall()
+	{
+		StartFirstLevel();
+		Agent player = gc.playerAgent;
+		Vector3 start = player.tr.position;
+		Assert.True(gc.tileInfo.WallExist(gc.tileInfo.GetTileData(start + new Vector3(0f, 5.76f, 0f))), "no wall north of the start");
+		Agent inTheOpen = gc.spawnerMain.SpawnAgent(start + new Vector3(0f, 4.48f, 0f), null, "Hobo");
+		Agent behindTheWall = gc.spawnerMain.SpawnAgent(start + new Vector3(0f, 7.04f, 0f), null, "Hobo");
+		Rewired.Player input = Rewired.ReInput.players.GetPlayer(0);
+		bool openSaw = false, behindSaw = false;
+		input.PressButton("MoveRightK");
+		for (int i = 0; i < 40; i++)
+		{
+			EngineLoop.Frame();
+			openSaw |= inTheOpen.relationships.GetRelationship(player).hasLOS;
+			behindSaw |= behindTheWall.relationships.GetRelationship(player).hasLOS;
+		}
+		input.ReleaseButton("MoveRightK");
+
+		Assert.True(openSaw, "the NPC in the open did not see the player");
+		Assert.False(behindSaw, "the NPC saw the player through the wall");
+		Assert.Equal(0, Errors.Exceptions);
+	}
 }
