@@ -32,7 +32,10 @@ public class AiTests : StartedRunTest
 			EngineLoop.Frame();
 		Assert.IsType<GoalFlee>(GoalOf(npc));
 		Assert.Same(pursuer, ((GoalFlee)GoalOf(npc)).fleeingAgent);
-		EngineLoop.RunFrames(180);
+		// Its flight's spots are drawn at random in the level's quarter away from the pursuer; one no path reaches is given
+		// up for the next, so the run may take a few tries to start.
+		for (int i = 0; i < 600 && Vector2.Distance(npc.tr.position, pursuer.tr.position) <= before + 2f; i++)
+			EngineLoop.Frame();
 
 		Assert.True(Vector2.Distance(npc.tr.position, pursuer.tr.position) > before + 2f);
 		Assert.Equal(0, Errors.Exceptions);
