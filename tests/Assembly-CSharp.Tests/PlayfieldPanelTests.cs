@@ -69,9 +69,9 @@ public class PlayfieldPanelTests : LevelTest
 		InvInterface invInterface = gc.mainGUI.invInterface;
 		InvItem pistol = player.inventory.AddItem("Pistol", 1);
 		player.inventory.EquipWeapon(pistol);
-		InvSlot slot = invInterface.Slots.Find(s => s.slotType == "Player" && s.slotNumber == player.inventory.InvItemList.IndexOf(pistol));
 		gc.mainGUI.ShowInventory();
 		EngineLoop.RunFrames(20);
+		InvSlot slot = invInterface.Slots.Find(s => s.slotType == "Player" && s.item == pistol);
 		Input.mousePosition = slot.tr.position;
 		EngineLoop.Frame();
 		Input.PressMouseButton(1);
