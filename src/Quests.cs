@@ -1022,7 +1022,7 @@ public class Quests : MonoBehaviour
 	public void CreateQuestMarker(PlayfieldObject myObject, Quest myQuest, string markerType)
 	{
 		gc = GameController.gameController;
-		if (myObject == null || questMarkerPrefab == null)
+		if (myObject == null)
 		{
 			return;
 		}
