@@ -100,4 +100,35 @@ public class QuestTests : LevelTest
 		Assert.True(gc.quests.floorComplete);
 		Assert.Equal(0, Errors.Exceptions);
 	}
+
+	// A quest with an ender is handed in on the quest sheet: the player accepts a delivery and, with the item given on
+	// acceptance, the quest is Completed; the player talks to the receiver, picks Quest, and Interact on the sheet hands
+	// it in: Done, the reward in the player's inventory.
+	[Fact]
+	public void CompletedQuestIsHandedInToItsEnderOnTheQuestSheet()
+	{
+		StartLevel();
+		Quest quest = gc.quests.mainQuestList.Find(q => q.questType == "Deliver");
+		Assert.NotNull(quest);
+		Agent player = gc.playerAgent;
+		string reward = quest.reward1.invItemName;
+		gc.quests.AddQuest(player, quest);
+		RunUntil(() => quest.questStatus == "Completed", 30);
+		Assert.Equal("Completed", quest.questStatus);
+
+		quest.questEnder.Interact(player);
+		Assert.Contains("Quest", quest.questEnder.buttons);
+		quest.questEnder.PressedButton("Quest");
+		EngineLoop.RunFrames(30);
+		Assert.Same(quest, gc.mainGUI.questSheetScript.questSlot[3].quest);
+		// The pause at the end of the sheet's slide (MainGUI.AnimateInterface), which nothing starts yet.
+		gc.SetTimeScaleZero();
+		EngineLoop.Frame();
+		Rewired.ReInput.players.GetPlayer(0).TapButton("InteractK");
+		EngineLoop.RunFrames(5);
+
+		Assert.Equal("Done", quest.questStatus);
+		Assert.True(player.inventory.HasItem(reward), "the reward " + reward + " is not in the player's inventory");
+		Assert.Equal(0, Errors.Exceptions);
+	}
 }
