@@ -18,7 +18,11 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		EngineLoop.Reset();
+		Rewired.ReInput.Reset();
 		SceneFile.Forget();
+		// The game's statics start as in a fresh process, as each play does: the slots' auto-sort, which opening the
+		// gameplay settings turns on, is off.
+		InvSlot.autoSort = false;
 		DataDir = Directory.CreateTempSubdirectory("game-test-").FullName;
 		Environment.SetEnvironmentVariable(Application.PersistentDataPathVariable, DataDir);
 		stderr = Console.Error;
