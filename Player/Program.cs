@@ -160,6 +160,9 @@ static class Program
 				else
 					sel.OnPointerDown(new PointerEventData(EventSystem.current));
 				break;
+			case "client":
+				SecondClient.Do(arg);
+				break;
 			case "frames":
 				int n;
 				if (!int.TryParse(arg, out n))
