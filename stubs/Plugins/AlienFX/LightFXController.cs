@@ -7,11 +7,8 @@ namespace AlienFXManagedWrapper
 	public enum LFX_Result
 	{
 		LFX_Success,
-		LFX_Failure,
 		LFX_Error_NoInit,
-		LFX_Error_NoDevs,
-		LFX_Error_NoLights,
-		LFX_Error_BuffSize
+		LFX_Error_NoDevs
 	}
 
 	public enum LFX_Position : uint
@@ -21,16 +18,7 @@ namespace AlienFXManagedWrapper
 
 	public enum LFX_DeviceType
 	{
-		LFX_DevType_Unknown = 0x00,
-		LFX_DevType_Notebook = 0x01,
-		LFX_DevType_Desktop = 0x02,
-		LFX_DevType_Server = 0x03,
-		LFX_DevType_Display = 0x04,
-		LFX_DevType_Mouse = 0x05,
-		LFX_DevType_Keyboard = 0x06,
-		LFX_DevType_Gamepad = 0x07,
-		LFX_DevType_Speaker = 0x08,
-		LFX_DevType_Other = 0xFF
+		LFX_DevType_Unknown = 0x00
 	}
 
 	public struct LFX_ColorStruct

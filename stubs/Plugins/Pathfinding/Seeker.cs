@@ -44,11 +44,6 @@ namespace Pathfinding
 			return current == null || current.IsDone();
 		}
 
-		public Path GetCurrentPath()
-		{
-			return current;
-		}
-
 		internal void OnPathComplete(Path p)
 		{
 			if (p != current || this == null)

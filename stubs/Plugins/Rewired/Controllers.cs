@@ -35,17 +35,6 @@ namespace Rewired
 
 		public readonly bool supportsVibration;
 
-		/// <summary>The motor levels the game last asked for (nothing shakes here).</summary>
-		public float leftMotorLevel
-		{
-			get { return leftMotor; }
-		}
-
-		public float rightMotorLevel
-		{
-			get { return rightMotor; }
-		}
-
 		public void SetVibration(float leftMotorLevel, float rightMotorLevel)
 		{
 			leftMotor = leftMotorLevel < 0f ? 0f : (leftMotorLevel > 1f ? 1f : leftMotorLevel);

@@ -1,11 +1,11 @@
-// Stand-in for Rewired's Player: actions and axes set by the host and read back by the game.
+// Stand-in for Rewired's Player: actions pressed by the host and read back by the game.
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace Rewired
 {
 	/// <summary>
-	/// One input user. The host drives it with PressButton / ReleaseButton / TapButton / SetAxis
+	/// One input user. The host drives it with PressButton / ReleaseButton / TapButton
 	/// (by action name). The state is sampled once per engine frame (Time.frameCount), on the first
 	/// read in that frame, so GetButtonDown / GetButtonUp are true for the whole frame after the
 	/// change, as Rewired does when it updates before the scripts.
@@ -20,7 +20,6 @@ namespace Rewired
 			public bool value;               // sampled for this frame
 			public bool prevValue;           // sampled for the previous frame
 			public bool releasePending;      // a tap's release, shown in the frame after its press
-			public float axis;               // host-set axis value
 		}
 
 		readonly Dictionary<string, ActionState> states = new Dictionary<string, ActionState>();
@@ -112,26 +111,6 @@ namespace Rewired
 			ReleaseButton(actionName);
 		}
 
-		/// <summary>Host: sets the action's axis value (-1..1); it stays until set again.</summary>
-		public void SetAxis(string actionName, float value)
-		{
-			State(actionName).axis = Mathf.Clamp(value, -1f, 1f);
-		}
-
-		/// <summary>Host: releases every button and zeroes every axis.</summary>
-		public void ReleaseAll()
-		{
-			foreach (KeyValuePair<string, ActionState> kv in states)
-			{
-				if (kv.Value.held)
-				{
-					kv.Value.held = false;
-					kv.Value.releasedSinceSample = true;
-				}
-				kv.Value.axis = 0f;
-			}
-		}
-
 		internal void ResetState()
 		{
 			states.Clear();
@@ -175,7 +154,7 @@ namespace Rewired
 			return false;
 		}
 
-		/// <summary>The axis the host set; a held button action reads as 1.</summary>
+		/// <summary>A held button action reads as 1.</summary>
 		public float GetAxis(string actionName)
 		{
 			Sample();
@@ -183,10 +162,6 @@ namespace Rewired
 			if (!states.TryGetValue(actionName, out s))
 			{
 				return 0f;
-			}
-			if (s.axis != 0f)
-			{
-				return s.axis;
 			}
 			return s.value ? 1f : 0f;
 		}

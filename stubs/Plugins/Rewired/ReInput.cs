@@ -14,12 +14,11 @@ namespace Rewired
 		const int PlayerCount = 4;
 
 		/// <summary>
-		/// Host (tests): back to the start state: every button released and axis zeroed, every
-		/// joystick unplugged, the keyboard and mouse on the first player with their default maps.
+		/// Host (tests): back to the start state: every button released, the keyboard and mouse on the
+		/// first player with their default maps.
 		/// </summary>
 		public static void Reset()
 		{
-			controllers.RemoveAll();
 			foreach (Player p in players.Players)
 			{
 				p.ResetState();
@@ -73,7 +72,6 @@ namespace Rewired
 		public sealed class ControllerHelper
 		{
 			readonly List<Joystick> joysticks = new List<Joystick>();
-			int nextJoystickId;
 
 			public IList<Joystick> Joysticks
 			{
@@ -83,34 +81,6 @@ namespace Rewired
 			public int joystickCount
 			{
 				get { return joysticks.Count; }
-			}
-
-			/// <summary>Host: plugs a gamepad in. It gets the next joystick id and is assigned to no player.</summary>
-			public Joystick AddJoystick(string name, bool supportsVibration = true)
-			{
-				Joystick joystick = new Joystick(nextJoystickId++, name, supportsVibration);
-				joysticks.Add(joystick);
-				return joystick;
-			}
-
-			internal void RemoveAll()
-			{
-				foreach (Joystick j in joysticks.ToArray())
-				{
-					RemoveJoystick(j);
-				}
-				nextJoystickId = 0;
-			}
-
-			/// <summary>Host: unplugs a gamepad; every player loses it.</summary>
-			public void RemoveJoystick(Joystick joystick)
-			{
-				joysticks.Remove(joystick);
-				foreach (Player p in players.Players)
-				{
-					p.controllers.RemoveController(joystick);
-				}
-				players.SystemPlayer.controllers.RemoveController(joystick);
 			}
 		}
 

@@ -1,5 +1,5 @@
 // Stand-in for Vectrosity (line drawing): a line keeps its points, texture, width, colour, material and canvas;
-// Draw records the points drawn; nothing is shown.
+// nothing is shown.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -15,7 +15,6 @@ namespace Vectrosity
 		public Color color = Color.white;
 		public Material material;
 		Canvas canvas;
-		readonly List<Vector2> drawn = new List<Vector2>();
 
 		public VectorLine(string name, List<Vector2> points, Texture texture, float width)
 		{
@@ -30,22 +29,9 @@ namespace Vectrosity
 			this.canvas = canvas;
 		}
 
-		/// <summary>The canvas the line is drawn on.</summary>
-		public Canvas rectCanvas
-		{
-			get { return canvas; }
-		}
-
-		/// <summary>The points as last drawn.</summary>
-		public IList<Vector2> drawnPoints
-		{
-			get { return drawn.AsReadOnly(); }
-		}
-
+		// Nothing is drawn here.
 		public void Draw()
 		{
-			drawn.Clear();
-			drawn.AddRange(points2);
 		}
 	}
 }

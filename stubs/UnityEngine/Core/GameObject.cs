@@ -312,26 +312,12 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
-		}
-
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			foreach (GameObject go in EngineLoop.SceneObjects())
 				if (go.m_tag == tag && go.activeInHierarchy)
 					return go;
 			return null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in EngineLoop.SceneObjects())
-				if (go.m_tag == tag && go.activeInHierarchy)
-					list.Add(go);
-			return list.ToArray();
 		}
 	}
 }

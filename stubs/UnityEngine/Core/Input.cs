@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input: keys, mouse buttons, axes and virtual buttons, pressed by the host.
+// Stand-in for UnityEngine.Input: keys, mouse buttons and virtual buttons, pressed by the host.
 using System;
 using System.Collections.Generic;
 
@@ -12,8 +12,6 @@ namespace UnityEngine
 		private static readonly HashSet<string> s_buttonsHeld = new HashSet<string>();
 		private static readonly HashSet<string> s_buttonsDown = new HashSet<string>();
 		private static readonly HashSet<string> s_buttonsUp = new HashSet<string>();
-		private static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
-		private static string[] s_joystickNames = new string[0];
 
 		// ---- Host side ----
 
@@ -55,18 +53,6 @@ namespace UnityEngine
 			ReleaseKey(KeyCode.Mouse0 + button);
 		}
 
-		// Sets the value GetAxis answers for an axis (e.g. "Mouse ScrollWheel") until set again.
-		public static void SetAxis(string axisName, float value)
-		{
-			s_axes[axisName] = value;
-		}
-
-		// The names GetJoystickNames answers (none by default).
-		public static void SetJoystickNames(params string[] names)
-		{
-			s_joystickNames = names ?? new string[0];
-		}
-
 		// Mouse position in screen pixels; the host sets it.
 		public static Vector3 mousePosition { get; set; }
 
@@ -84,8 +70,6 @@ namespace UnityEngine
 			EndFrame();
 			s_keysHeld.Clear();
 			s_buttonsHeld.Clear();
-			s_axes.Clear();
-			s_joystickNames = new string[0];
 			mousePosition = Vector3.zero;
 		}
 
@@ -137,11 +121,6 @@ namespace UnityEngine
 			return GetKeyDown(KeyFromName(name));
 		}
 
-		public static bool GetMouseButton(int button)
-		{
-			return GetKey(KeyCode.Mouse0 + button);
-		}
-
 		public static bool GetMouseButtonDown(int button)
 		{
 			return GetKeyDown(KeyCode.Mouse0 + button);
@@ -167,10 +146,10 @@ namespace UnityEngine
 			return s_buttonsUp.Contains(buttonName);
 		}
 
+		// No axis (the scroll wheel) is turned here.
 		public static float GetAxis(string axisName)
 		{
-			float v;
-			return s_axes.TryGetValue(axisName, out v) ? v : 0f;
+			return 0f;
 		}
 
 		public static bool anyKeyDown
@@ -178,9 +157,10 @@ namespace UnityEngine
 			get { return s_keysDown.Count > 0 || s_buttonsDown.Count > 0; }
 		}
 
+		// No joystick is plugged in here.
 		public static string[] GetJoystickNames()
 		{
-			return (string[])s_joystickNames.Clone();
+			return new string[0];
 		}
 	}
 }

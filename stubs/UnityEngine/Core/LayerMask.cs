@@ -43,24 +43,5 @@ namespace UnityEngine
 					return i;
 			return -1;
 		}
-
-		public static string LayerToName(int layer)
-		{
-			if (layer < 0 || layer >= s_layerNames.Length)
-				return string.Empty;
-			return s_layerNames[layer] ?? string.Empty;
-		}
-
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string n in layerNames)
-			{
-				int layer = NameToLayer(n);
-				if (layer != -1)
-					mask |= 1 << layer;
-			}
-			return mask;
-		}
 	}
 }

@@ -109,13 +109,6 @@ namespace UnityEngine
 			EngineLoop.ScheduleDestroy(obj, t);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			if (!IsAlive(obj))
-				return;
-			EngineLoop.DestroyNow(obj);
-		}
-
 		// Called by the loop when the object is really destroyed.
 		internal virtual void DestroyInternal()
 		{

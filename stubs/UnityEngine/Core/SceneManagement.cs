@@ -13,11 +13,6 @@ namespace UnityEngine
 			get { return m_isDone; }
 		}
 
-		public float progress
-		{
-			get { return m_isDone ? 1f : 0f; }
-		}
-
 		internal void Complete()
 		{
 			m_isDone = true;

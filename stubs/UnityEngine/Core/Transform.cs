@@ -235,25 +235,6 @@ namespace UnityEngine
 			return current;
 		}
 
-		public void DetachChildren()
-		{
-			foreach (Transform child in m_children.ToArray())
-				child.SetParent(null, true);
-		}
-
-		public void SetSiblingIndex(int index)
-		{
-			if (m_parent == null)
-				return;
-			List<Transform> list = m_parent.m_children;
-			list.Remove(this);
-			if (index < 0)
-				index = 0;
-			if (index > list.Count)
-				index = list.Count;
-			list.Insert(index, this);
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			return new ChildEnumerator(this);

@@ -6,7 +6,6 @@ namespace UnityEngine.Networking
 	[AttributeUsage(AttributeTargets.Field)]
 	public class SyncVarAttribute : Attribute
 	{
-		public string hook;
 	}
 
 	[AttributeUsage(AttributeTargets.Method)]

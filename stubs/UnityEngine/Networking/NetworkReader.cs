@@ -23,11 +23,6 @@ namespace UnityEngine.Networking
 			m_End = offset + count;
 		}
 
-		internal int Remaining
-		{
-			get { return m_End - m_Position; }
-		}
-
 		private ReadOnlySpan<byte> Take(int count)
 		{
 			if (count < 0 || m_Position + count > m_End)

@@ -81,11 +81,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool OverlapPoint(Vector2 point)
-		{
-			return m_registered && GetShape().ContainsPoint(point);
-		}
-
 		// ---- The shape in world space ----
 
 		[NonSerialized] private Shape2D m_shape;

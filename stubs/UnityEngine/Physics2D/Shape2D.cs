@@ -55,11 +55,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool AabbOverlaps(Vector2 otherMin, Vector2 otherMax, float margin)
-		{
-			return min.x <= otherMax.x + margin && max.x >= otherMin.x - margin && min.y <= otherMax.y + margin && max.y >= otherMin.y - margin;
-		}
-
 		public bool ContainsPoint(Vector2 p)
 		{
 			if (p.x < min.x || p.x > max.x || p.y < min.y || p.y > max.y)

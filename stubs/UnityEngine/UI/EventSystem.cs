@@ -101,8 +101,6 @@ namespace UnityEngine.EventSystems
 		// True while a selection change is sending its deselect/select events.
 		public bool alreadySelecting { get { return m_SelectionGuard; } }
 
-		public BaseInputModule currentInputModule { get { return m_CurrentInputModule; } }
-
 		public void SetSelectedGameObject(GameObject selected)
 		{
 			SetSelectedGameObject(selected, new BaseEventData(this));

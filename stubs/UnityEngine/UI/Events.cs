@@ -1,6 +1,6 @@
-// Stands in for the engine's UnityEngine.Events module (UnityEvent, UnityAction): listeners are kept and called on Invoke.
+// Stands in for the engine's UnityEngine.Events module (UnityEvent): listeners are kept and called on Invoke.
 // The persistent listeners a scene or prefab sets up are kept with the event, so Instantiate copies them with their
-// targets pointing into the copy; listeners added at run time are not copied.
+// targets pointing into the copy.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -8,15 +8,10 @@ using System.Reflection;
 
 namespace UnityEngine.Events
 {
-	public delegate void UnityAction();
-
 	[Serializable]
 	public class UnityEvent
 	{
-		private readonly List<UnityAction> listeners = new List<UnityAction>();
 		private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
-
-		public void AddListener(UnityAction call) { listeners.Add(call); }
 
 		// A listener set up in the scene: the target's public method, with an argument given as text or none.
 		public void AddPersistentListener(Object target, string methodName, string argument)
@@ -24,14 +19,12 @@ namespace UnityEngine.Events
 			m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
 		}
 
-		// Calls the persistent listeners, then the others in the order they were added; changes made while invoking
-		// apply from the next Invoke.
+		// Calls the persistent listeners in the order they were added; changes made while invoking apply from the next
+		// Invoke.
 		public void Invoke()
 		{
 			foreach (PersistentCall call in m_PersistentCalls.ToArray())
 				call.Invoke();
-			foreach (UnityAction call in listeners.ToArray())
-				call();
 		}
 	}
 
