@@ -500,8 +500,6 @@ public class Updater : MonoBehaviour
             }
         }
         List<WeaponSelectImage> weaponSelectImageList = gc.weaponSelectImageList;
-        // The wheel of a player panel destroyed after its images registered (the second player's, outside co-op) goes.
-        weaponSelectImageList.RemoveAll(weaponSelectImage => weaponSelectImage == null);
         for (int i = 0; i < weaponSelectImageList.Count; i++)
         {
             weaponSelectImageList[i].UpdateWeaponSelectImage();

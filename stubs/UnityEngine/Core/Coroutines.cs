@@ -119,6 +119,12 @@ namespace UnityEngine
 		internal AsyncOperation m_waitOperation;
 		private bool m_running;
 
+		// As the engine's delayed calls: a waiting coroutine is queued with the time it is due (now, or when its
+		// seconds end), and those ready in a frame go on in that order, the earlier queued first.
+		internal double m_dueTime;
+		internal long m_queued;
+		private static long s_queued;
+
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
 			m_owner = owner;
@@ -249,7 +255,18 @@ namespace UnityEngine
 			finally
 			{
 				m_running = false;
+				if (!m_finished && m_wait != WaitKind.None)
+				{
+					m_dueTime = m_wait == WaitKind.Seconds ? m_waitTime : EngineLoop.s_time;
+					m_queued = ++s_queued;
+				}
 			}
+		}
+
+		internal static int CompareQueued(Coroutine a, Coroutine b)
+		{
+			int c = a.m_dueTime.CompareTo(b.m_dueTime);
+			return c != 0 ? c : a.m_queued.CompareTo(b.m_queued);
 		}
 
 		private void WaitNextFrame()

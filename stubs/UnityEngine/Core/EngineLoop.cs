@@ -303,7 +303,9 @@ namespace UnityEngine
 		{
 			int frame = s_frameCount;
 			double time = s_time;
-			foreach (Coroutine co in s_coroutines.ToArray())
+			Coroutine[] queue = s_coroutines.ToArray();
+			Array.Sort(queue, Coroutine.CompareQueued);
+			foreach (Coroutine co in queue)
 			{
 				if (co.m_finished)
 					continue;
