@@ -82,6 +82,33 @@ public class MenuPanelTests : StartedRunTest
 		Assert.Equal(0, Errors.Exceptions);
 	}
 
+	// German needs letters the default font lacks: the menu reloads with every player's panels in the other font, those
+	// of players 3 and 4 too, and a run then starts in it.
+	[Fact]
+	public void AGermanMenuSetsTheOtherFontOnEveryPanelAndARunStarts()
+	{
+		Boot();
+		Press(Menu + "SettingsButton");
+		Press(Menu + "Settings/ScrollView/Content/LanguagesButton");
+		GameController before = gc;
+		Press(Menu + "SettingsLanguages/ScrollView/Content/GermanButton");
+		for (int i = 0; i < 300 && (gc == before || !gc.menuGUI.settingsLanguages.activeInHierarchy); i++)
+			EngineLoop.Frame();
+		Assert.Equal("german", gc.sessionDataBig.gameLanguage);
+		Assert.NotNull(gc.russianFont);
+		Assert.Same(gc.russianFont, GameObject.Find(Menu + "SettingsLanguages/ScrollView/Content/GermanButton/Text").GetComponent<Text>().font);
+		Assert.Same(gc.russianFont, gc.mainGUI4.GetComponentInChildren<Text>(true).font);
+		Assert.Same(gc.russianFont, gc.nonClickableGUI3.GetComponentInChildren<Text>(true).font);
+		Press(Menu + "SettingsLanguages/ScrollView/Content/DoneButtonLanguages");
+		Press(Menu + "StartNewGame");
+		Press(Menu + "GameStartMenu/ScrollView/Content/QuickStartButton");
+		before = gc;
+		Press(Menu + "CharacterSelect/StartButton");
+		WaitForLevel(before);
+		Assert.Same(gc.russianFont, gc.playerAgent.healthBar.GetComponentInChildren<Text>(true).font);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
 	[Fact]
 	public void ReadThisShowsItsText()
 	{
