@@ -99,9 +99,7 @@ public partial class MainGUI : MonoBehaviour, IPointerEnterHandler, IPointerExit
 			dialogueBoxScript.SetupInstructionText ();
 		}
 		
-		// The flag is set only after ShowInterfaceAnim... wait, it is set before.
-		// ShowInterfaceAnim checks IsInterfaceOpened at its start, so with this flag already true
-		// it does nothing for the dialogue box. The canvas enabled above is what shows it.
+		// The flag is set before ShowInterfaceAnim starts: the animation runs while it stays set.
 		openedDialogueBox = true;
 		gc.mainGUI.openedDialogueBox = true;
 		if (gc.coopMode || gc.fourPlayerMode) {
@@ -140,9 +138,7 @@ public partial class MainGUI : MonoBehaviour, IPointerEnterHandler, IPointerExit
 				if (name == "MainGUI") {
 					dialogueBoxScript.CloseDialogueBox ();
 				}
-				// The opened flags were already set to false above, so the coroutine finds the box
-				// closed and skips the slide and the canvas disable. The box's own
-				// CloseDialogueBox handles the close.
+				// The opened flags were cleared above, so the close animation runs to its end.
 				StartCoroutine (HideInterfaceAnim ("DialogueBox"));
 			}
 		}
@@ -293,12 +289,10 @@ public partial class MainGUI : MonoBehaviour, IPointerEnterHandler, IPointerExit
 			break;
 		case "ItemButtons":
 			invInterface.itemButtons.SetActive (active);
-			if (!active) {
-				// The canvas on each child button is hidden so that turning the object back on
-				// does not show old buttons straight away.
-				foreach (Transform child in invInterface.itemButtons.transform) {
-					child.gameObject.GetComponent<Canvas>().enabled = false;
-				}
+			// The canvas on each child button is hidden on close so that turning the object back on
+			// does not show old buttons straight away; it comes back when the open animation ends.
+			foreach (Transform child in invInterface.itemButtons.transform) {
+				child.gameObject.GetComponent<Canvas>().enabled = active;
 			}
 			break;
 		case "BigImage":
@@ -409,7 +403,11 @@ public partial class MainGUI : MonoBehaviour, IPointerEnterHandler, IPointerExit
 		}
 	}
 	
+	// A panel's callers set its opened flag and then start this: the open animation is AnimateInterface
+	// (MainGUI.7.cs). This shorter copy tests the flag the other way round from them and stays out.
 	public IEnumerator ShowInterfaceAnim (string interfaceType) {
+		return AnimateInterface (interfaceType);
+#if false
 		if (!IsInterfaceOpened (interfaceType)) {
 			if (interfaceType == "DialogueBox") {
 				float sizeX = dialogueBox.GetComponent<RectTransform> ().rect.width;
@@ -453,9 +451,14 @@ public partial class MainGUI : MonoBehaviour, IPointerEnterHandler, IPointerExit
 				SetInterfaceActive (interfaceType, true);
 			}
 		}
+#endif
 	}
 	
+	// Callers clear the opened flag and then start this: the close animation is SetInterfaceOpen
+	// (MainGUI.8.cs). This shorter copy tests the flag the other way round from them and stays out.
 	public IEnumerator HideInterfaceAnim (string interfaceType) {
+		return SetInterfaceOpen (interfaceType);
+#if false
 		if (IsInterfaceOpened (interfaceType)) {
 			if (interfaceType == "DialogueBox") {
 				float sizeX = dialogueBox.GetComponent<RectTransform> ().rect.width;
@@ -478,6 +481,7 @@ public partial class MainGUI : MonoBehaviour, IPointerEnterHandler, IPointerExit
 			// start this coroutine before they clear the flag.
 			SetInterfaceActive (interfaceType, false);
 		}
+#endif
 	}
 	
 	public bool CanSpeedUp () {

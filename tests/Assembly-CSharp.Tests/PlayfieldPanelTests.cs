@@ -57,6 +57,7 @@ public class PlayfieldPanelTests : LevelTest
 		Assert.Equal("E_Joined", npc.talkText.myText.text);
 		Assert.Equal(60, player.inventory.money.invItemCount);
 		Assert.False(player.worldSpaceGUI.openedObjectButtons);
+		Assert.False(player.worldSpaceGUI.objectButtons.GetComponent<Canvas>().enabled);
 		Assert.Equal(0, Errors.Exceptions);
 	}
 
@@ -72,19 +73,32 @@ public class PlayfieldPanelTests : LevelTest
 		gc.mainGUI.ShowInventory();
 		EngineLoop.RunFrames(20);
 		InvSlot slot = invInterface.Slots.Find(s => s.slotType == "Player" && s.item == pistol);
+		Transform button1 = invInterface.itemButtons.transform.Find("ItemButton1");
+		RightClick(slot);
+
+		Assert.True(gc.mainGUI.openedItemButtons);
+		Assert.Equal(1f, invInterface.itemButtons.GetComponent<CanvasGroup>().alpha);
+		Assert.Equal("E_Unequip", button1.Find("Text").GetComponent<Text>().text);
+		Submit("MainGUI/ItemButtons/ItemButton1");
+		Assert.False(pistol.equipped);
+		Assert.Equal("Fist", player.inventory.equippedWeapon.invItemName);
+		Assert.False(invInterface.itemButtons.activeSelf);
+
+		// Opened again, the buttons show once more (their canvases come back on).
+		RightClick(slot);
+		Assert.Equal("E_Equip", button1.Find("Text").GetComponent<Text>().text);
+		Assert.True(button1.GetComponent<Canvas>().enabled);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
+	static void RightClick(InvSlot slot)
+	{
 		Input.mousePosition = slot.tr.position;
 		EngineLoop.Frame();
 		Input.PressMouseButton(1);
 		EngineLoop.Frame();
 		Input.ReleaseMouseButton(1);
 		EngineLoop.RunFrames(20);
-
-		Assert.True(gc.mainGUI.openedItemButtons);
-		Assert.Equal("E_Unequip", invInterface.itemButtons.transform.Find("ItemButton1/Text").GetComponent<Text>().text);
-		Submit("MainGUI/ItemButtons/ItemButton1");
-		Assert.False(pistol.equipped);
-		Assert.Equal("Fist", player.inventory.equippedWeapon.invItemName);
-		Assert.Equal(0, Errors.Exceptions);
 	}
 
 	// Worn armour gets its own box in the buff row, showing the armour.

@@ -121,9 +121,8 @@ public class QuestTests : LevelTest
 		quest.questEnder.PressedButton("Quest");
 		EngineLoop.RunFrames(30);
 		Assert.Same(quest, gc.mainGUI.questSheetScript.questSlot[3].quest);
-		// The pause at the end of the sheet's slide (MainGUI.AnimateInterface), which nothing starts yet.
-		gc.SetTimeScaleZero();
-		EngineLoop.Frame();
+		// The sheet's slide ends in a pause (MainGUI.AnimateInterface); Interact on the sheet still works.
+		Assert.Equal(0f, Time.timeScale);
 		Rewired.ReInput.players.GetPlayer(0).TapButton("InteractK");
 		EngineLoop.RunFrames(5);
 
