@@ -121,6 +121,12 @@ public class LoadLevel : MonoBehaviour
 	private const float chunkSize = 10.24f;
 	// Tiles are centred on multiples of 0.64, so a square's centre is 7.5 tiles in.
 	private const float chunkCentreOffset = 4.8f;
+	// The tutorial's steps send people to fixed spots (Tutorial.cs), so its one chunk always covers
+	// the same squares: 3 to 5 across and 3 to 6 down (world x 30.72 to 61.44, y 30.72 to 71.68).
+	private const int tutorialWest = 3;
+	private const int tutorialNorth = 3;
+	private const int tutorialWidth = 3;
+	private const int tutorialHeight = 4;
 	// The last level of a run, and of a quick run.
 	private const int lastLevel = 16;
 	private const int lastLevelQuick = 11;
@@ -324,6 +330,12 @@ public class LoadLevel : MonoBehaviour
 
 		didComeFromElevator = gc.sessionDataBig.comingFromElevator;
 		gc.sessionDataBig.comingFromElevator = false;
+		// The home base is floor 0: its elevator opens the character select there.
+		if (gc.levelType == "HomeBase")
+		{
+			gc.sessionDataBig.curLevel = 0;
+			gc.sessionDataBig.curLevelEndless = 0;
+		}
 
 		if (gc.serverPlayer)
 		{
@@ -551,7 +563,7 @@ public class LoadLevel : MonoBehaviour
 
 	/// <summary>
 	/// Fills mapChunkArray: a square of chunks in the middle of the grid, the start on its south
-	/// edge and the exit on its north edge. The home base and the tutorial are one chunk.
+	/// edge and the exit on its north edge. The home base and the tutorial are one chunk each.
 	/// </summary>
 	private void LayOutMap(bool basic)
 	{
@@ -578,6 +590,14 @@ public class LoadLevel : MonoBehaviour
 		levelNorth = (levelSizeAxis - side) / 2;
 		levelEast = levelWest + side - 1;
 		levelSouth = levelNorth + side - 1;
+		if (side == 1 && gc.levelType == "Tutorial")
+		{
+			levelWest = tutorialWest;
+			levelNorth = tutorialNorth;
+			levelEast = levelWest + tutorialWidth - 1;
+			levelSouth = levelNorth + tutorialHeight - 1;
+			levelSize = tutorialWidth * tutorialHeight;
+		}
 
 		for (int x = levelWest; x <= levelEast; x++)
 		{
@@ -689,10 +709,10 @@ public class LoadLevel : MonoBehaviour
 			return;
 		}
 		string staticName = StaticChunkName();
-		if (levelSize == 1 && staticName != string.Empty)
+		if (staticName != string.Empty && FindChunkData(staticName) >= 0)
 		{
 			int index = FindChunkData(staticName);
-			Chunk chunk = CreateChunk(list[index], index, levelWest, levelNorth, 1, 1);
+			Chunk chunk = CreateChunk(list[index], index, levelWest, levelNorth, levelEast - levelWest + 1, levelSouth - levelNorth + 1);
 			// A level made of one chunk is laid out as it was drawn.
 			chunk.chunkDirX = "Normal";
 			chunk.chunkDirY = "Normal";
@@ -721,7 +741,10 @@ public class LoadLevel : MonoBehaviour
 					{
 						continue;
 					}
-					int index = ChooseChunk(list, mapChunk.functionType, 0, 4);
+					// The start and the exit are elevator chunks: shape 10 holds the elevator down, 11
+					// the one up (Elevator.Start reads it).
+					int elevatorShape = mapChunk.special == "LevelStart" ? 10 : (mapChunk.special == "LevelEnd" ? 11 : -1);
+					int index = elevatorShape < 0 ? ChooseChunk(list, mapChunk.functionType, 0, 4) : ChooseChunk(list, mapChunk.functionType, elevatorShape, elevatorShape);
 					if (index < 0)
 					{
 						index = ChooseChunk(list, string.Empty, 0, 4);
@@ -1266,7 +1289,7 @@ public class LoadLevel : MonoBehaviour
 	/// </summary>
 	private void PlaceLevelFeatures()
 	{
-		if (levelSize <= 1)
+		if (staticChunk != null)
 		{
 			return;
 		}
@@ -1497,6 +1520,12 @@ public class LoadLevel : MonoBehaviour
 		}
 		AIOffsetGroupsCoroutine = StartCoroutine(RunAIOffsetGroups());
 		StartNPCBrains();
+		// The tutorial's cast is in place: its opening starts the steps.
+		if (gc.levelType == "Tutorial")
+		{
+			gc.tutorial.enabled = true;
+			gc.tutorial.StartCinematics();
+		}
 		Debug.Log("------- LEVEL LOADED: " + levelChunks.Count + " chunks, " + gc.agentList.Count + " agents, " + gc.objectRealList.Count + " objects -------");
 		yield return new WaitForSeconds(3f);
 		recentlyStartedLevel = false;
@@ -1813,6 +1842,13 @@ public class LoadLevel : MonoBehaviour
 		if (levelNum <= 0)
 		{
 			gc.sessionDataBig.nextLevelType = "HomeBase";
+			gc.sessionDataBig.curLevel = 1;
+			gc.sessionDataBig.curLevelEndless = 1;
+		}
+		else if (levelNum == 101)
+		{
+			// 101 is the tutorial (the home base's resistance leader offers it).
+			gc.sessionDataBig.nextLevelType = "Tutorial";
 			gc.sessionDataBig.curLevel = 1;
 			gc.sessionDataBig.curLevelEndless = 1;
 		}

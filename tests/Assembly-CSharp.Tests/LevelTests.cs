@@ -74,7 +74,7 @@ public class LevelTests : StartedRunTest
 		Assert.Equal("HomeBase", gc.levelType);
 		Assert.Single(gc.loadLevel.levelChunks);
 		AssertLaidOut();
-		Assert.Same(gc.playerAgent, Assert.Single(gc.agentList));
+		Assert.Contains(gc.playerAgent, gc.agentList);
 		Assert.Equal(0, Errors.Exceptions);
 	}
 

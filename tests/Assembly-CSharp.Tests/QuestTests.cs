@@ -37,8 +37,9 @@ public abstract class LevelTest : GameTest
 	protected void StartLevel()
 	{
 		StartHomeBase();
+		GameController homeBase = gc;
 		Click("CharacterSelectMenu/Player1/AcceptButton");
-		RunUntil(() => gc != null && gc.loadComplete && gc.levelType == "Normal" && gc.agentList.Count > 1, 600);
+		RunUntil(() => gc != null && gc != homeBase && gc.loadComplete && gc.levelType == "Normal" && gc.agentList.Count > 1, 600);
 		Assert.True(gc.loadComplete && gc.levelType == "Normal" && gc.agentList.Count > 1, "the first level did not start");
 		EngineLoop.RunFrames(2);
 	}

@@ -1,0 +1,67 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The home base (issue 29): its people, each with the menu the code gives them there, and its elevator, which leads
+// through the character select to floor 1.
+public class HomeBaseTests : LevelTest
+{
+	void OpenHomeBase()
+	{
+		Boot();
+		Click("MainGUI/MainMenu/StartNewGame");
+		Click("MainGUI/MainMenu/GameStartMenu/ScrollView/Content/HomeBaseButton");
+		Click("MainGUI/MainMenu/CharacterSelect/StartButton");
+		RunUntil(() => gc != null && gc.loadCompleteReally, 900);
+		Assert.Equal("HomeBase", gc.levelType);
+	}
+
+	Agent Person(string name)
+	{
+		Agent person = gc.agentList.First(a => a.agentName == name);
+		person.interactingAgent = gc.playerAgent;
+		person.DetermineButtons();
+		return person;
+	}
+
+	[Fact]
+	public void PeopleOfferTheirMenusAndTheElevatorLeadsToFloorOne()
+	{
+		OpenHomeBase();
+		Assert.Equal(0, gc.sessionDataBig.curLevel);
+		Assert.NotNull(gc.exitPoint);
+		Assert.Equal(new[] { "UnlockItems" }, Person("Thief").buttons);
+		Assert.Equal(new[] { "UnlockTraits" }, Person("Doctor").buttons);
+		Assert.Equal(new[] { "Challenges" }, Person("Hacker").buttons);
+		Assert.Equal(new[] { "Loadouts" }, Person("Soldier").buttons);
+		Assert.Contains("StartCoop", Person("Gangbanger").buttons);
+		Assert.Equal(3, gc.agentList.First(a => a.agentName == "ResistanceLeader").extraVar);
+
+		gc.objectRealList.First(o => o.objectName == "Elevator").Interact(gc.playerAgent);
+		EngineLoop.RunFrames(10);
+		Assert.True(gc.mainGUI.openedCharacterSelect, "the elevator did not open the character select");
+		GameController homeBase = gc;
+		Click("CharacterSelectMenu/Player1/AcceptButton");
+		RunUntil(() => gc != homeBase && gc.loadCompleteReally, 900);
+
+		Assert.Equal("Normal", gc.levelType);
+		Assert.Equal(1, gc.sessionDataBig.curLevel);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
+	// The resistance leader's StartTutorial restarts the run in the tutorial (RestartGame(101)).
+	[Fact]
+	public void ResistanceLeaderStartsTheTutorial()
+	{
+		OpenHomeBase();
+		Agent leader = gc.agentList.First(a => a.agentName == "ResistanceLeader");
+		leader.interactingAgent = gc.playerAgent;
+		GameController homeBase = gc;
+
+		leader.PressedButton("StartTutorial");
+		RunUntil(() => gc != homeBase && gc.loadCompleteReally, 900);
+
+		Assert.Equal("Tutorial", gc.levelType);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+}

@@ -1,0 +1,50 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The tutorial (issue 29): the first start opens it, its cast is laid out where its steps look for them, its opening
+// runs to the first step, and leaving it by the exit once its generator is destroyed finishes it for good: the next
+// start no longer opens the first-start panel.
+public class TutorialTests : LevelTest
+{
+	[Fact]
+	public void FirstStartRunsTheTutorialAndFinishingItKeepsTheFirstStartPanelAway()
+	{
+		Boot();
+		Click("MainGUI/MainMenu/FirstGraphicsSelect/DoneButtonGraphics");
+		Click("MainGUI/MainMenu/YesNoScreen/YesButton");
+		RunUntil(() => gc != null && gc.loadCompleteReally, 900);
+
+		Assert.Equal("Tutorial", gc.levelType);
+		// One chunk over the spots the steps walk people to, from (32.1, 55.9) to (56.4, 36.2) and (43.4, 70.4).
+		Chunk chunk = Assert.Single(gc.loadLevel.levelChunks);
+		Assert.True(chunk.chunkEdgeW < 32f && chunk.chunkEdgeE > 57f && chunk.chunkEdgeS < 36f && chunk.chunkEdgeN > 70.4f);
+		Assert.Equal(2, gc.agentList.Count(a => a.agentName == "ResistanceLeader"));
+		Assert.Contains(gc.agentList, a => a.agentName == "Bouncer");
+		Assert.Contains(gc.agentList, a => a.agentName == "Shopkeeper");
+		// The opening's lines, each read on, then its logo, whose end starts the first step.
+		for (int i = 0; i < 1500 && gc.tutorial.tutorialPart != "FirstMove"; i++)
+		{
+			if (!gc.dialogueBox.finished && !gc.dialogueBox.writingText)
+				Rewired.ReInput.players.GetPlayer(0).TapButton("InteractK");
+			EngineLoop.Frame();
+		}
+		Assert.Equal("FirstMove", gc.tutorial.tutorialPart);
+		Assert.Equal(0, Errors.Exceptions);
+
+		Quest mission = Assert.Single(gc.quests.mainQuestList);
+		gc.objectRealList.First(o => o.objectName == "Generator").DestroyMe(gc.playerAgent);
+		RunUntil(() => gc.quests.floorComplete, 300);
+		Assert.Equal("Done", mission.questStatus);
+		GameController tutorial = gc;
+		gc.objectRealList.First(o => o.objectName == "Elevator").Interact(gc.playerAgent);
+		RunUntil(() => gc != tutorial && gc.loadCompleteReally, 900);
+		Assert.Equal("HomeBase", gc.levelType);
+		Assert.True(gc.sessionDataBig.finishedTutorial);
+
+		EngineLoop.Reset();
+		SceneFile.Forget();
+		Boot();
+		Assert.Null(GameObject.Find("MainGUI/MainMenu/FirstGraphicsSelect"));
+	}
+}
