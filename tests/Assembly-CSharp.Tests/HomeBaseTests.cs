@@ -24,16 +24,29 @@ public class HomeBaseTests : LevelTest
 		return person;
 	}
 
+	// The person offers the one button, and pressing it opens the unlock menu.
+	void OpensMenu(string name, string button, string menu)
+	{
+		Agent person = Person(name);
+		Assert.Equal(new[] { button }, person.buttons);
+		person.PressedButton(button);
+		EngineLoop.RunFrames(5);
+		Assert.True(gc.mainGUI.openedScrollingMenu, name + "'s " + button + " opened no menu");
+		Assert.Equal(menu, gc.mainGUI.scrollingMenuScript.menuType);
+		gc.mainGUI.HideScrollingMenu();
+		EngineLoop.RunFrames(5);
+	}
+
 	[Fact]
 	public void PeopleOfferTheirMenusAndTheElevatorLeadsToFloorOne()
 	{
 		OpenHomeBase();
 		Assert.Equal(0, gc.sessionDataBig.curLevel);
 		Assert.NotNull(gc.exitPoint);
-		Assert.Equal(new[] { "UnlockItems" }, Person("Thief").buttons);
-		Assert.Equal(new[] { "UnlockTraits" }, Person("Doctor").buttons);
-		Assert.Equal(new[] { "Challenges" }, Person("Hacker").buttons);
-		Assert.Equal(new[] { "Loadouts" }, Person("Soldier").buttons);
+		OpensMenu("Thief", "UnlockItems", "Items");
+		OpensMenu("Doctor", "UnlockTraits", "TraitUnlocks");
+		OpensMenu("Hacker", "Challenges", "Challenges");
+		OpensMenu("Soldier", "Loadouts", "Loadouts");
 		Assert.Contains("StartCoop", Person("Gangbanger").buttons);
 		Assert.Equal(3, gc.agentList.First(a => a.agentName == "ResistanceLeader").extraVar);
 
