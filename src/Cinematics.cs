@@ -81,6 +81,12 @@ public class Cinematics : MonoBehaviour
 	{
 		gc.cinematic = false;
 		SetGameplayButtons(0);
+		// Players the cinematic walked somewhere (pathing on, with no goal to end it) walk by their
+		// own controls again.
+		for (int i = 0; i < gc.playerAgentList.Count; i++)
+		{
+			gc.playerAgentList[i].pathing = AgentPathing.off;
+		}
 		if (gc.mainGUI != null && gc.mainGUI.skipCutscene != null)
 		{
 			gc.mainGUI.skipCutscene.SetActive(false);

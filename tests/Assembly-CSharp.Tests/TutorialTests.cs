@@ -22,14 +22,21 @@ public class TutorialTests : LevelTest
 		Assert.Equal(2, gc.agentList.Count(a => a.agentName == "ResistanceLeader"));
 		Assert.Contains(gc.agentList, a => a.agentName == "Bouncer");
 		Assert.Contains(gc.agentList, a => a.agentName == "Shopkeeper");
-		// The opening's lines, each read on, then its logo, whose end starts the first step.
-		for (int i = 0; i < 1500 && gc.tutorial.tutorialPart != "FirstMove"; i++)
+		// The opening's lines, each read on, its logo, whose end starts the first step, and the leader's talk, which
+		// ends with the first step's prompt in the small box.
+		for (int i = 0; i < 2000 && !(gc.tutorial.tutorialPart == "FirstMove" && !gc.cinematic && gc.dialogueBox.name == "DialogueBox2"); i++)
 		{
-			if (!gc.dialogueBox.finished && !gc.dialogueBox.writingText)
+			if (!gc.dialogueBox.finished && !gc.dialogueBox.writingText && gc.cinematic)
 				Rewired.ReInput.players.GetPlayer(0).TapButton("InteractK");
 			EngineLoop.Frame();
 		}
 		Assert.Equal("FirstMove", gc.tutorial.tutorialPart);
+		Assert.False(gc.cinematic);
+		// The cinematic walked the player to the leader; now the player walks by the keys, and moving on is the step.
+		Rewired.ReInput.players.GetPlayer(0).PressButton("MoveLeftK");
+		RunUntil(() => gc.tutorial.tutorialPart == "InteractDoor", 120);
+		Rewired.ReInput.players.GetPlayer(0).ReleaseButton("MoveLeftK");
+		Assert.Equal("InteractDoor", gc.tutorial.tutorialPart);
 		Assert.Equal(0, Errors.Exceptions);
 
 		Quest mission = Assert.Single(gc.quests.mainQuestList);
