@@ -191,7 +191,33 @@ public class LoadLevel : MonoBehaviour
 		{
 			return;
 		}
+		SetupPlayers();
 		StartCoroutine(BuildLevel());
+	}
+
+	/// <summary>
+	/// Players the session does not carry over (a new run, the home base) are the characters
+	/// chosen for them: named before their stats are set up from the name (online the host's
+	/// network manager names them).
+	/// </summary>
+	private void SetupPlayers()
+	{
+		SessionDataBig big = gc.sessionDataBig;
+		if (gc.multiplayerMode || gc.sessionData.gotData)
+		{
+			return;
+		}
+		string[] chosen = { big.newCharacter, big.newCharacter2, big.newCharacter3, big.newCharacter4 };
+		SaveCharacterData[] custom = { big.customData1, big.customData2, big.customData3, big.customData4 };
+		for (int i = 0; i < gc.playerAgentList.Count; i++)
+		{
+			Agent player = gc.playerAgentList[i];
+			if (player.isPlayer >= 1 && player.isPlayer <= 4 && !string.IsNullOrEmpty(chosen[player.isPlayer - 1]))
+			{
+				player.NetworkagentName = chosen[player.isPlayer - 1];
+				player.customCharacterData = custom[player.isPlayer - 1];
+			}
+		}
 	}
 
 	/// <summary>
@@ -1396,6 +1422,7 @@ public class LoadLevel : MonoBehaviour
 		PlacePlayers();
 		if (gc.serverPlayer)
 		{
+			SetupRelationships();
 			SpawnFollowersFromPreviousLevel();
 			// The level's quests, now that its agents and objects are in place.
 			gc.quests.SetupQuests();
@@ -1450,7 +1477,7 @@ public class LoadLevel : MonoBehaviour
 				fader.FadeIn();
 			}
 		}
-		gc.audioHandler.MusicPlay();
+		StartCoroutine(StartMusic());
 		if (AIOffsetGroupsCoroutine != null)
 		{
 			StopCoroutine(AIOffsetGroupsCoroutine);
@@ -1466,6 +1493,21 @@ public class LoadLevel : MonoBehaviour
 		Debug.Log("------- LEVEL LOADED: " + levelChunks.Count + " chunks, " + gc.agentList.Count + " agents, " + gc.objectRealList.Count + " objects -------");
 		yield return new WaitForSeconds(3f);
 		recentlyStartedLevel = false;
+	}
+
+	// The level's track is chosen 0.1 s after MusicLoad (AudioHandler.MusicLoad2); a level built sooner starts it then.
+	// A fade begun as the last level ended (ChangeScene) goes on across the scene load, so it is stopped first, as
+	// LevelTransition's reset stops it on its path.
+	private IEnumerator StartMusic()
+	{
+		yield return new WaitForSeconds(0.1f);
+		AudioHandler audioHandler = gc.audioHandler;
+		if (audioHandler.musicFadeCoroutine != null)
+		{
+			audioHandler.StopCoroutine(audioHandler.musicFadeCoroutine);
+			audioHandler.musicFadeCoroutine = null;
+		}
+		audioHandler.MusicPlay();
 	}
 
 	// The NPCs the chunks placed start thinking once the level is open: each brain is switched on
@@ -1546,6 +1588,24 @@ public class LoadLevel : MonoBehaviour
 			if (!player.brainUpdate.startedBrain)
 			{
 				StartCoroutine(player.brainUpdate.StartBrain(totalAISpeedOffset));
+			}
+		}
+	}
+
+	// The level's agents, spawned by its chunks, know each other: each gets its relationship list,
+	// both ways, then its starting relationship with each agent before it, as SpawnerMain's
+	// SetRelsLate does for an agent spawned later.
+	private void SetupRelationships()
+	{
+		List<Agent> agents = new List<Agent>(gc.agentList);
+		for (int i = 0; i < agents.Count; i++)
+		{
+			agents[i].relationships.SetupRelationshipList();
+			agents[i].relationships.SetupRelationshipList2();
+			for (int j = 0; j < i; j++)
+			{
+				agents[i].relationships.SetupRelationshipOriginal(agents[j]);
+				agents[j].relationships.SetupRelationshipOriginal(agents[i]);
 			}
 		}
 	}
@@ -1655,8 +1715,8 @@ public class LoadLevel : MonoBehaviour
 	// Moving between levels
 
 	/// <summary>
-	/// Ends the level: the players are stored in the session, the level counter goes up, and the
-	/// loading screen loads the next level (online the server first tells the clients).
+	/// Ends the level: the players are stored in the session, the run is saved, the level counter
+	/// goes up, and the loading screen loads the next level (online the server first tells the clients).
 	/// </summary>
 	public void NextLevel()
 	{
@@ -1677,6 +1737,8 @@ public class LoadLevel : MonoBehaviour
 			gc.challenges.Add("Endless");
 		}
 		StorePlayers();
+		// The run is saved as the floor ends: Resume (MenuGUI.RestoreGame) goes on to the next floor.
+		gc.saveGame.Save();
 		IncreaseLevel();
 		ChangeScene();
 	}

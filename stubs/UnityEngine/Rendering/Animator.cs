@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Animator and Animation (the state played and the parameters are kept; nothing moves; a
-// state's animation event, when the scene data gives one, is called on time).
+// Stand-in for UnityEngine.Animator and Animation (the state played and the parameters are kept; nothing moves). The
+// events of a played state's clip call their functions on the object's scripts when the clip reaches them.
 using System;
 using System.Collections.Generic;
 
@@ -13,11 +13,11 @@ namespace UnityEngine
 		[NonSerialized] internal string m_stateName;
 		[NonSerialized] internal int m_stateLayer;
 		[NonSerialized] internal float m_stateTime;
-		// An animation event of a state's clip (the scene data gives it, as the clip's asset would): once the state has
-		// played for m_EventTime seconds, the named method of the object's scripts is called.
-		[SerializeField] private string m_EventState;
-		[SerializeField] private float m_EventTime;
-		[SerializeField] private string m_EventFunction;
+
+		// The clip events of the states, as the engine reads them from the clips: "State time Function", the time in
+		// the clip's seconds (its clip taken as one second long, so the normalized time).
+		[SerializeField] private string[] m_Events;
+		private static readonly List<Animator> s_withEvents = new List<Animator>();
 
 		public float speed
 		{
@@ -47,15 +47,44 @@ namespace UnityEngine
 			m_stateName = stateName;
 			m_stateLayer = layer < 0 ? 0 : layer;
 			m_stateTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
-			if (stateName != m_EventState || string.IsNullOrEmpty(m_EventFunction))
-				return;
-			foreach (MonoBehaviour script in GetComponents<MonoBehaviour>())
+			if (m_Events != null && !s_withEvents.Contains(this))
+				s_withEvents.Add(this);
+		}
+
+		// Each frame the enabled animators' states run on at their speed; an event whose time is passed calls its
+		// function on the scripts of the animator's object (an event may start another state, which stops the rest).
+		internal static void RunEvents(float deltaTime)
+		{
+			foreach (Animator a in s_withEvents.ToArray())
 			{
-				if (script.Messages.Find(m_EventFunction) == null)
+				if (a == null)
+				{
+					s_withEvents.Remove(a);
 					continue;
-				script.CancelInvoke(m_EventFunction);
-				script.Invoke(m_EventFunction, m_EventTime * (1f - m_stateTime) / m_Speed);
+				}
+				if (!a.isActiveAndEnabled)
+					continue;
+				string state = a.m_stateName;
+				float from = a.m_stateTime;
+				a.m_stateTime += deltaTime * a.m_Speed;
+				float to = a.m_stateTime;
+				foreach (string e in a.m_Events)
+				{
+					string[] parts = e.Split(' ');
+					float time = float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
+					if (parts[0] != state || time <= from || time > to)
+						continue;
+					foreach (MonoBehaviour script in a.GetComponents<MonoBehaviour>())
+						script.CallMessage(script.Messages.Find(parts[2]));
+					if (a.m_stateName != state || a.m_stateTime != to)
+						break;
+				}
 			}
+		}
+
+		internal static void ResetEvents()
+		{
+			s_withEvents.Clear();
 		}
 
 		public void SetInteger(string name, int value)
