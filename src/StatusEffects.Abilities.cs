@@ -306,6 +306,7 @@ public partial class StatusEffects : MonoBehaviour
 				}
 				break;
 			case "TutorialAbility":
+				gc.tutorial.UsedSpecialAbility();
 				CreateBuffText("TutorialAbility");
 				gc.audioHandler.Play(agent, "Recharge");
 				StartRecharge(RechargeTime(abilityName));

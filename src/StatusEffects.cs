@@ -372,6 +372,13 @@ public partial class StatusEffects : MonoBehaviour
 			agent.objectMult.AddStatusEffect(statusEffectName, showText, causingAgent, cameFromClient, dontPrevent, specificTime);
 		}
 
+		// In the tutorial a dart in the Bouncer is a step, and one in the leader gets an answer.
+		if (statusEffectName == "Tranquilized" && gc.levelType == "Tutorial")
+		{
+			gc.tutorial.TranquilizeTarget(agent);
+			gc.tutorial.TranquilizedResistanceLeader(agent);
+		}
+
 		int newTime = specificTime;
 		if (newTime <= 0)
 		{
@@ -1267,6 +1274,11 @@ public partial class StatusEffects : MonoBehaviour
 			{
 				gc.stats.AddToStat(agent, "DamageTaken", (int)(-healthNum));
 			}
+			// The tutorial's step at the lasers waits for the player to get hurt.
+			if (agent == gc.playerAgent && gc.levelType == "Tutorial")
+			{
+				gc.tutorial.LoseHealth();
+			}
 			if (damagerObject != null && damagerObject.isAgent && damagerObject != agent)
 			{
 				SetHitBy((Agent)damagerObject);
@@ -1431,6 +1443,11 @@ public partial class StatusEffects : MonoBehaviour
 
 		agent.Networkdead = true;
 		agent.resurrect = resurrect;
+		// The tutorial answers the shopkeeper's or the Bouncer's death.
+		if (!knockedOut && gc.levelType == "Tutorial")
+		{
+			gc.tutorial.KillAgent(agent);
+		}
 		agent.deadTime = 0f;
 		agent.knockedOutTime = 0f;
 		agent.deadFiveSeconds = false;

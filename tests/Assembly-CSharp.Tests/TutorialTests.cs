@@ -54,4 +54,31 @@ public class TutorialTests : LevelTest
 		Boot();
 		Assert.Null(GameObject.Find("MainGUI/MainMenu/FirstGraphicsSelect"));
 	}
+
+	// The steps that wait on what happens to people: a dart in the Bouncer, the player hurt at the lasers, the tutorial's
+	// ability used.
+	[Fact]
+	public void StepsMoveOnWithWhatHappensToPeople()
+	{
+		Boot();
+		Click("MainGUI/MainMenu/FirstGraphicsSelect/DoneButtonGraphics");
+		Click("MainGUI/MainMenu/YesNoScreen/YesButton");
+		RunUntil(() => gc != null && gc.loadCompleteReally, 900);
+		Tutorial tutorial = gc.tutorial;
+
+		tutorial.tutorialPart = "TranquilizeTarget";
+		gc.agentList.First(a => a.agentName == "Bouncer").statusEffects.AddStatusEffect("Tranquilized", gc.playerAgent);
+		Assert.Equal("UseKeyOnDoor", tutorial.tutorialPart);
+
+		tutorial.tutorialPart = "LoseHealth";
+		gc.playerAgent.statusEffects.ChangeHealth(-10f);
+		Assert.Equal("QuickHealth", tutorial.tutorialPart);
+
+		tutorial.tutorialPart = "UseSpecialAbility";
+		gc.playerAgent.statusEffects.GiveSpecialAbility("TutorialAbility");
+		gc.playerAgent.statusEffects.PressedSpecialAbility();
+		Assert.Equal("OpenCharacterSheet", tutorial.tutorialPart);
+		EngineLoop.RunFrames(60);
+		Assert.Equal(0, Errors.Exceptions);
+	}
 }
