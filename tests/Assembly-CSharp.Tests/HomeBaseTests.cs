@@ -16,21 +16,27 @@ public class HomeBaseTests : LevelTest
 		Assert.Equal("HomeBase", gc.levelType);
 	}
 
-	Agent Person(string name)
+	// Talking to the person shows its buttons; the first one's text.
+	Agent TalkTo(string name)
 	{
 		Agent person = gc.agentList.First(a => a.agentName == name);
-		person.interactingAgent = gc.playerAgent;
-		person.DetermineButtons();
+		person.Interact(gc.playerAgent);
+		EngineLoop.RunFrames(20);
+		Assert.True(gc.playerAgent.worldSpaceGUI.openedObjectButtons, name + " shows no buttons");
 		return person;
 	}
 
-	// The person offers the one button, and pressing it opens the unlock menu.
+	static void ClickFirstButton()
+	{
+		Click("WorldSpaceGUI/Scaler/ObjectButtons/Buttons/ObjectButton1");
+	}
+
+	// The person offers its one button and Done, and clicking it opens the unlock menu.
 	void OpensMenu(string name, string button, string menu)
 	{
-		Agent person = Person(name);
-		Assert.Equal(new[] { button }, person.buttons);
-		person.PressedButton(button);
-		EngineLoop.RunFrames(5);
+		Agent person = TalkTo(name);
+		Assert.Equal(new[] { button, "Done" }, person.buttons);
+		ClickFirstButton();
 		Assert.True(gc.mainGUI.openedScrollingMenu, name + "'s " + button + " opened no menu");
 		Assert.Equal(menu, gc.mainGUI.scrollingMenuScript.menuType);
 		gc.mainGUI.HideScrollingMenu();
@@ -47,8 +53,8 @@ public class HomeBaseTests : LevelTest
 		OpensMenu("Doctor", "UnlockTraits", "TraitUnlocks");
 		OpensMenu("Hacker", "Challenges", "Challenges");
 		OpensMenu("Soldier", "Loadouts", "Loadouts");
-		Assert.Contains("StartCoop", Person("Gangbanger").buttons);
-		Assert.Equal(3, gc.agentList.First(a => a.agentName == "ResistanceLeader").extraVar);
+		Assert.Contains("StartCoop", TalkTo("Gangbanger").buttons);
+		gc.playerAgent.worldSpaceGUI.HideObjectButtons();
 
 		gc.objectRealList.First(o => o.objectName == "Elevator").Interact(gc.playerAgent);
 		EngineLoop.RunFrames(10);
@@ -67,11 +73,10 @@ public class HomeBaseTests : LevelTest
 	public void ResistanceLeaderStartsTheTutorial()
 	{
 		OpenHomeBase();
-		Agent leader = gc.agentList.First(a => a.agentName == "ResistanceLeader");
-		leader.interactingAgent = gc.playerAgent;
+		Assert.Equal(new[] { "StartTutorial", "Done" }, TalkTo("ResistanceLeader").buttons);
 		GameController homeBase = gc;
 
-		leader.PressedButton("StartTutorial");
+		ClickFirstButton();
 		RunUntil(() => gc != homeBase && gc.loadCompleteReally, 900);
 
 		Assert.Equal("Tutorial", gc.levelType);

@@ -22,6 +22,7 @@ public class TutorialTests : LevelTest
 		Assert.Equal(2, gc.agentList.Count(a => a.agentName == "ResistanceLeader"));
 		Assert.Contains(gc.agentList, a => a.agentName == "Bouncer");
 		Assert.Contains(gc.agentList, a => a.agentName == "Shopkeeper");
+		Assert.Contains(gc.objectRealList, o => o.objectName == "Laser");
 		// The opening's lines, each read on, its logo, whose end starts the first step, and the leader's talk, which
 		// ends with the first step's prompt in the small box.
 		for (int i = 0; i < 2000 && !(gc.tutorial.tutorialPart == "FirstMove" && !gc.cinematic && gc.dialogueBox.name == "DialogueBox2"); i++)
@@ -48,6 +49,7 @@ public class TutorialTests : LevelTest
 		RunUntil(() => gc != tutorial && gc.loadCompleteReally, 900);
 		Assert.Equal("HomeBase", gc.levelType);
 		Assert.True(gc.sessionDataBig.finishedTutorial);
+		Assert.Equal(0, Errors.Exceptions);
 
 		EngineLoop.Reset();
 		SceneFile.Forget();
