@@ -1,0 +1,86 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The tutorial (issue 29): the first start opens it, its cast is laid out where its steps look for them, its opening
+// runs to the first step, and leaving it by the exit once its generator is destroyed finishes it for good: the next
+// start no longer opens the first-start panel.
+public class TutorialTests : LevelTest
+{
+	[Fact]
+	public void FirstStartRunsTheTutorialAndFinishingItKeepsTheFirstStartPanelAway()
+	{
+		Boot();
+		Click("MainGUI/MainMenu/FirstGraphicsSelect/DoneButtonGraphics");
+		Click("MainGUI/MainMenu/YesNoScreen/YesButton");
+		RunUntil(() => gc != null && gc.loadCompleteReally, 900);
+
+		Assert.Equal("Tutorial", gc.levelType);
+		// One chunk over the spots the steps walk people to, from (32.1, 55.9) to (56.4, 36.2) and (43.4, 70.4).
+		Chunk chunk = Assert.Single(gc.loadLevel.levelChunks);
+		Assert.True(chunk.chunkEdgeW < 32f && chunk.chunkEdgeE > 57f && chunk.chunkEdgeS < 36f && chunk.chunkEdgeN > 70.4f);
+		Assert.Equal(2, gc.agentList.Count(a => a.agentName == "ResistanceLeader"));
+		Assert.Contains(gc.agentList, a => a.agentName == "Bouncer");
+		Assert.Contains(gc.agentList, a => a.agentName == "Shopkeeper");
+		Assert.Contains(gc.objectRealList, o => o.objectName == "Laser");
+		// The opening's lines, each read on, its logo, whose end starts the first step, and the leader's talk, which
+		// ends with the first step's prompt in the small box.
+		for (int i = 0; i < 2000 && !(gc.tutorial.tutorialPart == "FirstMove" && !gc.cinematic && gc.dialogueBox.name == "DialogueBox2"); i++)
+		{
+			if (!gc.dialogueBox.finished && !gc.dialogueBox.writingText && gc.cinematic)
+				Rewired.ReInput.players.GetPlayer(0).TapButton("InteractK");
+			EngineLoop.Frame();
+		}
+		Assert.Equal("FirstMove", gc.tutorial.tutorialPart);
+		Assert.False(gc.cinematic);
+		// The cinematic walked the player to the leader; now the player walks by the keys, and moving on is the step.
+		Rewired.ReInput.players.GetPlayer(0).PressButton("MoveLeftK");
+		RunUntil(() => gc.tutorial.tutorialPart == "InteractDoor", 120);
+		Rewired.ReInput.players.GetPlayer(0).ReleaseButton("MoveLeftK");
+		Assert.Equal("InteractDoor", gc.tutorial.tutorialPart);
+		Assert.Equal(0, Errors.Exceptions);
+
+		Quest mission = Assert.Single(gc.quests.mainQuestList);
+		gc.objectRealList.First(o => o.objectName == "Generator").DestroyMe(gc.playerAgent);
+		RunUntil(() => gc.quests.floorComplete, 300);
+		Assert.Equal("Done", mission.questStatus);
+		GameController tutorial = gc;
+		gc.objectRealList.First(o => o.objectName == "Elevator").Interact(gc.playerAgent);
+		RunUntil(() => gc != tutorial && gc.loadCompleteReally, 900);
+		Assert.Equal("HomeBase", gc.levelType);
+		Assert.True(gc.sessionDataBig.finishedTutorial);
+		Assert.Equal(0, Errors.Exceptions);
+
+		EngineLoop.Reset();
+		SceneFile.Forget();
+		Boot();
+		Assert.Null(GameObject.Find("MainGUI/MainMenu/FirstGraphicsSelect"));
+	}
+
+	// The steps that wait on what happens to people: a dart in the Bouncer, the player hurt at the lasers, the tutorial's
+	// ability used.
+	[Fact]
+	public void StepsMoveOnWithWhatHappensToPeople()
+	{
+		Boot();
+		Click("MainGUI/MainMenu/FirstGraphicsSelect/DoneButtonGraphics");
+		Click("MainGUI/MainMenu/YesNoScreen/YesButton");
+		RunUntil(() => gc != null && gc.loadCompleteReally, 900);
+		Tutorial tutorial = gc.tutorial;
+
+		tutorial.tutorialPart = "TranquilizeTarget";
+		gc.agentList.First(a => a.agentName == "Bouncer").statusEffects.AddStatusEffect("Tranquilized", gc.playerAgent);
+		Assert.Equal("UseKeyOnDoor", tutorial.tutorialPart);
+
+		tutorial.tutorialPart = "LoseHealth";
+		gc.playerAgent.statusEffects.ChangeHealth(-10f);
+		Assert.Equal("QuickHealth", tutorial.tutorialPart);
+
+		tutorial.tutorialPart = "UseSpecialAbility";
+		gc.playerAgent.statusEffects.GiveSpecialAbility("TutorialAbility");
+		gc.playerAgent.statusEffects.PressedSpecialAbility();
+		Assert.Equal("OpenCharacterSheet", tutorial.tutorialPart);
+		EngineLoop.RunFrames(60);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+}
