@@ -454,8 +454,9 @@ public class InvSlot : MonoBehaviour
 
 	private int GetBuyPrice(InvItem myItem)
 	{
+		// A seller that no one is dealing with any more (its chest still closing) prices at the item's value.
 		PlayfieldObject seller = Seller();
-		if (seller == null)
+		if (seller == null || seller.interactingAgent == null)
 		{
 			return myItem.itemValue;
 		}

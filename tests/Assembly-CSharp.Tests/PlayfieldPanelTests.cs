@@ -30,6 +30,8 @@ public class PlayfieldPanelTests : LevelTest
 
 		RunUntil(() => player.talkText == null, 600);
 		Assert.Null(player.talkText);
+		// Meanwhile a quest's marker may have come into view and made it known; the line is the same with none known.
+		gc.quests.mainQuestList.ForEach(q => q.discovered = false);
 		ReInput.players.GetPlayer(0).TapButton("TeleportToObjective");
 		EngineLoop.RunFrames(30);
 		Assert.True(player.talkText != null && player.talkText.isActive && player.talkText.canvasGroup.alpha > 0f);
@@ -44,8 +46,14 @@ public class PlayfieldPanelTests : LevelTest
 		Agent player = gc.playerAgent;
 		player.inventory.AddItem("Money", 100);
 		Agent npc = gc.agentList.Find(a => a.agentName == "GangbangerB");
-		npc.Interact(player);
+		// The player walks up to the NPC from a tile away and presses Interact: the interaction helper's box reaches it.
+		player.tr.position = npc.tr.position + new Vector3(0.96f, 0f, 0f);
+		ReInput.players.GetPlayer(0).PressButton("MoveLeftK");
+		RunUntil(() => player.interactionHelper.closestObject == npc.agentHitboxScript.gameObject, 30);
+		ReInput.players.GetPlayer(0).ReleaseButton("MoveLeftK");
+		ReInput.players.GetPlayer(0).TapButton("InteractK");
 		EngineLoop.RunFrames(20);
+		Assert.Same(player, npc.interactingAgent);
 
 		Assert.True(player.worldSpaceGUI.openedObjectButtons);
 		Transform buttons = player.worldSpaceGUI.objectButtons.transform.GetChild(0);
