@@ -101,13 +101,18 @@ public class AgentTests : PiecedLevelTest
 		Assert.Equal(0, Errors.Exceptions);
 	}
 
+	bool Open(Vector3 at)
+	{
+		return gc.tileInfo.GetTileData(at).wallMaterial == wallMaterialType.None;
+	}
+
 	// An object stands where the level put it: the player walking into it stops at it and does not push it.
 	[Fact]
 	public void PlayerWalkingIntoAnObjectStopsAtItAndDoesNotPushIt()
 	{
 		StartFirstLevel();
 		Agent player = gc.playerAgent;
-		ObjectReal chest = gc.objectRealList.Where(o => o.objectName == "ChestBasic").OrderBy(o => Vector2.Distance(o.tr.position, player.tr.position)).First();
+		ObjectReal chest = gc.objectRealList.Where(o => o.objectName == "ChestBasic" && Open(o.tr.position + new Vector3(0.64f, 0f, 0f)) && Open(o.tr.position + new Vector3(1.28f, 0f, 0f))).OrderBy(o => Vector2.Distance(o.tr.position, player.tr.position)).First();
 		Vector3 at = chest.tr.position;
 		player.tr.position = at + new Vector3(1.28f, 0f, 0f);
 		Rewired.Player input = Rewired.ReInput.players.GetPlayer(0);

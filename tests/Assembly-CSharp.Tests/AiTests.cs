@@ -21,6 +21,9 @@ public class AiTests : StartedRunTest
 	{
 		StartLevel();
 		NextLevel();
+		// Agents near the player think once its nearby checks have run.
+		for (int i = 0; i < 120 && gc.playerAgent.nearbyChunks.Count == 0; i++)
+			EngineLoop.Frame();
 		// Beside the player at the first floor's start, the hostile one a little in front of the other's eyes.
 		Agent npc = SpawnNpc(gc.playerAgent.tr.position + new Vector3(0f, 1f, 0f));
 		Agent pursuer = SpawnNpc(npc.tr.position + npc.tr.right * 1.5f);
