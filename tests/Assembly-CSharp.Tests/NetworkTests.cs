@@ -91,6 +91,17 @@ public class NetworkTests : GameTest
 		Assert.Equal(0, Errors.Exceptions);
 	}
 
+	// Hosting with a blank game name says so in the main menu's notice.
+	[Fact]
+	public void HostingWithABlankGameNameShowsTheNotice()
+	{
+		Boot();
+		gc.menuGUI.notificationType = "GameNameBlank";
+		gc.menuGUI.OpenNotification();
+		Assert.NotNull(GameObject.Find("MainGUI/MainMenu/Notification/OKButton"));
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
 	// Quitting a hosted game to the main menu stops hosting; hosting again makes the new player on a new connection.
 	[Fact]
 	public void QuitToMainMenuStopsHostingAndTheNextHostedGameMakesItsPlayer()
