@@ -174,6 +174,25 @@ public class MenuPanelTests : StartedRunTest
 		Assert.Equal(0, Errors.Exceptions);
 	}
 
+	// Under the Rogue Vision mutator the items out of sight hide their lights as the level is built.
+	[Fact]
+	public void ARunWithRogueVisionReachesItsLevel()
+	{
+		Boot();
+		gc.challenges.Add("RogueVision");
+		Press(Menu + "StartNewGame");
+		Press(Menu + "GameStartMenu/ScrollView/Content/QuickStartButton");
+		GameController before = gc;
+		Press(Menu + "CharacterSelect/StartButton");
+		WaitForLevel(before);
+		before = gc;
+		Press("CharacterSelectMenu/Player1/AcceptButton");
+		WaitForLevel(before);
+		Assert.Equal("Normal", gc.levelType);
+		Assert.Contains("RogueVision", gc.challenges);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
 	[Fact]
 	public void CharacterPickedByClickingItsSlot()
 	{
