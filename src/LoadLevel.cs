@@ -996,7 +996,7 @@ public class LoadLevel : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Numbers the chunk, marks its squares in the map and their tiles, and sets its edges and leash points.
+	/// Numbers the chunk, marks its squares in the map, and sets its edges and leash points.
 	/// </summary>
 	private void FinishChunk(Chunk chunk, int x, int yTop, int width, int height)
 	{
@@ -1034,14 +1034,6 @@ public class LoadLevel : MonoBehaviour
 				MapChunk mapChunk = mapChunkArray[bx, by];
 				mapChunk.chunkID = chunk.chunkID;
 				mapChunk.filled = true;
-				// The square's 16 x 16 tiles belong to the chunk (an agent's curChunk is its tile's).
-				for (int tx = bx * 16; tx < bx * 16 + 16; tx++)
-				{
-					for (int ty = (levelSizeAxis - 1 - by) * 16; ty < (levelSizeAxis - by) * 16; ty++)
-					{
-						gc.tileInfo.tileArray[tx, ty].chunkID = chunk.chunkID;
-					}
-				}
 				if (mapChunk.functionType == string.Empty)
 				{
 					mapChunk.functionType = chunk.functionType;
