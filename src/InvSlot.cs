@@ -34,7 +34,6 @@ public class InvSlot : MonoBehaviour
 	public Image itemImage;					// The item icon ("InvItemIcon")
 	public Text itemCountText;				// The count under the icon ("InvItemCount")
 	public Text toolbarNumText;				// The toolbar number, or a price on shop and use-on slots ("ToolbarSlotNum")
-	public Text nameText;					// The name of the character a character select slot shows ("Text")
 	public Sprite invBox;					// The box sprite when nothing special applies
 	public Sprite invBoxCanUse;				// The box sprite of a use-on slot whose item can be used on the target
 
@@ -87,11 +86,6 @@ public class InvSlot : MonoBehaviour
 		if (child != null)
 		{
 			toolbarNumText = child.GetComponent<Text>();
-		}
-		child = tr.Find("Text");
-		if (child != null)
-		{
-			nameText = child.GetComponent<Text>();
 		}
 		if (invBox == null && myImage != null)
 		{
@@ -295,7 +289,6 @@ public class InvSlot : MonoBehaviour
 		}
 		if (slotTypeCharacterSelect)
 		{
-			ShowCharacterName();
 			return;
 		}
 		ShowItem();
@@ -310,26 +303,6 @@ public class InvSlot : MonoBehaviour
 		else if (myImage != null && invBox != null && myImage.sprite != invBox)
 		{
 			myImage.sprite = invBox;
-		}
-	}
-
-	/// <summary>
-	/// Names the character the slot's picture shows: a custom character by its own name, and an
-	/// empty custom slot (40 to 47) as the place to make one.
-	/// </summary>
-	private void ShowCharacterName()
-	{
-		if (nameText == null)
-		{
-			return;
-		}
-		if (string.IsNullOrEmpty(characterSelectType))
-		{
-			nameText.text = slotNumber >= 40 && slotNumber < 48 ? gc.nameDB.GetName("EditCharacter", "Interface") : string.Empty;
-		}
-		else
-		{
-			nameText.text = slotNumber >= 40 ? characterSelectType : gc.nameDB.GetName(characterSelectType, "Agent");
 		}
 	}
 
@@ -775,8 +748,6 @@ public class InvSlot : MonoBehaviour
 	{
 		CharacterSelect characterSelect = gc.mainGUI.characterSelectScript;
 		int playerNum = agent.isPlayer - 1;
-		// The press is made over the slot, so its character is the one shown, then accepted.
-		EnteredSlot();
 		if (selectable != null)
 		{
 			mainGUI.curSelected = selectable;

@@ -445,7 +445,7 @@ public class LoadLevel : MonoBehaviour
 	}
 
 	// A hash that is the same on every machine and run (string.GetHashCode is not).
-	private static int StableHash(string text)
+	public static int StableHash(string text)
 	{
 		unchecked
 		{

@@ -61,6 +61,20 @@ public class MenuButtonHelper : MonoBehaviour, IPointerEnterHandler, IPointerExi
 		gc.menuButtonHelpersList.Add(this);
 	}
 
+	// Shown: a button whose press depends on the menu's state names what it does now.
+	private void OnEnable()
+	{
+		switch (name)
+		{
+		case "ResumeGame":
+		case "StartNewGame":
+		case "SettingsButton":
+		case "ReadThisButton":
+			SetupText();
+			break;
+		}
+	}
+
 	private void OnDestroy()
 	{
 		if (gc != null)

@@ -455,7 +455,7 @@ public partial class MenuGUI : MonoBehaviour
 		// Reseeds Unity's shared random state from the date string, so every Random call from here
 		// to the last mutator pick draws from that day's sequence. Adding or moving a Random call
 		// in between changes which character and mutators come out.
-		Random.InitState(dailyRunSeed.GetHashCode());
+		Random.InitState(LoadLevel.StableHash(dailyRunSeed));
 		List<string> allowedCharacters = GameObject.Find("CharacterSelectMenu").GetComponent<CharacterSelect>().slotAgentTypes;
 		dailyRunCharacter = allowedCharacters[Random.Range(0, allowedCharacters.Count - 1)];
 		

@@ -1,4 +1,4 @@
-// Stands in for the engine's canvas and layout parts (Canvas, CanvasGroup, CanvasScaler, GraphicRaycaster, ContentSizeFitter, LayoutRebuilder): values are kept, pointer hits are found.
+// Stands in for the engine's canvas and layout parts (Canvas, CanvasGroup, CanvasScaler, GraphicRaycaster, ContentSizeFitter, LayoutRebuilder): values are kept, a root screen-space canvas covers the screen, pointer hits are found.
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -9,12 +9,30 @@ namespace UnityEngine
 		UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight
 	}
 
+	public enum RenderMode
+	{
+		ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace
+	}
+
 	[RequireComponent(typeof(RectTransform))]
 	public sealed class Canvas : Behaviour
 	{
 		public bool overrideSorting;
 
 		public int sortingOrder;
+
+		// The scene data marks the canvases that stand in the world (made at the root and placed there by the game).
+		public RenderMode renderMode;
+
+		// A root canvas drawn over the screen covers it: its rectangle is the screen's, its centre at the screen's centre.
+		internal override void SendAwake()
+		{
+			RectTransform rt = transform as RectTransform;
+			if (renderMode == RenderMode.WorldSpace || rt == null || rt.parent != null)
+				return;
+			rt.sizeDelta = new Vector2(Screen.width, Screen.height);
+			rt.position = new Vector3(Screen.width / 2f, Screen.height / 2f, rt.position.z);
+		}
 	}
 
 	public sealed class CanvasGroup : Behaviour
@@ -40,7 +58,8 @@ namespace UnityEngine.UI
 		public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
 		{
 			Canvas canvas = GetComponent<Canvas>();
-			if (canvas == null)
+			// A hidden (disabled) canvas shows nothing to hit.
+			if (canvas == null || !canvas.isActiveAndEnabled)
 				return;
 			Graphic[] graphics = canvas.GetComponentsInChildren<Graphic>();
 			for (int i = 0; i < graphics.Length; i++)
