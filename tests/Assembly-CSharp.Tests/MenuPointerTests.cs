@@ -9,6 +9,14 @@ using Xunit;
 // character select's slots under the pointer, the character creation's tab selector.
 public class MenuPointerTests : StartedRunTest
 {
+	// The unlock counts that only a new process starts at zero (a game counts its unlocks once a process).
+	public MenuPointerTests()
+	{
+		Unlock.traitCountCharacterCreation = 0;
+		Unlock.itemCountCharacterCreation = 0;
+		Unlock.itemCountFree = 0;
+	}
+
 	void Press(string path)
 	{
 		GameObject.Find(path).GetComponent<Button>().OnSubmit(new BaseEventData(EventSystem.current));
