@@ -87,7 +87,7 @@ static class Program
 		}
 	}
 
-	static void Do(string command)
+	internal static void Do(string command)
 	{
 		int colon = command.IndexOf(':');
 		string verb = colon < 0 ? command : command.Substring(0, colon);
@@ -337,7 +337,7 @@ static class Program
 	}
 
 	// A command the Player cannot carry out.
-	sealed class CommandException : Exception
+	internal sealed class CommandException : Exception
 	{
 		public CommandException(string message) : base(message)
 		{

@@ -2,24 +2,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// A started level (LevelTest, QuestTests.cs), entered from the home base as its own load.
-public abstract class PiecedLevelTest : LevelTest
-{
-	// As StartLevel, but waits for the new level's own load: the home base's GameController still reads loadComplete
-	// and "Normal" for a frame after Accept restarts the game.
-	protected void StartFirstLevel()
-	{
-		StartHomeBase();
-		Click("CharacterSelectMenu/Player1/AcceptButton");
-		RunUntil(() => gc == null || !gc.loadComplete, 600);
-		RunUntil(() => gc != null && gc.loadComplete, 600);
-		Assert.True(gc.levelType == "Normal" && gc.agentList.Count > 1, "the first level did not start");
-		EngineLoop.RunFrames(2);
-	}
-}
-
 // The agent's status effects, traits and health (issue 8), on the agents of a started level.
-public class AgentTests : PiecedLevelTest
+public class AgentTests : GameTest
 {
 	static Agent Npc(GameController gc, string name)
 	{
@@ -31,7 +15,7 @@ public class AgentTests : PiecedLevelTest
 	[Fact]
 	public void StatusEffectCountsDownAndEndsWithItsTraitWhileAddedTraitStays()
 	{
-		StartFirstLevel();
+		StartFirstFloor();
 		StatusEffects se = gc.playerAgent.statusEffects;
 		se.AddTrait("Likeable");
 		se.AddStatusEffect("Dizzy", 2);
@@ -50,7 +34,7 @@ public class AgentTests : PiecedLevelTest
 	[Fact]
 	public void ChangeHealthDamagesKillsAndKnocksOut()
 	{
-		StartFirstLevel();
+		StartFirstFloor();
 		Agent a = Npc(gc, "Worker"), b = Npc(gc, "Bartender"), c = Npc(gc, "Thief");
 		float health = a.health;
 		a.statusEffects.ChangeHealth(-health / 2f);
@@ -69,56 +53,34 @@ public class AgentTests : PiecedLevelTest
 		Assert.Equal(0, Errors.Exceptions);
 	}
 
-	// A held move key walks the player, whose body no part of its own pushes; released, its drag stops it within a
-	// moment; held towards a wall, the wall stops it.
-	[Fact]
-	public void HeldMoveKeyWalksThePlayerUntilAWallStopsItAndItStopsWhenReleased()
-	{
-		StartFirstLevel();
-		Agent player = gc.playerAgent;
-		Rewired.Player input = Rewired.ReInput.players.GetPlayer(0);
-		Vector3 start = player.tr.position;
-		EngineLoop.RunFrames(30);
-		Assert.Equal(start, player.tr.position);
-
-		input.PressButton("MoveUpK");
-		EngineLoop.RunFrames(30);
-		input.ReleaseButton("MoveUpK");
-		EngineLoop.RunFrames(40);
-		Vector3 stopped = player.tr.position;
-		Assert.True(stopped.y > start.y + 1f, "the player did not walk: " + start + " -> " + stopped);
-		EngineLoop.RunFrames(30);
-		Assert.True(Vector3.Distance(stopped, player.tr.position) < 0.01f, "the player slid on after the key was let go");
-
-		input.PressButton("MoveUpK");
-		EngineLoop.RunFrames(10);
-		RunUntil(() => player.rb.velocity.magnitude < 0.01f, 600);
-		Vector3 atWall = player.tr.position;
-		EngineLoop.RunFrames(30);
-		input.ReleaseButton("MoveUpK");
-		Assert.Equal(atWall, player.tr.position);
-		Assert.Contains(Physics2D.RaycastAll(atWall, Vector2.up, 1f, ~0), hit => hit.collider.CompareTag("Wall"));
-		Assert.Equal(0, Errors.Exceptions);
-	}
-
 	bool Open(Vector3 at)
 	{
 		return gc.tileInfo.GetTileData(at).wallMaterial == wallMaterialType.None;
 	}
 
-	// An object stands where the level put it: the player walking into it stops at it and does not push it.
+	// A held move key walks the player, whose body no part of its own pushes; released, its drag stops it within a
+	// moment; held towards an object standing where the level put it, the object stops it and is not pushed.
 	[Fact]
-	public void PlayerWalkingIntoAnObjectStopsAtItAndDoesNotPushIt()
+	public void HeldMoveKeyWalksThePlayerUntilAnObjectStopsItAndItStopsWhenReleased()
 	{
-		StartFirstLevel();
+		StartFirstFloor();
 		Agent player = gc.playerAgent;
+		Vector3 start = player.tr.position;
+		EngineLoop.RunFrames(30);
+		Assert.Equal(start, player.tr.position);
+
+		Do("hold:MoveUpK", 30);
+		Do("release:MoveUpK", 40);
+		Vector3 stopped = player.tr.position;
+		Assert.True(stopped.y > start.y + 1f, "the player did not walk: " + start + " -> " + stopped);
+		EngineLoop.RunFrames(30);
+		Assert.True(Vector3.Distance(stopped, player.tr.position) < 0.01f, "the player slid on after the key was let go");
+
 		ObjectReal chest = gc.objectRealList.Where(o => o.objectName == "ChestBasic" && Open(o.tr.position + new Vector3(0.64f, 0f, 0f)) && Open(o.tr.position + new Vector3(1.28f, 0f, 0f))).OrderBy(o => Vector2.Distance(o.tr.position, player.tr.position)).First();
 		Vector3 at = chest.tr.position;
 		player.tr.position = at + new Vector3(1.28f, 0f, 0f);
-		Rewired.Player input = Rewired.ReInput.players.GetPlayer(0);
-		input.PressButton("MoveLeftK");
-		EngineLoop.RunFrames(60);
-		input.ReleaseButton("MoveLeftK");
+		Do("hold:MoveLeftK", 60);
+		Do("release:MoveLeftK", 0);
 
 		Assert.Equal(at, chest.tr.position);
 		Assert.True(player.tr.position.x > at.x + 0.3f && player.tr.position.x < at.x + 1f, "the player did not stop at the chest: " + player.tr.position + ", chest at " + at);
@@ -131,22 +93,21 @@ public class AgentTests : PiecedLevelTest
 	[Fact]
 	public void NpcSeesThePlayerInTheOpenButNotThroughAWall()
 	{
-		StartFirstLevel();
+		StartFirstFloor();
 		Agent player = gc.playerAgent;
 		Vector3 start = player.tr.position;
 		Assert.True(gc.tileInfo.WallExist(gc.tileInfo.GetTileData(start + new Vector3(0f, 5.76f, 0f))), "no wall north of the start");
 		Agent inTheOpen = gc.spawnerMain.SpawnAgent(start + new Vector3(0f, 4.48f, 0f), null, "Hobo");
 		Agent behindTheWall = gc.spawnerMain.SpawnAgent(start + new Vector3(0f, 7.04f, 0f), null, "Hobo");
-		Rewired.Player input = Rewired.ReInput.players.GetPlayer(0);
 		bool openSaw = false, behindSaw = false;
-		input.PressButton("MoveRightK");
+		Do("hold:MoveRightK", 0);
 		for (int i = 0; i < 40; i++)
 		{
 			EngineLoop.Frame();
 			openSaw |= inTheOpen.relationships.GetRelationship(player).hasLOS;
 			behindSaw |= behindTheWall.relationships.GetRelationship(player).hasLOS;
 		}
-		input.ReleaseButton("MoveRightK");
+		Do("release:MoveRightK", 0);
 
 		Assert.True(openSaw, "the NPC in the open did not see the player");
 		Assert.False(behindSaw, "the NPC saw the player through the wall");

@@ -3,7 +3,7 @@ using Xunit;
 
 // NPC thinking (issue 10): agents made by the game's spawner in a started level think through BrainUpdate, take goals,
 // and their goals move them along paths the Seeker finds over the level's grid.
-public class AiTests : StartedRunTest
+public class AiTests : GameTest
 {
 	// An NPC made as a level's spawners make them.
 	Agent SpawnNpc(Vector3 at)
@@ -19,8 +19,7 @@ public class AiTests : StartedRunTest
 	[Fact]
 	public void NpcFleesFromAHostileItSeesAndEndsFartherAway()
 	{
-		StartLevel();
-		NextLevel();
+		StartFirstFloor("tests");
 		// Agents near the player think once its nearby checks have run.
 		for (int i = 0; i < 120 && gc.playerAgent.nearbyChunks.Count == 0; i++)
 			EngineLoop.Frame();
@@ -82,8 +81,7 @@ public class AiTests : StartedRunTest
 	[Fact]
 	public void PatrollingNpcReachesItsPatrolPointAndTakesTheNext()
 	{
-		StartLevel();
-		NextLevel();
+		StartFirstFloor();
 		Agent npc = SpawnNpc(gc.playerAgent.tr.position + new Vector3(0f, 1f, 0f));
 		PatrolPoint first = MakePatrolPoint(OpenSpotFrom(npc.tr.position, 3f), 1);
 		MakePatrolPoint(npc.tr.position, 2);

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -20,16 +21,16 @@ public class BootTests : GameTest
 		Assert.Equal(0, Errors.Exceptions);
 	}
 
-	// Back to the main menu from a game: MainGame is built again; the session data kept across loads stays one.
+	// Back to the main menu from a game (the menu's Quit To Main Menu): MainGame is built again; the session data kept
+	// across loads stays one.
 	[Fact]
 	public void QuitToMainMenuBuildsMainGameAgainKeepingItsSessionData()
 	{
-		Boot();
+		StartFirstFloor();
 		GameController first = gc;
 		SessionDataBig kept = gc.sessionDataBig;
 
-		gc.loadLevel.QuitToMainMenu("");
-		EngineLoop.RunFrames(60);
+		QuitToMainMenu();
 
 		Assert.True(first == null && gc != null);
 		Assert.Same(kept, gc.sessionDataBig);
@@ -38,26 +39,18 @@ public class BootTests : GameTest
 		Assert.Equal(0, Errors.Exceptions);
 	}
 
-	ConsoleFunctions consoleFunctionsPrefab;
-
-	protected override void SceneBuilt(string name)
-	{
-		if (name == "StartScreen" && consoleFunctionsPrefab != null)
-		{
-			StartScreen start = Object.FindObjectOfType<StartScreen>();
-			start.consoleVersion = true;
-			start.consoleFunctionsPrefab = consoleFunctionsPrefab;
-		}
-	}
-
+	// A console version's boot scene (consoleVersion set, as its scene holds it) makes ConsoleFunctions from the prefab
+	// the scene names, waits for it to start and loads the main game.
 	[Fact]
 	public void ConsoleStartMakesConsoleFunctionsAndLoadsMainGame()
 	{
-		consoleFunctionsPrefab = EngineLoop.CreatePrefab("ConsoleFunctions").AddComponent<ConsoleFunctions>();
-		Boot();
+		SceneManager.LoadScene("StartScreen");
+		StartScreen start = Object.FindObjectOfType<StartScreen>();
+		start.consoleVersion = true;
+		EngineLoop.RunFrames(60);
 
 		ConsoleFunctions made = GameObject.Find("ConsoleFunctions").GetComponent<ConsoleFunctions>();
-		Assert.NotSame(consoleFunctionsPrefab, made);
+		Assert.NotSame(start.consoleFunctionsPrefab, made);
 		Assert.True(made.consoleInitialized);
 		Assert.True(gc != null);
 		Assert.Equal(0, Errors.Exceptions);

@@ -3,7 +3,7 @@ using Xunit;
 
 // Local co-op (issue 25): two players on one machine, each on its own input, pick their characters at the home base and
 // both play the first level; the second player's panels, cursor and camera are its own.
-public class CoopTests : LevelTest
+public class CoopTests : GameTest
 {
 	[Fact]
 	public void TwoLocalPlayersPickTheirCharactersAndBothPlayTheLevel()
@@ -15,9 +15,8 @@ public class CoopTests : LevelTest
 		Click("MainGUI/MainMenu/CharacterSelect/StartButton2");
 		Assert.True(gc.coopMode && gc.loadComplete && gc.playerAgent2 != null, "the two players' home base did not start");
 
-		Rewired.ReInput.players.GetPlayer(0).TapButton("UISubmit");
-		EngineLoop.RunFrames(30);
-		Rewired.ReInput.players.GetPlayer(1).TapButton("UISubmit");
+		Do("action:UISubmit");
+		Do("action:2:UISubmit", 0);
 		RunUntil(() => gc != null && gc.loadComplete && gc.levelType == "Normal" && gc.playerAgent2 != null, 600);
 		Assert.True(gc.loadComplete && gc.levelType == "Normal", "the first level did not start");
 		Assert.Equal("Soldier", gc.sessionDataBig.newCharacter2);
@@ -29,9 +28,8 @@ public class CoopTests : LevelTest
 		EngineLoop.RunFrames(30);
 		Vector3 first = gc.playerAgent.tr.position;
 		Vector3 second = gc.playerAgent2.tr.position;
-		Rewired.ReInput.players.GetPlayer(1).PressButton("MoveXJ");
-		EngineLoop.RunFrames(30);
-		Rewired.ReInput.players.GetPlayer(1).ReleaseButton("MoveXJ");
+		Do("hold:2:MoveXJ", 30);
+		Do("release:2:MoveXJ", 0);
 		Assert.True(gc.playerAgent2.tr.position.x > second.x + 1f, "the second player did not move: " + second + " -> " + gc.playerAgent2.tr.position);
 		Assert.True(Vector3.Distance(first, gc.playerAgent.tr.position) < 0.5f, "the first player moved with the second's input");
 		Assert.Equal(0, Errors.Exceptions);

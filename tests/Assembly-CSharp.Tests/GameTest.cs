@@ -1,8 +1,10 @@
 // Boots the game as the Player does: scenes built from Player/scenes by Player's own code, frames run by the engine
-// stand-in, exceptions the engine logs counted. The engine's state is static, so tests run one at a time, each on a
-// reset engine and its own data folder.
+// stand-in, exceptions the engine logs counted, the game driven by the Player's own commands. The engine's state is
+// static, so tests run one at a time, each on a reset engine and its own data folder.
 using System;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -28,18 +30,7 @@ public abstract class GameTest : IDisposable
 		stderr = Console.Error;
 		Errors = new Program.ErrorCounter(stderr);
 		Console.SetError(Errors);
-		EngineLoop.SceneLoadRequested += BuildScene;
-	}
-
-	void BuildScene(string name)
-	{
-		Program.BuildScene(name);
-		SceneBuilt(name);
-	}
-
-	// Runs once a scene is built, before its objects wake (as the engine sets a scene's fields before Awake).
-	protected virtual void SceneBuilt(string name)
-	{
+		EngineLoop.SceneLoadRequested += Program.BuildScene;
 	}
 
 	protected GameController gc
@@ -54,9 +45,97 @@ public abstract class GameTest : IDisposable
 		EngineLoop.RunFrames(60);
 	}
 
+	// A command as the Player carries it out (Player/Program.cs), then the frames the game takes to answer it.
+	protected static void Do(string command, int frames = 30)
+	{
+		Program.Do(command);
+		EngineLoop.RunFrames(frames);
+	}
+
+	// A click on a button or input field by its path.
+	protected static void Click(string path)
+	{
+		Do("click:" + path);
+	}
+
+	// The pointer over a spot of the playfield, again as the camera, which leans towards the pointer, moves.
+	protected void PointAt(Vector3 at)
+	{
+		Camera cam = gc.playerAgent.agentCamera.actualCamera.ScreenCamera;
+		for (int i = 0; i < 4; i++)
+		{
+			Vector3 s = cam.WorldToScreenPoint(at);
+			Do(string.Format(CultureInfo.InvariantCulture, "mouse:{0},{1}", s.x, s.y), 10);
+		}
+	}
+
+	// Frames until the condition holds (at most max).
+	protected static void RunUntil(Func<bool> done, int max)
+	{
+		for (int i = 0; i < max && !done(); i++)
+			EngineLoop.Frame();
+	}
+
+	// Frames until a level of a GameController other than before is set up.
+	protected void WaitForLevel(GameController before)
+	{
+		RunUntil(() => gc != null && gc != before && gc.loadCompleteReally, 900);
+		Assert.True(gc != null && gc != before && gc.loadCompleteReally, "the level was not set up");
+	}
+
+	// Boots to the menu and starts a run from it; the run's seed is fixed, so its levels and quests are the same each run.
+	protected void StartHomeBase(string seed = "f")
+	{
+		Boot();
+		gc.sessionDataBig.userSetSeed = seed;
+		StartRun();
+	}
+
+	// New Game, Quick Start, 1 Player, as the menu starts a run: the home base, where the character is chosen.
+	protected void StartRun()
+	{
+		Click("MainGUI/MainMenu/StartNewGame");
+		Click("MainGUI/MainMenu/GameStartMenu/ScrollView/Content/QuickStartButton");
+		Click("MainGUI/MainMenu/CharacterSelect/StartButton");
+		RunUntil(() => gc != null && gc.loadCompleteReally && gc.levelType == "HomeBase", 900);
+		Assert.True(gc != null && gc.loadCompleteReally && gc.levelType == "HomeBase", "the home base was not set up");
+	}
+
+	// To the run's first floor from the menu.
+	protected void StartFirstFloor(string seed = "f")
+	{
+		StartHomeBase(seed);
+		AcceptCharacter();
+	}
+
+	// The home base's character select accepted: the run's first floor.
+	protected void AcceptCharacter()
+	{
+		GameController homeBase = gc;
+		Click("CharacterSelectMenu/Player1/AcceptButton");
+		WaitForLevel(homeBase);
+		Assert.Equal("Normal", gc.levelType);
+	}
+
+	// In a game, the menu's Quit To Main Menu, confirmed: the title screen of a new MainGame.
+	protected void QuitToMainMenu()
+	{
+		GameController game = gc;
+		Do("button:Menu");
+		Click("MainGUI/MainMenu/SettingsButton");
+		Click("MainGUI/MainMenu/YesNoScreen/YesButton");
+		RunUntil(() => gc != null && gc != game && gc.menuGUI.titleScreen, 300);
+	}
+
+	// The level's chunks and where they stand.
+	protected static string Layout(GameController gc)
+	{
+		return string.Join(";", gc.loadLevel.levelChunks.Select(c => c.description + "@" + c.transform.position));
+	}
+
 	public void Dispose()
 	{
-		EngineLoop.SceneLoadRequested -= BuildScene;
+		EngineLoop.SceneLoadRequested -= Program.BuildScene;
 		EngineLoop.Reset();
 		Console.SetError(stderr);
 		Directory.Delete(DataDir, true);

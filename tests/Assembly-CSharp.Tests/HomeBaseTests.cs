@@ -1,10 +1,12 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 // The home base (issue 29): its people, each with the menu the code gives them there, and its elevator, which leads
 // through the character select to floor 1.
-public class HomeBaseTests : LevelTest
+public class HomeBaseTests : GameTest
 {
 	void OpenHomeBase()
 	{
@@ -31,7 +33,13 @@ public class HomeBaseTests : LevelTest
 		Click("WorldSpaceGUI/Scaler/ObjectButtons/Buttons/ObjectButton1");
 	}
 
-	// The person offers its one button and Done, and clicking it opens the unlock menu.
+	string Name(Unlock unlock)
+	{
+		return gc.nameDB.GetName(unlock.unlockName, unlock.unlockNameType);
+	}
+
+	// The person offers its one button and Done, and clicking it opens the unlock menu, which lists its unlocks, each
+	// group (unlocked, now available, the rest) in the order of the names shown.
 	void OpensMenu(string name, string button, string menu)
 	{
 		Agent person = TalkTo(name);
@@ -39,6 +47,20 @@ public class HomeBaseTests : LevelTest
 		ClickFirstButton();
 		Assert.True(gc.mainGUI.openedScrollingMenu, name + "'s " + button + " opened no menu");
 		Assert.Equal(menu, gc.mainGUI.scrollingMenuScript.menuType);
+		List<ButtonHelper> buttons = gc.mainGUI.scrollingMenuScript.buttons.Where(b => b.scrollingButtonUnlock != null).ToList();
+		Assert.NotEmpty(buttons);
+		Unlock previous = null;
+		foreach (ButtonHelper b in buttons)
+		{
+			Unlock unlock = b.scrollingButtonUnlock;
+			Assert.False(string.IsNullOrEmpty(b.myText.text));
+			// A hidden unlock shows no name.
+			if (!b.myText.text.Contains(Name(unlock)))
+				continue;
+			if (previous != null && previous.unlocked == unlock.unlocked && previous.nowAvailable == unlock.nowAvailable)
+				Assert.True(string.Compare(Name(previous), Name(unlock), StringComparison.CurrentCulture) <= 0, menu + ": " + Name(previous) + " before " + Name(unlock));
+			previous = unlock;
+		}
 		gc.mainGUI.HideScrollingMenu();
 		EngineLoop.RunFrames(5);
 	}
@@ -59,11 +81,8 @@ public class HomeBaseTests : LevelTest
 		gc.objectRealList.First(o => o.objectName == "Elevator").Interact(gc.playerAgent);
 		EngineLoop.RunFrames(10);
 		Assert.True(gc.mainGUI.openedCharacterSelect, "the elevator did not open the character select");
-		GameController homeBase = gc;
-		Click("CharacterSelectMenu/Player1/AcceptButton");
-		RunUntil(() => gc != homeBase && gc.loadCompleteReally, 900);
+		AcceptCharacter();
 
-		Assert.Equal("Normal", gc.levelType);
 		Assert.Equal(1, gc.sessionDataBig.curLevel);
 		Assert.Equal(0, Errors.Exceptions);
 	}

@@ -1,14 +1,12 @@
-using Rewired;
 using UnityEngine;
 using Xunit;
 
 // The HUD's pieces (issue 12): the dialogue box, an inventory slot, a cinematic.
-public class HudTests : LevelTest
+public class HudTests : GameTest
 {
 	static void PressContinue()
 	{
-		ReInput.players.GetPlayer(0).TapButton("UISubmit");
-		EngineLoop.Frame();
+		Do("action:UISubmit", 0);
 	}
 
 	// A line is written out letter by letter; a continue press shows the rest at once, the next one finishes it.
@@ -44,7 +42,7 @@ public class HudTests : LevelTest
 	[Fact]
 	public void InventorySlotShowsItsItemAndAClickOnItReachesTheInventoryInterface()
 	{
-		StartLevel();
+		StartFirstFloor();
 		InvInterface invInterface = gc.mainGUI.invInterface;
 		InvItem item = gc.playerAgent.inventory.AddItem("Banana", 3);
 		int index = gc.playerAgent.inventory.InvItemList.IndexOf(item);
@@ -79,7 +77,7 @@ public class HudTests : LevelTest
 	[Fact]
 	public void CinematicStartsHidesTheInterfaceAndEnds()
 	{
-		StartLevel();
+		StartFirstFloor();
 		Agent doctor = gc.agentList.Find(a => a.isPlayer == 0 && !a.dead);
 		gc.cinematics.DoctorAfterTutorial(doctor);
 

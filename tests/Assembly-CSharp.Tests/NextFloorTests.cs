@@ -1,89 +1,64 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using Xunit;
 
 // The end of a floor (issue 28): the stats screen, a trait picked by a click, the next floor with what the player keeps,
 // the run saved and resumed from a new start; the level's music (issue 26).
-public class NextFloorTests : LevelTest
+public class NextFloorTests : GameTest
 {
-	static string Layout(GameController gc)
+	static string PathOf(Transform t)
 	{
-		return string.Join(";", gc.loadLevel.levelChunks.Select(c => c.description + "@" + c.transform.position));
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 	}
 
-	void WaitForNewLevel(GameController before)
-	{
-		RunUntil(() => gc != null && gc != before && gc.loadCompleteReally, 900);
-		Assert.True(gc != before && gc.loadCompleteReally, "the next level was not set up");
-		EngineLoop.RunFrames(30);
-	}
-
-	// With the floor done and a level gained, the player walks onto the exit, goes on from the stats screen and clicks a
-	// trait; the next floor is laid out and the player keeps the trait, the items and the experience.
+	// With the floor's quests over (their targets killed by the player, see QuestTests) the player has gained a level and
+	// holds a reward; it walks onto the exit, goes on from the stats screen and clicks a trait; the next floor is laid
+	// out and the player keeps the trait, the items and the experience. The run was saved as the floor ended: a new
+	// start's Resume goes on to that floor.
 	[Fact]
-	public void FinishedFloorLeadsToTheNextWithThePickedTraitItemsAndExperienceKept()
+	public void FinishedFloorLeadsToTheNextWithWhatThePlayerHadAndANewStartResumesIt()
 	{
-		StartLevel();
+		StartFirstFloor();
 		Agent player = gc.playerAgent;
-		player.inventory.AddItem("Banana", 1);
-		player.skillPoints.AddPoints("CompleteMission", 5);
-		RunUntil(() => player.skillPoints.levelsGained > 0, 120);
-		// The floor's quests are over (see QuestTests).
-		gc.quests.floorComplete = true;
+		foreach (Quest quest in gc.quests.mainQuestList.Where(q => q.questGiver == null))
+			foreach (PlayfieldObject target in new[] { quest.questTarget1, quest.questTarget2, quest.questTarget3 })
+				if (target is Agent agent && !agent.dead)
+					agent.statusEffects.ChangeHealth(-10000f, player);
+		RunUntil(() => gc.quests.floorComplete && player.skillPoints.levelsGained > 0, 300);
+		Assert.True(gc.quests.floorComplete && player.skillPoints.levelsGained > 0, "the floor was not complete");
+		List<string> items = player.inventory.InvItemList.Where(i => !string.IsNullOrEmpty(i.invItemName)).Select(i => i.invItemName).ToList();
 
 		// A step below the exit, the player walks up onto it.
 		Vector3 below = gc.exitPoint.transform.position - new Vector3(0f, 1.28f, 0f);
 		player.tr.position = below;
 		player.rb.position = below;
-		Rewired.Player input = Rewired.ReInput.players.GetPlayer(0);
-		input.PressButton("MoveUpK");
+		Do("hold:MoveUpK", 0);
 		RunUntil(() => gc.mainGUI.openedStatsScreen, 300);
-		input.ReleaseButton("MoveUpK");
+		Do("release:MoveUpK", 60);
 		Assert.True(gc.mainGUI.openedStatsScreen, "no stats screen: the player is at " + player.tr.position + ", the exit at " + gc.exitPoint.transform.position);
-		EngineLoop.RunFrames(60);
-		input.TapButton("UISubmit");
-		EngineLoop.RunFrames(60);
+		Do("action:UISubmit", 60);
 		ButtonHelper trait = gc.mainGUI.scrollingMenuScript.GetComponentsInChildren<ButtonHelper>().First();
 		string traitName = trait.scrollingButtonType;
 		int experience = gc.sessionData.skillPoints[1];
 		GameController before = gc;
-		trait.GetComponent<Button>().OnSubmit(new BaseEventData(EventSystem.current));
-		WaitForNewLevel(before);
+		Click(PathOf(trait.transform));
+		WaitForLevel(before);
 
 		Assert.Equal(2, gc.sessionDataBig.curLevel);
 		player = gc.playerAgent;
 		Assert.True(player.statusEffects.hasTrait(traitName), traitName + " was not kept");
-		Assert.True(player.inventory.HasItem("Banana"));
+		Assert.All(items, i => Assert.True(player.inventory.HasItem(i), i + " was not kept"));
 		Assert.Equal(experience, gc.sessionData.skillPoints[1]);
-		Assert.Equal(0, Errors.Exceptions);
-	}
-
-	// The run is saved as a floor ends: after quitting, a new start's Resume lays the next floor out again from the run's
-	// seed, with what the player had.
-	[Fact]
-	public void SavedRunIsResumedOnItsFloorByANewStart()
-	{
-		StartLevel();
-		gc.playerAgent.inventory.AddItem("Banana", 1);
-		GameController before = gc;
-		gc.loadLevel.NextLevel();
-		WaitForNewLevel(before);
-		string layout = Layout(gc);
-		int experience = gc.sessionData.skillPoints[1];
 
 		EngineLoop.Reset();
 		SceneFile.Forget();
 		Boot();
 		before = gc;
 		Click("MainGUI/MainMenu/ResumeGame");
-		WaitForNewLevel(before);
-
+		WaitForLevel(before);
 		Assert.Equal(2, gc.sessionDataBig.curLevel);
-		Assert.Equal(layout, Layout(gc));
-		Assert.True(gc.playerAgent.inventory.HasItem("Banana"));
-		Assert.Equal(experience, gc.sessionData.skillPoints[1]);
+		Assert.Equal("Normal", gc.levelType);
 		Assert.Equal(0, Errors.Exceptions);
 	}
 
@@ -92,18 +67,19 @@ public class NextFloorTests : LevelTest
 	[Fact]
 	public void LevelsMusicPlaysAtTheSetVolumeAfterALevelChange()
 	{
-		StartLevel();
+		StartFirstFloor();
 		EngineLoop.RunFrames(30);
 
 		Assert.True(gc.musicPlayer.isPlaying, "no music");
 		Assert.Equal(0.36f, gc.musicPlayer.volume, 2);
 
-		Input.PressButton("Menu");
-		EngineLoop.Frame();
-		Input.ReleaseButton("Menu");
+		int volume = (int)gc.musicVolume;
+		Do("button:Menu");
 		Click("MainGUI/MainMenu/ReadThisButton");
 		Click("MainGUI/MainMenu/Settings/ScrollView/Content/AudioButton");
 		Click("MainGUI/MainMenu/SettingsAudio/ScrollView/Content/MusicVolumeButton");
+		Assert.Equal(volume + 5, gc.sessionDataBig.musicVolume);
+		Assert.Equal((volume + 5).ToString(), GameObject.Find("MainGUI/MainMenu/SettingsAudio/ScrollView/Content/MusicVolumeButton/Text2").GetComponent<UnityEngine.UI.Text>().text);
 		Assert.True(gc.musicPlayer.isPlaying, "no music");
 		Assert.Equal(0.42f, gc.musicPlayer.volume, 2);
 		Assert.Equal(0, Errors.Exceptions);

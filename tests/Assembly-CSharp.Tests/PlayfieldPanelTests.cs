@@ -1,40 +1,33 @@
-using Rewired;
+using System.Globalization;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
 // The playfield's panels (issue 23): talk text, the object buttons of an NPC, the item buttons of the inventory and
 // the buff row's armour box.
-public class PlayfieldPanelTests : LevelTest
+public class PlayfieldPanelTests : GameTest
 {
-	static void Submit(string path)
-	{
-		GameObject.Find(path).GetComponent<Button>().OnSubmit(new BaseEventData(EventSystem.current));
-		EngineLoop.RunFrames(20);
-	}
-
-	// T on a fresh level has nowhere to go: the player says so once a press, the second time after the first line has
-	// faded away and gone back to its pool.
+	// T on a fresh level has nowhere to go: the player says so, and the line fades away and goes back to its pool.
+	// Meanwhile a quest's target near the start has come into view and made the quest known: T now takes the player to
+	// the chunk of a known quest.
 	[Fact]
-	public void TeleportToObjectiveSaysItsLineEachPress()
+	public void TeleportToObjectiveSaysThereIsNowhereToGoUntilAQuestIsKnown()
 	{
-		StartLevel();
+		StartFirstFloor();
 		Agent player = gc.playerAgent;
-		ReInput.players.GetPlayer(0).TapButton("TeleportToObjective");
-		EngineLoop.RunFrames(30);
+		Do("action:TeleportToObjective");
 		TalkText talk = player.talkText;
 		Assert.True(talk != null && talk.isActive, "no talk text");
 		Assert.Equal("E_CantTeleportNoDiscoveries", talk.myText.text);
 		Assert.Same(gc.worldSpaceGUI.talkTextNest.transform, talk.tr.parent);
-
 		RunUntil(() => player.talkText == null, 600);
 		Assert.Null(player.talkText);
-		// Meanwhile a quest's marker may have come into view and made it known; the line is the same with none known.
-		gc.quests.mainQuestList.ForEach(q => q.discovered = false);
-		ReInput.players.GetPlayer(0).TapButton("TeleportToObjective");
-		EngineLoop.RunFrames(30);
-		Assert.True(player.talkText != null && player.talkText.isActive && player.talkText.canvasGroup.alpha > 0f);
+
+		RunUntil(() => gc.quests.mainQuestList.Exists(q => q.discovered), 300);
+		Vector3 before = player.tr.position;
+		Do("action:TeleportToObjective", 120);
+		Assert.True(Vector2.Distance(before, player.tr.position) > 2f, "the player stayed at " + before);
+		Assert.Contains(gc.quests.mainQuestList, q => q.discovered && Vector2.Distance(q.chosenChunk.transform.position, player.tr.position) < 7f);
 		Assert.Equal(0, Errors.Exceptions);
 	}
 
@@ -42,17 +35,16 @@ public class PlayfieldPanelTests : LevelTest
 	[Fact]
 	public void ObjectButtonClickReachesTheNpcWhichAnswers()
 	{
-		StartLevel();
+		StartFirstFloor();
 		Agent player = gc.playerAgent;
 		player.inventory.AddItem("Money", 100);
 		Agent npc = gc.agentList.Find(a => a.agentName == "GangbangerB");
 		// The player walks up to the NPC from a tile away and presses Interact: the interaction helper's box reaches it.
 		player.tr.position = npc.tr.position + new Vector3(0.96f, 0f, 0f);
-		ReInput.players.GetPlayer(0).PressButton("MoveLeftK");
+		Do("hold:MoveLeftK", 0);
 		RunUntil(() => player.interactionHelper.closestObject == npc.agentHitboxScript.gameObject, 30);
-		ReInput.players.GetPlayer(0).ReleaseButton("MoveLeftK");
-		ReInput.players.GetPlayer(0).TapButton("InteractK");
-		EngineLoop.RunFrames(20);
+		Do("release:MoveLeftK", 0);
+		Do("action:InteractK", 20);
 		Assert.Same(player, npc.interactingAgent);
 
 		Assert.True(player.worldSpaceGUI.openedObjectButtons);
@@ -60,7 +52,7 @@ public class PlayfieldPanelTests : LevelTest
 		Assert.Equal("E_HireAsProtection - $40", buttons.GetChild(0).Find("Text").GetComponent<Text>().text);
 		Assert.Equal("E_Done", buttons.GetChild(1).Find("Text").GetComponent<Text>().text);
 
-		Submit("WorldSpaceGUI/Scaler/ObjectButtons/Buttons/ObjectButton1");
+		Click("WorldSpaceGUI/Scaler/ObjectButtons/Buttons/ObjectButton1");
 		Assert.Same(player, npc.following);
 		Assert.Equal("E_Joined", npc.talkText.myText.text);
 		Assert.Equal(60, player.inventory.money.invItemCount);
@@ -73,13 +65,12 @@ public class PlayfieldPanelTests : LevelTest
 	[Fact]
 	public void EquippedWeaponIsUnequippedThroughItsItemButton()
 	{
-		StartLevel();
+		StartFirstFloor();
 		Agent player = gc.playerAgent;
 		InvInterface invInterface = gc.mainGUI.invInterface;
 		InvItem pistol = player.inventory.AddItem("Pistol", 1);
 		player.inventory.EquipWeapon(pistol);
-		gc.mainGUI.ShowInventory();
-		EngineLoop.RunFrames(20);
+		Do("action:InventoryK", 20);
 		InvSlot slot = invInterface.Slots.Find(s => s.slotType == "Player" && s.item == pistol);
 		Transform button1 = invInterface.itemButtons.transform.Find("ItemButton1");
 		RightClick(slot);
@@ -87,7 +78,7 @@ public class PlayfieldPanelTests : LevelTest
 		Assert.True(gc.mainGUI.openedItemButtons);
 		Assert.Equal(1f, invInterface.itemButtons.GetComponent<CanvasGroup>().alpha);
 		Assert.Equal("E_Unequip", button1.Find("Text").GetComponent<Text>().text);
-		Submit("MainGUI/ItemButtons/ItemButton1");
+		Click("MainGUI/ItemButtons/ItemButton1");
 		Assert.False(pistol.equipped);
 		Assert.Equal("Fist", player.inventory.equippedWeapon.invItemName);
 		Assert.False(invInterface.itemButtons.activeSelf);
@@ -101,19 +92,14 @@ public class PlayfieldPanelTests : LevelTest
 
 	static void RightClick(InvSlot slot)
 	{
-		Input.mousePosition = slot.tr.position;
-		EngineLoop.Frame();
-		Input.PressMouseButton(1);
-		EngineLoop.Frame();
-		Input.ReleaseMouseButton(1);
-		EngineLoop.RunFrames(20);
+		Do(string.Format(CultureInfo.InvariantCulture, "mouse:{0},{1}:1", slot.tr.position.x, slot.tr.position.y), 20);
 	}
 
 	// Worn armour gets its own box in the buff row, showing the armour.
 	[Fact]
 	public void WornArmourGetsItsBoxInTheBuffRow()
 	{
-		StartLevel();
+		StartFirstFloor();
 		Agent player = gc.playerAgent;
 		InvItem vest = player.inventory.AddItem("BulletproofVest", 1);
 		player.inventory.EquipArmor(vest);

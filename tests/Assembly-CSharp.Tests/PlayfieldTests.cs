@@ -3,13 +3,13 @@ using UnityEngine;
 using Xunit;
 
 // Sprite pieces, item hitboxes and particle effects (issue 13), on the objects of a started level.
-public class PlayfieldTests : PiecedLevelTest
+public class PlayfieldTests : GameTest
 {
 	// The player steps onto an item on the floor: the engine's trigger callbacks put it in the item's hitbox list.
 	[Fact]
 	public void ItemOnTheFloorIsTouchedByAnAgentThroughItsHitbox()
 	{
-		StartFirstLevel();
+		StartFirstFloor();
 		Agent agent = gc.playerAgent;
 		Item item = gc.spawnerMain.SpawnItem(agent.tr.position + new Vector3(2f, 0f, 0f), "Banana");
 		EngineLoop.RunFrames(30);
@@ -25,7 +25,7 @@ public class PlayfieldTests : PiecedLevelTest
 	[Fact]
 	public void DamagedObjectFlashesItsSprite()
 	{
-		StartFirstLevel();
+		StartFirstFloor();
 		ObjectReal table = gc.objectRealList.First(o => o.objectName == "Table");
 		table.Damage(gc.playerAgent);
 		Assert.True(table.objectSprite.flashTime > 0f);
@@ -40,7 +40,7 @@ public class PlayfieldTests : PiecedLevelTest
 	[Fact]
 	public void ParticleEffectSpawnsAndGoes()
 	{
-		StartFirstLevel();
+		StartFirstFloor();
 		GameObject go = gc.spawnerMain.SpawnParticleEffect("BulletHit", gc.playerAgent.tr.position);
 		ParticleEffect effect = go.GetComponent<ParticleEffect>();
 		Assert.True(go.activeSelf && effect.ps.isPlaying);

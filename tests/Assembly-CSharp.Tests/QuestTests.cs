@@ -1,55 +1,15 @@
+using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using Xunit;
-
-// A game started from the menu as the Player does: Quick Start, one player, the home base's character select, then the
-// first level (its seed fixed, so the level and its quests are the same each run).
-public abstract class LevelTest : GameTest
-{
-	protected static void Click(string path)
-	{
-		GameObject.Find(path).GetComponent<Button>().OnSubmit(new BaseEventData(EventSystem.current));
-		EngineLoop.RunFrames(30);
-	}
-
-	// To the home base, where the player's character is chosen.
-	protected void StartHomeBase()
-	{
-		Boot();
-		gc.sessionDataBig.userSetSeed = "f";
-		Click("MainGUI/MainMenu/StartNewGame");
-		Click("MainGUI/MainMenu/GameStartMenu/ScrollView/Content/QuickStartButton");
-		Click("MainGUI/MainMenu/CharacterSelect/StartButton");
-		Assert.True(gc.loadComplete && gc.levelType == "HomeBase" && gc.playerAgent != null, "the home base did not start");
-	}
-
-	protected void StartLevel()
-	{
-		StartHomeBase();
-		GameController homeBase = gc;
-		Click("CharacterSelectMenu/Player1/AcceptButton");
-		RunUntil(() => gc != null && gc != homeBase && gc.loadComplete && gc.levelType == "Normal" && gc.agentList.Count > 1, 600);
-		Assert.True(gc.loadComplete && gc.levelType == "Normal" && gc.agentList.Count > 1, "the first level did not start");
-		EngineLoop.RunFrames(2);
-	}
-
-	// Frames until the condition holds (at most max).
-	protected static void RunUntil(System.Func<bool> done, int max)
-	{
-		for (int i = 0; i < max && !done(); i++)
-			EngineLoop.Frame();
-	}
-}
 
 // The level's quests (issue 11): made when the level is set up, on the quest sheet, moved on by what happens to their
 // targets, paying their reward.
-public class QuestTests : LevelTest
+public class QuestTests : GameTest
 {
 	[Fact]
 	public void KillQuestOnTheSheetIsDoneWhenItsTargetDiesAndItsRewardReachesThePlayer()
 	{
-		StartLevel();
+		StartFirstFloor();
 		Quest quest = gc.quests.mainQuestList.Find(q => q.questType == "Kill");
 		Assert.True(quest != null, string.Join(",", gc.quests.mainQuestList.ConvertAll(q => q.questType + ":" + q.questStatus + ":" + q.numTargets)));
 		Agent target = (Agent)quest.questTarget1;
@@ -79,13 +39,15 @@ public class QuestTests : LevelTest
 	[Fact]
 	public void KillAllIsDoneOnlyWithItsLastTargetAndTheFloorCompletesWithTheLevelsLastQuest()
 	{
-		StartLevel();
+		StartFirstFloor();
 		Quest quest = gc.quests.mainQuestList.Find(q => q.questType == "KillAll");
 		Assert.NotNull(quest);
 		Assert.True(quest.numTargets > 1);
-		foreach (Quest other in gc.quests.mainQuestList)
-			if (other != quest && other.questGiver == null)
-				gc.quests.SetQuestProgress(other, "Done", string.Empty);
+		foreach (Quest other in gc.quests.mainQuestList.Where(q => q != quest && q.questGiver == null))
+		{
+			((Agent)other.questTarget1).statusEffects.ChangeHealth(-10000f, gc.playerAgent);
+			RunUntil(() => other.questStatus == "Done", 30);
+		}
 
 		((Agent)quest.questTarget1).statusEffects.ChangeHealth(-10000f, gc.playerAgent);
 		EngineLoop.RunFrames(30);
@@ -108,7 +70,7 @@ public class QuestTests : LevelTest
 	[Fact]
 	public void CompletedQuestIsHandedInToItsEnderOnTheQuestSheet()
 	{
-		StartLevel();
+		StartFirstFloor();
 		Quest quest = gc.quests.mainQuestList.Find(q => q.questType == "Deliver");
 		Assert.NotNull(quest);
 		Agent player = gc.playerAgent;
@@ -124,8 +86,7 @@ public class QuestTests : LevelTest
 		Assert.Same(quest, gc.mainGUI.questSheetScript.questSlot[3].quest);
 		// The sheet's slide ends in a pause (MainGUI.AnimateInterface); Interact on the sheet still works.
 		Assert.Equal(0f, Time.timeScale);
-		Rewired.ReInput.players.GetPlayer(0).TapButton("InteractK");
-		EngineLoop.RunFrames(5);
+		Do("action:InteractK", 5);
 
 		Assert.Equal("Done", quest.questStatus);
 		Assert.True(player.inventory.HasItem(reward), "the reward " + reward + " is not in the player's inventory");

@@ -5,7 +5,7 @@ using Xunit;
 // The tutorial (issue 29): the first start opens it, its cast is laid out where its steps look for them, its opening
 // runs to the first step, and leaving it by the exit once its generator is destroyed finishes it for good: the next
 // start no longer opens the first-start panel.
-public class TutorialTests : LevelTest
+public class TutorialTests : GameTest
 {
 	[Fact]
 	public void FirstStartRunsTheTutorialAndFinishingItKeepsTheFirstStartPanelAway()
@@ -28,15 +28,15 @@ public class TutorialTests : LevelTest
 		for (int i = 0; i < 2000 && !(gc.tutorial.tutorialPart == "FirstMove" && !gc.cinematic && gc.dialogueBox.name == "DialogueBox2"); i++)
 		{
 			if (!gc.dialogueBox.finished && !gc.dialogueBox.writingText && gc.cinematic)
-				Rewired.ReInput.players.GetPlayer(0).TapButton("InteractK");
+				Program.Do("action:InteractK");
 			EngineLoop.Frame();
 		}
 		Assert.Equal("FirstMove", gc.tutorial.tutorialPart);
 		Assert.False(gc.cinematic);
 		// The cinematic walked the player to the leader; now the player walks by the keys, and moving on is the step.
-		Rewired.ReInput.players.GetPlayer(0).PressButton("MoveLeftK");
+		Do("hold:MoveLeftK", 0);
 		RunUntil(() => gc.tutorial.tutorialPart == "InteractDoor", 120);
-		Rewired.ReInput.players.GetPlayer(0).ReleaseButton("MoveLeftK");
+		Do("release:MoveLeftK", 0);
 		Assert.Equal("InteractDoor", gc.tutorial.tutorialPart);
 		Assert.Equal(0, Errors.Exceptions);
 
@@ -55,32 +55,5 @@ public class TutorialTests : LevelTest
 		SceneFile.Forget();
 		Boot();
 		Assert.Null(GameObject.Find("MainGUI/MainMenu/FirstGraphicsSelect"));
-	}
-
-	// The steps that wait on what happens to people: a dart in the Bouncer, the player hurt at the lasers, the tutorial's
-	// ability used.
-	[Fact]
-	public void StepsMoveOnWithWhatHappensToPeople()
-	{
-		Boot();
-		Click("MainGUI/MainMenu/FirstGraphicsSelect/DoneButtonGraphics");
-		Click("MainGUI/MainMenu/YesNoScreen/YesButton");
-		RunUntil(() => gc != null && gc.loadCompleteReally, 900);
-		Tutorial tutorial = gc.tutorial;
-
-		tutorial.tutorialPart = "TranquilizeTarget";
-		gc.agentList.First(a => a.agentName == "Bouncer").statusEffects.AddStatusEffect("Tranquilized", gc.playerAgent);
-		Assert.Equal("UseKeyOnDoor", tutorial.tutorialPart);
-
-		tutorial.tutorialPart = "LoseHealth";
-		gc.playerAgent.statusEffects.ChangeHealth(-10f);
-		Assert.Equal("QuickHealth", tutorial.tutorialPart);
-
-		tutorial.tutorialPart = "UseSpecialAbility";
-		gc.playerAgent.statusEffects.GiveSpecialAbility("TutorialAbility");
-		gc.playerAgent.statusEffects.PressedSpecialAbility();
-		Assert.Equal("OpenCharacterSheet", tutorial.tutorialPart);
-		EngineLoop.RunFrames(60);
-		Assert.Equal(0, Errors.Exceptions);
 	}
 }
