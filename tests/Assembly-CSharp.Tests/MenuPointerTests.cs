@@ -1,13 +1,12 @@
 using System.Diagnostics;
 using System.IO;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
 // The menus by pointer and by what they show (issues 34 and 35): a Daily Run's day, the pause menu's labels, the
 // character select's slots under the pointer, the character creation's tab selector.
-public class MenuPointerTests : StartedRunTest
+public class MenuPointerTests : GameTest
 {
 	// The unlock counts that only a new process starts at zero (a game counts its unlocks once a process).
 	public MenuPointerTests()
@@ -15,12 +14,6 @@ public class MenuPointerTests : StartedRunTest
 		Unlock.traitCountCharacterCreation = 0;
 		Unlock.itemCountCharacterCreation = 0;
 		Unlock.itemCountFree = 0;
-	}
-
-	void Press(string path)
-	{
-		GameObject.Find(path).GetComponent<Button>().OnSubmit(new BaseEventData(EventSystem.current));
-		EngineLoop.RunFrames(30);
 	}
 
 	// Today's Daily Run as a new start of the Player shows it (a new process, as a player starts the game): its date
@@ -63,18 +56,12 @@ public class MenuPointerTests : StartedRunTest
 	[Fact]
 	public void PauseMenuButtonsNameWhatAPressDoes()
 	{
-		StartLevel();
-		GameController before = gc;
-		Press("CharacterSelectMenu/Player1/AcceptButton");
-		WaitForLevel(before);
-		Input.PressButton("Menu");
-		EngineLoop.Frame();
-		Input.ReleaseButton("Menu");
-		EngineLoop.RunFrames(30);
+		StartFirstFloor();
+		Do("button:Menu");
 
 		Assert.Equal(gc.nameDB.GetName("QuitToMainMenu", "Interface"), GameObject.Find("MainGUI/MainMenu/SettingsButton/Text").GetComponent<Text>().text);
 		Assert.Equal(gc.nameDB.GetName("Settings", "Interface"), GameObject.Find("MainGUI/MainMenu/ReadThisButton/Text").GetComponent<Text>().text);
-		Press("MainGUI/MainMenu/ReadThisButton");
+		Click("MainGUI/MainMenu/ReadThisButton");
 		Assert.True(GameObject.Find("MainGUI/MainMenu/Settings").activeInHierarchy);
 		Assert.Equal(0, Errors.Exceptions);
 	}
@@ -83,7 +70,7 @@ public class MenuPointerTests : StartedRunTest
 	[Fact]
 	public void ThiefChosenByClickingItsSlotPlaysFloorOne()
 	{
-		StartLevel();
+		StartHomeBase();
 		GameController before = gc;
 		Input.mousePosition = new Vector3(920f, 540f, 0f);
 		EngineLoop.Frame();
@@ -100,16 +87,16 @@ public class MenuPointerTests : StartedRunTest
 	[Fact]
 	public void CreationSelectorButtonsReachTheOtherTabs()
 	{
-		StartLevel();
-		Press("CharacterSelectMenu/CharacterBoxes/CharacterSelectSlot (6.1)");
+		StartHomeBase();
+		Click("CharacterSelectMenu/CharacterBoxes/CharacterSelectSlot (6.1)");
 		CharacterCreation creation = GameObject.Find("CharacterCreation").GetComponent<CharacterCreation>();
 		Assert.Equal("BasicDetails", creation.selectedSpace);
 
-		Press("CharacterCreation/MenuSelector/RightButton");
+		Click("CharacterCreation/MenuSelector/RightButton");
 		Assert.Equal("Appearance", creation.selectedSpace);
 		Assert.True(creation.appearance.gameObject.activeSelf);
-		Press("CharacterCreation/MenuSelector/LeftButton");
-		Press("CharacterCreation/MenuSelector/LeftButton");
+		Click("CharacterCreation/MenuSelector/LeftButton");
+		Click("CharacterCreation/MenuSelector/LeftButton");
 		Assert.Equal("Items", creation.selectedSpace);
 		Assert.True(creation.itemsMenu.gameObject.activeSelf && !creation.basicDetails.gameObject.activeSelf);
 		Assert.Equal(0, Errors.Exceptions);
