@@ -337,7 +337,7 @@ static class Program
 	}
 
 	// A command the Player cannot carry out.
-	sealed class CommandException : Exception
+	internal sealed class CommandException : Exception
 	{
 		public CommandException(string message) : base(message)
 		{

@@ -3,10 +3,13 @@
 // own code does not run; its client holds copies of what it is shown and writes to the log what it sees).
 //   client:join              joins the first match the matchmaker lists (an online game)
 //   client:join:ADDRESS:PORT joins a LAN game
+//   client:join:NAME:CHARACTER[:ADDRESS:PORT]  the same, as a player of that name who picks that character (with none
+//                            given, the name the game makes when none is typed, and the character select's first character)
 //   client:move:DX,DY        moves its player; its NetworkTransform sends the move to the server
 //   client:attack            its player attacks (the command the game sends for a melee attack)
 //   client:say:TEXT          sends a chat line
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -29,20 +32,14 @@ static class SecondClient
 		}
 		NetworkIdentity player = client == null ? null : client.localPlayer;
 		if (player == null)
-		{
-			Console.WriteLine("[player] the second client has no player (client:join first)");
-			return;
-		}
+			throw new Program.CommandException("the second client has no player (client:join first)");
 		switch (verb)
 		{
 			case "move":
 				string[] d = rest.Split(',');
 				float dx, dy;
 				if (d.Length != 2 || !float.TryParse(d[0], NumberStyles.Float, CultureInfo.InvariantCulture, out dx) || !float.TryParse(d[1], NumberStyles.Float, CultureInfo.InvariantCulture, out dy))
-				{
-					Console.WriteLine("[player] client:move needs DX,DY");
-					return;
-				}
+					throw new Program.CommandException("client:move needs DX,DY");
 				player.transform.position += new Vector3(dx, dy, 0f);
 				break;
 			case "attack":
@@ -55,20 +52,23 @@ static class SecondClient
 				player.GetComponent<ObjectMult>().CallCmdSendChatMessage(rest);
 				break;
 			default:
-				Console.WriteLine("[player] unknown client command " + verb + " (join, move:DX,DY, attack, say:Text)");
-				return;
+				throw new Program.CommandException("unknown client command " + verb + " (join, move:DX,DY, attack, say:Text)");
 		}
 		EngineLoop.Frame();
 	}
 
-	// Connects as the joining game's manager does; once connected it is ready and asks for its player.
-	static void Join(string where)
+	// Connects as the joining game's manager does; once connected it is ready and asks for its player. Then it sends what
+	// the joined game's own code sends: its player's identity (Agent.OnStartLocalPlayer), that it joined (Agent.StartReal),
+	// and the character picked in its first character select (CharacterSelect.AcceptChoice, ObjectMult.CharacterSelected).
+	static void Join(string rest)
 	{
 		if (client != null && client.isConnected)
-		{
-			Console.WriteLine("[player] the second client is connected already");
-			return;
-		}
+			throw new Program.CommandException("the second client is connected already");
+		string[] parts = rest == "" ? new string[0] : rest.Split(':');
+		int port;
+		int named = parts.Length >= 2 && int.TryParse(parts[parts.Length - 1], out port) ? parts.Length - 2 : parts.Length;
+		if (named > 2)
+			throw new Program.CommandException("client:join:NAME:CHARACTER:ADDRESS:PORT needs a port");
 		client = new NetworkClient();
 		client.RegisterHandler(MsgType.Connect, msg =>
 		{
@@ -76,41 +76,51 @@ static class SecondClient
 			ClientScene.AddPlayer(msg.conn, 0);
 		});
 		client.RegisterHandler(MsgType.Disconnect, msg => Console.WriteLine("[player] the second client is disconnected"));
-		if (where != "")
+		if (named < parts.Length)
+			client.Connect(parts[named], int.Parse(parts[named + 1]));
+		else
 		{
-			int colon = where.LastIndexOf(':');
-			int port;
-			if (colon < 0 || !int.TryParse(where.Substring(colon + 1), out port))
+			if (matchmaker == null)
 			{
-				Console.WriteLine("[player] client:join:ADDRESS:PORT needs a port");
-				return;
+				GameObject go = new GameObject("Second client's matchmaker");
+				UnityEngine.Object.DontDestroyOnLoad(go);
+				matchmaker = go.AddComponent<NetworkMatch>();
 			}
-			client.Connect(where.Substring(0, colon), port);
-			EngineLoop.Frame();
-			return;
-		}
-		if (matchmaker == null)
-		{
-			GameObject go = new GameObject("Second client's matchmaker");
-			UnityEngine.Object.DontDestroyOnLoad(go);
-			matchmaker = go.AddComponent<NetworkMatch>();
-		}
-		matchmaker.ListMatches(0, 10, "", false, 0, 0, (listed, info, matches) =>
-		{
-			if (!listed || matches.Count == 0)
-			{
-				Console.WriteLine("[player] the matchmaker lists no match");
-				return;
-			}
+			List<MatchInfoSnapshot> matches = null;
+			matchmaker.ListMatches(0, 10, "", false, 0, 0, (listed, info, found) => matches = found ?? new List<MatchInfoSnapshot>());
+			RunUntil(() => matches != null);
+			if (matches == null || matches.Count == 0)
+				throw new Program.CommandException("the matchmaker lists no match");
 			Console.WriteLine("[player] the second client joins match " + matches[0].name + " (" + matches[0].currentSize + "/" + matches[0].maxSize + ")");
-			matchmaker.JoinMatch(matches[0].networkId, "", "", "", 0, 0, (joined, why, match) =>
+			string why = null;
+			matchmaker.JoinMatch(matches[0].networkId, "", "", "", 0, 0, (joined, info, match) =>
 			{
+				why = joined ? "" : info;
 				if (joined)
 					client.Connect(match);
-				else
-					Console.WriteLine("[player] the second client could not join: " + why);
 			});
-		});
+			RunUntil(() => why != null);
+			if (why != "")
+				throw new Program.CommandException("the second client could not join: " + why);
+		}
+		RunUntil(() => client.localPlayer != null || !client.isConnected);
+		NetworkIdentity player = client.localPlayer;
+		if (player == null)
+			throw new Program.CommandException("the second client got no player");
+		string playerName = named > 0 && parts[0] != "" ? parts[0] : "Playerr" + player.netId;
+		string character = named > 1 && parts[1] != "" ? parts[1] : "Hobo";
+		ObjectMult objectMult = player.GetComponent<ObjectMult>();
+		player.GetComponent<Agent>().CallCmdTellServerMyIdentity(playerName, (int)player.netId.Value);
+		objectMult.CallCmdSendChatAnnouncement("JoinedGame", playerName, "", 0);
+		objectMult.CallCmdSendChatAnnouncement("SelectedCharacter", character, "", 0);
+		objectMult.CallCmdCharacterSelectedInitial(character);
 		EngineLoop.Frame();
+	}
+
+	// Frames until the matchmaker or the server answered, ten seconds at most.
+	static void RunUntil(Func<bool> done)
+	{
+		for (int i = 0; i < 600 && !done(); i++)
+			EngineLoop.Frame();
 	}
 }

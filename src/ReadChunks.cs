@@ -378,7 +378,7 @@ public class Relationship
 	{
 	}
 
-	public bool HasLOS(string LOStype = "")
+    public bool HasLOS(string LOStype = "")
     {
         if (LOStype == "360")
         {
@@ -557,7 +557,7 @@ public class Relationship
 
     public int relStrikes;
 
-	public Vector3 lastSawPosition;
+    public Vector3 lastSawPosition;
 
     public float lastSawAngle;
 

@@ -301,7 +301,8 @@ public partial class SpawnerMain : MonoBehaviour
 
                 TalkText myTalkText = talkTextPrefab.Spawn(newPos);
 
-                // First-time setup for pooled instances only; a reused instance is shown again as well.
+                // A pooled instance is parented and its canvas enabled on first use only; every spawn
+                // makes it active with a new timer.
                 if (!myTalkText.hasSetParent)
                 {
                     myTalkText.tr.SetParent(gc.worldSpaceGUI.talkTextNest.transform);

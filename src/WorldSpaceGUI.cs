@@ -89,8 +89,7 @@ public class WorldSpaceGUI : MonoBehaviour
     /// names used here must match the scene. Must run after gc exists, which Awake sets.
     /// </summary>
     public void RealAwake () {
-        // The shared counter is read before it is incremented, as in RealAwakeB, so the first
-        // instance gets ID 0.
+        // Instances are numbered from 0, in the order they wake.
         worldSpaceGUIID = gc.worldSpaceGUICount;
         gc.worldSpaceGUICount++;
 

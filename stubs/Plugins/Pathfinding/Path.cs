@@ -18,7 +18,6 @@ namespace Pathfinding
 		public List<Vector3> vectorPath;
 		public bool error;
 		public string errorLog = string.Empty;
-		bool done;
 
 		internal Path(Vector3 start, Vector3 end, int traversableTags, OnPathDelegate callback)
 		{
@@ -26,11 +25,6 @@ namespace Pathfinding
 			endPoint = end;
 			this.traversableTags = traversableTags;
 			this.callback = callback;
-		}
-
-		public bool IsDone()
-		{
-			return done;
 		}
 
 		internal void Fail(string message)
@@ -71,7 +65,6 @@ namespace Pathfinding
 
 		void Complete()
 		{
-			done = true;
 			if (seeker != null)
 			{
 				seeker.OnPathComplete(this);

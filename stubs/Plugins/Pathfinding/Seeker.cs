@@ -18,11 +18,6 @@ namespace Pathfinding
 
 		Path current;
 
-		public Path StartPath(Vector3 start, Vector3 end)
-		{
-			return StartPath(start, end, null);
-		}
-
 		public Path StartPath(Vector3 start, Vector3 end, OnPathDelegate callback)
 		{
 			Path p = new Path(start, end, traversableTags, callback);
@@ -37,11 +32,6 @@ namespace Pathfinding
 				AstarPath.active.QueuePath(p);
 			}
 			return p;
-		}
-
-		public bool IsDone()
-		{
-			return current == null || current.IsDone();
 		}
 
 		internal void OnPathComplete(Path p)

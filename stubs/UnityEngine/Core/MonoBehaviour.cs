@@ -128,15 +128,6 @@ namespace UnityEngine
 				routine.Stop();
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			if (routine == null)
-				return;
-			foreach (Coroutine co in EngineLoop.CoroutinesOf(this))
-				if (co.m_root == routine)
-					co.Stop();
-		}
-
 		public void StopCoroutine(string methodName)
 		{
 			foreach (Coroutine co in EngineLoop.CoroutinesOf(this))
@@ -181,21 +172,6 @@ namespace UnityEngine
 		public void CancelInvoke()
 		{
 			EngineLoop.CancelInvokes(this, null);
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			EngineLoop.CancelInvokes(this, methodName);
-		}
-
-		public bool IsInvoking()
-		{
-			return EngineLoop.IsInvoking(this, null);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return EngineLoop.IsInvoking(this, methodName);
 		}
 	}
 

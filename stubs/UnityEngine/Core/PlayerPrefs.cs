@@ -53,11 +53,6 @@ namespace UnityEngine
 						if (int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out i))
 							values[key] = i;
 						break;
-					case "f":
-						float f;
-						if (float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out f))
-							values[key] = f;
-						break;
 					case "s":
 						values[key] = text;
 						break;
@@ -103,11 +98,6 @@ namespace UnityEngine
 					type = "i";
 					text = ((int)kv.Value).ToString(CultureInfo.InvariantCulture);
 				}
-				else if (kv.Value is float)
-				{
-					type = "f";
-					text = ((float)kv.Value).ToString("R", CultureInfo.InvariantCulture);
-				}
 				else
 				{
 					type = "s";
@@ -129,47 +119,15 @@ namespace UnityEngine
 			Set(key, value);
 		}
 
-		public static void SetFloat(string key, float value)
-		{
-			Set(key, value);
-		}
-
 		public static void SetString(string key, string value)
 		{
 			Set(key, value ?? string.Empty);
 		}
 
-		public static int GetInt(string key, int defaultValue)
-		{
-			object v;
-			return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
-		}
-
-		public static int GetInt(string key)
-		{
-			return GetInt(key, 0);
-		}
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			object v;
-			return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
-		}
-
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
-		public static string GetString(string key, string defaultValue)
-		{
-			object v;
-			return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
-		}
-
 		public static string GetString(string key)
 		{
-			return GetString(key, string.Empty);
+			object v;
+			return Values.TryGetValue(key, out v) && v is string ? (string)v : string.Empty;
 		}
 
 		public static bool HasKey(string key)

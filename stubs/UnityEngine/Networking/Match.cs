@@ -41,8 +41,8 @@ namespace UnityEngine.Networking.Match
 			match.advertise = matchAdvertise;
 			match.size = matchSize;
 			match.currentSize = 1;
-			match.address = manager != null ? manager.networkAddress : "localhost";
-			match.port = manager != null ? manager.networkPort : 7777;
+			match.address = manager.networkAddress;
+			match.port = manager.networkPort;
 			s_Matches.Add(match);
 			return StartCoroutine(Answer(() => callback(true, string.Empty, new MatchInfo(match.id, match.address, match.port))));
 		}

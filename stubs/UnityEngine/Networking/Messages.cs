@@ -57,21 +57,6 @@ namespace UnityEngine.Networking.NetworkSystem
 	{
 	}
 
-	public class StringMessage : MessageBase
-	{
-		public string value;
-
-		public override void Deserialize(NetworkReader reader)
-		{
-			value = reader.ReadString();
-		}
-
-		public override void Serialize(NetworkWriter writer)
-		{
-			writer.Write(value);
-		}
-	}
-
 	// A client asks the server for a player object.
 	public class AddPlayerMessage : MessageBase
 	{
