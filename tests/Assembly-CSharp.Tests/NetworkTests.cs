@@ -37,23 +37,27 @@ public class NetworkTests : GameTest
 	}
 
 	// The hosted game is listed by the matchmaker; the second client joins it and connects as a joining game's manager
-	// does: the server makes an agent for its connection, and a chat line the second client sends (a Command, which the
-	// server passes on to every client by a ClientRpc) shows in the host's chat log.
+	// does: the server makes an agent for its connection, named and dressed as the client says on joining, and a chat
+	// line the second client sends (a Command, which the server passes on to every client by a ClientRpc) shows in the
+	// host's chat log under its name.
 	[Fact]
-	public void SecondClientJoinsAnOnlineMatchGetsItsAgentAndItsChatLineShows()
+	public void SecondClientJoinsAnOnlineMatchAsItsPlayerAndItsChatLineShows()
 	{
 		Boot();
 		Agent host = HostGame();
 
-		Do("client:join", 120);
+		Do("client:join:Alice:Soldier", 120);
 
 		Assert.Equal(2, NetworkServer.connections.Count);
 		NetworkConnection joined = NetworkServer.connections.First(c => c != host.connectionToClient);
 		Agent agent = gc.playerAgentList.Find(a => a != host);
 		Assert.NotNull(agent);
 		Assert.Equal(joined.connectionId, agent.connectionToClient.connectionId);
-		Do("client:say:hello from the second player", 2);
-		Assert.Contains("hello from the second player", gc.chatLog.chatlogText.text);
+		Assert.Equal("Alice", agent.playerUniqueID);
+		Assert.Equal("Soldier", agent.agentName);
+		Assert.Contains("Alice </color><color=yellow>E_MultMsg_JoinedGame", gc.chatLog.chatlogText.text);
+		Do("client:say:hello", 10);
+		Assert.Contains("Alice</color> hello", gc.chatLog.chatlogText.text);
 		Assert.Equal(0, Errors.Exceptions);
 	}
 

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Sprite pieces, item hitboxes and particle effects (issue 13), on the objects of a started level.
+// Sprite pieces, item hitboxes, particle effects and walls broken by explosions, on the objects of a started level.
 public class PlayfieldTests : GameTest
 {
 	// The player steps onto an item on the floor: the engine's trigger callbacks put it in the item's hitbox list.
@@ -48,6 +48,43 @@ public class PlayfieldTests : GameTest
 		EngineLoop.RunFrames(90);
 		Assert.False(go.activeSelf);
 		Assert.DoesNotContain(effect, gc.particleEffectsList);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
+	// The soldier starts with grenades: one is thrown at the nearest wall within its reach that an explosion breaks.
+	[Fact]
+	public void GrenadeThrownAtAWallExplodesAndBreaksIt()
+	{
+		StartHomeBase();
+		GameController homeBase = gc;
+		Click("CharacterSelectMenu/CharacterBoxes/CharacterSelectSlot (1.2)");
+		WaitForLevel(homeBase);
+		Agent player = gc.playerAgent;
+		Do("action:SelectNextK", 10);
+		Do("action:SelectNextK", 10);
+		Assert.Equal("Grenade", player.inventory.equippedWeapon.invItemName);
+
+		TileInfo tiles = gc.tileInfo;
+		int wx = -1, wy = -1;
+		float nearest = player.inventory.equippedWeapon.throwDistance;
+		for (int x = 0; x < tiles.tileArray.GetLength(0); x++)
+			for (int y = 0; y < tiles.tileArray.GetLength(1); y++)
+			{
+				float d = Vector2.Distance(new Vector2(x, y) * 0.64f, player.tr.position);
+				wallMaterialType material = tiles.tileArray[x, y].wallMaterial;
+				if (d < nearest && tiles.WallExist(x, y) && (material == wallMaterialType.Normal || material == wallMaterialType.Wood))
+				{
+					nearest = d;
+					wx = x;
+					wy = y;
+				}
+			}
+		PointAt(new Vector2(wx, wy) * 0.64f);
+		Do("action:AttackK", 0);
+		RunUntil(() => !tiles.WallExist(wx, wy), 180);
+
+		Assert.True(tiles.tileArray[wx, wy].destroyedWall);
+		Assert.False(tiles.WallExist(wx, wy));
 		Assert.Equal(0, Errors.Exceptions);
 	}
 }

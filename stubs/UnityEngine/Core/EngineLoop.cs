@@ -333,14 +333,6 @@ namespace UnityEngine
 					e.Cancelled = true;
 		}
 
-		internal static bool IsInvoking(MonoBehaviour mb, string methodName)
-		{
-			foreach (InvokeEntry e in s_invokes)
-				if (!e.Cancelled && (object)e.Owner == mb && (methodName == null || e.MethodName == methodName))
-					return true;
-			return false;
-		}
-
 		private static void RunInvokes()
 		{
 			foreach (InvokeEntry e in s_invokes.ToArray())
