@@ -50,6 +50,11 @@ public class GoalBattle : Goal
 		base.Process();
 		brain.ProcessSubgoals(this);
 		brain.ReactivateIfFailed(this);
+		// A search that ended, or saw the opponent again, leaves no subgoal: the fight starts over, its searches counted on.
+		if (SubGoals.Count == 0)
+		{
+			SetGoalState("Inactive");
+		}
 
 		if (SubGoals.Count > 0)
 		{

@@ -28,6 +28,7 @@ public class GoalCombatEngage : Goal
 		// Set again on every Process, so inCombat and the opponent stay set while this goal runs.
 		agent.inCombat = true;
 		agent.SetOpponent((Agent)battlingAgent);
+		agent.combat.CombatCheck();
 		// Keep spawning minor danger (so the SpawnDangerNow method can find a fight)
 		if (!agent.curTileData.arenaFloor)
 		{

@@ -50,6 +50,7 @@ public class GoalFlee : Goal
 		// Kept set on every pass, as combat code may clear it.
 		agent.inFleeCombat = true;
 		agent.SetOpponent(fleeingAgent);
+		agent.combat.CombatCheck();
 		brain.ProcessSubgoals(this);
 		brain.ReactivateIfFailed(this);
 		if (goalStateCode != goalStatus.Active)

@@ -445,7 +445,7 @@ public class LoadLevel : MonoBehaviour
 	}
 
 	// A hash that is the same on every machine and run (string.GetHashCode is not).
-	private static int StableHash(string text)
+	public static int StableHash(string text)
 	{
 		unchecked
 		{
@@ -996,7 +996,7 @@ public class LoadLevel : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Numbers the chunk, marks its squares in the map, and sets its edges and leash points.
+	/// Numbers the chunk, marks its squares in the map and their tiles, and sets its edges and leash points.
 	/// </summary>
 	private void FinishChunk(Chunk chunk, int x, int yTop, int width, int height)
 	{
@@ -1034,6 +1034,14 @@ public class LoadLevel : MonoBehaviour
 				MapChunk mapChunk = mapChunkArray[bx, by];
 				mapChunk.chunkID = chunk.chunkID;
 				mapChunk.filled = true;
+				// The square's 16 x 16 tiles belong to the chunk (an agent's curChunk is its tile's).
+				for (int tx = bx * 16; tx < bx * 16 + 16; tx++)
+				{
+					for (int ty = (levelSizeAxis - 1 - by) * 16; ty < (levelSizeAxis - by) * 16; ty++)
+					{
+						gc.tileInfo.tileArray[tx, ty].chunkID = chunk.chunkID;
+					}
+				}
 				if (mapChunk.functionType == string.Empty)
 				{
 					mapChunk.functionType = chunk.functionType;
@@ -1594,7 +1602,8 @@ public class LoadLevel : MonoBehaviour
 
 	// The level's agents, spawned by its chunks, know each other: each gets its relationship list,
 	// both ways, then its starting relationship with each agent before it, as SpawnerMain's
-	// SetRelsLate does for an agent spawned later.
+	// SetRelsLate does for an agent spawned later; and, as SpawnerMain gives one spawned later, its
+	// interests and patrol points.
 	private void SetupRelationships()
 	{
 		List<Agent> agents = new List<Agent>(gc.agentList);
@@ -1602,6 +1611,7 @@ public class LoadLevel : MonoBehaviour
 		{
 			agents[i].relationships.SetupRelationshipList();
 			agents[i].relationships.SetupRelationshipList2();
+			agents[i].relationships.SetupInterests();
 			for (int j = 0; j < i; j++)
 			{
 				agents[i].relationships.SetupRelationshipOriginal(agents[j]);

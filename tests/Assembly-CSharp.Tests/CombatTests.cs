@@ -1,0 +1,119 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// A first floor played by its player's keys and mouse.
+public abstract class WalkingTest : LevelTest
+{
+	static void Hold(string action, bool held)
+	{
+		if (held)
+			Rewired.ReInput.players.GetPlayer(0).PressButton(action);
+		else
+			Rewired.ReInput.players.GetPlayer(0).ReleaseButton(action);
+	}
+
+	// The player holds the move keys that head it for where() until done() (or max frames), then lets go.
+	protected void WalkTowards(Func<Vector2> where, Func<bool> done, int max)
+	{
+		Transform player = gc.playerAgent.tr;
+		for (int i = 0; i < max && !done(); i++)
+		{
+			Vector2 way = where() - (Vector2)player.position;
+			Hold("MoveRightK", way.x > 0.1f);
+			Hold("MoveLeftK", way.x < -0.1f);
+			Hold("MoveUpK", way.y > 0.1f);
+			Hold("MoveDownK", way.y < -0.1f);
+			EngineLoop.Frame();
+		}
+		foreach (string action in new[] { "MoveRightK", "MoveLeftK", "MoveUpK", "MoveDownK" })
+			Hold(action, false);
+	}
+
+	protected void WalkTo(Vector2 spot)
+	{
+		WalkTowards(() => spot, () => Vector2.Distance(gc.playerAgent.tr.position, spot) < 0.2f, 600);
+	}
+
+	// The pointer on the agent and a click of the attack button.
+	protected void Punch(Agent target)
+	{
+		Input.mousePosition = gc.playerAgent.agentCamera.actualCamera.ScreenCamera.WorldToScreenPoint(target.tr.position);
+		Rewired.ReInput.players.GetPlayer(0).TapButton("AttackK");
+	}
+}
+
+// People in a fight and on patrol (issue 41).
+public class CombatTests : WalkingTest
+{
+	// The player walks up to the nearest person and punches it whenever it is in reach: it turns on the player and hurts
+	// it, or runs away, as its code chooses.
+	[Fact]
+	public void PersonThePlayerPunchesFightsBackAndHurtsItOrRunsAway()
+	{
+		StartLevel();
+		Agent player = gc.playerAgent;
+		Agent npc = gc.agentList.Where(a => a.isPlayer == 0).OrderBy(a => Vector2.Distance(a.tr.position, player.tr.position)).First();
+		WalkTowards(() => npc.tr.position, () => Vector2.Distance(npc.tr.position, player.tr.position) < 1f, 900);
+		float health = player.health;
+		Func<bool> fought = () => npc.brain.Goals[0] is GoalBattle && player.health < health;
+		Func<bool> fled = () => npc.brain.Goals[0] is GoalFlee && Vector2.Distance(npc.tr.position, player.tr.position) > 6f;
+		for (int i = 0; i < 900 && !fought() && !fled(); i++)
+		{
+			if (i % 20 == 0 && Vector2.Distance(npc.tr.position, player.tr.position) < 1f)
+				Punch(npc);
+			EngineLoop.Frame();
+		}
+
+		Assert.Equal("Hateful", npc.relationships.GetRel(player));
+		Assert.True(fought() || fled(), npc.agentName + ": " + npc.brain.Goals[0].goalName + " at " + npc.tr.position + ", player at " + player.tr.position + ", health " + player.health);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
+	// Two of the level's people who hate each other (rival gangs) and walk about, once the player comes near, meet and
+	// fight: each hurts the other.
+	[Fact]
+	public void RivalsFightEachOther()
+	{
+		StartLevel();
+		Agent player = gc.playerAgent;
+		string[] walking = { "Wander", "Patrol" };
+		Agent[] pair = gc.agentList.Where(a => a.isPlayer == 0 && walking.Contains(a.defaultGoal))
+			.SelectMany(a => a.relationships.hateList.Where(b => b.isPlayer == 0 && walking.Contains(b.defaultGoal)).Select(b => new[] { a, b }))
+			.OrderBy(p => Vector2.Distance(p[0].tr.position, player.tr.position) + Vector2.Distance(p[1].tr.position, player.tr.position)).First();
+		WalkTowards(() => (pair[0].tr.position + pair[1].tr.position) / 2f, () => pair.All(a => player.nearbyChunks.Contains(a.curChunk)), 600);
+		RunUntil(() => pair.All(a => a.health < a.healthMax), 1800);
+
+		Assert.True(pair.All(a => a.health < a.healthMax), string.Join(", ", pair.Select(a => a.agentName + " " + a.health + " " + a.brain.Goals[0].goalName)));
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
+	// Near the player a patroller of the level (one with no enemies to fight instead) walks its route: it reaches its
+	// point, then heads for the next.
+	[Fact]
+	public void PatrollerWalksFromPointToPointOfItsRoute()
+	{
+		StartLevel();
+		Agent player = gc.playerAgent;
+		Agent patroller = gc.agentList.Where(a => a.defaultGoal == "Patrol" && a.relationships.hateList.Count == 0).OrderBy(a => Vector2.Distance(a.tr.position, player.tr.position)).First();
+		// The level's people think once the player is near their chunk.
+		WalkTowards(() => patroller.tr.position, () => player.nearbyChunks.Contains(patroller.curChunk), 600);
+		int reached = 0;
+		for (int i = 0; i < 1800 && reached < 2; i++)
+		{
+			int point = patroller.curPatrolPoint;
+			EngineLoop.Frame();
+			if (patroller.curPatrolPoint != point)
+			{
+				PatrolPoint left = patroller.patrolPointInterests.First(p => p.patrolPoint.pointNum == point).patrolPoint;
+				Assert.True(Vector2.Distance(patroller.tr.position, left.tr.position) < 1f, "left point " + point + " at " + left.tr.position + " from " + patroller.tr.position);
+				reached++;
+			}
+		}
+
+		Assert.Equal(2, reached);
+		Assert.True(patroller.patrolPointInterests.Count > 1);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+}
