@@ -1824,7 +1824,7 @@ public class LoadLevel : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Starts the run over at levelNum (0 is the home base), with the session's characters cleared.
+	/// Starts the run over at levelNum (0 is the home base), or sends the players chosen at the home base on to floor levelNum.
 	/// </summary>
 	public void RestartGame(int levelNum)
 	{
@@ -1839,7 +1839,20 @@ public class LoadLevel : MonoBehaviour
 		{
 			gc.playerAgent.objectMult.RestartGame(levelNum);
 		}
-		gc.sessionData.ClearData();
+		// A run begun again (the home base, 0; the tutorial, 101; the demo, 201) has its session cleared, as the menus
+		// clear it when a run begins. From the home base's character select a floor's run goes on with it: in four-player
+		// mode with the slots of the players who chose there on, as the home base reserves them when no pick is forced.
+		if (levelNum <= 0 || levelNum > 100)
+		{
+			gc.sessionData.ClearData();
+		}
+		else if (gc.fourPlayerMode)
+		{
+			for (int i = 0; i < 4; i++)
+			{
+				gc.sessionData.fourPlayerActive[i] = i < 3 || !gc.sessionDataBig.threePlayer;
+			}
+		}
 		gc.sessionData.gotData = false;
 		if (gc.sessionData.usedChunks != null)
 		{
