@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // The chunk each tile belongs to, and the owners who guard theirs (issue 37).
-public class ChunkTests : WalkingTest
+public class ChunkTests : GameTest
 {
 	// The nearest owner who protects its property, the door into its building, and spots outside
 	// and two tiles inside that door (off the walls' sides).
@@ -24,7 +24,7 @@ public class ChunkTests : WalkingTest
 	[Fact]
 	public void TilesOfTwoChunksReadTheirChunksNumbers()
 	{
-		StartLevel();
+		StartFirstFloor();
 		Agent player = gc.playerAgent;
 		Vector2 outside, inside;
 		Agent owner = Owner(out outside, out inside);
@@ -49,7 +49,7 @@ public class ChunkTests : WalkingTest
 	[Fact]
 	public void OwnerTurnsOnThePlayerOnItsPropertyButNotOutside()
 	{
-		StartLevel();
+		StartFirstFloor();
 		Agent player = gc.playerAgent;
 		Vector2 outside, inside;
 		Agent owner = Owner(out outside, out inside);

@@ -3,56 +3,15 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// A first floor played by its player's keys and mouse.
-public abstract class WalkingTest : LevelTest
-{
-	static void Hold(string action, bool held)
-	{
-		if (held)
-			Rewired.ReInput.players.GetPlayer(0).PressButton(action);
-		else
-			Rewired.ReInput.players.GetPlayer(0).ReleaseButton(action);
-	}
-
-	// The player holds the move keys that head it for where() until done() (or max frames), then lets go.
-	protected void WalkTowards(Func<Vector2> where, Func<bool> done, int max)
-	{
-		Transform player = gc.playerAgent.tr;
-		for (int i = 0; i < max && !done(); i++)
-		{
-			Vector2 way = where() - (Vector2)player.position;
-			Hold("MoveRightK", way.x > 0.1f);
-			Hold("MoveLeftK", way.x < -0.1f);
-			Hold("MoveUpK", way.y > 0.1f);
-			Hold("MoveDownK", way.y < -0.1f);
-			EngineLoop.Frame();
-		}
-		foreach (string action in new[] { "MoveRightK", "MoveLeftK", "MoveUpK", "MoveDownK" })
-			Hold(action, false);
-	}
-
-	protected void WalkTo(Vector2 spot)
-	{
-		WalkTowards(() => spot, () => Vector2.Distance(gc.playerAgent.tr.position, spot) < 0.2f, 600);
-	}
-
-	// The pointer on the agent and a click of the attack button.
-	protected void Punch(Agent target)
-	{
-		Input.mousePosition = gc.playerAgent.agentCamera.actualCamera.ScreenCamera.WorldToScreenPoint(target.tr.position);
-		Rewired.ReInput.players.GetPlayer(0).TapButton("AttackK");
-	}
-}
-
 // People in a fight and on patrol (issue 41).
-public class CombatTests : WalkingTest
+public class CombatTests : GameTest
 {
 	// The player walks up to the nearest person and punches it whenever it is in reach: it turns on the player and hurts
 	// it, or runs away, as its code chooses.
 	[Fact]
 	public void PersonThePlayerPunchesFightsBackAndHurtsItOrRunsAway()
 	{
-		StartLevel();
+		StartFirstFloor();
 		Agent player = gc.playerAgent;
 		Agent npc = gc.agentList.Where(a => a.isPlayer == 0).OrderBy(a => Vector2.Distance(a.tr.position, player.tr.position)).First();
 		WalkTowards(() => npc.tr.position, () => Vector2.Distance(npc.tr.position, player.tr.position) < 1f, 900);
@@ -62,7 +21,7 @@ public class CombatTests : WalkingTest
 		for (int i = 0; i < 900 && !fought() && !fled(); i++)
 		{
 			if (i % 20 == 0 && Vector2.Distance(npc.tr.position, player.tr.position) < 1f)
-				Punch(npc);
+				Punch(npc.tr.position);
 			EngineLoop.Frame();
 		}
 
@@ -76,7 +35,7 @@ public class CombatTests : WalkingTest
 	[Fact]
 	public void RivalsFightEachOther()
 	{
-		StartLevel();
+		StartFirstFloor();
 		Agent player = gc.playerAgent;
 		string[] walking = { "Wander", "Patrol" };
 		Agent[] pair = gc.agentList.Where(a => a.isPlayer == 0 && walking.Contains(a.defaultGoal))
@@ -94,7 +53,7 @@ public class CombatTests : WalkingTest
 	[Fact]
 	public void PatrollerWalksFromPointToPointOfItsRoute()
 	{
-		StartLevel();
+		StartFirstFloor();
 		Agent player = gc.playerAgent;
 		Agent patroller = gc.agentList.Where(a => a.defaultGoal == "Patrol" && a.relationships.hateList.Count == 0).OrderBy(a => Vector2.Distance(a.tr.position, player.tr.position)).First();
 		// The level's people think once the player is near their chunk.

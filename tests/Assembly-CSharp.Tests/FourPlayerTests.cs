@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // Four local players (issue 38): each accepts a character at the home base and all four play the first floor.
-public class FourPlayerTests : LevelTest
+public class FourPlayerTests : GameTest
 {
 	[Fact]
 	public void FourPlayersWhoAcceptedTheirCharactersAllPlayTheFirstFloor()
@@ -16,11 +16,8 @@ public class FourPlayerTests : LevelTest
 		Assert.True(gc.fourPlayerMode && gc.levelType == "HomeBase", "the four players' home base did not start");
 		GameController homeBase = gc;
 
-		for (int i = 0; i < 4; i++)
-		{
-			Rewired.ReInput.players.GetPlayer(i).TapButton("UISubmit");
-			EngineLoop.RunFrames(30);
-		}
+		for (int i = 1; i <= 4; i++)
+			Do("action:" + i + ":UISubmit");
 		RunUntil(() => gc != null && gc != homeBase && gc.loadComplete && gc.levelType == "Normal", 900);
 		Assert.True(gc != homeBase && gc.loadComplete && gc.levelType == "Normal", "the first floor did not start");
 		EngineLoop.RunFrames(60);

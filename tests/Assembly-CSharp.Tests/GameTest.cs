@@ -69,6 +69,35 @@ public abstract class GameTest : IDisposable
 		}
 	}
 
+	// The player aims at the spot with the pointer and swings with the attack key.
+	protected void Punch(Vector3 at)
+	{
+		PointAt(at);
+		Do("action:AttackK", 0);
+	}
+
+	// The player holds the move keys that head it for where() until done() (or max frames), then lets go.
+	protected void WalkTowards(Func<Vector2> where, Func<bool> done, int max)
+	{
+		Transform player = gc.playerAgent.tr;
+		for (int i = 0; i < max && !done(); i++)
+		{
+			Vector2 way = where() - (Vector2)player.position;
+			Program.Do((way.x > 0.1f ? "hold" : "release") + ":MoveRightK");
+			Program.Do((way.x < -0.1f ? "hold" : "release") + ":MoveLeftK");
+			Program.Do((way.y > 0.1f ? "hold" : "release") + ":MoveUpK");
+			Program.Do((way.y < -0.1f ? "hold" : "release") + ":MoveDownK");
+			EngineLoop.Frame();
+		}
+		foreach (string key in new[] { "MoveRightK", "MoveLeftK", "MoveUpK", "MoveDownK" })
+			Program.Do("release:" + key);
+	}
+
+	protected void WalkTo(Vector2 spot)
+	{
+		WalkTowards(() => spot, () => Vector2.Distance(gc.playerAgent.tr.position, spot) < 0.2f, 600);
+	}
+
 	// Frames until the condition holds (at most max).
 	protected static void RunUntil(Func<bool> done, int max)
 	{
