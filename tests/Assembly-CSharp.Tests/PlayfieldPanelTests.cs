@@ -38,7 +38,8 @@ public class PlayfieldPanelTests : GameTest
 		StartFirstFloor();
 		Agent player = gc.playerAgent;
 		player.inventory.AddItem("Money", 100);
-		Agent npc = gc.agentList.Find(a => a.agentName == "GangbangerB");
+		// One who guards no property of its own (an owner turns on a player on its floor).
+		Agent npc = gc.agentList.Find(a => a.agentName == "GangbangerB" && a.ownerID == 0);
 		// The player walks up to the NPC from a tile away and presses Interact: the interaction helper's box reaches it.
 		player.tr.position = npc.tr.position + new Vector3(0.96f, 0f, 0f);
 		Do("hold:MoveLeftK", 0);

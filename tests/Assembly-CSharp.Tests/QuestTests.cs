@@ -35,11 +35,11 @@ public class QuestTests : GameTest
 	}
 
 	// A quest on several targets stays open until the last of them is gone; once every quest of the level is over the
-	// floor is complete.
+	// floor is complete (seed "a" gives the first floor a KillAll).
 	[Fact]
 	public void KillAllIsDoneOnlyWithItsLastTargetAndTheFloorCompletesWithTheLevelsLastQuest()
 	{
-		StartFirstFloor();
+		StartFirstFloor("a");
 		Quest quest = gc.quests.mainQuestList.Find(q => q.questType == "KillAll");
 		Assert.NotNull(quest);
 		Assert.True(quest.numTargets > 1);
