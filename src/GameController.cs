@@ -2023,11 +2023,8 @@ public class GameController : MonoBehaviour {
                         Destroy(child.gameObject);
                     }
                 }
-            } else {
-                Destroy(worldSpaceGUI3.gameObject);
-                Destroy(worldSpaceGUI4.gameObject);
             }
-        } else if (!fourPlayerMode) {
+        } else if (fourPlayerMode) {
             try {
                 Destroy(worldSpaceGUI2.gameObject);
                 Destroy(worldSpaceGUI3.gameObject);
@@ -2070,11 +2067,8 @@ public class GameController : MonoBehaviour {
                         Destroy(child.gameObject);
                     }
                 }
-            } else {
-                Destroy(nonClickableGUI3.gameObject);
-                Destroy(nonClickableGUI4.gameObject);
             }
-        } else if (!fourPlayerMode) {
+        } else if (fourPlayerMode) {
             try {
                 Destroy(nonClickableGUI2.gameObject);
                 Destroy(nonClickableGUI3.gameObject);
@@ -2139,11 +2133,8 @@ public class GameController : MonoBehaviour {
                 }
 
                 menuGUI.SetResolutionAspect();
-            } else {
-                Destroy(mainGUI3.gameObject);
-                Destroy(mainGUI4.gameObject);
             }
-        } else if (!fourPlayerMode) {
+        } else if (fourPlayerMode) {
             try {
                 Destroy(mainGUI2.gameObject);
                 Destroy(mainGUI3.gameObject);
