@@ -1,14 +1,19 @@
 // The start: does the engine's host part with the game's real classes. It builds the boot scene, builds each scene the
 // game asks for from scenes/<name>.txt, runs frames, prints the engine's log and the texts of the active interface,
 // and carries out the commands given on the command line, in order, e.g.
-//   dotnet run --project Player -- click:MainGUI/MainMenu/StartNewGame key:Escape hold:MoveRightK frames:30 release:MoveRightK look
+//   dotnet run --project Player -- click:MainGUI/MainMenu/StartNewGame key:Escape hold:MoveRightK frames:4 release:MoveRightK look
 // key: taps a key, button: a virtual button, action: taps a Rewired action, hold:/release: keeps one pressed until
-// released (of player 1 unless a number is given: action:2:Name), mouse:X,Y moves the pointer (screen pixels) and
-// mouse:X,Y:B clicks mouse button B there, type: types into the focused input field, click: a button or input field by
-// its path (printed beside each text), frames: runs frames, look: prints what is on the playfield, twitch:Name:Text hands
-// a Twitch viewer's chat line to the game's channel (what the game sends there is printed). After each step the frames
-// run until the interface's texts settle, then they are printed. The exit code is 1 if the engine reported any exception.
+// released (of player 1 unless a number is given: action:2:Name; hold:2:MoveXJ:-1 holds an axis at a value), mouse:X,Y
+// moves the pointer (screen pixels) and mouse:X,Y:B clicks mouse button B there, type: types into the focused input
+// field, click: a button or input field by its path (printed beside each text; the Nth of same-named siblings is
+// Name#N), moving the pointer over it first, frames: runs frames, look: prints what is on the playfield (with the mission
+// markers and what they point at), twitch:Name:Text hands a Twitch viewer's chat line to the game's channel (what the
+// game sends there is printed). A "-" among the commands reads more from standard input, one a line, each once the one
+// before is done. Taps, clicks, typing and the rest run frames until the interface's texts settle, then print them;
+// hold:, release:, mouse: without a click and look run no frames, frames:N runs exactly N (and prints the texts if they
+// changed). The exit code is 1 if the engine reported any exception.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using UnityEngine;
@@ -23,8 +28,8 @@ static class Program
 	const int MaxFrames = 1800;
 
 	static readonly string ScenesDir = Path.Combine(AppContext.BaseDirectory, "scenes");
-	const string Commands = "key:Return button:Name action:[player:]Name hold:[player:]Name release:[player:]Name "
-		+ "mouse:X,Y[:button] type:Text click:Path/To/Button frames:N look twitch:Name:Text";
+	const string Commands = "key:Return button:Name action:[player:]Name hold:[player:]Name[:value] release:[player:]Name "
+		+ "mouse:X,Y[:button] type:Text click:Path/To/Button[#N] frames:N look twitch:Name:Text, - (more from standard input)";
 	static ErrorCounter errors;
 	static bool quit;
 
@@ -42,9 +47,15 @@ static class Program
 		{
 			if (quit)
 				break;
-			Console.WriteLine();
-			Console.WriteLine("> " + command);
-			if (!Run(() => Do(command)) || !Run(Settle))
+			if (command == "-")
+			{
+				// The commands on standard input, one a line, each read once the one before is done (so that a step can
+				// follow what the last look showed).
+				for (string line; !quit && (line = Console.In.ReadLine()) != null;)
+					if (line.Trim().Length > 0 && !Step(line.Trim()))
+						return 1;
+			}
+			else if (!Step(command))
 				return 1;
 		}
 		if (quit)
@@ -52,6 +63,13 @@ static class Program
 		else if (args.Length == 0)
 			Console.WriteLine("[player] to go on, give commands: " + Commands);
 		return errors.Exceptions > 0 ? 1 : 0;
+	}
+
+	static bool Step(string command)
+	{
+		Console.WriteLine();
+		Console.WriteLine("> " + command);
+		return Run(() => Do(command));
 	}
 
 	internal static void BuildScene(string name)
@@ -87,8 +105,9 @@ static class Program
 		}
 	}
 
-	static void Do(string command)
+	internal static void Do(string command)
 	{
+		bool settle = true;
 		int colon = command.IndexOf(':');
 		string verb = colon < 0 ? command : command.Substring(0, colon);
 		string arg = colon < 0 ? "" : command.Substring(colon + 1);
@@ -114,10 +133,20 @@ static class Program
 				EngineLoop.Frame();
 				break;
 			case "hold":
-				InputPlayer(ref arg).PressButton(arg);
+				// "Name:Value" holds an axis at that value.
+				Rewired.Player holder = InputPlayer(ref arg);
+				int c2 = arg.LastIndexOf(':');
+				float value;
+				if (c2 > 0 && float.TryParse(arg.Substring(c2 + 1), System.Globalization.NumberStyles.Float,
+					System.Globalization.CultureInfo.InvariantCulture, out value))
+					holder.PressAxis(arg.Substring(0, c2), value);
+				else
+					holder.PressButton(arg);
+				settle = false;
 				break;
 			case "release":
 				InputPlayer(ref arg).ReleaseButton(arg);
+				settle = false;
 				break;
 			case "mouse":
 				string[] parts = arg.Split(':');
@@ -128,9 +157,10 @@ static class Program
 					|| (parts.Length > 1 && !int.TryParse(parts[1], out mouseButton)))
 					throw new CommandException("mouse: needs X,Y in screen pixels, and a button number to click");
 				Input.mousePosition = new Vector3(x, y, 0f);
-				EngineLoop.Frame();
+				settle = mouseButton >= 0;
 				if (mouseButton >= 0)
 				{
+					EngineLoop.Frame();
 					Input.PressMouseButton(mouseButton);
 					EngineLoop.Frame();
 					Input.ReleaseMouseButton(mouseButton);
@@ -149,10 +179,32 @@ static class Program
 				}
 				break;
 			case "click":
-				GameObject go = GameObject.Find(arg);
+				GameObject go = Find(arg);
 				Selectable sel = go == null ? null : go.GetComponent<Selectable>();
 				if (sel == null)
 					throw new CommandException("no active button or input field at " + arg);
+				// The pointer first moves over the target, as a real one does: the frame's pointer checks see it enter. Where
+				// another part stands in front of it there (the stand-in lays no list out), the target is entered all the same.
+				Vector3[] corners = new Vector3[4];
+				RectTransform rect = go.transform as RectTransform;
+				Vector3 centre = go.transform.position;
+				if (rect != null)
+				{
+					rect.GetWorldCorners(corners);
+					centre = (corners[0] + corners[2]) / 2f;
+				}
+				// A part of a panel in the world is on the screen where its player's camera shows it.
+				WorldSpaceGUI world = go.GetComponentInParent<WorldSpaceGUI>();
+				if (world != null && world.agent != null)
+					centre = world.agent.agentCamera.actualCamera.ScreenCamera.WorldToScreenPoint(centre);
+				PointerEventData pointer = new PointerEventData(EventSystem.current);
+				pointer.position = Input.mousePosition = centre;
+				EngineLoop.Frame();
+				List<RaycastResult> hits = new List<RaycastResult>();
+				if (EventSystem.current != null)
+					EventSystem.current.RaycastAll(pointer, hits);
+				if (hits.Count == 0 || hits[0].gameObject.GetComponentInParent<Selectable>() != sel)
+					ExecuteEvents.Execute(go, pointer, ExecuteEvents.pointerEnterHandler);
 				if (!sel.interactable)
 					Console.WriteLine("[player] " + arg + " is not interactable now");
 				if (sel is Button)
@@ -168,6 +220,10 @@ static class Program
 				if (!int.TryParse(arg, out n))
 					throw new CommandException("frames: needs a number");
 				EngineLoop.RunFrames(n);
+				settle = false;
+				string texts = InterfaceText();
+				if (texts != printed)
+					PrintInterface(texts);
 				break;
 			case "twitch":
 				int c3 = arg.IndexOf(':');
@@ -183,10 +239,39 @@ static class Program
 				break;
 			case "look":
 				Look();
+				settle = false;
 				break;
 			default:
 				throw new CommandException("unknown command " + command + " (" + Commands + ")");
 		}
+		if (settle)
+			Settle();
+	}
+
+	// The object at a path as PathOf prints it: "Name#N" is the Nth child of that name of its parent.
+	static GameObject Find(string path)
+	{
+		string[] parts = path.Split('/');
+		int first = Array.FindIndex(parts, p => p.Contains('#'));
+		if (first <= 0)
+			return GameObject.Find(path);
+		GameObject parent = GameObject.Find(string.Join("/", parts, 0, first));
+		Transform t = parent == null ? null : parent.transform;
+		for (int i = first; i < parts.Length && t != null; i++)
+		{
+			int hash = parts[i].LastIndexOf('#'), n;
+			string name = parts[i];
+			if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out n))
+				n = 1;
+			else
+				name = name.Substring(0, hash);
+			Transform next = null;
+			for (int c = 0; c < t.childCount && n > 0; c++)
+				if (t.GetChild(c) != null && t.GetChild(c).name == name && --n == 0)
+					next = t.GetChild(c);
+			t = next;
+		}
+		return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
 	}
 
 	// The Rewired player a command names ("2:Name" is player 2's action), 1 if none; arg is left with the action's name.
@@ -219,7 +304,7 @@ static class Program
 					items.Append((items.Length > 0 ? ", " : "") + item.invItemName + (item.invItemCount > 1 ? " x" + item.invItemCount : "")
 						+ (item == a.inventory.equippedWeapon ? " (equipped)" : ""));
 			Console.WriteLine("  player " + a.agentName + Where(a.tr.position, cam) + ", health " + a.health + "/" + a.healthMax
-				+ (a.dead ? ", dead" : "") + ", holds: " + (items.Length > 0 ? items.ToString() : "nothing")
+				+ (a.dead ? ", dead" : "") + ", money " + (a.inventory.money == null ? 0 : a.inventory.money.invItemCount) + ", holds: " + (items.Length > 0 ? items.ToString() : "nothing")
 				+ (a.inventory.equippedWeapon != null ? ", wields " + a.inventory.equippedWeapon.invItemName : ""));
 		}
 		foreach (Agent a in gc.agentList)
@@ -228,8 +313,10 @@ static class Program
 				continue;
 			Goal goal = a.brain.Goals.Count > 0 ? a.brain.Goals[0] : null;
 			string rel = a.relationships.GetRel(gc.playerAgent);
-			Console.WriteLine("  agent " + a.agentName + Where(a.tr.position, cam) + ", health " + a.health + "/" + a.healthMax
-				+ (a.dead ? ", dead" : "") + ", goal " + (goal == null ? "none" : goal.goalName != "" ? goal.goalName : goal.goalCode.ToString())
+			Vector3 facing = a.tr.right;
+			Console.WriteLine("  agent " + a.agentName + Where(a.tr.position, cam) + ", facing "
+				+ Compass[((int)Mathf.Round(Mathf.Atan2(facing.y, facing.x) * Mathf.Rad2Deg / 45f) + 8) % 8] + ", health " + a.health + "/" + a.healthMax
+				+ (a.dead ? (a.knockedOut ? ", knocked out" : ", dead") : "") + ", goal " + (goal == null ? "none" : goal.goalName != "" ? goal.goalName : goal.goalCode.ToString())
 				+ ", to the player: " + (rel ?? "none"));
 		}
 		foreach (ObjectReal o in gc.objectRealList)
@@ -239,10 +326,17 @@ static class Program
 			if (i != null && i.invItem != null && OnScreen(i.tr.position, cam))
 				Console.WriteLine("  item " + i.invItem.invItemName + (i.invItem.invItemCount > 1 ? " x" + i.invItem.invItemCount : "")
 					+ Where(i.tr.position, cam));
+		// The mission markers shown over their targets, wherever those are.
+		foreach (QuestMarkerText m in UnityEngine.Object.FindObjectsOfType<QuestMarkerText>())
+			if (m.isActiveAndEnabled && m.playfieldObject != null && !string.IsNullOrEmpty(m.myText.text) && Shown(m.myText.transform))
+				Console.WriteLine("  marker " + m.myText.text.Replace("\n", " / ") + " over " + (m.playfieldObject is Agent
+					? "agent " + ((Agent)m.playfieldObject).agentName : "object " + m.playfieldObject.objectName) + Where(m.playfieldObject.tr.position, cam));
 		// What is heard: the level's music.
 		AudioSource music = gc.musicPlayer;
 		Console.WriteLine("  music: " + (music != null && music.isPlaying ? music.clip.name + ", volume " + music.volume.ToString("0.00") : "none"));
 	}
+
+	static readonly string[] Compass = { "E", "NE", "N", "NW", "W", "SW", "S", "SE" };
 
 	static bool OnScreen(Vector3 position, Camera cam)
 	{
@@ -269,11 +363,19 @@ static class Program
 			same = now == last ? same + 1 : 0;
 			last = now;
 		}
-		if (last == null)
-			return;
+		if (last != null)
+			PrintInterface(last);
+	}
+
+	// The interface's texts last printed.
+	static string printed;
+
+	static void PrintInterface(string texts)
+	{
+		printed = texts;
 		Console.WriteLine();
-		Console.WriteLine("[player] frame " + Time.frameCount + ", " + errors.Exceptions + " exceptions so far. Interface:");
-		Console.Write(last);
+		Console.WriteLine("[player] frame " + Time.frameCount + ", " + (errors == null ? 0 : errors.Exceptions) + " exceptions so far. Interface:");
+		Console.Write(texts);
 	}
 
 	// What the game sent to its Twitch channel since last time.
@@ -304,6 +406,10 @@ static class Program
 			sb.Append("  ");
 			if (b != null)
 				sb.Append("[click:" + PathOf(b.transform) + "] ");
+			// A slot's icon shows its item.
+			InvSlot slot = b == null ? null : b.GetComponent<InvSlot>();
+			if (slot != null && slot.item != null && !string.IsNullOrEmpty(slot.item.invItemName) && slot.itemImage != null && slot.itemImage.enabled)
+				sb.Append("(" + slot.item.invItemName + ") ");
 			sb.Append(t.text.Replace("\n", " / "));
 			sb.Append('\n');
 		}
@@ -331,13 +437,20 @@ static class Program
 		return true;
 	}
 
+	// The Nth of same-named siblings has "#N" after its name (the first none).
 	static string PathOf(Transform t)
 	{
-		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+		if (t.parent == null)
+			return t.name;
+		int n = 1;
+		for (int c = 0; t.parent.GetChild(c) != t; c++)
+			if (t.parent.GetChild(c) != null && t.parent.GetChild(c).name == t.name)
+				n++;
+		return PathOf(t.parent) + "/" + t.name + (n > 1 ? "#" + n : "");
 	}
 
 	// A command the Player cannot carry out.
-	sealed class CommandException : Exception
+	internal sealed class CommandException : Exception
 	{
 		public CommandException(string message) : base(message)
 		{

@@ -62,6 +62,7 @@ public class BasicItem : MonoBehaviour
 		tempInvItem.ItemSetup(false);
 
 		itemReference.invItem = tempInvItem;
+		itemReference.isRealItem = true;
 		itemReference.NetworkitemName = itemName;
 		gc.spawnerMain.SpawnItemSprite(tempInvItem, itemSprite, itemReference);
 		itemSprite.transform.localPosition = Vector3.zero;

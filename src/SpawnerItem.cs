@@ -46,6 +46,7 @@ public class SpawnerItem : Spawner
 		}
 		newInv.ItemSetup (false);
 		scriptAttaching.invItem = newInv;
+		scriptAttaching.isRealItem = true;
 		scriptAttaching.NetworkitemName = itemName;
 		gc.spawnerMain.SpawnItemSprite (newInv, spr, scriptAttaching);
 		spr.transform.localPosition = Vector3.zero;

@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Rewired
 {
 	/// <summary>
-	/// One input user. The host drives it with PressButton / ReleaseButton / TapButton
+	/// One input user. The host drives it with PressButton / PressAxis / ReleaseButton / TapButton
 	/// (by action name). The state is sampled once per engine frame (Time.frameCount), on the first
 	/// read in that frame, so GetButtonDown / GetButtonUp are true for the whole frame after the
 	/// change, as Rewired does when it updates before the scripts.
@@ -20,6 +20,7 @@ namespace Rewired
 			public bool value;               // sampled for this frame
 			public bool prevValue;           // sampled for the previous frame
 			public bool releasePending;      // a tap's release, shown in the frame after its press
+			public float axis = 1f;          // the value an axis reads while held
 		}
 
 		readonly Dictionary<string, ActionState> states = new Dictionary<string, ActionState>();
@@ -86,11 +87,19 @@ namespace Rewired
 		public void PressButton(string actionName)
 		{
 			ActionState s = State(actionName);
+			s.axis = 1f;
 			if (!s.held)
 			{
 				s.held = true;
 				s.pressedSinceSample = true;
 			}
+		}
+
+		/// <summary>Host: holds an axis action at a value (-1 to 1) until ReleaseButton.</summary>
+		public void PressAxis(string actionName, float value)
+		{
+			PressButton(actionName);
+			State(actionName).axis = Mathf.Clamp(value, -1f, 1f);
 		}
 
 		/// <summary>Host: lets the action's button go.</summary>
@@ -154,7 +163,7 @@ namespace Rewired
 			return false;
 		}
 
-		/// <summary>A held button action reads as 1.</summary>
+		/// <summary>A held button action reads as 1, a held axis as its value.</summary>
 		public float GetAxis(string actionName)
 		{
 			Sample();
@@ -163,7 +172,7 @@ namespace Rewired
 			{
 				return 0f;
 			}
-			return s.value ? 1f : 0f;
+			return s.value ? s.axis : 0f;
 		}
 
 		/// <summary>The controllers assigned to this player and their maps.</summary>
