@@ -12,14 +12,15 @@ public class ChosenCharacterTests : GameTest
 		Do("release:" + key, 60);
 	}
 
-	// A click on the Soldier's slot in the home base's character select picks it and starts the first floor with it.
+	// A click of the pointer on the Soldier's slot in the home base's character select (the menu at the screen's centre,
+	// the slot the second of its first row) picks it and starts the first floor with it.
 	[Fact]
 	public void CharacterPickedByClickingItsSlotIsTheFirstFloorsPlayerWithItsTraitsAndItems()
 	{
 		StartHomeBase();
 		Assert.Equal("Hobo", gc.playerAgent.agentName);
 		GameController homeBase = gc;
-		Click("CharacterSelectMenu/CharacterBoxes/CharacterSelectSlot (1.2)");
+		Do("mouse:760,540:0");
 		WaitForLevel(homeBase);
 
 		Agent player = gc.playerAgent;

@@ -66,24 +66,6 @@ public class MenuPointerTests : GameTest
 		Assert.Equal(0, Errors.Exceptions);
 	}
 
-	// The Thief's slot is the fourth of the first row, 40 pixels left of the screen's centre.
-	[Fact]
-	public void ThiefChosenByClickingItsSlotPlaysFloorOne()
-	{
-		StartHomeBase();
-		GameController before = gc;
-		Input.mousePosition = new Vector3(920f, 540f, 0f);
-		EngineLoop.Frame();
-		Input.PressMouseButton(0);
-		EngineLoop.Frame();
-		Input.ReleaseMouseButton(0);
-		WaitForLevel(before);
-
-		Assert.Equal("Normal", gc.levelType);
-		Assert.Equal("Thief", gc.playerAgent.agentName);
-		Assert.Equal(0, Errors.Exceptions);
-	}
-
 	[Fact]
 	public void CreationSelectorButtonsReachTheOtherTabs()
 	{

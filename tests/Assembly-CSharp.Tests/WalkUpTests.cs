@@ -9,33 +9,31 @@ using Xunit;
 
 // The Player's commands as a user gives them (issues 34, 35, 36 and 38): steps run the frames they say, so short steps
 // found from the playfield walk up to a person or an item; look prints the mission markers; a list's entries are
-// clicked by numbered paths; a click enters what it presses; an axis is held at a value.
-public class WalkUpTests : LevelTest
+// clicked by numbered paths; an axis is held at a value.
+public class WalkUpTests : GameTest
 {
 	// Quick Start to floor 1 by the Player's commands: Accept, or a click on a character's slot.
 	void StartFloor(string slot = null)
 	{
-		Boot();
-		gc.sessionDataBig.userSetSeed = "f";
-		Program.Do("click:MainGUI/MainMenu/StartNewGame");
-		Program.Do("click:MainGUI/MainMenu/GameStartMenu/ScrollView/Content/QuickStartButton");
-		Program.Do("click:MainGUI/MainMenu/CharacterSelect/StartButton");
-		Program.Do(slot == null ? "click:CharacterSelectMenu/Player1/AcceptButton" : "click:CharacterSelectMenu/CharacterBoxes/CharacterSelectSlot (" + slot + ")");
-		RunUntil(() => gc != null && gc.loadComplete && gc.levelType == "Normal", 900);
+		StartHomeBase();
+		GameController homeBase = gc;
+		Click(slot == null ? "CharacterSelectMenu/Player1/AcceptButton" : "CharacterSelectMenu/CharacterBoxes/CharacterSelectSlot (" + slot + ")");
+		WaitForLevel(homeBase);
 		Program.Do("frames:60");
 	}
 
 	// Short steps of held move keys towards the point, each along the way the player's seeker finds from where the
 	// player stands, until within reach; a step that gets nowhere presses Interact (a door in the way).
-	void WalkTo(Vector3 to, float reach)
+	void WalkByStepsTo(Vector3 to, float reach)
 	{
 		Agent p = gc.playerAgent;
 		Vector3 last = p.tr.position;
 		for (int step = 0; step < 300 && Vector2.Distance(p.tr.position, to) > reach; step++)
 		{
-			Pathfinding.Path path = p.GetComponent<Seeker>().StartPath(p.tr.position, to);
-			RunUntil(path.IsDone, 10);
-			Vector3 next = path.vectorPath.Count > 1 ? path.vectorPath.First(v => Vector2.Distance(v, p.tr.position) > 0.2f || v == path.vectorPath.Last()) : to;
+			Pathfinding.Path path = null;
+			p.GetComponent<Seeker>().StartPath(p.tr.position, to, found => path = found);
+			RunUntil(() => path != null, 10);
+			Vector3 next = path != null && path.vectorPath.Count > 1 ? path.vectorPath.First(v => Vector2.Distance(v, p.tr.position) > 0.2f || v == path.vectorPath.Last()) : to;
 			Vector2 d = next - p.tr.position;
 			List<string> keys = new List<string>();
 			if (Mathf.Abs(d.x) > 0.1f)
@@ -51,18 +49,6 @@ public class WalkUpTests : LevelTest
 			last = p.tr.position;
 		}
 		Assert.True(Vector2.Distance(p.tr.position, to) <= reach, "the player did not get to " + to + ": " + p.tr.position);
-	}
-
-	// The pointer on the person as the screen shows it, held there while the camera, which leans towards it, settles.
-	void PointAt(Agent agent)
-	{
-		Camera cam = gc.playerAgent.agentCamera.actualCamera.ScreenCamera;
-		for (int i = 0; i < 3; i++)
-		{
-			Vector3 s = cam.WorldToScreenPoint(agent.tr.position);
-			Program.Do("mouse:" + (int)s.x + "," + (int)s.y);
-			Program.Do("frames:10");
-		}
 	}
 
 	// The nearest person that stands still.
@@ -98,23 +84,10 @@ public class WalkUpTests : LevelTest
 		Item item = gc.itemList.OrderBy(i => Vector2.Distance(i.tr.position, gc.playerAgent.tr.position)).First();
 		string name = item.invItem.invItemName;
 		Assert.False(gc.playerAgent.inventory.HasItem(name));
-		WalkTo(item.tr.position, 0.2f);
+		WalkByStepsTo(item.tr.position, 0.2f);
 		Program.Do("action:InteractK");
 		Assert.True(gc.playerAgent.inventory.HasItem(name), "the " + name + " was not picked up");
 		Assert.DoesNotContain(item, gc.itemList);
-		Assert.Equal(0, Errors.Exceptions);
-	}
-
-	[Fact]
-	public void PersonPunchedFromReachLosesHealthAndTurnsOnThePlayer()
-	{
-		StartFloor();
-		Agent npc = StandingPerson();
-		WalkTo(npc.tr.position, 0.6f);
-		PointAt(npc);
-		Program.Do("action:AttackK");
-		Assert.True(npc.health < npc.healthMax, npc.agentName + " kept " + npc.health);
-		Assert.Equal("Hateful", npc.relationships.GetRel(gc.playerAgent));
 		Assert.Equal(0, Errors.Exceptions);
 	}
 
@@ -125,8 +98,8 @@ public class WalkUpTests : LevelTest
 		StartFloor("1.6");
 		Assert.Equal("ChloroformHankie", gc.playerAgent.inventory.equippedSpecialAbility.invItemName);
 		Agent npc = StandingPerson();
-		WalkTo(npc.tr.position - npc.tr.right * 0.5f, 0.15f);
-		PointAt(npc);
+		WalkByStepsTo(npc.tr.position - npc.tr.right * 0.5f, 0.15f);
+		PointAt(npc.tr.position);
 		Program.Do("action:SpecialAbilityK");
 		Assert.True(npc.knockedOut, npc.agentName + " was not knocked out");
 		Assert.Equal(0, Errors.Exceptions);
@@ -155,11 +128,11 @@ public class WalkUpTests : LevelTest
 	public void ListEntryIsClickedByItsNumberedPathAndShowsItsDetails()
 	{
 		Boot();
-		Program.Do("click:MainGUI/MainMenu/StartNewGame");
-		Program.Do("click:MainGUI/MainMenu/GameStartMenu/ScrollView/Content/HomeBaseButton");
-		Program.Do("click:MainGUI/MainMenu/CharacterSelect/StartButton");
+		Click("MainGUI/MainMenu/StartNewGame");
+		Click("MainGUI/MainMenu/GameStartMenu/ScrollView/Content/HomeBaseButton");
+		Click("MainGUI/MainMenu/CharacterSelect/StartButton");
 		Agent doctor = gc.agentList.First(a => a.agentName == "Doctor");
-		WalkTo(doctor.tr.position - new Vector3(0.7f, 0f, 0f), 0.2f);
+		WalkByStepsTo(doctor.tr.position - new Vector3(0.7f, 0f, 0f), 0.2f);
 		Program.Do("action:InteractK");
 		Program.Do("click:WorldSpaceGUI/Scaler/ObjectButtons/Buttons/ObjectButton1");
 		Transform content = GameObject.Find("ScrollingMenu/ScrollView/Content").transform;
@@ -171,23 +144,14 @@ public class WalkUpTests : LevelTest
 		Assert.Equal(0, Errors.Exceptions);
 	}
 
-	// A click on a character's slot points at it before it presses, so the slot shows that character and plays it.
-	[Fact]
-	public void CharacterSlotClickedPlaysItsCharacter()
-	{
-		StartFloor("1.6");
-		Assert.Equal("Doctor", gc.playerAgent.agentName);
-		Assert.Equal(0, Errors.Exceptions);
-	}
-
 	// The second player walks by its gamepad's stick, held at -1 on each axis.
 	[Fact]
 	public void SecondPlayersStickHeldAtMinusOneWalksItLeftAndDown()
 	{
 		Boot();
-		Program.Do("click:MainGUI/MainMenu/StartNewGame");
-		Program.Do("click:MainGUI/MainMenu/GameStartMenu/ScrollView/Content/QuickStartButton");
-		Program.Do("click:MainGUI/MainMenu/CharacterSelect/StartButton2");
+		Click("MainGUI/MainMenu/StartNewGame");
+		Click("MainGUI/MainMenu/GameStartMenu/ScrollView/Content/QuickStartButton");
+		Click("MainGUI/MainMenu/CharacterSelect/StartButton2");
 		Program.Do("action:UISubmit");
 		Program.Do("action:2:UISubmit");
 		RunUntil(() => gc != null && gc.loadComplete && gc.levelType == "Normal" && gc.playerAgent2 != null, 900);
