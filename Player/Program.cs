@@ -69,7 +69,11 @@ static class Program
 	{
 		Console.WriteLine();
 		Console.WriteLine("> " + command);
-		return Run(() => Do(command));
+		return Run(() =>
+		{
+			if (Do(command))
+				Settle();
+		});
 	}
 
 	internal static void BuildScene(string name)
@@ -105,7 +109,8 @@ static class Program
 		}
 	}
 
-	internal static void Do(string command)
+	// Carries out a command; true if the frames are then to run until the interface's texts settle.
+	internal static bool Do(string command)
 	{
 		bool settle = true;
 		int colon = command.IndexOf(':');
@@ -244,8 +249,7 @@ static class Program
 			default:
 				throw new CommandException("unknown command " + command + " (" + Commands + ")");
 		}
-		if (settle)
-			Settle();
+		return settle;
 	}
 
 	// The object at a path as PathOf prints it: "Name#N" is the Nth child of that name of its parent.

@@ -151,7 +151,8 @@ public class Cinematics : MonoBehaviour
 		NonClickableGUI[] huds = { gc.nonClickableGUI, gc.nonClickableGUI2, gc.nonClickableGUI3, gc.nonClickableGUI4 };
 		foreach (NonClickableGUI hud in huds)
 		{
-			if (hud != null)
+			// The HUDs of the players in the game (those of the modes not played stay off).
+			if (hud != null && hud.agent != null)
 			{
 				if (active)
 				{

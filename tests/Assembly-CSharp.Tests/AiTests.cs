@@ -23,9 +23,10 @@ public class AiTests : GameTest
 		// Agents near the player think once its nearby checks have run.
 		for (int i = 0; i < 120 && gc.playerAgent.nearbyChunks.Count == 0; i++)
 			EngineLoop.Frame();
-		// Beside the player at the first floor's start, the hostile one a little in front of the other's eyes.
-		Agent npc = SpawnNpc(gc.playerAgent.tr.position + new Vector3(0f, 1f, 0f));
-		Agent pursuer = SpawnNpc(npc.tr.position + npc.tr.right * 1.5f);
+		// Below the player at the first floor's start, the hostile one a little in front of the other's eyes (a new
+		// person faces down); it is made first, so it is awake when the other first looks.
+		Agent pursuer = SpawnNpc(gc.playerAgent.tr.position - new Vector3(0f, 2.5f, 0f));
+		Agent npc = SpawnNpc(gc.playerAgent.tr.position - new Vector3(0f, 1f, 0f));
 		npc.mustFlee = true;
 		npc.relationships.SetRel(pursuer, "Hateful");
 		float before = Vector2.Distance(npc.tr.position, pursuer.tr.position);

@@ -12,14 +12,14 @@ public class NextFloorTests : GameTest
 		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 	}
 
-	// With the floor's quests over (their targets killed by the player, see QuestTests) the player has gained a level and
-	// holds a reward; it walks onto the exit, goes on from the stats screen and clicks a trait; the next floor is laid
+	// With the floor's quests over (on this floor all are to kill; their targets killed by the player, see QuestTests)
+	// the player has gained a level and holds a reward; it walks onto the exit, goes on from the stats screen and clicks a trait; the next floor is laid
 	// out and the player keeps the trait, the items and the experience. The run was saved as the floor ended: a new
 	// start's Resume goes on to that floor.
 	[Fact]
 	public void FinishedFloorLeadsToTheNextWithWhatThePlayerHadAndANewStartResumesIt()
 	{
-		StartFirstFloor();
+		StartFirstFloor("a");
 		Agent player = gc.playerAgent;
 		foreach (Quest quest in gc.quests.mainQuestList.Where(q => q.questGiver == null))
 			foreach (PlayfieldObject target in new[] { quest.questTarget1, quest.questTarget2, quest.questTarget3 })

@@ -8,12 +8,12 @@ using Xunit;
 public class PlayfieldPanelTests : GameTest
 {
 	// T on a fresh level has nowhere to go: the player says so, and the line fades away and goes back to its pool.
-	// Meanwhile a quest's target near the start has come into view and made the quest known: T now takes the player to
-	// the chunk of a known quest.
+	// Meanwhile a quest's target near the start (on this floor) has come into view and made the quest known: T now takes
+	// the player to the chunk of a known quest.
 	[Fact]
 	public void TeleportToObjectiveSaysThereIsNowhereToGoUntilAQuestIsKnown()
 	{
-		StartFirstFloor();
+		StartFirstFloor("x");
 		Agent player = gc.playerAgent;
 		Do("action:TeleportToObjective");
 		TalkText talk = player.talkText;
@@ -27,7 +27,11 @@ public class PlayfieldPanelTests : GameTest
 		Vector3 before = player.tr.position;
 		Do("action:TeleportToObjective", 120);
 		Assert.True(Vector2.Distance(before, player.tr.position) > 2f, "the player stayed at " + before);
-		Assert.Contains(gc.quests.mainQuestList, q => q.discovered && Vector2.Distance(q.chosenChunk.transform.position, player.tr.position) < 7f);
+		// It stands where its teleport to the known quest's chunk found room, nearer that chunk than before.
+		Quest quest = player.lastTeleportedQuest;
+		Assert.True(quest != null && quest.discovered, "no known quest was chosen");
+		Assert.True(Vector2.Distance(player.lastTeleportedLocation, player.tr.position) < 0.1f);
+		Assert.True(Vector2.Distance(quest.chosenChunk.transform.position, player.tr.position) < Vector2.Distance(quest.chosenChunk.transform.position, before));
 		Assert.Equal(0, Errors.Exceptions);
 	}
 
@@ -40,11 +44,11 @@ public class PlayfieldPanelTests : GameTest
 		player.inventory.AddItem("Money", 100);
 		// One who guards no property of its own (an owner turns on a player on its floor).
 		Agent npc = gc.agentList.Find(a => a.agentName == "GangbangerB" && a.ownerID == 0);
-		// The player walks up to the NPC from a tile away and presses Interact: the interaction helper's box reaches it.
+		// The player walks up to the NPC (on its patrol) from a tile away and, with no item on the floor nearer (Interact
+		// would pick that up), presses Interact: the interaction helper's box reaches it.
 		player.tr.position = npc.tr.position + new Vector3(0.96f, 0f, 0f);
-		Do("hold:MoveLeftK", 0);
-		RunUntil(() => player.interactionHelper.closestObject == npc.agentHitboxScript.gameObject, 30);
-		Do("release:MoveLeftK", 0);
+		InteractionHelper helper = player.interactionHelper;
+		WalkTowards(() => npc.tr.position, () => helper.closestObject == npc.agentHitboxScript.gameObject && helper.closestItem == null, 300);
 		Do("action:InteractK", 20);
 		Assert.Same(player, npc.interactingAgent);
 

@@ -79,6 +79,8 @@ public class PlayfieldTests : GameTest
 					wy = y;
 				}
 			}
+		// The floor's first two seconds pass, as they do in the Player while the texts settle after the slot's click.
+		EngineLoop.RunFrames(120);
 		PointAt(new Vector2(wx, wy) * 0.64f);
 		Do("action:AttackK", 0);
 		RunUntil(() => !tiles.WallExist(wx, wy), 180);

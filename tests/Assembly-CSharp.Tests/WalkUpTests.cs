@@ -85,7 +85,7 @@ public class WalkUpTests : GameTest
 		string name = item.invItem.invItemName;
 		Assert.False(gc.playerAgent.inventory.HasItem(name));
 		WalkByStepsTo(item.tr.position, 0.2f);
-		Program.Do("action:InteractK");
+		Do("action:InteractK");
 		Assert.True(gc.playerAgent.inventory.HasItem(name), "the " + name + " was not picked up");
 		Assert.DoesNotContain(item, gc.itemList);
 		Assert.Equal(0, Errors.Exceptions);
@@ -100,7 +100,7 @@ public class WalkUpTests : GameTest
 		Agent npc = StandingPerson();
 		WalkByStepsTo(npc.tr.position - npc.tr.right * 0.5f, 0.15f);
 		PointAt(npc.tr.position);
-		Program.Do("action:SpecialAbilityK");
+		Do("action:SpecialAbilityK");
 		Assert.True(npc.knockedOut, npc.agentName + " was not knocked out");
 		Assert.Equal(0, Errors.Exceptions);
 	}
@@ -133,11 +133,11 @@ public class WalkUpTests : GameTest
 		Click("MainGUI/MainMenu/CharacterSelect/StartButton");
 		Agent doctor = gc.agentList.First(a => a.agentName == "Doctor");
 		WalkByStepsTo(doctor.tr.position - new Vector3(0.7f, 0f, 0f), 0.2f);
-		Program.Do("action:InteractK");
-		Program.Do("click:WorldSpaceGUI/Scaler/ObjectButtons/Buttons/ObjectButton1");
+		Do("action:InteractK");
+		Do("click:WorldSpaceGUI/Scaler/ObjectButtons/Buttons/ObjectButton1");
 		Transform content = GameObject.Find("ScrollingMenu/ScrollView/Content").transform;
 		Text third = content.Cast<Transform>().Where(t => t.name == "ScrollingMenuButton(Clone)").ElementAt(2).GetComponentInChildren<Text>();
-		Program.Do("click:ScrollingMenu/ScrollView/Content/ScrollingMenuButton(Clone)#3");
+		Do("click:ScrollingMenu/ScrollView/Content/ScrollingMenuButton(Clone)#3");
 		string title = gc.mainGUI.scrollingMenuScript.detailsTitle.text;
 		Assert.False(string.IsNullOrEmpty(title));
 		Assert.StartsWith(title, third.text);
@@ -152,8 +152,8 @@ public class WalkUpTests : GameTest
 		Click("MainGUI/MainMenu/StartNewGame");
 		Click("MainGUI/MainMenu/GameStartMenu/ScrollView/Content/QuickStartButton");
 		Click("MainGUI/MainMenu/CharacterSelect/StartButton2");
-		Program.Do("action:UISubmit");
-		Program.Do("action:2:UISubmit");
+		Do("action:UISubmit");
+		Do("action:2:UISubmit");
 		RunUntil(() => gc != null && gc.loadComplete && gc.levelType == "Normal" && gc.playerAgent2 != null, 900);
 		Program.Do("frames:60");
 		Agent second = gc.playerAgent2;
