@@ -309,7 +309,7 @@ static class Program
 						+ (item == a.inventory.equippedWeapon ? " (equipped)" : ""));
 			Console.WriteLine("  player " + a.agentName + Where(a.tr.position, cam) + ", health " + a.health + "/" + a.healthMax
 				+ (a.dead ? ", dead" : "") + ", money " + (a.inventory.money == null ? 0 : a.inventory.money.invItemCount) + ", holds: " + (items.Length > 0 ? items.ToString() : "nothing")
-				+ (a.inventory.equippedWeapon != null ? ", wields " + a.inventory.equippedWeapon.invItemName : ""));
+				+ (a.inventory.equippedWeapon != null ? ", wields " + a.inventory.equippedWeapon.invItemName : "") + Ground(gc, a.tr.position));
 		}
 		foreach (Agent a in gc.agentList)
 		{
@@ -321,7 +321,7 @@ static class Program
 			Console.WriteLine("  agent " + a.agentName + Where(a.tr.position, cam) + ", facing "
 				+ Compass[((int)Mathf.Round(Mathf.Atan2(facing.y, facing.x) * Mathf.Rad2Deg / 45f) + 8) % 8] + ", health " + a.health + "/" + a.healthMax
 				+ (a.dead ? (a.knockedOut ? ", knocked out" : ", dead") : "") + ", goal " + (goal == null ? "none" : goal.goalName != "" ? goal.goalName : goal.goalCode.ToString())
-				+ ", to the player: " + (rel ?? "none"));
+				+ ", to the player: " + (rel ?? "none") + (a.ownerID != 0 ? ", owner of property " + a.ownerID : "") + Ground(gc, a.tr.position));
 		}
 		foreach (ObjectReal o in gc.objectRealList)
 			if (o != null && !o.destroyed && !o.notRealObject && OnScreen(o.tr.position, cam))
@@ -346,6 +346,13 @@ static class Program
 	{
 		Vector3 v = cam.WorldToViewportPoint(position);
 		return v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f;
+	}
+
+	// The chunk a spot belongs to, and the property it is part of, if any.
+	static string Ground(GameController gc, Vector3 position)
+	{
+		TileData tile = gc.tileInfo.GetTileData(position);
+		return ", chunk " + tile.chunkID + (tile.owner != 0 ? ", on property " + tile.owner : "");
 	}
 
 	static string Where(Vector3 position, Camera cam)
