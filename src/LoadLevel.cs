@@ -1431,6 +1431,22 @@ public class LoadLevel : MonoBehaviour
 		if (gc.serverPlayer)
 		{
 			SetupRelationships();
+			// The level's people and chests get their random items and money (the quests' chests are filled again
+			// once the quests are known).
+			foreach (Agent agent in gc.agentList)
+			{
+				if (agent.isPlayer == 0 && !agent.objectAgent)
+				{
+					agent.inventory.FillAgent();
+				}
+			}
+			foreach (ObjectReal chest in gc.chestList)
+			{
+				if (chest != null && chest.objectInvDatabase != null)
+				{
+					chest.objectInvDatabase.FillChest();
+				}
+			}
 			SpawnFollowersFromPreviousLevel();
 			// The level's quests, now that its agents and objects are in place.
 			gc.quests.SetupQuests();

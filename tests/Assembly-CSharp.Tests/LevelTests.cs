@@ -42,6 +42,9 @@ public class LevelTests : GameTest
 		Assert.True(gc.loadLevel.levelChunks.Count > 1);
 		AssertLaidOut();
 		Assert.Contains(gc.agentList, a => a.isPlayer == 0);
+		// Its people carry what they were given (money among it), its chests their contents.
+		Assert.Contains(gc.agentList, a => a.isPlayer == 0 && a.inventory.money.invItemCount > 0);
+		Assert.Contains(gc.chestList, c => c.objectInvDatabase.InvItemList.Exists(i => !string.IsNullOrEmpty(i.invItemName)));
 		Assert.Equal(0, Errors.Exceptions);
 	}
 
