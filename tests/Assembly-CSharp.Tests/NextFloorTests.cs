@@ -19,7 +19,7 @@ public class NextFloorTests : GameTest
 	[Fact]
 	public void FinishedFloorLeadsToTheNextWithWhatThePlayerHadAndANewStartResumesIt()
 	{
-		StartFirstFloor("a");
+		StartFirstFloor();
 		Agent player = gc.playerAgent;
 		foreach (Quest quest in gc.quests.mainQuestList.Where(q => q.questGiver == null))
 			foreach (PlayfieldObject target in new[] { quest.questTarget1, quest.questTarget2, quest.questTarget3 })

@@ -35,11 +35,11 @@ public class QuestTests : GameTest
 	}
 
 	// A quest on several targets stays open until the last of them is gone; once every quest of the level is over the
-	// floor is complete (seed "a" gives the first floor a KillAll).
+	// floor is complete (seed "f" gives the first floor a KillAll).
 	[Fact]
 	public void KillAllIsDoneOnlyWithItsLastTargetAndTheFloorCompletesWithTheLevelsLastQuest()
 	{
-		StartFirstFloor("a");
+		StartFirstFloor();
 		Quest quest = gc.quests.mainQuestList.Find(q => q.questType == "KillAll");
 		Assert.NotNull(quest);
 		Assert.True(quest.numTargets > 1);
@@ -70,7 +70,8 @@ public class QuestTests : GameTest
 	[Fact]
 	public void CompletedQuestIsHandedInToItsEnderOnTheQuestSheet()
 	{
-		StartFirstFloor();
+		// Seed "e" gives the first floor a delivery.
+		StartFirstFloor("e");
 		Quest quest = gc.quests.mainQuestList.Find(q => q.questType == "Deliver");
 		Assert.NotNull(quest);
 		Agent player = gc.playerAgent;
