@@ -1520,6 +1520,10 @@ public partial class StatusEffects : MonoBehaviour
 			agent.inCombat = false;
 			agent.inFleeCombat = false;
 			agent.SetOpponent(null);
+			if (!resurrect)
+			{
+				SpillItemsOnDeath();
+			}
 		}
 
 		if (gc.multiplayerMode && !agent.isDummy)
@@ -1713,6 +1717,29 @@ public partial class StatusEffects : MonoBehaviour
 	/// <summary>
 	/// True where this agent is run: the server for NPCs, a player's own machine for that player.
 	/// </summary>
+	/// <summary>
+	/// On the host, a person who dies, is knocked out or arrested spills what it carries where it
+	/// fell, as CmdSpillMultipleItems does for a client's: its money, its quest item, its keys.
+	/// </summary>
+	void SpillItemsOnDeath()
+	{
+		Vector2 position = agent.tr.position;
+		if (agent.fellInHole)
+		{
+			position = gc.tileInfo.FindLocationNearLocation(agent.mostRecentLandPos2, null, 0.96f, 1.6f, false, false);
+		}
+		foreach (InvItem invItem in new List<InvItem>(agent.inventory.InvItemList))
+		{
+			if (invItem.invItemName != string.Empty && invItem.invItemName != null && invItem.doSpill && !invItem.CantDrop(agent))
+			{
+				agent.inventory.DestroyItem(invItem);
+				Item item = gc.spawnerMain.SpillItem(position, invItem);
+				item.SetCantPickUp(false);
+				item.source = agent;
+			}
+		}
+	}
+
 	bool OwnsAgent()
 	{
 		if (!gc.multiplayerMode)

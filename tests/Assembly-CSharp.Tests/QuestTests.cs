@@ -64,6 +64,30 @@ public class QuestTests : GameTest
 		Assert.Equal(0, Errors.Exceptions);
 	}
 
+	// A killed holder spills what it carried where it fell: the quest item, marked, lies on the floor, and picking it
+	// up finishes the quest (seed "b" gives the first floor a KillAndRetrieve).
+	[Fact]
+	public void KilledHoldersQuestItemFallsMarkedAndPickingItUpFinishesTheQuest()
+	{
+		StartFirstFloor("b");
+		Quest quest = gc.quests.mainQuestList.Find(q => q.questType == "KillAndRetrieve");
+		Assert.NotNull(quest);
+		Agent holder = (Agent)quest.questTarget1;
+		string name = quest.targetItem.invItemName;
+		Assert.True(holder.inventory.HasItem(name));
+
+		holder.statusEffects.ChangeHealth(-10000f, gc.playerAgent);
+		Item item = null;
+		RunUntil(() => (item = gc.itemList.Find(i => i.invItem.invItemName == name)) != null && item.questObjectMarker != null, 120);
+		Assert.True(item != null && item.questObjectMarker != null, "no marked " + name + " on the floor");
+		Assert.False(holder.inventory.HasItem(name));
+
+		item.Interact(gc.playerAgent);
+		RunUntil(() => quest.questStatus == "Done", 30);
+		Assert.Equal("Done", quest.questStatus);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
 	// A quest with an ender is handed in on the quest sheet: the player accepts a delivery and, with the item given on
 	// acceptance, the quest is Completed; the player talks to the receiver, picks Quest, and Interact on the sheet hands
 	// it in: Done, the reward in the player's inventory.
