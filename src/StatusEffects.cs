@@ -1719,7 +1719,8 @@ public partial class StatusEffects : MonoBehaviour
 	/// </summary>
 	/// <summary>
 	/// On the host, a person who dies, is knocked out or arrested spills what it carries where it
-	/// fell, as CmdSpillMultipleItems does for a client's: its money, its quest item, its keys.
+	/// fell, as CmdSpillMultipleItems does for a client's: its money, its quest item, its keys, its
+	/// weapons (bare fists are no item to drop).
 	/// </summary>
 	void SpillItemsOnDeath()
 	{
@@ -1730,7 +1731,7 @@ public partial class StatusEffects : MonoBehaviour
 		}
 		foreach (InvItem invItem in new List<InvItem>(agent.inventory.InvItemList))
 		{
-			if (invItem.invItemName != string.Empty && invItem.invItemName != null && invItem.doSpill && !invItem.CantDrop(agent))
+			if (invItem.invItemName != string.Empty && invItem.invItemName != null && invItem.invItemName != "Fist" && invItem.doSpill && !invItem.CantDrop(agent))
 			{
 				agent.inventory.DestroyItem(invItem);
 				Item item = gc.spawnerMain.SpillItem(position, invItem);
