@@ -1715,9 +1715,6 @@ public partial class StatusEffects : MonoBehaviour
 	#region Small helpers used by other parts
 
 	/// <summary>
-	/// True where this agent is run: the server for NPCs, a player's own machine for that player.
-	/// </summary>
-	/// <summary>
 	/// On the host, a person who dies, is knocked out or arrested spills what it carries where it
 	/// fell, as CmdSpillMultipleItems does for a client's: its money, its quest item, its keys, its
 	/// weapons (bare fists are no item to drop).
@@ -1741,6 +1738,9 @@ public partial class StatusEffects : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// True where this agent is run: the server for NPCs, a player's own machine for that player.
+	/// </summary>
 	bool OwnsAgent()
 	{
 		if (!gc.multiplayerMode)
