@@ -62,6 +62,7 @@ public class InvSlot : MonoBehaviour
 
 	private bool realStarted;
 	private bool enteredRecently;
+	private Vector3 pointerAt;				// Where the pointer was when it last came over the slot
 	private bool showedCursorText;
 	private List<InvItem> sortRest = new List<InvItem>();
 
@@ -360,7 +361,7 @@ public class InvSlot : MonoBehaviour
 
 	private void ShowPrice(int price)
 	{
-		if (toolbarNumText == null || price == previousPrice)
+		if (toolbarNumText == null || (price == previousPrice && price >= 0))
 		{
 			return;
 		}
@@ -457,7 +458,11 @@ public class InvSlot : MonoBehaviour
 		{
 			invInterface.OnSelectionBox(slotType, tr.position);
 		}
-		if (overSlot)
+		// The pointer moving over a character select slot that is not the one shown points at it again: it may have
+		// been entered while the select was opening, whose end shows the player's own character.
+		bool pointedAgain = slotTypeCharacterSelect && keyboard && Input.mousePosition != pointerAt && gc.mainGUI.characterSelectScript.selectedInvSlot[agent.isPlayer - 1] != this;
+		pointerAt = Input.mousePosition;
+		if (overSlot && !pointedAgain)
 		{
 			return;
 		}

@@ -128,8 +128,16 @@ namespace UnityEngine.UI
 
 	public class InputField : Selectable, ISubmitHandler
 	{
+		// Called when an edit ends (the field loses focus), as a scene's listeners are.
+		[System.Serializable]
+		public class SubmitEvent : UnityEvent { }
+
 		// The host types by setting this.
 		public string text = "";
+
+		private SubmitEvent m_OnEndEdit = new SubmitEvent();
+
+		public SubmitEvent onEndEdit { get { return m_OnEndEdit; } }
 
 		private bool m_Focused;
 
@@ -148,7 +156,10 @@ namespace UnityEngine.UI
 
 		public void DeactivateInputField()
 		{
+			if (!m_Focused)
+				return;
 			m_Focused = false;
+			m_OnEndEdit.Invoke();
 		}
 
 		// Selecting the field focuses it, losing the selection ends the edit.
