@@ -225,6 +225,9 @@ public partial class StatusEffects : MonoBehaviour
 					RemoveStatusEffect("Withdrawal", false);
 				}
 				break;
+			case "FastWhenHealthLow":
+				agent.FindSpeed();
+				break;
 		}
 	}
 
@@ -955,11 +958,17 @@ public partial class StatusEffects : MonoBehaviour
 					agent.zombieSpiritAgent = null;
 				}
 				break;
+			case "Fast":
+			case "Slow":
+			case "Withdrawal":
+				agent.FindSpeed();
+				break;
 			case "Paralyzed":
 				if (starting)
 				{
 					agent.movement.PathStop();
 				}
+				agent.FindSpeed();
 				break;
 		}
 		if (!agent.objectAgent && agent.objectSprite != null)

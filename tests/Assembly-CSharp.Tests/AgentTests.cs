@@ -30,6 +30,47 @@ public class AgentTests : GameTest
 		Assert.Equal(0, Errors.Exceptions);
 	}
 
+	// A custom character made with Cocaine uses it from the toolbar: while Fast lasts a held walk goes half as far again,
+	// and as far as before once it has ended.
+	[Fact]
+	public void FastFromCocaineSpeedsTheWalkUntilItEnds()
+	{
+		const string slot = "CharacterSelectMenu/CharacterBoxes/CharacterSelectSlot (6.1)";
+		// The unlock counts start as in a fresh process, as each play does (the boots of earlier tests add to them).
+		Unlock.traitCountCharacterCreation = Unlock.itemCountCharacterCreation = Unlock.itemCountFree = 0;
+		StartHomeBase();
+		Click(slot);
+		Click("CharacterCreation/BasicDetails/CharacterName/CharacterNameField");
+		Do("type:Rosa");
+		for (int i = 0; i < 5; i++)
+			Click("CharacterCreation/MenuSelector/RightButton");
+		Click("CharacterCreation/ItemSelection/ScrollView/Content/ScrollingMenuButton(Clone)#30");
+		Click("CharacterCreation/PointTally/SaveCharacterButton");
+		Click("CharacterCreation/SavePrompt/YesButton");
+		GameController homeBase = gc;
+		Click(slot);
+		WaitForLevel(homeBase);
+		Transform player = gc.playerAgent.tr;
+		float Walk(string key)
+		{
+			Vector3 from = player.position;
+			Do("hold:" + key);
+			Do("release:" + key, 60);
+			return Vector3.Distance(from, player.position);
+		}
+
+		EngineLoop.RunFrames(120);
+		float plain = Walk("MoveUpK");
+		Click("MainGUI/Toolbar/ToolbarSlot (0)");
+		Assert.True(gc.playerAgent.statusEffects.hasStatusEffect("Fast"));
+		float fast = Walk("MoveUpK");
+		EngineLoop.RunFrames(1800);
+		Assert.False(gc.playerAgent.statusEffects.hasStatusEffect("Fast"));
+		float after = Walk("MoveDownK");
+		Assert.True(fast > plain * 1.4f && fast < plain * 1.6f && Mathf.Abs(after - plain) < 0.1f, plain + " " + fast + " " + after);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
 	// Damage lowers health; at 0 the agent dies, or is knocked out when that was the aim; Invincible takes no damage.
 	[Fact]
 	public void ChangeHealthDamagesKillsAndKnocksOut()
