@@ -75,4 +75,44 @@ public class CombatTests : GameTest
 		Assert.True(patroller.patrolPointInterests.Count > 1);
 		Assert.Equal(0, Errors.Exceptions);
 	}
+
+	// A grenade aimed past its throw distance is thrown: it lands that far towards the pointer and explodes.
+	[Fact]
+	public void GrenadeAimedPastItsReachLandsAtItsThrowDistance()
+	{
+		InvItem grenade = SoldierWielding("Grenade", 2);
+		Vector3 from = gc.playerAgent.tr.position;
+		PointAt(from + Vector3.right * 8f);
+		Do("action:AttackK", 0);
+		Item thrown = null;
+		Vector3 landed = from;
+		for (int i = 0; i < 180 && (thrown == null || thrown.go.activeSelf); i++)
+		{
+			EngineLoop.Frame();
+			thrown = thrown ?? gc.itemList.FirstOrDefault(item => item.beingThrown);
+			if (thrown != null && thrown.go.activeSelf)
+				landed = thrown.tr.position;
+		}
+
+		Assert.Equal(4, grenade.invItemCount);
+		Assert.False(thrown.go.activeSelf);
+		Assert.InRange(landed.x - from.x, grenade.throwDistance - 0.5f, grenade.throwDistance + 0.5f);
+		Assert.InRange(landed.y - from.y, -0.3f, 0.3f);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
+	// The Soldier picked in the home base's character select (its slot 1.2), the floor's first moments passed, wields
+	// the weapon it reaches by selecting the next one that many times.
+	InvItem SoldierWielding(string weapon, int selects)
+	{
+		StartHomeBase();
+		GameController homeBase = gc;
+		Click("CharacterSelectMenu/CharacterBoxes/CharacterSelectSlot (1.2)");
+		WaitForLevel(homeBase);
+		for (int i = 0; i < selects; i++)
+			Do("action:SelectNextK", 10);
+		EngineLoop.RunFrames(120);
+		Assert.Equal(weapon, gc.playerAgent.inventory.equippedWeapon.invItemName);
+		return gc.playerAgent.inventory.equippedWeapon;
+	}
 }
