@@ -101,6 +101,23 @@ public class CombatTests : GameTest
 		Assert.Equal(0, Errors.Exceptions);
 	}
 
+	// The Soldier's machine gun, a rapid-fire weapon, keeps firing at its own rate while the attack is held, and stops
+	// when it is let go.
+	[Fact]
+	public void HeldRapidFireKeepsFiringUntilReleased()
+	{
+		InvItem gun = SoldierWielding("MachineGun", 1);
+		PointAt(gc.playerAgent.tr.position + Vector3.right * 8f);
+		Do("hold:AttackK", 60);
+		Do("release:AttackK", 10);
+		int count = gun.invItemCount;
+		EngineLoop.RunFrames(30);
+
+		Assert.True(count < 37, "the machine gun holds " + count);
+		Assert.Equal(count, gun.invItemCount);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
 	// The Soldier picked in the home base's character select (its slot 1.2), the floor's first moments passed, wields
 	// the weapon it reaches by selecting the next one that many times.
 	InvItem SoldierWielding(string weapon, int selects)
