@@ -1857,7 +1857,7 @@ public class LoadLevel : MonoBehaviour
 		}
 		// A run begun again (the home base, 0; the tutorial, 101; the demo, 201) has its session cleared, as the menus
 		// clear it when a run begins. From the home base's character select a floor's run goes on with it: in four-player
-		// mode with the slots of the players who chose there on, as the home base reserves them when no pick is forced.
+		// mode with slots 0-2 on, and slot 3 unless threePlayer, whatever was chosen there.
 		if (levelNum <= 0 || levelNum > 100)
 		{
 			gc.sessionData.ClearData();

@@ -135,6 +135,18 @@ public partial class MenuGUI : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The update checks ask their files under an address that is a setting of the machine: the UPDATE_URL environment
+	/// variable, else the game's update server.
+	/// </summary>
+	public const string UpdateURLVariable = "UPDATE_URL";
+
+	private static string UpdateURL(string file)
+	{
+		string setting = System.Environment.GetEnvironmentVariable(UpdateURLVariable);
+		return (string.IsNullOrEmpty(setting) ? "http://updates.example/" : setting) + file;
+	}
+
+	/// <summary>
 	/// On success, checkedNewBuild records the result: 1 means up to date and 2 means a newer
 	/// stable build exists. DisplayLatestDevlog reads this value. On a request error it stays
 	/// unchanged and only the error text is shown.
@@ -143,8 +155,8 @@ public partial class MenuGUI : MonoBehaviour
 	{
 		Text ctaText = this.websiteCTA.transform.Find("CTAtext").GetComponent<Text>();
 		ctaText.text = "Checking for new versions...";
-		WWW www = new WWW("http://updates.example/currentBuild.html");
-		WWW wwwBeta = new WWW("http://updates.example/currentBuildBeta.html");
+		WWW www = new WWW(UpdateURL("currentBuild.html"));
+		WWW wwwBeta = new WWW(UpdateURL("currentBuildBeta.html"));
 		yield return www;
 		if (!string.IsNullOrEmpty(www.error))
 		{
@@ -178,7 +190,7 @@ public partial class MenuGUI : MonoBehaviour
 	{
 		Text ctaText = this.websiteCTABeta.transform.Find("CTAtext").GetComponent<Text>();
 		ctaText.text = "Checking for new dev builds...";
-		WWW www = new WWW("http://updates.example/currentBuildBeta.html");
+		WWW www = new WWW(UpdateURL("currentBuildBeta.html"));
 		yield return www;
 		if (!string.IsNullOrEmpty(www.error))
 		{
@@ -252,7 +264,7 @@ public partial class MenuGUI : MonoBehaviour
 	/// </summary>
 	private IEnumerator GetLatestDevlog()
 	{
-		WWW www = new WWW("http://updates.example/currentDevlog.html");
+		WWW www = new WWW(UpdateURL("currentDevlog.html"));
 		yield return www;
 		if (!string.IsNullOrEmpty(www.error))
 		{

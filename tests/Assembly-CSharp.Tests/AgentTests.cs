@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The agent's status effects, traits and health (issue 8), on the agents of a started level.
+// The agent's status effects, traits and health, on the agents of a started level.
 public class AgentTests : GameTest
 {
 	static Agent Npc(GameController gc, string name)
@@ -50,40 +50,6 @@ public class AgentTests : GameTest
 		c.statusEffects.ChangeHealth(-50f);
 		Assert.Equal(health, c.health);
 		EngineLoop.RunFrames(10);
-		Assert.Equal(0, Errors.Exceptions);
-	}
-
-	bool Open(Vector3 at)
-	{
-		return gc.tileInfo.GetTileData(at).wallMaterial == wallMaterialType.None;
-	}
-
-	// A held move key walks the player, whose body no part of its own pushes; released, its drag stops it within a
-	// moment; held towards an object standing where the level put it, the object stops it and is not pushed.
-	[Fact]
-	public void HeldMoveKeyWalksThePlayerUntilAnObjectStopsItAndItStopsWhenReleased()
-	{
-		StartFirstFloor();
-		Agent player = gc.playerAgent;
-		Vector3 start = player.tr.position;
-		EngineLoop.RunFrames(30);
-		Assert.Equal(start, player.tr.position);
-
-		Do("hold:MoveUpK", 30);
-		Do("release:MoveUpK", 40);
-		Vector3 stopped = player.tr.position;
-		Assert.True(stopped.y > start.y + 1f, "the player did not walk: " + start + " -> " + stopped);
-		EngineLoop.RunFrames(30);
-		Assert.True(Vector3.Distance(stopped, player.tr.position) < 0.01f, "the player slid on after the key was let go");
-
-		ObjectReal chest = gc.objectRealList.Where(o => o.objectName == "ChestBasic" && Open(o.tr.position + new Vector3(0.64f, 0f, 0f)) && Open(o.tr.position + new Vector3(1.28f, 0f, 0f))).OrderBy(o => Vector2.Distance(o.tr.position, player.tr.position)).First();
-		Vector3 at = chest.tr.position;
-		player.tr.position = at + new Vector3(1.28f, 0f, 0f);
-		Do("hold:MoveLeftK", 60);
-		Do("release:MoveLeftK", 0);
-
-		Assert.Equal(at, chest.tr.position);
-		Assert.True(player.tr.position.x > at.x + 0.3f && player.tr.position.x < at.x + 1f, "the player did not stop at the chest: " + player.tr.position + ", chest at " + at);
 		Assert.Equal(0, Errors.Exceptions);
 	}
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// NPC thinking (issue 10): agents made by the game's spawner in a started level think through BrainUpdate, take goals,
+// NPC thinking: agents made by the game's spawner in a started level think through BrainUpdate, take goals,
 // and their goals move them along paths the Seeker finds over the level's grid (the level's own patrollers: CombatTests).
 public class AiTests : GameTest
 {

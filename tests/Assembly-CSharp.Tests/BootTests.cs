@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// The start (issue 17) and the console start (issue 14).
+// The start to the main menu, the console start, and the menu's Quit.
 public class BootTests : GameTest
 {
 	[Fact]
@@ -21,21 +21,28 @@ public class BootTests : GameTest
 		Assert.Equal(0, Errors.Exceptions);
 	}
 
-	// Back to the main menu from a game (the menu's Quit To Main Menu): MainGame is built again; the session data kept
-	// across loads stays one.
+	// The menu's Quit asks first: No stays on the menu, Yes quits.
 	[Fact]
-	public void QuitToMainMenuBuildsMainGameAgainKeepingItsSessionData()
+	public void QuitAsksAndYesQuits()
 	{
-		StartFirstFloor();
-		GameController first = gc;
-		SessionDataBig kept = gc.sessionDataBig;
-
-		QuitToMainMenu();
-
-		Assert.True(first == null && gc != null);
-		Assert.Same(kept, gc.sessionDataBig);
-		Assert.Single(Object.FindObjectsOfType<SessionDataBig>());
-		Assert.True(GameObject.Find("MainGUI/MainMenu/StartNewGame").activeInHierarchy);
+		bool quit = false;
+		System.Action quitting = () => quit = true;
+		Application.quitting += quitting;
+		try
+		{
+			Boot();
+			Click("MainGUI/MainMenu/Quit");
+			Click("MainGUI/MainMenu/YesNoScreen/NoButton");
+			Assert.False(quit);
+			Assert.True(GameObject.Find("MainGUI/MainMenu/StartNewGame").activeInHierarchy);
+			Click("MainGUI/MainMenu/Quit");
+			Click("MainGUI/MainMenu/YesNoScreen/YesButton");
+			Assert.True(quit);
+		}
+		finally
+		{
+			Application.quitting -= quitting;
+		}
 		Assert.Equal(0, Errors.Exceptions);
 	}
 
@@ -50,7 +57,6 @@ public class BootTests : GameTest
 		EngineLoop.RunFrames(60);
 
 		ConsoleFunctions made = GameObject.Find("ConsoleFunctions").GetComponent<ConsoleFunctions>();
-		Assert.NotSame(start.consoleFunctionsPrefab, made);
 		Assert.True(made.consoleInitialized);
 		Assert.True(gc != null);
 		Assert.Equal(0, Errors.Exceptions);

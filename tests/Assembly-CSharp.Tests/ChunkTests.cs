@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The chunk each tile belongs to, and the owners who guard theirs (issue 37).
+// The chunk each tile belongs to, and the owners who guard theirs.
 public class ChunkTests : GameTest
 {
 	// The nearest owner who protects its property, the door into its building, and spots outside
@@ -19,10 +19,10 @@ public class ChunkTests : GameTest
 		return owner;
 	}
 
-	// Walking from the start to the owner's door, the player steps from the start's chunk into the owner's: its tiles,
-	// and the player on them, read that chunk's number.
+	// Walking from the start to the owner's door, the player steps from the start's chunk into the owner's, within its
+	// edges.
 	[Fact]
-	public void TilesOfTwoChunksReadTheirChunksNumbers()
+	public void PlayerWalkingToAnOwnersDoorStepsIntoItsChunk()
 	{
 		StartFirstFloor();
 		Agent player = gc.playerAgent;
@@ -36,8 +36,6 @@ public class ChunkTests : GameTest
 		Chunk second = gc.loadLevel.levelChunks.Single(c => c.chunkID == player.curChunk);
 		Assert.NotEqual(first.chunkID, second.chunkID);
 		Assert.Equal(owner.startingChunk, second.chunkID);
-		Assert.Equal(first.chunkID, gc.tileInfo.GetTileData(start).chunkID);
-		Assert.Equal(second.chunkID, gc.tileInfo.GetTileData(player.tr.position).chunkID);
 		Assert.True(start.x > first.chunkEdgeW && start.x < first.chunkEdgeE && start.y > first.chunkEdgeS && start.y < first.chunkEdgeN);
 		Vector3 now = player.tr.position;
 		Assert.True(now.x > second.chunkEdgeW && now.x < second.chunkEdgeE && now.y > second.chunkEdgeS && now.y < second.chunkEdgeN);

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Local co-op (issue 25): two players on one machine, each on its own input, pick their characters at the home base and
+// Local co-op: two players on one machine, each on its own input, pick their characters at the home base and
 // both play the first level; the second player's panels, cursor and camera are its own.
 public class CoopTests : GameTest
 {
@@ -24,13 +24,13 @@ public class CoopTests : GameTest
 		Assert.Equal(gc.mainGUI2, gc.playerAgent2.mainGUI);
 		Assert.Equal(gc.worldSpaceGUI2, gc.playerAgent2.worldSpaceGUI);
 
-		// The second player's stick moves its agent, not the first player's.
+		// The second player's stick, held at -1, moves its agent down, not the first player.
 		EngineLoop.RunFrames(30);
 		Vector3 first = gc.playerAgent.tr.position;
 		Vector3 second = gc.playerAgent2.tr.position;
-		Do("hold:2:MoveXJ", 30);
-		Do("release:2:MoveXJ", 0);
-		Assert.True(gc.playerAgent2.tr.position.x > second.x + 1f, "the second player did not move: " + second + " -> " + gc.playerAgent2.tr.position);
+		Do("hold:2:MoveYJ:-1", 30);
+		Do("release:2:MoveYJ", 0);
+		Assert.True(gc.playerAgent2.tr.position.y < second.y - 0.5f, "the second player did not move: " + second + " -> " + gc.playerAgent2.tr.position);
 		Assert.True(Vector3.Distance(first, gc.playerAgent.tr.position) < 0.5f, "the first player moved with the second's input");
 		Assert.Equal(0, Errors.Exceptions);
 	}

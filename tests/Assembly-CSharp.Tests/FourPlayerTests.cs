@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Four local players (issue 38): each accepts a character at the home base and all four play the first floor.
+// Four local players: each accepts a character at the home base and all four play the first floor.
 public class FourPlayerTests : GameTest
 {
 	[Fact]

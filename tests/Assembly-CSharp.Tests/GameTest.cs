@@ -2,6 +2,7 @@
 // stand-in, exceptions the engine logs counted, the game driven by the Player's own commands. The engine's state is
 // static, so tests run one at a time, each on a reset engine and its own data folder.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -22,15 +23,32 @@ public abstract class GameTest : IDisposable
 		EngineLoop.Reset();
 		Rewired.ReInput.Reset();
 		SceneFile.Forget();
-		// The game's statics start as in a fresh process, as each play does: the slots' auto-sort, which opening the
-		// gameplay settings turns on, is off.
-		InvSlot.autoSort = false;
+		FreshStatics();
 		DataDir = Directory.CreateTempSubdirectory("game-test-").FullName;
 		Environment.SetEnvironmentVariable(Application.PersistentDataPathVariable, DataDir);
 		stderr = Console.Error;
 		Errors = new Program.ErrorCounter(stderr);
 		Console.SetError(Errors);
 		EngineLoop.SceneLoadRequested += Program.BuildScene;
+	}
+
+	// The game's statics start as in a fresh process, as each play does: the slots' auto-sort, which opening the gameplay
+	// settings turns on, is off; the unlock counts, which a game counts once a process, are at zero.
+	static void FreshStatics()
+	{
+		InvSlot.autoSort = false;
+		Unlock.traitCountCharacterCreation = 0;
+		Unlock.itemCountCharacterCreation = 0;
+		Unlock.itemCountFree = 0;
+	}
+
+	// A new start of the game on the same data folder, to the main menu.
+	protected void Restart()
+	{
+		EngineLoop.Reset();
+		SceneFile.Forget();
+		FreshStatics();
+		Boot();
 	}
 
 	protected GameController gc
@@ -56,6 +74,11 @@ public abstract class GameTest : IDisposable
 	protected static void Click(string path)
 	{
 		Do("click:" + path);
+	}
+
+	protected static string PathOf(Transform t)
+	{
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 	}
 
 	// The pointer over a spot of the playfield, again as the camera, which leans towards the pointer, moves.
@@ -96,6 +119,35 @@ public abstract class GameTest : IDisposable
 	protected void WalkTo(Vector2 spot)
 	{
 		WalkTowards(() => spot, () => Vector2.Distance(gc.playerAgent.tr.position, spot) < 0.2f, 600);
+	}
+
+	// Short steps of held move keys towards the point, each along the way the player's seeker finds from where the
+	// player stands, until within reach; a step that gets nowhere presses Interact (a door in the way).
+	protected void WalkByStepsTo(Vector3 to, float reach)
+	{
+		Agent p = gc.playerAgent;
+		Vector3 last = p.tr.position;
+		for (int step = 0; step < 300 && Vector2.Distance(p.tr.position, to) > reach; step++)
+		{
+			Pathfinding.Path path = null;
+			p.GetComponent<Pathfinding.Seeker>().StartPath(p.tr.position, to, found => path = found);
+			RunUntil(() => path != null, 10);
+			Vector3 next = path != null && path.vectorPath.Count > 1 ? path.vectorPath.First(v => Vector2.Distance(v, p.tr.position) > 0.2f || v == path.vectorPath.Last()) : to;
+			Vector2 d = next - p.tr.position;
+			List<string> keys = new List<string>();
+			if (Mathf.Abs(d.x) > 0.1f)
+				keys.Add(d.x > 0f ? "MoveRightK" : "MoveLeftK");
+			if (Mathf.Abs(d.y) > 0.1f)
+				keys.Add(d.y > 0f ? "MoveUpK" : "MoveDownK");
+			keys.ForEach(k => Program.Do("hold:" + k));
+			Program.Do("frames:4");
+			keys.ForEach(k => Program.Do("release:" + k));
+			Program.Do("frames:2");
+			if (Vector2.Distance(last, p.tr.position) < 0.01f)
+				Program.Do("action:InteractK");
+			last = p.tr.position;
+		}
+		Assert.True(Vector2.Distance(p.tr.position, to) <= reach, "the player did not get to " + to + ": " + p.tr.position);
 	}
 
 	// Frames until the condition holds (at most max).

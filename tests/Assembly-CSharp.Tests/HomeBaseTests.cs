@@ -4,13 +4,12 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The home base (issue 29): its people, each with the menu the code gives them there, and its elevator, which leads
-// through the character select to floor 1.
+// The home base: its people, each with the menu the code gives them there (an unlock bought with nuggets in one), and its
+// elevator, which leads through the character select to floor 1.
 public class HomeBaseTests : GameTest
 {
 	void OpenHomeBase()
 	{
-		Boot();
 		Click("MainGUI/MainMenu/StartNewGame");
 		Click("MainGUI/MainMenu/GameStartMenu/ScrollView/Content/HomeBaseButton");
 		Click("MainGUI/MainMenu/CharacterSelect/StartButton");
@@ -18,12 +17,12 @@ public class HomeBaseTests : GameTest
 		Assert.Equal("HomeBase", gc.levelType);
 	}
 
-	// Talking to the person shows its buttons; the first one's text.
+	// Walked up to from the front, the person shows its buttons on Interact.
 	Agent TalkTo(string name)
 	{
 		Agent person = gc.agentList.First(a => a.agentName == name);
-		person.Interact(gc.playerAgent);
-		EngineLoop.RunFrames(20);
+		WalkByStepsTo(person.tr.position + person.tr.right * 0.64f, 0.2f);
+		Do("action:InteractK");
 		Assert.True(gc.playerAgent.worldSpaceGUI.openedObjectButtons, name + " shows no buttons");
 		return person;
 	}
@@ -61,13 +60,13 @@ public class HomeBaseTests : GameTest
 				Assert.True(string.Compare(Name(previous), Name(unlock), StringComparison.CurrentCulture) <= 0, menu + ": " + Name(previous) + " before " + Name(unlock));
 			previous = unlock;
 		}
-		gc.mainGUI.HideScrollingMenu();
-		EngineLoop.RunFrames(5);
+		Do("action:UICancel");
 	}
 
 	[Fact]
 	public void PeopleOfferTheirMenusAndTheElevatorLeadsToFloorOne()
 	{
+		Boot();
 		OpenHomeBase();
 		Assert.Equal(0, gc.sessionDataBig.curLevel);
 		Assert.NotNull(gc.exitPoint);
@@ -75,11 +74,12 @@ public class HomeBaseTests : GameTest
 		OpensMenu("Doctor", "UnlockTraits", "TraitUnlocks");
 		OpensMenu("Hacker", "Challenges", "Challenges");
 		OpensMenu("Soldier", "Loadouts", "Loadouts");
-		Assert.Contains("StartCoop", TalkTo("Gangbanger").buttons);
-		gc.playerAgent.worldSpaceGUI.HideObjectButtons();
+		List<string> buttons = TalkTo("Gangbanger").buttons;
+		Assert.Contains("StartCoop", buttons);
+		Click("WorldSpaceGUI/Scaler/ObjectButtons/Buttons/ObjectButton" + buttons.Count);
 
-		gc.objectRealList.First(o => o.objectName == "Elevator").Interact(gc.playerAgent);
-		EngineLoop.RunFrames(10);
+		WalkByStepsTo(gc.objectRealList.First(o => o.objectName == "Elevator").tr.position - new Vector3(0f, 0.64f, 0f), 0.2f);
+		Do("action:InteractK");
 		Assert.True(gc.mainGUI.openedCharacterSelect, "the elevator did not open the character select");
 		AcceptCharacter();
 
@@ -91,6 +91,7 @@ public class HomeBaseTests : GameTest
 	[Fact]
 	public void ResistanceLeaderStartsTheTutorial()
 	{
+		Boot();
 		OpenHomeBase();
 		Assert.Equal(new[] { "StartTutorial", "Done" }, TalkTo("ResistanceLeader").buttons);
 		GameController homeBase = gc;
@@ -99,6 +100,33 @@ public class HomeBaseTests : GameTest
 		RunUntil(() => gc != homeBase && gc.loadCompleteReally, 900);
 
 		Assert.Equal("Tutorial", gc.levelType);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
+	// Nuggets from a user's earlier runs (in the saved unlock data) buy the Thief's first item unlock on offer: the count
+	// falls by its cost, and the next start has it unlocked and the count fallen.
+	[Fact]
+	public void UnlockBoughtWithNuggetsIsKeptForTheNextStart()
+	{
+		Boot();
+		gc.unlocks.AddNuggets(20);
+		Restart();
+		OpenHomeBase();
+		TalkTo("Thief");
+		ClickFirstButton();
+		// The menu takes presses once open a moment.
+		EngineLoop.RunFrames(30);
+		Transform content = GameObject.Find("ScrollingMenu/ScrollView/Content").transform;
+		List<Unlock> entries = content.Cast<Transform>().Where(t => t.name == "ScrollingMenuButton(Clone)").Select(t => t.GetComponent<ButtonHelper>().scrollingButtonUnlock).ToList();
+		int n = entries.FindIndex(u => u != null && !u.unlocked && u.nowAvailable);
+		Unlock unlock = entries[n];
+		Click("ScrollingMenu/ScrollView/Content/ScrollingMenuButton(Clone)#" + (n + 1));
+		Assert.True(unlock.unlocked);
+		Assert.Equal(20 - unlock.cost, gc.sessionDataBig.nuggets);
+
+		Restart();
+		Assert.Equal(20 - unlock.cost, gc.sessionDataBig.nuggets);
+		Assert.True(gc.unlocks.GetUnlock(unlock.unlockName, "Item").unlocked);
 		Assert.Equal(0, Errors.Exceptions);
 	}
 }

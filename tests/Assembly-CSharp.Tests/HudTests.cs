@@ -1,7 +1,8 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
-// The HUD's pieces (issue 12): the dialogue box, an inventory slot, a cinematic.
+// The HUD's pieces: the dialogue box, an inventory slot, a cinematic.
 public class HudTests : GameTest
 {
 	static void PressContinue()
@@ -47,24 +48,21 @@ public class HudTests : GameTest
 		InvItem item = gc.playerAgent.inventory.AddItem("Banana", 3);
 		int index = gc.playerAgent.inventory.InvItemList.IndexOf(item);
 		InvSlot slot = invInterface.Slots.Find(s => s.slotType == "Player" && s.slotNumber == index);
-		gc.mainGUI.ShowInventory();
-		EngineLoop.RunFrames(2);
+		// The pointer, left over the middle by the last click, is moved off before the inventory opens there.
+		Do("mouse:0,0", 0);
+		Do("action:InventoryK");
 
 		Assert.Same(item, slot.item);
 		Assert.Same(item.itemIcon, slot.itemImage.sprite);
 		Assert.Equal("3", slot.itemCountText.text);
 
-		Input.mousePosition = slot.tr.position;
-		EngineLoop.Frame();
+		Do(string.Format(CultureInfo.InvariantCulture, "mouse:{0},{1}", slot.tr.position.x, slot.tr.position.y), 1);
 		Assert.Same(slot, invInterface.tooltipInvslot);
 		Assert.True(invInterface.tooltipCanvas.enabled);
 
 		gc.playerAgent.statusEffects.ChangeHealth(-30f);
 		float health = gc.playerAgent.health;
-		Input.PressMouseButton(0);
-		EngineLoop.Frame();
-		Input.ReleaseMouseButton(0);
-		EngineLoop.Frame();
+		Click(PathOf(slot.tr));
 
 		Assert.Equal(2, item.invItemCount);
 		Assert.Equal("2", slot.itemCountText.text);

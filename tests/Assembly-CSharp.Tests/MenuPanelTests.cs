@@ -7,40 +7,30 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The menus' panels (issue 24), used by clicks as the Player does: the settings submenus, Read This, the feedback form,
-// Daily Run, character creation, the character select's slots and the unlock menus.
+// The menus' panels, used by clicks as the Player does: the settings submenus (their settings kept for the next start),
+// the languages, Read This, the feedback form, Daily Run and character creation.
 public class MenuPanelTests : GameTest
 {
 	const string Menu = "MainGUI/MainMenu/";
-
-	// The unlock counts that only a new process starts at zero (a game counts its unlocks once a process): each test
-	// boots as a new process.
-	public MenuPanelTests()
-	{
-		ResetUnlockCounts();
-	}
-
-	static void ResetUnlockCounts()
-	{
-		Unlock.traitCountCharacterCreation = 0;
-		Unlock.itemCountCharacterCreation = 0;
-		Unlock.itemCountFree = 0;
-	}
 
 	static string TextOf(string path)
 	{
 		return GameObject.Find(path).GetComponent<Text>().text;
 	}
 
+	const string Shake = Menu + "SettingsGameplay/ScrollView/Content/ScreenShakeButton";
+
+	// A new start on the same data folder shows a changed setting again.
 	[Fact]
-	public void SettingsSubmenusOpenAndChangeTheirSettings()
+	public void SettingsSubmenusChangeTheirSettingsWhichTheNextStartShows()
 	{
 		Boot();
 		Click(Menu + "SettingsButton");
 		Click(Menu + "Settings/ScrollView/Content/GameplayButton");
 		bool shake = gc.screenShakeDisabled;
-		Click(Menu + "SettingsGameplay/ScrollView/Content/ScreenShakeButton");
+		Click(Shake);
 		Assert.Equal(!shake, gc.sessionDataBig.screenShakeDisabled);
+		string shown = TextOf(Shake + "/Text2");
 		Click(Menu + "SettingsGameplay/ScrollView/Content/DoneButtonGameplay");
 
 		Click(Menu + "Settings/ScrollView/Content/ControlSetupButton");
@@ -54,7 +44,12 @@ public class MenuPanelTests : GameTest
 		Click(Menu + "SettingsGraphics/ScrollView/Content/LightingButton");
 		Assert.NotEqual(lighting, TextOf(Menu + "SettingsGraphics/ScrollView/Content/LightingButton/Text2"));
 		Click(Menu + "SettingsGraphics/ScrollView/Content/DoneButtonGraphics");
+		Click(Menu + "Settings/ScrollView/Content/DoneButtonSettings");
 
+		Restart();
+		Click(Menu + "SettingsButton");
+		Click(Menu + "Settings/ScrollView/Content/GameplayButton");
+		Assert.Equal(shown, TextOf(Shake + "/Text2"));
 		Assert.Equal(0, Errors.Exceptions);
 	}
 
@@ -173,10 +168,9 @@ public class MenuPanelTests : GameTest
 		Assert.False(gc.mainGUI.openedCharacterCreation);
 		Assert.True(File.Exists(Path.Combine(DataDir, "Characters", "Rosa.dat")));
 
-		EngineLoop.Reset();
-		SceneFile.Forget();
-		ResetUnlockCounts();
-		StartHomeBase();
+		Restart();
+		gc.sessionDataBig.userSetSeed = "f";
+		StartRun();
 		EngineLoop.RunFrames(120);
 		GameController before = gc;
 		Click(slot);

@@ -4,18 +4,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The menus by pointer and by what they show (issues 34 and 35): a Daily Run's day, the pause menu's labels, the
+// The menus by pointer and by what they show: a Daily Run's day, the pause menu's labels, the
 // character select's slots under the pointer, the character creation's tab selector.
 public class MenuPointerTests : GameTest
 {
-	// The unlock counts that only a new process starts at zero (a game counts its unlocks once a process).
-	public MenuPointerTests()
-	{
-		Unlock.traitCountCharacterCreation = 0;
-		Unlock.itemCountCharacterCreation = 0;
-		Unlock.itemCountFree = 0;
-	}
-
 	// Today's Daily Run as a new start of the Player shows it (a new process, as a player starts the game): its date
 	// and class, and its mutators.
 	static string DailyRunShown()

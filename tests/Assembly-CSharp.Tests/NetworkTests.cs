@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;
 
-// Online play on the engine's networking (issues 5 and 16): a game hosted from the host panel, a second client joining
+// Online play on the engine's networking: a game hosted from the host panel, a second client joining
 // it (the Player's second client), and the generated Call*/Invoke* methods going through the writer, the in-process
 // connections, the handlers registered for their hashes and the reader.
 public class NetworkTests : GameTest

@@ -3,19 +3,14 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The end of a floor (issue 28): the stats screen, a trait picked by a click, the next floor with what the player keeps,
-// the run saved and resumed from a new start; the level's music (issue 26).
+// The end of a floor: the stats screen, a trait picked by a click, the next floor with what the player keeps, the run
+// saved and resumed from a new start; the level's music.
 public class NextFloorTests : GameTest
 {
-	static string PathOf(Transform t)
-	{
-		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
-	}
-
-	// With the floor's quests over (on this floor all are to kill; their targets killed by the player, see QuestTests)
-	// the player has gained a level and holds a reward; it walks onto the exit, goes on from the stats screen and clicks a trait; the next floor is laid
-	// out and the player keeps the trait, the items and the experience. The run was saved as the floor ended: a new
-	// start's Resume goes on to that floor.
+	// With the floor's quests over (on this floor all are to kill; their targets killed by the player) the floor is
+	// complete, the player has gained a level and holds a reward; it walks onto the exit, goes on from the stats screen
+	// and clicks a trait; the next floor is laid out and the player keeps the trait, the items and the experience. The run
+	// was saved as the floor ended: a new start's Resume goes on to that floor.
 	[Fact]
 	public void FinishedFloorLeadsToTheNextWithWhatThePlayerHadAndANewStartResumesIt()
 	{
@@ -51,9 +46,7 @@ public class NextFloorTests : GameTest
 		Assert.All(items, i => Assert.True(player.inventory.HasItem(i), i + " was not kept"));
 		Assert.Equal(experience, gc.sessionData.skillPoints[1]);
 
-		EngineLoop.Reset();
-		SceneFile.Forget();
-		Boot();
+		Restart();
 		before = gc;
 		Click("MainGUI/MainMenu/ResumeGame");
 		WaitForLevel(before);

@@ -1,7 +1,10 @@
+using System;
+using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
-// Twitch chat (issue 30): the stand-in takes the place of the service; the game's own code does the rest.
+// The update check and Twitch chat: stand-ins take the place of the services; the game's own code does the rest.
 public class OutsideServiceTests : GameTest
 {
 	const string Twitch = "MainGUI/MainMenu/SettingsTwitch/ScrollView/Content/";
@@ -41,6 +44,30 @@ public class OutsideServiceTests : GameTest
 
 		Assert.Equal(2, gc.twitchFunctions.voteCount[0]);
 		Assert.Contains("(2)", gc.mainGUI.scrollingMenuScript.buttonCache[0].GetComponent<ButtonHelper>().myText.text);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
+	// The update check asks the address its setting names (here the test's folder): the devlog's date is shown on the
+	// menu when the answer carries its marker (*), and nothing when not.
+	[Fact]
+	public void UpdateCheckShowsAnAnswerOnlyWithItsMarker()
+	{
+		string answer = Path.Combine(DataDir, "currentDevlog.html");
+		Environment.SetEnvironmentVariable(MenuGUI.UpdateURLVariable, "file://" + DataDir + "/");
+		try
+		{
+			File.WriteAllText(answer, "12 December");
+			Boot();
+			Assert.False(gc.menuGUI.devlogCTA.transform.Find("LatestDevlogButton").gameObject.activeSelf);
+
+			File.WriteAllText(answer, "*12 December*");
+			Restart();
+			Assert.Equal("Devlog Updated 12 December", GameObject.Find("MainGUI/MainMenu/FollowButtons/LatestDevlogButton/Text").GetComponent<Text>().text);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable(MenuGUI.UpdateURLVariable, null);
+		}
 		Assert.Equal(0, Errors.Exceptions);
 	}
 }

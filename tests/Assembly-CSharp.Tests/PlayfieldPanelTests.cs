@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The playfield's panels (issue 23): talk text, the object buttons of an NPC, the item buttons of the inventory and
+// The playfield's panels: talk text, the object buttons of an NPC, the item buttons of the inventory and
 // the buff row's armour box.
 public class PlayfieldPanelTests : GameTest
 {

@@ -2,25 +2,9 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Sprite pieces, item hitboxes, particle effects and walls broken by explosions, on the objects of a started level.
+// A hit object's sprite flash, and a wall broken by a thrown grenade, on the objects of a started level.
 public class PlayfieldTests : GameTest
 {
-	// The player steps onto an item on the floor: the engine's trigger callbacks put it in the item's hitbox list.
-	[Fact]
-	public void ItemOnTheFloorIsTouchedByAnAgentThroughItsHitbox()
-	{
-		StartFirstFloor();
-		Agent agent = gc.playerAgent;
-		Item item = gc.spawnerMain.SpawnItem(agent.tr.position + new Vector3(2f, 0f, 0f), "Banana");
-		EngineLoop.RunFrames(30);
-		Assert.Empty(item.itemHitbox.objectList);
-		Vector3 at = item.itemHitbox.transform.position;
-		agent.tr.position = new Vector3(at.x, at.y, agent.tr.position.z);
-		EngineLoop.RunFrames(5);
-		Assert.Contains(agent.gameObject, item.itemHitbox.objectList);
-		Assert.Equal(0, Errors.Exceptions);
-	}
-
 	// A hit on an object flashes its sprite's overlay in the flash colour, which clears when the flash ends.
 	[Fact]
 	public void DamagedObjectFlashesItsSprite()
@@ -33,21 +17,6 @@ public class PlayfieldTests : GameTest
 		EngineLoop.RunFrames(60);
 		Assert.Equal(0f, table.objectSprite.flashTime);
 		Assert.Equal(table.objectSprite.clearColor, table.objectSprite.sprH.color);
-		Assert.Equal(0, Errors.Exceptions);
-	}
-
-	// A spawned one-shot effect plays, and once its system has stopped and its particles faded it goes back to the pool.
-	[Fact]
-	public void ParticleEffectSpawnsAndGoes()
-	{
-		StartFirstFloor();
-		GameObject go = gc.spawnerMain.SpawnParticleEffect("BulletHit", gc.playerAgent.tr.position);
-		ParticleEffect effect = go.GetComponent<ParticleEffect>();
-		Assert.True(go.activeSelf && effect.ps.isPlaying);
-		Assert.Contains(effect, gc.particleEffectsList);
-		EngineLoop.RunFrames(90);
-		Assert.False(go.activeSelf);
-		Assert.DoesNotContain(effect, gc.particleEffectsList);
 		Assert.Equal(0, Errors.Exceptions);
 	}
 

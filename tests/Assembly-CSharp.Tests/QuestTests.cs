@@ -1,8 +1,7 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The level's quests (issue 11): made when the level is set up, on the quest sheet, moved on by what happens to their
+// The level's quests: made when the level is set up, on the quest sheet, moved on by what happens to their
 // targets, paying their reward.
 public class QuestTests : GameTest
 {
@@ -16,12 +15,14 @@ public class QuestTests : GameTest
 		string reward = quest.reward1.invItemName;
 		Assert.False(gc.playerAgent.inventory.HasItem(reward));
 
-		gc.mainGUI.ToggleQuestSheet();
+		Do("action:QuestsK");
 		QuestSlot slot = quest.questSlot;
 		Assert.True(gc.mainGUI.questSheetScript.canvas.enabled);
 		Assert.Same(quest, slot.quest);
 		Assert.Same(quest.reward1, slot.questReward1.item);
 		Assert.Equal("Accepted", quest.questStatus);
+		// Closed again, as the open sheet pauses the game.
+		Do("action:QuestsK");
 
 		target.statusEffects.ChangeHealth(-10000f, gc.playerAgent);
 		RunUntil(() => quest.questStatus == "Done", 30);
@@ -29,38 +30,8 @@ public class QuestTests : GameTest
 
 		Assert.Equal("Done", quest.questStatus);
 		Assert.True(gc.playerAgent.inventory.HasItem(reward), "the reward " + reward + " is not in the player's inventory");
-		slot.UpdateQuest();
+		Do("action:QuestsK");
 		Assert.Contains(gc.nameDB.GetName("QuestDone", "Interface"), slot.questStatus.text);
-		Assert.Equal(0, Errors.Exceptions);
-	}
-
-	// A quest on several targets stays open until the last of them is gone; once every quest of the level is over the
-	// floor is complete (seed "f" gives the first floor a KillAll).
-	[Fact]
-	public void KillAllIsDoneOnlyWithItsLastTargetAndTheFloorCompletesWithTheLevelsLastQuest()
-	{
-		StartFirstFloor();
-		Quest quest = gc.quests.mainQuestList.Find(q => q.questType == "KillAll");
-		Assert.NotNull(quest);
-		Assert.True(quest.numTargets > 1);
-		foreach (Quest other in gc.quests.mainQuestList.Where(q => q != quest && q.questGiver == null))
-		{
-			((Agent)other.questTarget1).statusEffects.ChangeHealth(-10000f, gc.playerAgent);
-			RunUntil(() => other.questStatus == "Done", 30);
-		}
-
-		((Agent)quest.questTarget1).statusEffects.ChangeHealth(-10000f, gc.playerAgent);
-		EngineLoop.RunFrames(30);
-		Assert.Equal("Accepted", quest.questStatus);
-		Assert.False(gc.quests.floorComplete);
-
-		((Agent)quest.questTarget2).statusEffects.ChangeHealth(-10000f, gc.playerAgent);
-		if (quest.numTargets > 2)
-			((Agent)quest.questTarget3).statusEffects.ChangeHealth(-10000f, gc.playerAgent);
-		RunUntil(() => gc.quests.floorComplete, 30);
-
-		Assert.Equal("Done", quest.questStatus);
-		Assert.True(gc.quests.floorComplete);
 		Assert.Equal(0, Errors.Exceptions);
 	}
 

@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-// The saved game's backup (issue 7); the save and load of a run are in NextFloorTests.
+// The saved game's backup; the save and load of a run are in NextFloorTests.
 public class SaveTests : GameTest
 {
 	// A save file that cannot be read: the load goes on to the backup, which holds the save before it.

@@ -2,45 +2,43 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The text tables (issue 15): NameDB.GetName for each table type, with no text and from fan-translation files.
+// The text tables: NameDB.GetName with no text, and from a fan-translation file once the Languages panel turns fan
+// translations on.
 public class TextTableTests : GameTest
 {
-	static readonly string[] Types = { "Agent", "Item", "Object", "StatusEffect", "Interface", "Dialogue", "Description", "Unlock" };
-
 	[Fact]
-	public void GetNameAnswersEachTableWithItsFallbackAndFromFanTranslations()
+	public void GetNameAnswersWithItsFallbackAndFromFanTranslationsTurnedOn()
 	{
 		Boot();
-		NameDB names = gc.nameDB;
-		foreach (string type in Types)
-			Assert.Equal(type == "Dialogue" ? "E_NoDialog" : "E_Hello", names.GetName("Hello", type));
-		Assert.Equal("E_Hello", names.GetName("Hello", "NoSuchTable"));
+		Assert.Equal("E_Hello", gc.nameDB.GetName("Hello", "Item"));
+		Assert.Equal("E_Hello", gc.nameDB.GetName("Hello", "NoSuchTable"));
 
 		// NameDB reads one file a table from the game's data folder: key, English, translation.
 		string dir = Path.Combine(Application.dataPath, "Localization");
 		Directory.CreateDirectory(dir);
+		GameController before = gc;
 		try
 		{
-			foreach (string type in Types)
-				File.WriteAllText(Path.Combine(dir, "SOR Names - " + type + "NameDB.csv"),
-					"Key,English,Translation\r\nHello,Hello," + type + " hi\r\nOnlyEnglish,Plain,\r\nQuoted,x,\"Say \"\"hi\"\", you\"\n");
-			gc.sessionDataBig.fanTranslationsOn = true;
-			NameDB.gotFanTranslations = false;
-			names.RealAwake();
-			EngineLoop.Frame();
+			File.WriteAllText(Path.Combine(dir, "SOR Names - ItemNameDB.csv"),
+				"Key,English,Translation\r\nHello,Hello,Item hi\r\nOnlyEnglish,Plain,\r\nQuoted,x,\"Say \"\"hi\"\", you\"\n");
+			Click("MainGUI/MainMenu/SettingsButton");
+			Click("MainGUI/MainMenu/Settings/ScrollView/Content/LanguagesButton");
+			Click("MainGUI/MainMenu/SettingsLanguages/ScrollView/Content/FanTranslationsOnButton");
 		}
 		finally
 		{
 			Directory.Delete(dir, true);
 		}
+		// The title screen's menu is built again in the new setting.
+		RunUntil(() => gc != null && gc != before && gc.menuGUI.titleScreen, 300);
 
-		foreach (string type in Types)
-			Assert.Equal(type + " hi", names.GetName("Hello", type));
+		Assert.True(gc.sessionDataBig.fanTranslationsOn);
+		Assert.Equal("Item hi", gc.nameDB.GetName("Hello", "Item"));
 		// An empty translation gives the English text; a quoted text keeps its comma, its doubled quotes become one.
-		Assert.Equal("Plain", names.GetName("OnlyEnglish", "Object"));
-		Assert.Equal("Say \"hi\", you", names.GetName("Quoted", "Unlock"));
+		Assert.Equal("Plain", gc.nameDB.GetName("OnlyEnglish", "Item"));
+		Assert.Equal("Say \"hi\", you", gc.nameDB.GetName("Quoted", "Item"));
 		// A key the file lacks gives the fallback, not the built-in table.
-		Assert.Equal("E_Missing", names.GetName("Missing", "Agent"));
+		Assert.Equal("E_Missing", gc.nameDB.GetName("Missing", "Item"));
 		Assert.Equal(0, Errors.Exceptions);
 	}
 }

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The tutorial (issue 29): the first start opens it, its cast is laid out where its steps look for them, its opening
+// The tutorial: the first start opens it, its cast is laid out where its steps look for them, its opening
 // runs to the first step, and leaving it by the exit once its generator is destroyed finishes it for good: the next
 // start no longer opens the first-start panel.
 public class TutorialTests : GameTest
@@ -51,9 +51,7 @@ public class TutorialTests : GameTest
 		Assert.True(gc.sessionDataBig.finishedTutorial);
 		Assert.Equal(0, Errors.Exceptions);
 
-		EngineLoop.Reset();
-		SceneFile.Forget();
-		Boot();
+		Restart();
 		Assert.Null(GameObject.Find("MainGUI/MainMenu/FirstGraphicsSelect"));
 	}
 }
