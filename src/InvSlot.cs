@@ -193,10 +193,6 @@ public class InvSlot : MonoBehaviour
 				}
 			}
 		}
-		else if (overSlot && gc.playerControl.mouseButtonDown(0))
-		{
-			PressedSlot();
-		}
 	}
 
 	private void LateUpdate()

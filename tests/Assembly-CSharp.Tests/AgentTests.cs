@@ -36,8 +36,6 @@ public class AgentTests : GameTest
 	public void FastFromCocaineSpeedsTheWalkUntilItEnds()
 	{
 		const string slot = "CharacterSelectMenu/CharacterBoxes/CharacterSelectSlot (6.1)";
-		// The unlock counts start as in a fresh process, as each play does (the boots of earlier tests add to them).
-		Unlock.traitCountCharacterCreation = Unlock.itemCountCharacterCreation = Unlock.itemCountFree = 0;
 		StartHomeBase();
 		Click(slot);
 		Click("CharacterCreation/BasicDetails/CharacterName/CharacterNameField");

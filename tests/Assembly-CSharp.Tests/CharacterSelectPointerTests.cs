@@ -6,14 +6,6 @@ using Xunit;
 // opened at, the Accept button after pointing at a slot, a made character's name taken in when its field is left.
 public class CharacterSelectPointerTests : GameTest
 {
-	// The unlock counts that only a new process starts at zero (a game counts its unlocks once a process).
-	public CharacterSelectPointerTests()
-	{
-		Unlock.traitCountCharacterCreation = 0;
-		Unlock.itemCountCharacterCreation = 0;
-		Unlock.itemCountFree = 0;
-	}
-
 	// The select opens with the pointer at the screen's centre, on the edge of the Thief's slot: pointing inside the
 	// slot shows the Thief, and a click there plays it.
 	[Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The character chosen in the home base is the level's player; a punched window breaks (issue 22).
+// The character chosen in the home base is the level's player; a punched window breaks.
 public class ChosenCharacterTests : GameTest
 {
 	// Holding the key half a second walks the player up to what is a step or two that way.

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// People in a fight and on patrol (issue 41).
+// People in a fight and on patrol; the player's grenade thrown past its reach and its machine gun held.
 public class CombatTests : GameTest
 {
 	// The player walks up to the nearest person and punches it whenever it is in reach: it turns on the player and hurts

@@ -62,7 +62,7 @@ public class HudTests : GameTest
 
 		gc.playerAgent.statusEffects.ChangeHealth(-30f);
 		float health = gc.playerAgent.health;
-		Click(PathOf(slot.tr));
+		Do(string.Format(CultureInfo.InvariantCulture, "mouse:{0},{1}:0", slot.tr.position.x, slot.tr.position.y));
 
 		Assert.Equal(2, item.invItemCount);
 		Assert.Equal("2", slot.itemCountText.text);

@@ -85,7 +85,7 @@ namespace UnityEngine.UI
 				return false;
 			Vector3[] c = new Vector3[4];
 			rt.GetWorldCorners(c);
-			// Inside when the point is on the same side of all four edges.
+			// Inside when the point is on the same side of all four edges; a rect of no size holds no point.
 			bool anyPositive = false, anyNegative = false;
 			for (int i = 0; i < 4; i++)
 			{
@@ -96,7 +96,7 @@ namespace UnityEngine.UI
 				else if (cross < 0f)
 					anyNegative = true;
 			}
-			return !(anyPositive && anyNegative);
+			return (anyPositive || anyNegative) && !(anyPositive && anyNegative);
 		}
 
 		// An enabled CanvasGroup above the graphic with blocksRaycasts off hides it from the pointer.
