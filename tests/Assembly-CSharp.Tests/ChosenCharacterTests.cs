@@ -2,7 +2,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The character chosen in the home base is the level's player; a punched window breaks.
+// The character chosen in the home base is the level's player, picked by the pointer on its slot (the one the select
+// opened under) or by Accept after pointing; a punched window breaks.
 public class ChosenCharacterTests : GameTest
 {
 	// Holding the key half a second walks the player up to what is a step or two that way.
@@ -12,22 +13,37 @@ public class ChosenCharacterTests : GameTest
 		Do("release:" + key, 60);
 	}
 
-	// A click of the pointer on the Soldier's slot in the home base's character select (the menu at the screen's centre,
-	// the slot the second of its first row) picks it and starts the first floor with it.
+	// The select opens with the pointer at the screen's centre, on the edge of the Thief's slot: pointing inside the
+	// slot shows the Thief, and a click there picks it and starts the first floor with it.
 	[Fact]
 	public void CharacterPickedByClickingItsSlotIsTheFirstFloorsPlayerWithItsTraitsAndItems()
 	{
 		StartHomeBase();
 		Assert.Equal("Hobo", gc.playerAgent.agentName);
+		EngineLoop.RunFrames(60);
 		GameController homeBase = gc;
-		Do("mouse:760,540:0");
+		Program.Do("mouse:920,540");
+		Do("mouse:920,540:0");
 		WaitForLevel(homeBase);
 
 		Agent player = gc.playerAgent;
 		Assert.Equal("Normal", gc.levelType);
-		Assert.Equal("Soldier", player.agentName);
-		Assert.True(player.statusEffects.hasTrait("ResistDamageSmall"));
-		Assert.True(player.inventory.HasItem("MachineGun"));
+		Assert.Equal("Thief", player.agentName);
+		Assert.True(player.statusEffects.hasTrait("HonorAmongThieves"));
+		Assert.True(player.inventory.HasItem("Lockpick"));
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
+	// Accept, clicked after pointing at the Gangbanger's slot, plays the character shown.
+	[Fact]
+	public void AcceptPlaysTheCharacterPointedAt()
+	{
+		StartHomeBase();
+		EngineLoop.RunFrames(60);
+		Do("mouse:840,540", 5);
+		AcceptCharacter();
+
+		Assert.Equal("Gangbanger", gc.playerAgent.agentName);
 		Assert.Equal(0, Errors.Exceptions);
 	}
 

@@ -148,8 +148,8 @@ public class MenuPanelTests : GameTest
 		Assert.Equal(0, Errors.Exceptions);
 	}
 
-	// Made in the editor an empty custom slot opens, refused without a name, saved, and after a new start a click on the
-	// slot plays it.
+	// Made in the editor an empty custom slot opens, refused without a name, named (the typed name taken in without its
+	// punctuation when its field is left), saved, and after a new start a click on the slot plays it.
 	[Fact]
 	public void CustomCharacterIsMadeSavedAndLoadedAgain()
 	{
@@ -162,7 +162,10 @@ public class MenuPanelTests : GameTest
 		Click("CharacterCreation/Notification/OKButton");
 
 		Click("CharacterCreation/BasicDetails/CharacterName/CharacterNameField");
-		Do("type:Rosa");
+		Do("type:Ro-sa!");
+		Do("mouse:100,100:0");
+		Assert.Equal("Rosa", GameObject.Find("CharacterCreation/BasicDetails/CharacterName/CharacterNameField").GetComponent<InputField>().text);
+		Assert.Contains("Rosa", TextOf("CharacterCreation/PointTally/DetailsText"));
 		Click("CharacterCreation/PointTally/SaveCharacterButton");
 		Click("CharacterCreation/SavePrompt/YesButton");
 		Assert.False(gc.mainGUI.openedCharacterCreation);
