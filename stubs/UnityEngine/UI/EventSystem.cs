@@ -255,7 +255,7 @@ namespace UnityEngine.EventSystems
 
 		private void Release(PointerEventData data, GameObject over)
 		{
-			GameObject clickHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(over); System.Console.WriteLine("DBG release over " + string.Join("/", Chain(over).ConvertAll(g => g.name)) + " press " + data.pointerPress?.name + " handler " + clickHandler?.name);
+			GameObject clickHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(over);
 			if (data.pointerPress != null && data.pointerPress == clickHandler)
 				ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerClickHandler);
 			data.pointerPress = null;
