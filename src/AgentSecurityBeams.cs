@@ -484,7 +484,7 @@ public partial class AgentSecurityBeams : NetworkBehaviour
         }
         if (agent.mostRecentGoalCode == goalType.Wander || agent.mostRecentGoalCode == goalType.WanderFar || agent.mostRecentGoalCode == goalType.Investigate || agent.isPlayer != 0)
         {
-            particlesOn = true;
+            particlesOn = beamsEnabled;
         }
         else if (beamsEnabled == false || (agent.mostRecentGoalCode != goalType.Wander && agent.mostRecentGoalCode != goalType.WanderFar && agent.mostRecentGoalCode != goalType.Investigate && agent.mostRecentGoalCode != goalType.Follow && agent.mostRecentGoalCode != goalType.NoiseReact))
         {
