@@ -29,6 +29,7 @@ public class ArcadeGame : ObjectReal
 		base.RevertAllVars();
 		// Ends a running HighVolume loop when the object is recycled.
 		base.StopAllCoroutines();
+		this.isHighVolume = false;
 	}
 
 	protected override void Awake()
