@@ -673,8 +673,8 @@ public class AudioHandler : MonoBehaviour
 
         // audioClipList is the name-to-number table that FindClipNum and FindClipName use for
         // network messages, so every peer must build it in the same order. In file mode
-        // audioClipDic is still empty here, and LoadFile appends each name itself as its load
-        // completes.
+        // audioClipDic is still empty here, and LoadFile adds each name itself as its load
+        // completes, keeping the list sorted so the order does not depend on load timing.
         foreach (KeyValuePair<string, AudioClip> pair in audioClipDic)
         {
             audioClipList.Add(pair.Key);
@@ -734,7 +734,7 @@ public class AudioHandler : MonoBehaviour
         }
         else
         {
-            if (readInFiles == true)
+            if (readInFiles == true && this.musicTracks.Count > 0)
             {
                 // On later loads in file mode only the next queued track name is loaded, and
                 // MusicLoad2 then takes that same name from the front of musicTracks.
@@ -1003,7 +1003,7 @@ public class AudioHandler : MonoBehaviour
                 }
             }
         }
-        else if (gc.sessionDataBig.musicTrackDic.Count > 0)
+        else if (gc.sessionDataBig.musicTrackDic.Count > 0 && this.musicTracks.Count > 0)
         {
             // In file mode tracks play as a queue. The front name is used, then removed, and the
             // shortened list is written back to the session so the next load takes the following
@@ -2787,6 +2787,7 @@ public class AudioHandler : MonoBehaviour
             AudioClip audioClipLocal = w3.GetAudioClip(true, false, AudioType.WAV);
             audioClipDic.Add(clipName, audioClipLocal);
             audioClipList.Add(clipName);
+            audioClipList.Sort(System.StringComparer.Ordinal);
         }
     }
 
