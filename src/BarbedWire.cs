@@ -100,7 +100,7 @@ public class BarbedWire : ObjectReal
             // Next to a wall above or below, or another wire above or below, or facing E/W, the
             // wire turns north-south: a 0.24 by 0.64 collider, moved up 0.24. Otherwise it stays a
             // 0.64 by 0.2 east-west strip.
-            if (((gc.serverPlayer == false) && gc.tileInfo.IsOverlapping(new Vector2(tr.position.x, tr.position.y + 0.64f), "Wall")) || (gc.tileInfo.IsOverlapping(new Vector2(tr.position.x, tr.position.y - 0.64f), "Wall")))
+            if ((gc.tileInfo.IsOverlapping(new Vector2(tr.position.x, tr.position.y + 0.64f), "Wall")) || (gc.tileInfo.IsOverlapping(new Vector2(tr.position.x, tr.position.y - 0.64f), "Wall")))
             {
                 SetObjectSprite("BarbedWireNS20");
                 objectCollider.offset = new Vector2(0f, 0f);
