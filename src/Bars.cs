@@ -123,7 +123,7 @@ public class Bars : ObjectReal
                 objectCollider.size = new Vector2(0.64f, 0.2f);
                 objectCollider.offset = new Vector2(0f, 0.02f);
             }
-            else if ((!gc.serverPlayer && gc.tileInfo.IsOverlapping(new Vector2(tr.position.x, tr.position.y + 0.64f), "Wall") != null)
+            else if (gc.tileInfo.IsOverlapping(new Vector2(tr.position.x, tr.position.y + 0.64f), "Wall") != null
                 || gc.tileInfo.IsOverlapping(new Vector2(tr.position.x, tr.position.y - 0.64f), "Wall") != null)
             {
                 SetObjectSprite("BarsNS20");
