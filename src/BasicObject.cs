@@ -747,7 +747,10 @@ public class BasicObject : MonoBehaviour
                 if (spriteHeight == 79)
                 {
                     newReal.tr.position = new Vector3(newReal.tr.position.x, newReal.tr.position.y + 0.08f, newReal.tr.position.z);
-                    boxCollider.offset = new Vector2(boxCollider.offset.x, boxCollider.offset.y - 0.08f);
+                    if (boxCollider != null)
+                    {
+                        boxCollider.offset = new Vector2(boxCollider.offset.x, boxCollider.offset.y - 0.08f);
+                    }
                 }
             }
             if (newReal.blocksView)
