@@ -2896,7 +2896,7 @@ public class BrainUpdate : MonoBehaviour
                                     {
                                         curDesirability = 20f;
                                     }
-                                    if (goal0.danger.agent != null && goal0.agent.invisible == true)
+                                    if (goal0.danger.agent != null && goal0.danger.agent.invisible == true)
                                     {
                                         curDesirability = 0f;
                                         mustBeZero = true;
