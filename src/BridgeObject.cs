@@ -42,6 +42,7 @@ public class BridgeObject : ObjectReal
     {
         base.RecycleAwake();
         this.SetVars();
+        this.mySprite = base.GetComponent<tk2dSprite>();
     }
 
     protected override void Start()
