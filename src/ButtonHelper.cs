@@ -207,9 +207,9 @@ public class ButtonHelper : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
 		}
 		else if (this.gc.fourPlayerMode)
 		{
-			// Since all three pads must have pressed UISubmit to block the call, this almost
-			// always calls through.
-			if (Input.GetMouseButtonUp(0) || !this.gc.playerControl.rewiredPlayer[1].GetButtonDown("UISubmit") || !this.gc.playerControl.rewiredPlayer[2].GetButtonDown("UISubmit") || !this.gc.playerControl.rewiredPlayer[3].GetButtonDown("UISubmit"))
+			// Calls through unless any of the other three pads pressed UISubmit this frame. A
+			// mouse release always calls through.
+			if (Input.GetMouseButtonUp(0) || (!this.gc.playerControl.rewiredPlayer[1].GetButtonDown("UISubmit") && !this.gc.playerControl.rewiredPlayer[2].GetButtonDown("UISubmit") && !this.gc.playerControl.rewiredPlayer[3].GetButtonDown("UISubmit")))
 			{
 				this.PressedScrollingMenuButton();
 				return;
