@@ -612,11 +612,15 @@ public partial class CameraScript : MonoBehaviour {
 				}
 
 				gc.playerAgent.targetImage.spr.gameObject.layer = 5;
+				gc.playerAgent.targetImageThrow.spr.gameObject.layer = 5;
 				gc.playerAgent2.targetImage.spr.gameObject.layer = 5;
+				gc.playerAgent2.targetImageThrow.spr.gameObject.layer = 5;
 				if (gc.fourPlayerMode) {
 					gc.playerAgent3.targetImage.spr.gameObject.layer = 5;
+					gc.playerAgent3.targetImageThrow.spr.gameObject.layer = 5;
 					if(!gc.sessionDataBig.threePlayer){
 						gc.playerAgent4.targetImage.spr.gameObject.layer = 5;
+						gc.playerAgent4.targetImageThrow.spr.gameObject.layer = 5;
 					}
 				}
 			}
