@@ -217,9 +217,6 @@ public partial class CharacterCreation : MonoBehaviour
             foreach (Unlock myUnlock in notReqList)
                 listUnlocksItems.Add(myUnlock);
 
-            foreach (Unlock myUnlock in myUnlockList)
-                listUnlocksItems.Add(myUnlock);
-
             // Inserted at index 0 after the groups are appended, so the clear entry always heads
             // the item menu.
             Unlock clearSelections = new Unlock("ClearAllItems", "Item", true);
@@ -237,9 +234,6 @@ public partial class CharacterCreation : MonoBehaviour
             foreach (Unlock myUnlock in notReqList)
                 listUnlocksTraits.Add(myUnlock);
 
-            foreach (Unlock myUnlock in myUnlockList)
-                listUnlocksTraits.Add(myUnlock);
-
             // Same as the item list: the clear entry goes first. The ability list gets no clear
             // entry.
             Unlock clearSelections = new Unlock("ClearAllTraits", "Trait", true);
@@ -255,9 +249,6 @@ public partial class CharacterCreation : MonoBehaviour
                 listUnlocksAbilities.Add(myUnlock);
 
             foreach (Unlock myUnlock in notReqList)
-                listUnlocksAbilities.Add(myUnlock);
-
-            foreach (Unlock myUnlock in myUnlockList)
                 listUnlocksAbilities.Add(myUnlock);
         }
     }
