@@ -482,7 +482,17 @@ public partial class CharacterCreation : MonoBehaviour
 			else
 			{
 				Unlock scrollingButtonUnlock = myButton.scrollingButtonUnlock;
-				if (!scrollingButtonUnlock.unlocked)
+				// Mirrors SetupItems: an unlocked Agent prerequisite lets an item be picked even
+				// when it is not marked unlocked.
+				bool flag = false;
+				foreach (string prerequisite in scrollingButtonUnlock.prerequisites)
+				{
+					if (gc.unlocks.IsUnlocked(prerequisite, "Agent"))
+					{
+						flag = true;
+					}
+				}
+				if (!scrollingButtonUnlock.unlocked && !flag)
 				{
 					gc.audioHandler.PlayMust(agent, "CantDo");
 				}
