@@ -58,6 +58,7 @@ public partial class CharacterCreation : MonoBehaviour
         slotAgent.transform.Find("Head").transform.Find("Head").GetComponent<Image>().color = skin;
         string hairImg = hairType;
         bool isBald = false;
+        bool isNotHairStyle = false;
         bool usesSkinColorForHair = false;
         Color32 facialHairColor = Color.white;
 
@@ -74,6 +75,7 @@ public partial class CharacterCreation : MonoBehaviour
             if (re1.rName == hairImg)
             {
                 facialHairColor = AgentHitbox.white;
+                isNotHairStyle = true;
                 if (re1.rName != "Hoodie" && re1.rName != "AssassinMask")
                 {
                     usesSkinColorForHair = true;
@@ -81,11 +83,11 @@ public partial class CharacterCreation : MonoBehaviour
                 break;
             }
         }
-        if (!isBald)
+        if (!isBald && !isNotHairStyle)
         {
             facialHairColor = hair;
         }
-        else
+        else if (isBald)
         {
             facialHairColor = body;
         }
