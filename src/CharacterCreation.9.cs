@@ -556,6 +556,7 @@ public partial class CharacterCreation : MonoBehaviour
                 {
                     Debug.LogError("Failed to Load SavedGame.dat, Trying Backup");
                     this.LoadCharacterLight(slotNum, true);
+                    return;
                 }
                 else
                 {
