@@ -1169,7 +1169,7 @@ public partial class Combat : NetworkBehaviour
                     glassWallCloser = false;
                 }
               
-                // Gun range bands in units of distOffset. Farther than endCase4 (or endCase3 once
+                // Gun range bands in units of distOffset. Farther than endCase3 (or endCase4 once
                 // in range), the agent closes in. Beyond endCase2 it advances. Between endCase and
                 // endCase2 it may choose based on skill. Closer than endCase it tends to retreat.
                 // Short-range guns use tighter bands.
@@ -1186,10 +1186,10 @@ public partial class Combat : NetworkBehaviour
                     endCase4 = 7;
                 }
 
-                // Hysteresis: entering gun range needs dist <= endCase4, but leaving it only
-                // happens past endCase3. This keeps the state from flickering at the boundary. For
-                // example, at distOffset 0.8 a normal gun enters at 8 units and leaves past 6.4.
-                if ((dist > distOffset * endCase4 && !inGunRange) || glassWallCloser)
+                // Hysteresis: entering gun range needs dist <= endCase3, but leaving it only
+                // happens past endCase4. This keeps the state from flickering at the boundary. For
+                // example, at distOffset 0.8 a normal gun enters at 6.4 units and leaves past 8.
+                if ((dist > distOffset * endCase3 && !inGunRange) || glassWallCloser)
                 {
                     agent.SetFinalDestObject(opponent);
                     agent.SetFinalDestPosition(opponent.curPosLateUpdate);
@@ -1215,7 +1215,7 @@ public partial class Combat : NetworkBehaviour
                         ShootFar(rel, dist);
                     }
                 }
-                else if (dist > distOffset * endCase3 && inGunRange)
+                else if (dist > distOffset * endCase4 && inGunRange)
                 {
                     NetworkinGunRange = false;
 
