@@ -152,10 +152,14 @@ public class DartTrap : ObjectReal
 			{
 				UnityEngine.Debug.Log("Do RpcFireDart");
 				// -1 means the shot started locally, so the server picks an id in 0..9999; an id
-				// passed in from a relay is not copied onto the bullet on this path.
+				// passed in from a relay is copied onto the bullet.
 				if (bulletNetID == -1)
 				{
 					bullet.bulletNetID = Random.Range(0, 10000);
+				}
+				else
+				{
+					bullet.bulletNetID = bulletNetID;
 				}
 				if (myAgent != null)
 				{
