@@ -2164,7 +2164,10 @@ public class Door : ObjectReal
 		this.doorDetonatorAgent = null;
 		this.NetworkhasDetonator = false;
 		this.RemoveAttachmentImage();
-		this.FreeFromPrison("Door");
+		if (this.prisonObject > 0)
+		{
+			this.FreeFromPrison("Door");
+		}
 	}
 
 	public override void ObjectCollide(PlayfieldObject collidingObject, bool isTrigger)
