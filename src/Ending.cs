@@ -78,8 +78,7 @@ public partial class Ending : MonoBehaviour
 		winnerAgent = myWinnerAgent;
 		endingState = 1;
 
-		// Only the server disables hazards and item effects and sends the RPC, so the shutdown is
-		// applied once by the host and not by every client.
+		// Only a multiplayer host sends the RPC.
 		if (gc.multiplayerMode && gc.serverPlayer)
         {
 			winnerAgent.objectMult.CallRpcStartEndingCinematic();
@@ -92,7 +91,12 @@ public partial class Ending : MonoBehaviour
 					gc.playerAgentList[i].networkVisibilityPlayer.agent = winnerAgent;
 				}
             }
+		}
 
+		// Only the server disables hazards and item effects, so the shutdown is applied once by
+		// the host and not by every client. A single-player game is its own server.
+		if (gc.serverPlayer)
+		{
 			for (int i = 0; i < gc.objectRealList.Count; i++)
 			{
 				ObjectReal thisObject = gc.objectRealList[i];
