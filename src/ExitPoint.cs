@@ -33,6 +33,7 @@ public class ExitPoint : ObjectReal
 		base.RevertAllVars();
 		// Stops any wait loop or delayed stats screen still running from a previous floor.
 		StopAllCoroutines();
+		waitingForEveryoneFourPlayer = false;
 	}
 
 	protected override void Awake()
