@@ -46,7 +46,7 @@ public class Explosion : PlayfieldObject
 		this.circleCollider2D = base.GetComponent<CircleCollider2D>();
 		this.immediateHit = false;
 		this.mustHitOnServer = false;
-		this.circleCollider2D.gameObject.SetActive(true);
+		this.circleCollider2D.enabled = true;
 		this.mustSpawnOnClients = false;
 		this.playedSound = false;
 		this.realSource = null;
