@@ -939,7 +939,7 @@ public partial class FireSpewer : ObjectReal {
 			}
 
 			// The rail speed is 3 world units per second.
-			tr.Translate (mask * Time.deltaTime * 3, Space.World);
+			tr.Translate (mask * Time.deltaTime * 3, Space.Self);
 			// Depth follows y: at y = 10, z = -2 + 0.01 = -1.99.
 			tr.position = new Vector3 (tr.position.x, tr.position.y, -2 + (tr.position.y * 100 / 100000));
 
