@@ -43,8 +43,8 @@ public class FlameGrate : ObjectReal
     protected override void Awake()
     {
         base.Awake();
-        SetVars();
         pathingHelper = tr.Find("PathingHelper").GetComponent<PlayfieldObject>();
+        SetVars();
     }
 
     // Use this for initialization
@@ -109,6 +109,7 @@ public class FlameGrate : ObjectReal
         base.Trap(myAgent);
         // Stopping the old cycle before starting again keeps a single FireCycle running.
         TurnOff();
+        StopFire();
         TurnOn();
     }
 
