@@ -54,6 +54,7 @@ public partial class Gun : MonoBehaviour {
 	public bool heldFire;
 	public bool shootAnimPlaying;
 	public List<int> bulletNetIDList = new List<int>();
+	private float cooldownCut;
 
 	public void RevertAllVars()
 	{
@@ -218,6 +219,7 @@ public partial class Gun : MonoBehaviour {
 						// The cooldown cut runs once per pellet, so a shotgun takes it three
 						// times. The clamp keeps the cooldown at or above 0.09 s.
 						agent.weaponCooldown -= 0.1f;
+						cooldownCut += 0.1f;
 						agent.weaponCooldown = Mathf.Clamp(agent.weaponCooldown, 0.09f, 100f);
 					}
 				}
@@ -230,6 +232,7 @@ public partial class Gun : MonoBehaviour {
 					if (!myWeapon.rapidFire)
 					{
 						agent.weaponCooldown -= 0.2f;
+						cooldownCut += 0.2f;
 						agent.weaponCooldown = Mathf.Clamp(agent.weaponCooldown, 0.09f, 100f);
 					}
 				}
@@ -493,6 +496,10 @@ public partial class Gun : MonoBehaviour {
 				cooldownTime -= 0.1f;
 		}
 
+		if (cooldownCut > 0f)
+			cooldownTime = Mathf.Clamp(cooldownTime - cooldownCut, 0.09f, 100f);
+
+		cooldownCut = 0f;
 		cooldownTime = Mathf.Clamp(cooldownTime, 0.05f, 100f);
 		agent.weaponCooldown = cooldownTime;
 	}
