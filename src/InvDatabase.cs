@@ -159,9 +159,9 @@ public class InvDatabase : MonoBehaviour
         weaponList.Add(fist);
 
         moneyEmpty = new InvItem();
-        money.invItemName = "Money";
-        money.SetupDetails(false);
-        money.invItemCount = 0;
+        moneyEmpty.invItemName = "Money";
+        moneyEmpty.SetupDetails(false);
+        moneyEmpty.invItemCount = 0;
     }
     
     public void RecycleAwake()
