@@ -186,6 +186,7 @@ public class InvInterface : MonoBehaviour {					// The AGENT inventory script, c
 	public static string bonusesName;
 	public static string contentsName;
 	bool isRealAwake;
+	private bool putBackDropped;
 
 
 	/// <summary>
@@ -1728,6 +1729,7 @@ public class InvInterface : MonoBehaviour {					// The AGENT inventory script, c
 			if (draggedInvItem != null) {
 				if (!database.AddItemAtEmptySlot (draggedInvItem, false, true)) {
 					database.DropItem (draggedInvItem);
+					putBackDropped = true;
 					HideDraggedItem ();
 				} else {
 					HideDraggedItem ();
@@ -2305,9 +2307,10 @@ public class InvInterface : MonoBehaviour {					// The AGENT inventory script, c
 			string itemName = draggedInvItem.invItemName;
 			// Mutes the select sound that putting the item back would play.
 			gc.audioHandler.preventPlaying.Add ("SelectItem");
+			putBackDropped = false;
 			PutDraggedItemBack();      //Puts the item you've been dragging back into inventory.
 			InvItem match = database.FindItem (itemName);
-			if (match != null) {
+			if (match != null && !putBackDropped) {
 				database.DropItem(match);  //Drops the item.
 			}
 			HideCursorText();
