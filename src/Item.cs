@@ -1587,9 +1587,6 @@ public class Item : PlayfieldObject
 				explosionLand.realSource = this;
 
 				DestroyMeFromClient();
-				// DestroyMe runs twice here, because DestroyMeFromClient already calls it. The
-				// second call does nothing once the object is inactive.
-				DestroyMe();
 				return true;
 		}
 
