@@ -1172,14 +1172,15 @@ public class ItemFunctions
                         case 51:
                             {
                                 Vector3 vector2 = Vector3.zero;
-                                // Unlike the quick escape teleporter, this loop has no try limit
-                                // and keeps going until a spot at least 20 units away turns up.
+                                int num9 = 0;
+                                // Like the quick escape teleporter, this loop looks for a spot at
+                                // least 20 units away for up to 10 tries, then keeps the last spot.
                                 do
                                 {
                                     vector2 = gc.tileInfo.FindRandLocation(agent);
-
+                                    num9++;
                                 }
-                                while ((Vector2.Distance(vector2, agent.tr.position) < 20f));
+                                while ((Vector2.Distance(vector2, agent.tr.position) < 20f) && (num9 < 10));
 
                                 agent.Teleport(vector2, false, true);
                                 agent.agentCamera.fastLerpTime = 1f;
@@ -1583,15 +1584,15 @@ public class ItemFunctions
         }
         if (item.invItemName == "RemoteControl")
         {
-            if (otherObject.hackable && otherObject.functional)
+            if (otherObject.hackable && otherObject.functional && otherObject.isObjectReal)
             {
                 if (combineType == "Combine")
                 {
                     Debug.Log("Hacked!");
                     item.invInterface.HideTarget();
                     agent.worldSpaceGUI.ShowObjectNameDisplay();
-                    // Both the name display and the switch cast the target to ObjectReal, so a
-                    // hackable agent that passed the test above gives a null component here.
+                    // Both the name display and the switch cast the target to ObjectReal, so the
+                    // test above only lets real objects through.
                     agent.worldSpaceGUI.objectNameDisplayText.text = (otherObject).GetComponent<ObjectReal>().objectRealRealName;
                     (otherObject).GetComponent<ObjectReal>().SwitchLinkOperate(null, null, agent);
                 }
