@@ -189,6 +189,7 @@ public class Jukebox : ObjectReal
 			{
 				// The server tells clients to stop their local audio.
 				gc.playerAgent.objectMult.ObjectAction(objectNetID, "StopMusicClient");
+				NetworkjukeboxPlaying = false;
 			}
 		}
 	}
