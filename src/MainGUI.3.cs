@@ -878,8 +878,8 @@ public partial class MainGUI : MonoBehaviour, IPointerEnterHandler, IPointerExit
 
         StartCoroutine(ShowInterfaceAnim("ScrollingMenuPersonal"));
 
-        // The toolbar is hidden in co-op and four-player, but HideScrollingMenuPersonal only
-        // restores it in co-op.
+        // The toolbar is hidden in co-op and four-player, and HideScrollingMenuPersonal
+        // restores it.
         if (gc.coopMode || gc.fourPlayerMode)
             HideToolbarAndOtherInfo();
 
@@ -910,7 +910,7 @@ public partial class MainGUI : MonoBehaviour, IPointerEnterHandler, IPointerExit
             }
         }
 
-        if (gc.coopMode)
+        if (gc.coopMode || (gc.fourPlayerMode && openedScrollingMenuPersonal))
             ShowToolbarAndOtherInfo();
 
         openedScrollingMenuPersonal = false;
