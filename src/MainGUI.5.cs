@@ -422,9 +422,12 @@ public partial class MainGUI : MonoBehaviour, IPointerEnterHandler, IPointerExit
                             case "S":
                                 break;
                             case "E":
-                                // East here does not check activeSelf, unlike the other moves onto
-                                // a Reward2, so it can select a hidden QuestReward2.
-                                curSelected = questslot4.Find("QuestReward2").GetComponent<Selectable>();
+                                // East here checks activeSelf, like the other moves onto a
+                                // Reward2, so it never selects a hidden QuestReward2.
+                                if (questslot4.Find("QuestReward2").gameObject.activeSelf)
+                                {
+                                    curSelected = questslot4.Find("QuestReward2").GetComponent<Selectable>();
+                                }
                                 break;
                             case "W":
                                 curSelected = questslot1.Find("QuestInstructionItem1").GetComponent<Selectable>();
