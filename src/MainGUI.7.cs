@@ -132,7 +132,7 @@ public partial class MainGUI : MonoBehaviour, IPointerEnterHandler, IPointerExit
                 previousPanelPos = interfaceRT.anchoredPosition;
                 interfaceRT.anchoredPosition = Vector3.Lerp(startPos, finalPos, completionPercentage);
                 // Keeps panelEdgesK travelling together with the inventory panel.
-                panelEdgesK.localPosition += interfaceRT.localPosition - previousPanelPos;
+                panelEdgesK.localPosition += (Vector3)interfaceRT.anchoredPosition - previousPanelPos;
 
                 // Keeps the panel fully visible for the whole slide. Only position animates here.
                 interfaceCG.alpha = 1;
@@ -289,8 +289,8 @@ public partial class MainGUI : MonoBehaviour, IPointerEnterHandler, IPointerExit
         if (IsInterfaceOpened(interfaceType))
             SetInterfaceActive(interfaceType, true);
 
-        // The minimap never clears the shared flag, matching how other panels set it.
-        if (interfaceType != "Minimap")
+        // Item buttons never clear the shared flag, matching how they skip setting it.
+        if (interfaceType != "ItemButtons")
             interfaceAnimPlaying = false;
 
         if (interfaceType == "CharacterSelect")

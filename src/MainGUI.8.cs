@@ -196,7 +196,7 @@ public partial class MainGUI : MonoBehaviour, IPointerEnterHandler, IPointerExit
                 tempRect.anchoredPosition = Vector3.Lerp(anchoredPosition2, zero, num6);
                 // panelEdgesK is moved by the same per-frame change as the inventory so the two
                 // stay aligned.
-                panelEdgesK.localPosition = panelEdgesK.localPosition + (tempRect.localPosition - anchoredPosition3);
+                panelEdgesK.localPosition = panelEdgesK.localPosition + ((Vector3)tempRect.anchoredPosition - anchoredPosition3);
                 tempCG.alpha = 1f;
                 yield return null;
             }
