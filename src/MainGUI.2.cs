@@ -1029,13 +1029,13 @@ public partial class MainGUI : MonoBehaviour, IPointerEnterHandler, IPointerExit
                 if (gc.coopMode || gc.fourPlayerMode)
                 {
                     // The game resumes only if no other player still has an inventory, sheet, big
-                    // image, stats screen, use-on or object menu open, or a dragged thrown item
-                    // while not showing a target.
+                    // image, stats screen, use-on or object menu open, a dragged or thrown item, or
+                    // targeting shown.
                     foreach (Agent ag in gc.playerAgentList)
                     {
                         if (ag != agent)
                         {
-                            if (ag.mainGUI.openedInventory || ag.mainGUI.openedCharacterSheet || ag.mainGUI.openedBigImage || ag.mainGUI.openedStatsScreen || ag.worldSpaceGUI.openedUseOn || ag.worldSpaceGUI.openedObjectButtons || (ag.mainGUI.invInterface.draggedInvItem != null && ag.mainGUI.invInterface.thrownItem != null) && !ag.mainGUI.showingTarget)
+                            if (ag.mainGUI.openedInventory || ag.mainGUI.openedCharacterSheet || ag.mainGUI.openedBigImage || ag.mainGUI.openedStatsScreen || ag.worldSpaceGUI.openedUseOn || ag.worldSpaceGUI.openedObjectButtons || ag.mainGUI.invInterface.draggedInvItem != null || ag.mainGUI.invInterface.thrownItem != null || ag.mainGUI.showingTarget)
                             {
                                 resume = false;
                             }

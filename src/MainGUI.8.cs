@@ -43,9 +43,9 @@ public partial class MainGUI : MonoBehaviour, IPointerEnterHandler, IPointerExit
                         if (agent != gc.playerAgentList[i])
                         {
                             Agent otherAgent = gc.playerAgentList[i];
-                            // The && binding makes the dragged/thrown part match only when both a
-                            // dragged and a thrown item exist and no target is shown.
-                            if (otherAgent.mainGUI.openedInventory || otherAgent.mainGUI.openedCharacterSheet || otherAgent.mainGUI.openedBigImage || otherAgent.mainGUI.openedBigMessage || otherAgent.mainGUI.openedStatsScreen || otherAgent.worldSpaceGUI.openedUseOn || otherAgent.worldSpaceGUI.openedObjectButtons || otherAgent.mainGUI.invInterface.draggedInvItem != null && otherAgent.mainGUI.invInterface.thrownItem != null && !otherAgent.mainGUI.showingTarget)
+                            // A dragged item, a thrown item or shown targeting also keeps the
+                            // game slowed.
+                            if (otherAgent.mainGUI.openedInventory || otherAgent.mainGUI.openedCharacterSheet || otherAgent.mainGUI.openedBigImage || otherAgent.mainGUI.openedBigMessage || otherAgent.mainGUI.openedStatsScreen || otherAgent.worldSpaceGUI.openedUseOn || otherAgent.worldSpaceGUI.openedObjectButtons || otherAgent.mainGUI.invInterface.draggedInvItem != null || otherAgent.mainGUI.invInterface.thrownItem != null || otherAgent.mainGUI.showingTarget)
                             {
                                 flag = false;
                             }
