@@ -274,9 +274,9 @@ public partial class MenuGUI : MonoBehaviour
         else
         {
             player1Controller = "Gamepad";
-            // In the gamepad branch player2Gamepad is assigned twice; only the xbox2 copy from the
-            // later line survives.
-            gc.sessionDataBig.player2Gamepad = gc.playerControl.TransferToMyScheme(gc.playerControl.xbox1);
+            // In the gamepad branch player1Gamepad takes the xbox1 copy and player2Gamepad the
+            // xbox2 copy.
+            gc.sessionDataBig.player1Gamepad = gc.playerControl.TransferToMyScheme(gc.playerControl.xbox1);
             gc.sessionDataBig.player1Controller = "Gamepad";
             gc.playerControl.ChangeKeys(1, "Xbox", true);
             gc.sessionDataBig.player2Gamepad = gc.playerControl.TransferToMyScheme(gc.playerControl.xbox2);
