@@ -19,11 +19,13 @@ public partial class MenuGUI : MonoBehaviour
 		// okWithNoSplitScreen, which lets this method be called again without the prompt.
 		if (numPlayers == 2 && (this.gc.cameraScript.GetComponent<Camera>().aspect < 1.7f || this.gc.cameraScript.GetComponent<Camera>().aspect > 1.8f) && (this.gc.sessionDataBig.splitScreenMode == "FullAndSplit" || this.gc.sessionDataBig.splitScreenMode == "Split") && !this.okWithNoSplitScreen)
 		{
+			this.splitScreenPromptNumPlayers = numPlayers;
 			this.yesNoType = "CantDoSplitScreen";
 			this.OpenYesNoScreen();
 		}
 		else if (numPlayers >= 3 && (this.gc.cameraScript.GetComponent<Camera>().aspect < 1.7f || this.gc.cameraScript.GetComponent<Camera>().aspect > 1.8f) && this.gc.sessionDataBig.splitScreenModeFourPlayer == "Split" && !this.okWithNoSplitScreen)
 		{
+			this.splitScreenPromptNumPlayers = numPlayers;
 			this.yesNoType = "CantDoSplitScreen";
 			this.OpenYesNoScreen();
 		}
@@ -586,7 +588,7 @@ public partial class MenuGUI : MonoBehaviour
 			this.okWithNoSplitScreen = true;
 			this.gc.sessionDataBig.splitScreenMode = "Full";
 			this.gc.sessionDataBig.splitScreenModeFourPlayer = "Full";
-			this.PressedStartGame(2);
+			this.PressedStartGame(this.splitScreenPromptNumPlayers);
 		}
 		else if (this.yesNoType == "DeleteSaveDataWarning")
 		{

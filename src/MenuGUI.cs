@@ -214,6 +214,7 @@ public partial class MenuGUI : MonoBehaviour
     public bool changingKey;
     bool justChangedControllerType;
     bool okWithNoSplitScreen;
+    int splitScreenPromptNumPlayers = 2;
     public string previousUserName;
     bool changingUserMidGame;
 
