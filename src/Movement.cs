@@ -454,7 +454,7 @@ public partial class Movement : MonoBehaviour
                                 {
                                     if (myGameObject.CompareTag("Agent"))
                                     {
-                                        if ((gc.serverPlayer && this.playfieldObject.playfieldObjectAgent.isPlayer != 0 && !this.playfieldObject.playfieldObjectAgent.localPlayer) || (!gc.serverPlayer && !this.playfieldObject.playfieldObjectAgent.localPlayer))
+                                        if ((gc.serverPlayer && tempAgent.isPlayer != 0 && !tempAgent.localPlayer) || (!gc.serverPlayer && !tempAgent.localPlayer))
                                         {
                                             // In multiplayer, the ray hits a child collider two
                                             // levels down on remote player agents, not the root
@@ -761,9 +761,9 @@ public partial class Movement : MonoBehaviour
         {
             if (towardObject != null)
             {
-                // RotateToObjectOffset sets rb.rotation, but the force below reads tr.eulerAngles.
-                // The two can differ until the physics step syncs them.
-                RotateToObjectOffset(towardObject);
+                // RotateToObjectOffsetTr sets the transform rotation, which the nudge and the force
+                // below read.
+                RotateToObjectOffsetTr(towardObject);
                 MoveForwardTransform(0.16f);
             }
             else if (awayObject != null)
