@@ -138,8 +138,8 @@ public class NameDB : MonoBehaviour
             string[] lines = Regex.Split (myText, LINE_SPLIT_RE);
             // Starts at 1 to skip the header row.
             for (int i = 1; i < lines.Length; i++) {
-                // Expected columns are key, English text and translated text. Each data row needs
-                // at least three fields, and each key may appear only once in a file, because Add
+                // Expected columns are key, English text and translated text. A data row may leave
+                // out the third field, and each key may appear only once in a file, because Add
                 // rejects a repeated key.
                 string [] line = Regex.Split(lines[i], SPLIT_RE);
                 // Blank lines and rows with an empty key are skipped, which also covers the empty
@@ -147,9 +147,9 @@ public class NameDB : MonoBehaviour
                 if (line.Length == 0 || line[0] == string.Empty) {
                     continue;
                 } else {
-                    // An empty translation column falls back to the English column, the same
-                    // fallback the built-in tables use.
-                    if (line[2] == string.Empty) {
+                    // An empty or missing translation column falls back to the English column, the
+                    // same fallback the built-in tables use.
+                    if (line.Length < 3 || line[2] == string.Empty) {
                         // Removes the outer CSV quotes and then turns doubled quotes back into
                         // one. For example, "Say ""hi""" becomes Say "hi".
                         string buildString = Regex.Replace(line[1], @"^""|""$", string.Empty);
