@@ -630,7 +630,7 @@ public class NetworkManagerExtra : NATTraversal.NetworkManager
             Relationships enterRelationships = newAgent.GetComponent<Relationships>();
             for (int i = 0; i < gc.playerAgentList.Count; i++)
             {
-                Agent otherAgent = gc.agentList[i];
+                Agent otherAgent = gc.playerAgentList[i];
                 if (newAgent != otherAgent)
                 {
                     enterRelationships.SetupRelationshipOriginal(otherAgent);
@@ -1005,7 +1005,7 @@ public class NetworkManagerExtra : NATTraversal.NetworkManager
     {
         try
         {
-            Agent myAgent = agentList[i];
+            Agent myAgent = agentList.Find(a => a != null && a.playerColor == i + 1);
 
             Debug.Log("DisconnectReal " + myAgent + " - " + i);
             if (myAgent == gc.playerAgent || myAgent.name == "Playerr" || myAgent.isPlayer == 1 || myAgent.localPlayer)

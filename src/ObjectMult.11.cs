@@ -333,7 +333,7 @@ public partial class ObjectMult : NetworkBehaviour
 		{
 			if (this.gc.networkManagerExtra.agentList[i] == this.agent)
 			{
-				this.gc.networkManagerExtra.DisconnectReal(i);
+				this.gc.networkManagerExtra.DisconnectReal(this.agent.playerColor - 1);
 				break;
 			}
 		}
@@ -890,7 +890,7 @@ public partial class ObjectMult : NetworkBehaviour
 			{
 				if (this.agent == this.gc.networkManagerExtra.agentList[j])
 				{
-					this.gc.networkManagerExtra.DisconnectReal(j);
+					this.gc.networkManagerExtra.DisconnectReal(i);
 				}
 			}
 		}

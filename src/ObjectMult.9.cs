@@ -251,7 +251,7 @@ public partial class ObjectMult : NetworkBehaviour
 			{
 				if (gc.networkManagerExtra.agentList[j] == kickedAgent)
 				{
-					gc.networkManagerExtra.DisconnectReal(j);
+					gc.networkManagerExtra.DisconnectReal(kickedAgent.playerColor - 1);
 					break;
 				}
 			}
@@ -290,7 +290,7 @@ public partial class ObjectMult : NetworkBehaviour
 			{
 				if (gc.networkManagerExtra.agentList[j] == kickedAgent)
 				{
-					gc.networkManagerExtra.DisconnectReal(j);
+					gc.networkManagerExtra.DisconnectReal(kickedAgent.playerColor - 1);
 					break;
 				}
 			}
