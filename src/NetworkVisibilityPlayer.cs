@@ -59,6 +59,7 @@ public class NetworkVisibilityPlayer : NetworkBehaviour
 	{
 		gc = GameController.gameController;
 		agent = GetComponent<Agent>();
+		myCollider = GetComponent<CircleCollider2D>();
 		doRefresh = true;
 	}
 
