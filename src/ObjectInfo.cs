@@ -417,6 +417,7 @@ public class ObjectInfo : MonoBehaviour {
 			}
 		} else if(objectReal != null){
 			myText.text = objectReal.objectRealRealName;
+			myBackgroundRect = backgroundRect; // Setting the background to be used for later
 		}
 
 
