@@ -24,6 +24,9 @@ public class ObjectMouseBox : MonoBehaviour {
 	/// then logs an error.
 	/// </summary>
 	IEnumerator WaitToSetup(){
+		if(objectReal == null){
+			objectReal = transform.parent.GetComponent<ObjectReal>();
+		}
 		while(objectReal == null && !gc.loadCompleteReally){
 			//Parent isn't usually setup before this, so we must wait..
 			objectReal = transform.parent.GetComponent<ObjectReal>();
