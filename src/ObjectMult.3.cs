@@ -188,7 +188,7 @@ public partial class ObjectMult : NetworkBehaviour {
                 {
 
                     //ART OF THE DEAL
-                    if (myObject.counterAgent.statusEffects.hasTrait("ArtOfTheDeal"))
+                    if (agent.statusEffects.hasTrait("ArtOfTheDeal"))
                     {
                         needsTwoInventoriesPlayer = true;
                         npcItemArray = new string[myObject.counterAgent.agentInvDatabase.npcInvSlots];
@@ -519,10 +519,10 @@ public partial class ObjectMult : NetworkBehaviour {
                     playFieldObject.Interact(agent);
                     agent.interactionHelper.AfterInteract(playFieldObject);  
                 }
+            } else
+            {
+                agent.interactionHelper.interactionObject = null;
             }
-        } else
-        {
-            agent.interactionHelper.interactionObject = null;
         }
     }
 
@@ -561,10 +561,10 @@ public partial class ObjectMult : NetworkBehaviour {
                     agent.interactionHelper.AfterInteract(playFieldObject);  
                 }
             }
-        }
-        else
-        {
-            agent.interactionHelper.interactionObject = null;
+            else
+            {
+                agent.interactionHelper.interactionObject = null;
+            }
         }
     }
 
@@ -623,10 +623,10 @@ public partial class ObjectMult : NetworkBehaviour {
                     agent.interactionHelper.AfterInteract(playFieldObject);  
                 }
             }
-        }
-        else
-        {
-            agent.interactionHelper.interactionObject = null;
+            else
+            {
+                agent.interactionHelper.interactionObject = null;
+            }
         }
     }
     #endregion
