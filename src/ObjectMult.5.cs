@@ -200,10 +200,10 @@ public partial class ObjectMult : NetworkBehaviour
                                 gc.playerAgent.objectMult.CmdSpawnFireSimple(objReal.tr.position, fireNetID);
                             }
                         }
-                        if (silentSpawn == false)
-                        {
-                            CmdSpawnFire(firePos, objectPFID, noObject, fireNetID, oilFire, neverGoOut);
-                        }
+                    }
+                    if (silentSpawn == false)
+                    {
+                        CmdSpawnFire(firePos, objectPFID, noObject, fireNetID, oilFire, neverGoOut);
                     }
                 }
             }
@@ -693,7 +693,7 @@ public partial class ObjectMult : NetworkBehaviour
             takenItem.invItemCount = stoleItemCount;
             takenItem.ShowPickingUpText(otherAgent);
             otherAgent.inventory.AddItem(takenItem);
-            agent.inventory.SubtractFromItemCount(agent.inventory.FindItem(itemName), itemCount);
+            agent.inventory.SubtractFromItemCount(agent.inventory.FindItem(itemName), stoleItemCount);
 
             if (otherAgent.isPlayer == 0)
             {
@@ -727,7 +727,7 @@ public partial class ObjectMult : NetworkBehaviour
     {
         if (gc.serverPlayer == false)
         {
-            GameObject otherAgentObject = NetworkServer.FindLocalObject(otherAgentID);
+            GameObject otherAgentObject = ClientScene.FindLocalObject(otherAgentID);
             if (otherAgentObject != null)
             {
                 Agent otherAgent = otherAgentObject.GetComponent<Agent>();
@@ -736,7 +736,7 @@ public partial class ObjectMult : NetworkBehaviour
                 takenItem.invItemCount = stoleItemCount;
                 takenItem.ShowPickingUpText(otherAgent);
                 otherAgent.inventory.AddItem(takenItem);
-                agent.inventory.SubtractFromItemCount(agent.inventory.FindItem(itemName), itemCount);
+                agent.inventory.SubtractFromItemCount(agent.inventory.FindItem(itemName), stoleItemCount);
 
                 if (otherAgent.isPlayer == 0)
                 {
