@@ -1821,6 +1821,7 @@ public class ObjectReal : PlayfieldObject
 		this.gc.objectRealListAnimator.Remove(this);
 		this.gc.objectRealListAnimatedSprite.Remove(this);
 		this.gc.objectRealListUpdate.Remove(this);
+		this.gc.objectRealListLateUpdate.Remove(this);
 		this.gc.objectRealListWithDestroyed.Remove(this);
 		this.gc.quests.RemoveObjectFromQuestLists(this);
 		// Here the graph update is applied only when the bounds center is not at the origin.
@@ -1856,6 +1857,7 @@ public class ObjectReal : PlayfieldObject
 		this.gc.objectRealListAnimator.Remove(this);
 		this.gc.objectRealListAnimatedSprite.Remove(this);
 		this.gc.objectRealListUpdate.Remove(this);
+		this.gc.objectRealListLateUpdate.Remove(this);
 		this.gc.objectRealListWithDestroyed.Remove(this);
 		this.gc.quests.RemoveObjectFromQuestLists(this);
 		if (this.graphUpdateScene.GetBounds().size != Vector3.zero)
