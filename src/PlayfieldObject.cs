@@ -3469,9 +3469,9 @@ public class PlayfieldObject : NetworkBehaviour {
 					objectSprite.Flash();
 					myObjectReal.NetworkdamageTotal = myObjectReal.damageTotal + tickEndDamage;
 					myObjectReal.DamagedObject(tickEndObject, myObjectReal.damageTotal);
-					// tickEndDamage is added again on top of the total that was just raised. The
-					// threshold check therefore counts this tick's damage twice.
-					if (tickEndDamage + myObjectReal.damageTotal >= myObjectReal.damageThreshold && !myObjectReal.dontDestroyImmediateOnClient) {
+					// The total that was just raised already includes this tick's damage, so the
+					// threshold check uses it alone.
+					if (myObjectReal.damageTotal >= myObjectReal.damageThreshold && !myObjectReal.dontDestroyImmediateOnClient) {
 						DestroyMe ();
 					}
 				}
