@@ -179,6 +179,12 @@ public class PoliceBox : ObjectReal
 					UseWrenchToDeactivate();
 					break;
 				}
+
+				case "HackTeleporterParameters":
+				{
+					HackTeleporterParameters(causerAgent);
+					break;
+				}
 			}
 		}
 		// The flag is reset whether or not an action ran, so only one call is skipped.
