@@ -908,6 +908,14 @@ public class PoolsScene : MonoBehaviour
 
 	public void RemoveAgent(Agent myAgent)
 	{
+		// The caller destroys the agent, so it leaves the pool; the agents after it move up one.
+		int idx = agentList.IndexOf(myAgent);
+		if (idx >= 0)
+		{
+			agentList.RemoveAt(idx);
+			agentListGo.RemoveAt(idx);
+			agentCount--;
+		}
 		agentIterator--;
 	}
 
