@@ -145,7 +145,14 @@ public class PowerBox : ObjectReal
 				{
 					// A remote hack shuts the box down immediately on press, with no operating
 					// bar.
-					ShutDown();
+					if (gc.serverPlayer)
+					{
+						ShutDown();
+					}
+					else
+					{
+						interactingAgent.objectMult.ObjectAction(objectNetID, "ShutDown");
+					}
 					StopInteraction();
 					break;
 				}
