@@ -261,12 +261,12 @@ public partial class QuestMarkerSmall : NetworkBehaviour, IPointerEnterHandler, 
                 {
                     if (gc.mainGUI.questSheetScript.teleportMessage == "Yes")
                     {
-                        // The test call is made with the player who opened the sheet, but the real
-                        // teleport uses gc.playerAgent.
+                        // The test call and the real teleport are both made with the player who
+                        // opened the sheet.
                         string result = TeleportToMarker(gc.mainGUI.questSheetScript.lastOpenedByPlayer, true);
                         if (result == "Yes")
                         {
-                            TeleportToMarker(gc.playerAgent, false);
+                            TeleportToMarker(gc.mainGUI.questSheetScript.lastOpenedByPlayer, false);
                         }
                         else
                         {
