@@ -196,7 +196,7 @@ public class ReadChunks : MonoBehaviour
 	public void SaveAllChunksInPrefab()
 	{
 		ChunkLoadBasic component = base.GetComponent<ChunkLoadBasic>();
-		foreach (ChunkData chunkData in component.chunkListBasic)
+		foreach (ChunkData chunkData in component.chunkListBasic.ToArray())
 		{
 			GameObject gameObject = GameObject.Find(chunkData.chunkName);
 			if (gameObject != null)
@@ -317,7 +317,7 @@ public class ReadChunks : MonoBehaviour
 		foreach (FileInfo fileInfo in new DirectoryInfo(text + "/Chunks/").GetFiles())
 		{
 			Debug.Log(fileInfo.Name);
-			this.LoadChunk(false, fileInfo.Name);
+			this.LoadChunk(false, Path.GetFileNameWithoutExtension(fileInfo.Name));
 		}
 	}
 
