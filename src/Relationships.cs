@@ -1251,10 +1251,10 @@ public class Relationships : MonoBehaviour
 				{
 					if (rel2.agent == agent)
 					{
-						rel2.agent.objectMult.SetRel(agent, newRel);
+						rel.agent.objectMult.SetRel(agent, newRel);
 						rel2.SetRelType(newRel);
 						rel2.SetInitialRelType(newRel);
-						CancelJob(rel2.agent, newRel);
+						rel.agent.relationships.CancelJob(agent, newRel);
 					}
 				}
 			}
@@ -1436,8 +1436,11 @@ public class Relationships : MonoBehaviour
 			{
 				foreach (Relationship rel2 in rel.agent.relationships.RelList)
 				{
-					rel2.relHate = newHate;
-					DetermineRel(rel.agent, rel);
+					if (rel2.agent == agent)
+					{
+						rel2.relHate = newHate;
+						rel.agent.relationships.DetermineRel(agent, rel2);
+					}
 				}
 			}
 		}
@@ -2462,7 +2465,7 @@ public class Relationships : MonoBehaviour
 				agent.StartCoroutine(agent.SetHealthDelay(agent.healthMax));
 			}
 		}
-		if (interactingAgent.aboveTheLaw)
+		if (interactingAgent != null && interactingAgent.aboveTheLaw)
 		{
 			agent.statusEffects.AddStatusEffect("AboveTheLaw");
 		}
