@@ -626,7 +626,7 @@ public class SawBlade : ObjectReal
             // When the server's blade turns, it broadcasts StartMoving so clients begin moving
             // from the origin.
             if (gc.serverPlayer && gc.multiplayerMode &&
-                movementDirection == "N" || movementDirection == "E")
+                (movementDirection == "N" || movementDirection == "E"))
             {
                 gc.playerAgent.objectMult.ObjectAction(objectNetID, "StartMoving");
             }
