@@ -536,8 +536,7 @@ public partial class ScrollingMenu : MonoBehaviour
                             randomUnlock = null;
                             randomUnlock = gc.sessionDataBig.itemUnlocks[Random.Range(0, gc.sessionDataBig.itemUnlocks.Count)];
                             // The draw is retried up to 500 times for an owned, active item not
-                            // already offered. If every try fails, null is added, and
-                            // SetupLoadouts would then read from it.
+                            // already offered. If every try fails, nothing is added for this slot.
                             if (!randomUnlock.unlocked || loadoutList.Contains(randomUnlock) || randomUnlock.notActive)
                             {
                                 randomUnlock = null;
@@ -546,7 +545,10 @@ public partial class ScrollingMenu : MonoBehaviour
                         }
                         while (randomCount < 500 && randomUnlock == null);
 
-                        loadoutList.Add(randomUnlock);
+                        if (randomUnlock != null)
+                        {
+                            loadoutList.Add(randomUnlock);
+                        }
                     }
                 }
                 // The flag is raised on the main scrolling menu script, not necessarily this
@@ -554,7 +556,7 @@ public partial class ScrollingMenu : MonoBehaviour
                 gc.mainGUI.scrollingMenuScript.loadingLoadouts = true;
                 SortUnlocks(loadoutList, "Loadout");
                 gc.mainGUI.scrollingMenuScript.loadingLoadouts = false;
-                numButtons = 5;
+                numButtons = listUnlocks.Count;
                 break;
 
             case "TraitUnlocks":
