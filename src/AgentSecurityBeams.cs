@@ -328,9 +328,9 @@ public partial class AgentSecurityBeams : NetworkBehaviour
             for (int i = 0; i < numBeams; i++)
             {
                 particleSystems[i].Stop();
-                // During level transitions the objects are recycled now; otherwise the stopped
-                // systems stay in place.
-                if (gc.levelTransitioning)
+                // During level transitions, or when not fading, the objects are recycled now;
+                // otherwise the stopped systems stay in place.
+                if (gc.levelTransitioning || !fadeParticles)
                 {
                     particleSystems[i].gameObject.Recycle();
                 }

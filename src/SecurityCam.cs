@@ -828,7 +828,7 @@ public class SecurityCam : ObjectReal
             for (int i = 0; i < numBeams; i ++)
             {
                 particleSystems[i].Stop();
-                if (gc.levelTransitioning)
+                if (gc.levelTransitioning || !fadeParticles)
                 {
                     particleSystems[i].gameObject.Recycle();
                 }
