@@ -479,8 +479,8 @@ public class SessionData : MonoBehaviour
 					agentSavedNum += 1;
 					nextEmptySlotAgent += 1;
 
-					// At most 8 followers are stored per player on each call.
-					if (agentSavedNum == 8)
+					// At most 5 followers are stored per player on each call.
+					if (agentSavedNum == 5)
 					{
 						break;
 					}
@@ -707,7 +707,7 @@ public class SessionData : MonoBehaviour
 		// list has been stored. The stored list is that same list object.
 		if (isLevelEnd)
 		{
-			foreach(InvItem curItem in invItemList[playerNum])
+			foreach(InvItem curItem in new List<InvItem>(invItemList[playerNum]))
 			{
 				if (curItem.destroyAtLevelEnd)
 				{
