@@ -317,7 +317,7 @@ public class SpawnerFloor : Spawner
 					case "ConveyorBelt":
 					// Outside themes 1 and 2, belts are kept only from theme 3 up and only when
 					// the parent chunk is described as "Mall".
-					if (!(gc.levelTheme == 1 || gc.levelTheme == 2 || (gc.levelTheme >= 3 && transform.parent.GetComponent<Chunk> ().description == "Mall"))) {
+					if (!(gc.levelTheme == 1 || gc.levelTheme == 2 || (gc.levelTheme >= 3 && (transform.parent.GetComponent<Chunk> () != null ? transform.parent.GetComponent<Chunk> () : transform.parent.transform.parent.GetComponent<Chunk> ()).description == "Mall"))) {
 							Destroy (gameObject);
 							return;
 						}
