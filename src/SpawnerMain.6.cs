@@ -396,7 +396,7 @@ public partial class SpawnerMain : MonoBehaviour {
 		if (playfieldObject.danger.dangerSizeCode != dangerSizeType.Spooked && playfieldObject.danger.dangerSizeCode != dangerSizeType.AnnoyedAgent && playfieldObject.danger.dangerTypeCode != dangerStatus.MajorMinor) {
 			// Minor resets the timer to 7. ReallyMinor only raises it to at least 3, so it never
 			// shortens a longer timer.
-			if (dangerType == "Minor" || dangerType == "ReallyMinor") {
+			if ((dangerType == "Minor" || dangerType == "ReallyMinor") && (playfieldObject.danger.dangerTypeCode == dangerStatus.Minor || playfieldObject.danger.dangerTypeCode == dangerStatus.ReallyMinor)) {
 				if (dangerType == "Minor") {
 					playfieldObject.danger.timer = 7f;
 				} else if (dangerType == "ReallyMinor" && playfieldObject.danger.timer < 3f) {
