@@ -404,11 +404,10 @@ public partial class SpawnerMain : MonoBehaviour
         bool multPlayer, string spawnType, Agent cameFromAgent, int playerColor, Fire assignedFire)
     {
         // On a client outside HomeBase the spawn is delegated to the server and null is returned,
-        // so callers must handle a null Agent. This path reads cameFromAgent.objectNetID, so a
-        // null cameFromAgent throws here.
+        // so callers must handle a null Agent. A null cameFromAgent sends NetworkInstanceId.Invalid.
         if (!gc.serverPlayer && gc.levelType != "HomeBase")
         {
-            gc.playerAgent.objectMult.CallCmdSpawnAgent(agentPos, cameFromAgent.objectNetID, agentType, spawnType);
+            gc.playerAgent.objectMult.CallCmdSpawnAgent(agentPos, cameFromAgent != null ? cameFromAgent.objectNetID : NetworkInstanceId.Invalid, agentType, spawnType);
             return null;
         }
 
