@@ -313,7 +313,9 @@ public class StateIndicator : MonoBehaviour {
         image.enabled = false;
         animator.Play("NoAnim", -1, 0f);
         // Clears the owner's reference before recycling so it no longer points at a pooled object.
-        playfieldObject.stateIndicator = null;
+        if (playfieldObject != null) {
+            playfieldObject.stateIndicator = null;
+        }
         prevAnim = curAnim;
         curAnim = "NoAnim";
 
