@@ -452,7 +452,7 @@ public class StatsScreen : MonoBehaviour
 
         foreach (Agent playerAgent in gc.playerAgentList)
         {
-            bool hatesAllPlayers = true;
+            bool hatesAllPlayers = playerAgent.localPlayer;
 
             if (playerAgent.localPlayer == true)
             {
