@@ -234,7 +234,8 @@ public class SwitchBasic : ObjectReal
 			// sends ToggleSwitch to the server.
 			objectSprite.SetHighlight("Off");
 			Networkinteractable = false;
-			interactingAgent.objectMult.ObjectAction(objectNetID, "ToggleSwitch");
+			Agent senderAgent = (interactingAgent != null) ? interactingAgent : gc.playerAgent;
+			senderAgent.objectMult.ObjectAction(objectNetID, "ToggleSwitch");
 		}
 	}
 
