@@ -179,6 +179,8 @@ public class TargetBox : MonoBehaviour {
 		// A faded cursor releases its highlight.
 		if (targetImage.alphaVal <= 50 && curObjectSprite != null) {
 			SwitchSprite();
+			curObjectSprite = null;
+			targetImage.agent.target.playfieldObject = null;
 		}
 	}
 }
