@@ -62,11 +62,13 @@ public partial class TileInfo : MonoBehaviour {
             } else if (WallExist(tileData)) {
                 invalid = true;
             }
-            // Only reached when the radius check above ran with a positive radius and found a
-            // wall. With a radius of zero or below, this overlap query may return null and the
-            // .name access would throw.
-            if (!invalid && IsOverlapping(pos, "Wall", awayFromObjectsRadius).name.Contains("Border") == false) {
-                return pos;
+            // With a radius of zero or below, this overlap query may return null, and the spot is
+            // then rejected.
+            if (!invalid) {
+                GameObject wallGO = IsOverlapping(pos, "Wall", awayFromObjectsRadius);
+                if (wallGO != null && wallGO.name.Contains("Border") == false) {
+                    return pos;
+                }
             }
         }
 
