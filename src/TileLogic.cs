@@ -1043,7 +1043,7 @@ public class TileLogic : MonoBehaviour
             if (nearDoor == 3)
             {
                 ti.setWall(x, y, 1);
-                ti.setWallTop(x, y + 1, 40);
+                ti.setWallTop(x, y + 1, 1);
                 ti.setWallBorderN(x, y + 1, borderType.All);
                 ti.setWallBorderS(x, y + 1, borderType.All);
                 ti.setWallBorderE(x, y + 1, borderType.None);
