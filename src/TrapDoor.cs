@@ -192,6 +192,8 @@ public class TrapDoor : ObjectReal {
                 }else if(canSendCmd){
                     gc.playerAgent.objectMult.ObjectAction(objectNetID, "OpenTrapDoor");
                 }
+            }else if(canSendCmd){
+                gc.playerAgent.objectMult.ObjectAction(objectNetID, "OpenTrapDoor");
             }
         }
     }
