@@ -545,9 +545,9 @@ public class Turret : ObjectReal
 	/// </summary>
 	public void FindOpponent()
 	{
+		this.agentsInView.Clear();
 		if (this.functional && !this.destroyed)
 		{
-			this.agentsInView.Clear();
 			this.opponent = null;
 			for (int i = 0; i < this.gc.agentList.Count; i++)
 			{
