@@ -507,6 +507,8 @@ public partial class Tutorial : MonoBehaviour
                 if (tutorialPart == "InteractDoor") // if the player clicked on the door, but it'd destroyed in one hit
                     StartCoroutine(TutorialInteractDoor());
             }
+            else if (tutorialPart == "OpenDoor")
+                OpenedDoor();
             else if (tutorialPart == "OpenRedDoor")
                 OpenedRedDoor();
         }
