@@ -114,6 +114,10 @@ public class WeaponSelectImage : MonoBehaviour, System.IComparable<WeaponSelectI
         // curPos starts three left of centre, so slot 3 sits at x=0 and slot 0 at curPos -3,
         // x=-240.
         curPos = weaponSelectNum - 3;
+        if (curPos > 4)
+        {
+            curPos -= 9;
+        }
 
         weaponSelectNumTotal++;
 
