@@ -1068,8 +1068,8 @@ public class WorldSpaceGUI : MonoBehaviour
 
     /// <summary>
     /// Mouse-driven press. In multiplayer it is accepted on mouse release or when the listed
-    /// gamepads did not just press submit. In four-player mode, any one of those three without a
-    /// submit press is enough.
+    /// gamepads did not just press submit. In four-player mode, none of those three may have just
+    /// pressed submit.
     /// </summary>
     public void PressedButtonMouse (int buttonNum) {
         if (gc.coopMode) {
@@ -1077,7 +1077,7 @@ public class WorldSpaceGUI : MonoBehaviour
                 PressedButton(buttonNum);
             }
         } else if (gc.fourPlayerMode) {
-            if (Input.GetMouseButtonUp(0) || !gc.playerControl.rewiredPlayer[1].GetButtonDown("UISubmit") || !gc.playerControl.rewiredPlayer[2].GetButtonDown("UISubmit") || !gc.playerControl.rewiredPlayer[3].GetButtonDown("UISubmit")) {
+            if (Input.GetMouseButtonUp(0) || (!gc.playerControl.rewiredPlayer[1].GetButtonDown("UISubmit") && !gc.playerControl.rewiredPlayer[2].GetButtonDown("UISubmit") && !gc.playerControl.rewiredPlayer[3].GetButtonDown("UISubmit"))) {
                 PressedButton(buttonNum);
             }
         } else {
