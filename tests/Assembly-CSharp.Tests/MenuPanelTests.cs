@@ -183,4 +183,28 @@ public class MenuPanelTests : GameTest
 		Assert.Equal("Rosa", gc.playerAgent.agentRealName);
 		Assert.Equal(0, Errors.Exceptions);
 	}
+
+	// Four players picked on a 4:3 screen with the four-player camera split: the warning's Yes starts the four
+	// players' home base without split screen.
+	[Fact]
+	public void FourPlayersPickedOnANarrowScreenStartAsFour()
+	{
+		Boot();
+		Click(Menu + "SettingsButton");
+		Click(Menu + "Settings/ScrollView/Content/GameplayButton");
+		Click(Menu + "SettingsGameplay/ScrollView/Content/FourPlayerCameraButton");
+		Click(Menu + "SettingsGameplay/ScrollView/Content/DoneButtonGameplay");
+		Click(Menu + "Settings/ScrollView/Content/GraphicsButton");
+		Click(Menu + "SettingsGraphics/ScrollView/Content/ResolutionButton");
+		Click(Menu + "SettingsGraphics/ScrollView/Content/DoneButtonGraphics");
+		Click(Menu + "Settings/ScrollView/Content/DoneButtonSettings");
+
+		Click(Menu + "StartNewGame");
+		Click(Menu + "GameStartMenu/ScrollView/Content/QuickStartButton");
+		Click(Menu + "CharacterSelect/StartButton4");
+		Click(Menu + "YesNoScreen/YesButton");
+		RunUntil(() => gc != null && gc.loadCompleteReally && gc.levelType == "HomeBase", 900);
+		Assert.True(gc.fourPlayerMode && !gc.coopMode, "the four players' home base did not start");
+		Assert.Equal(0, Errors.Exceptions);
+	}
 }

@@ -128,6 +128,7 @@ namespace UnityEngine
 			s_inFrame = false;
 			Time.s_timeScale = 1f;
 			Time.s_fixedDeltaTime = 0.02f;
+			Screen.SetResolution(1920, 1080, false);
 			Input.ResetAll();
 			SceneManager.ResetScenes();
 			Networking.NetworkManager.ResetNetwork();
