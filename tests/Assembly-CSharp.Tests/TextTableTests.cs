@@ -41,4 +41,31 @@ public class TextTableTests : GameTest
 		Assert.Equal("E_Missing", gc.nameDB.GetName("Missing", "Item"));
 		Assert.Equal(0, Errors.Exceptions);
 	}
+
+	// A row that leaves out the translation column gives the English text, and the rows after it are read too.
+	[Fact]
+	public void RowWithoutTranslationColumnGivesEnglishAndLaterRowsLoad()
+	{
+		Boot();
+		string dir = Path.Combine(Application.dataPath, "Localization");
+		Directory.CreateDirectory(dir);
+		GameController before = gc;
+		try
+		{
+			File.WriteAllText(Path.Combine(dir, "SOR Names - ItemNameDB.csv"),
+				"Key,English,Translation\r\nNoColumn,Plain\r\nHello,Hello,Item hi\r\n");
+			Click("MainGUI/MainMenu/SettingsButton");
+			Click("MainGUI/MainMenu/Settings/ScrollView/Content/LanguagesButton");
+			Click("MainGUI/MainMenu/SettingsLanguages/ScrollView/Content/FanTranslationsOnButton");
+		}
+		finally
+		{
+			Directory.Delete(dir, true);
+		}
+		RunUntil(() => gc != null && gc != before && gc.menuGUI.titleScreen, 300);
+
+		Assert.Equal("Plain", gc.nameDB.GetName("NoColumn", "Item"));
+		Assert.Equal("Item hi", gc.nameDB.GetName("Hello", "Item"));
+		Assert.Equal(0, Errors.Exceptions);
+	}
 }
