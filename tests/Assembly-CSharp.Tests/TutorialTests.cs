@@ -54,4 +54,43 @@ public class TutorialTests : GameTest
 		Restart();
 		Assert.Null(GameObject.Find("MainGUI/MainMenu/FirstGraphicsSelect"));
 	}
+
+	// Breaking the second door instead of picking its lock also moves the tutorial on: the leader's cinematic plays
+	// and the step after it, buying the hacking tool, comes up.
+	[Fact]
+	public void BreakingTheSecondDoorMovesTheTutorialOn()
+	{
+		Boot();
+		Click("MainGUI/MainMenu/FirstGraphicsSelect/DoneButtonGraphics");
+		Click("MainGUI/MainMenu/YesNoScreen/YesButton");
+		RunUntil(() => gc != null && gc.loadCompleteReally, 900);
+		for (int i = 0; i < 2000 && !(gc.tutorial.tutorialPart == "FirstMove" && !gc.cinematic && gc.dialogueBox.name == "DialogueBox2"); i++)
+		{
+			if (!gc.dialogueBox.finished && !gc.dialogueBox.writingText && gc.cinematic)
+				Program.Do("action:InteractK");
+			EngineLoop.Frame();
+		}
+		Do("hold:MoveLeftK", 0);
+		RunUntil(() => gc.tutorial.tutorialPart == "InteractDoor", 120);
+		Do("release:MoveLeftK", 0);
+
+		// Walking to the chest opens the first door on the way; taking the chest's lockpick asks for the second door.
+		ObjectReal chest = gc.objectRealList.First(o => o.objectName == "ChestBasic");
+		WalkByStepsTo(chest.tr.position, 0.9f);
+		Do("action:InteractK");
+		Click(PathOf(gc.worldSpaceGUI.takeAllButton.transform));
+		RunUntil(() => gc.tutorial.tutorialPart == "OpenDoor", 300);
+		Assert.Equal("OpenDoor", gc.tutorial.tutorialPart);
+
+		// The second door, locked, broken instead of picked.
+		gc.objectRealList.First(o => o.objectName == "Door" && ((Door)o).locked).DestroyMe(gc.playerAgent);
+		for (int i = 0; i < 3000 && gc.tutorial.tutorialPart == "OpenDoor"; i++)
+		{
+			if (!gc.dialogueBox.finished && !gc.dialogueBox.writingText && gc.cinematic)
+				Program.Do("action:InteractK");
+			EngineLoop.Frame();
+		}
+		Assert.Equal("PurchaseItem", gc.tutorial.tutorialPart);
+		Assert.Equal(0, Errors.Exceptions);
+	}
 }
