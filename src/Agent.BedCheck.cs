@@ -113,7 +113,7 @@ public partial class Agent : PlayfieldObject
 		yield break;
 	}
 
-#if false // a repeat of Agent.Teleport2 (Agent.7.cs), which is the copy that is built
+#if false // a repeat of Agent.Teleport2 (Agent.Teleporting.cs), which is the copy that is built
 	/// <summary>
 	/// Plays the departure effects, waits, moves the agent, then waits again before the arrival
 	/// effects. Gameplay buttons are unlocked only after arrival.
