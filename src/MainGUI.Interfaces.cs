@@ -404,7 +404,8 @@ public partial class MainGUI : MonoBehaviour, IPointerEnterHandler, IPointerExit
 	}
 	
 	// A panel's callers set its opened flag and then start this: the open animation is AnimateInterface
-	// (MainGUI.7.cs). This shorter copy tests the flag the other way round from them and stays out.
+	// (MainGUI.AnimateInterface.cs). This shorter copy tests the flag the other way round from them and
+	// stays out.
 	public IEnumerator ShowInterfaceAnim (string interfaceType) {
 		return AnimateInterface (interfaceType);
 #if false
@@ -455,7 +456,8 @@ public partial class MainGUI : MonoBehaviour, IPointerEnterHandler, IPointerExit
 	}
 	
 	// Callers clear the opened flag and then start this: the close animation is SetInterfaceOpen
-	// (MainGUI.8.cs). This shorter copy tests the flag the other way round from them and stays out.
+	// (MainGUI.SetInterfaceOpen.cs). This shorter copy tests the flag the other way round from them and
+	// stays out.
 	public IEnumerator HideInterfaceAnim (string interfaceType) {
 		return SetInterfaceOpen (interfaceType);
 #if false
