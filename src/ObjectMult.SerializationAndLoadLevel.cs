@@ -551,7 +551,7 @@ public partial class ObjectMult : NetworkBehaviour
 		yield break;
 	}
 
-#if false // a repeat of ChangeLakeColorClientWait (ObjectMult.9.cs), which is the copy that is built
+#if false // a repeat of ChangeLakeColorClientWait (ObjectMult.ChatRelationsAndEffects.cs), which is the copy that is built
 	/// <summary>
 	/// Lake colours can only be applied once the level has loaded; when not set at start, one extra
 	/// frame is waited before applying.
