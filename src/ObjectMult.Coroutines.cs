@@ -211,48 +211,48 @@ public partial class ObjectMult : NetworkBehaviour
 
     private IEnumerator FinishLevelAll2()
     {
-        return new qi { dtl = this };
+        return new FinishLevelAllAfterEnding { owner = this };
     }
 
-    private sealed partial class qi : IEnumerator, IDisposable, IEnumerator<object>
+    private sealed partial class FinishLevelAllAfterEnding : IEnumerator, IDisposable, IEnumerator<object>
     {
         public bool MoveNext()
         {
-            int previousState = this.dto;
-            this.dto = -1;
+            int previousState = this.state;
+            this.state = -1;
             if (previousState != 0 && previousState != 1)
             {
                 return false;
             }
-            if (this.dtl.gc.ending.endingState == 1)
+            if (this.owner.gc.ending.endingState == 1)
             {
-                this.dtm = null;
-                if (!this.dtn)
+                this.current = null;
+                if (!this.disposed)
                 {
-                    this.dto = 1;
+                    this.state = 1;
                 }
                 return true;
             }
-            int num = 0;
-            while (num < this.dtl.gc.playerAgentList.Count)
+            int i = 0;
+            while (i < this.owner.gc.playerAgentList.Count)
             {
-                Agent agent = this.dtl.gc.playerAgentList[num];
+                Agent agent = this.owner.gc.playerAgentList[i];
                 // Ghosts, knocked-out players and anyone who has not finished are hidden from the
                 // level.
                 if (agent.ghost || agent.knockedOut || (!agent.finishedLevel && !agent.finishedLevelImmediate))
                 {
                     // The spawn effect and hiding only happen when no ending sequence ran; with
                     // any other state the agent is just marked finished.
-                    if (this.dtl.gc.ending.endingState == 0)
+                    if (this.owner.gc.ending.endingState == 0)
                     {
-                        this.dtl.gc.spawnerMain.SpawnParticleEffect("Spawn", agent.tr.position, 0f);
-                        this.dtl.gc.audioHandler.Play(agent, "Spawn");
-                        this.dtl.gc.spawnerMain.SpawnStateIndicator(agent, "NoAnim");
+                        this.owner.gc.spawnerMain.SpawnParticleEffect("Spawn", agent.tr.position, 0f);
+                        this.owner.gc.audioHandler.Play(agent, "Spawn");
+                        this.owner.gc.spawnerMain.SpawnStateIndicator(agent, "NoAnim");
                         if (agent.localPlayer)
                         {
                             // Only the local player is moved, to the exit point, keeping its own z
                             // depth.
-                            agent.tr.position = new Vector3(this.dtl.gc.exitPoint.tr.position.x, this.dtl.gc.exitPoint.tr.position.y, agent.tr.position.z);
+                            agent.tr.position = new Vector3(this.owner.gc.exitPoint.tr.position.x, this.owner.gc.exitPoint.tr.position.y, agent.tr.position.z);
                         }
                         agent.GetComponent<CircleCollider2D>().enabled = false;
                         agent.statusEffects.Disappear();
@@ -263,7 +263,7 @@ public partial class ObjectMult : NetworkBehaviour
                             {
                                 // The server depossesses directly and sends the ability; a client
                                 // only requests the start.
-                                if (this.dtl.gc.serverPlayer)
+                                if (this.owner.gc.serverPlayer)
                                 {
                                     agent.statusEffects.DepossessStart(agent.inventory.FindItem("Depossessor"), false);
                                     agent.objectMult.SpecialAbility("Depossess", null);
@@ -284,12 +284,12 @@ public partial class ObjectMult : NetworkBehaviour
                 // finished level.
                 agent.finishedLevel = true;
                 agent.finishedLevelImmediate = true;
-                num++;
+                i++;
             }
-            this.dtl.StartCoroutine(this.dtl.gc.playerAgent.mainGUI.ShowStatsScreenDelayed());
-            this.dtl.finishedLevelAll = true;
-            this.dtl.LevelEndTimeout(true);
-            this.dto = -1;
+            this.owner.StartCoroutine(this.owner.gc.playerAgent.mainGUI.ShowStatsScreenDelayed());
+            this.owner.finishedLevelAll = true;
+            this.owner.LevelEndTimeout(true);
+            this.state = -1;
             return false;
         }
 
@@ -298,7 +298,7 @@ public partial class ObjectMult : NetworkBehaviour
             [DebuggerHidden]
             get
             {
-                return this.dtm;
+                return this.current;
             }
         }
 
@@ -307,15 +307,15 @@ public partial class ObjectMult : NetworkBehaviour
             [DebuggerHidden]
             get
             {
-                return this.dtm;
+                return this.current;
             }
         }
 
         [DebuggerHidden]
         public void Dispose()
         {
-            this.dtn = true;
-            this.dto = -1;
+            this.disposed = true;
+            this.state = -1;
         }
 
         [DebuggerHidden]
@@ -324,12 +324,12 @@ public partial class ObjectMult : NetworkBehaviour
             throw new NotSupportedException();
         }
 
-        internal ObjectMult dtl;
+        internal ObjectMult owner;
 
-        internal object dtm;
+        internal object current;
 
-        internal bool dtn;
+        internal bool disposed;
 
-        internal int dto;
+        internal int state;
     }
 }
