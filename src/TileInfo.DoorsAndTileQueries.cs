@@ -243,27 +243,27 @@ public partial class TileInfo : MonoBehaviour
 	/// </summary>
 	public TileData GetTileData(Vector3 pos)
 	{
-		int num = (int)((pos.x + 0.32f) / 0.64f);
-		int num2 = (int)((pos.y + 0.32f) / 0.64f);
-		if (num < 0)
+		int tileX = (int)((pos.x + 0.32f) / 0.64f);
+		int tileY = (int)((pos.y + 0.32f) / 0.64f);
+		if (tileX < 0)
 		{
-			num = 0;
+			tileX = 0;
 		}
-		else if (num > 159)
+		else if (tileX > 159)
 		{
-			num = 159;
+			tileX = 159;
 		}
-		if (num2 < 0)
+		if (tileY < 0)
 		{
-			num2 = 0;
+			tileY = 0;
 		}
-		else if (num2 > 159)
+		else if (tileY > 159)
 		{
-			num2 = 159;
+			tileY = 159;
 		}
-		TileData tileData = this.gc.tileInfo.tileArray[num, num2];
-		tileData.posX = num;
-		tileData.posY = num2;
+		TileData tileData = this.gc.tileInfo.tileArray[tileX, tileY];
+		tileData.posX = tileX;
+		tileData.posY = tileY;
 		return tileData;
 	}
 
@@ -274,46 +274,46 @@ public partial class TileInfo : MonoBehaviour
 	public TileData GetTileDataAndNearWater(Agent myAgent)
 	{
 		Vector3 position = myAgent.tr.position;
-		int num = (int)((position.x + 0.32f) / 0.64f);
+		int tileX = (int)((position.x + 0.32f) / 0.64f);
 		Vector3 position2 = myAgent.tr.position;
-		int num2 = (int)((position2.y + 0.32f) / 0.64f);
+		int tileY = (int)((position2.y + 0.32f) / 0.64f);
 		if ((this.gc.levelTheme == 0 || this.gc.levelTheme == 1) && !this.gc.loadLevel.hasLakes)
 		{
 			myAgent.nearWater = false;
 		}
-		else if (this.gc.tileInfo.tileArray[Mathf.Clamp(num, 0, 159), Mathf.Clamp(num2, 0, 159)].water)
+		else if (this.gc.tileInfo.tileArray[Mathf.Clamp(tileX, 0, 159), Mathf.Clamp(tileY, 0, 159)].water)
 		{
 			myAgent.nearWater = true;
 		}
-		else if (this.gc.tileInfo.tileArray[Mathf.Clamp(num + 1, 0, 159), Mathf.Clamp(num2 + 1, 0, 159)].water)
+		else if (this.gc.tileInfo.tileArray[Mathf.Clamp(tileX + 1, 0, 159), Mathf.Clamp(tileY + 1, 0, 159)].water)
 		{
 			myAgent.nearWater = true;
 		}
-		else if (this.gc.tileInfo.tileArray[Mathf.Clamp(num + 1, 0, 159), Mathf.Clamp(num2 - 1, 0, 159)].water)
+		else if (this.gc.tileInfo.tileArray[Mathf.Clamp(tileX + 1, 0, 159), Mathf.Clamp(tileY - 1, 0, 159)].water)
 		{
 			myAgent.nearWater = true;
 		}
-		else if (this.gc.tileInfo.tileArray[Mathf.Clamp(num + 1, 0, 159), Mathf.Clamp(num2, 0, 159)].water)
+		else if (this.gc.tileInfo.tileArray[Mathf.Clamp(tileX + 1, 0, 159), Mathf.Clamp(tileY, 0, 159)].water)
 		{
 			myAgent.nearWater = true;
 		}
-		else if (this.gc.tileInfo.tileArray[Mathf.Clamp(num - 1, 0, 159), Mathf.Clamp(num2 + 1, 0, 159)].water)
+		else if (this.gc.tileInfo.tileArray[Mathf.Clamp(tileX - 1, 0, 159), Mathf.Clamp(tileY + 1, 0, 159)].water)
 		{
 			myAgent.nearWater = true;
 		}
-		else if (this.gc.tileInfo.tileArray[Mathf.Clamp(num - 1, 0, 159), Mathf.Clamp(num2 - 1, 0, 159)].water)
+		else if (this.gc.tileInfo.tileArray[Mathf.Clamp(tileX - 1, 0, 159), Mathf.Clamp(tileY - 1, 0, 159)].water)
 		{
 			myAgent.nearWater = true;
 		}
-		else if (this.gc.tileInfo.tileArray[Mathf.Clamp(num - 1, 0, 159), Mathf.Clamp(num2, 0, 159)].water)
+		else if (this.gc.tileInfo.tileArray[Mathf.Clamp(tileX - 1, 0, 159), Mathf.Clamp(tileY, 0, 159)].water)
 		{
 			myAgent.nearWater = true;
 		}
-		else if (this.gc.tileInfo.tileArray[Mathf.Clamp(num, 0, 159), Mathf.Clamp(num2 + 1, 0, 159)].water)
+		else if (this.gc.tileInfo.tileArray[Mathf.Clamp(tileX, 0, 159), Mathf.Clamp(tileY + 1, 0, 159)].water)
 		{
 			myAgent.nearWater = true;
 		}
-		else if (this.gc.tileInfo.tileArray[Mathf.Clamp(num, 0, 159), Mathf.Clamp(num2 - 1, 0, 159)].water)
+		else if (this.gc.tileInfo.tileArray[Mathf.Clamp(tileX, 0, 159), Mathf.Clamp(tileY - 1, 0, 159)].water)
 		{
 			myAgent.nearWater = true;
 		}
@@ -322,9 +322,9 @@ public partial class TileInfo : MonoBehaviour
 			myAgent.nearWater = false;
 		}
 		// Indexing is clamped, but posX and posY keep the unclamped values, unlike GetTileData.
-		TileData tileData = this.gc.tileInfo.tileArray[Mathf.Clamp(num, 0, 159), Mathf.Clamp(num2, 0, 159)];
-		tileData.posX = num;
-		tileData.posY = num2;
+		TileData tileData = this.gc.tileInfo.tileArray[Mathf.Clamp(tileX, 0, 159), Mathf.Clamp(tileY, 0, 159)];
+		tileData.posX = tileX;
+		tileData.posY = tileY;
 		return tileData;
 	}
 
@@ -407,26 +407,26 @@ public partial class TileInfo : MonoBehaviour
 		{
 			return true;
 		}
-		int num = (int)((pos.x + 0.32f) / 0.64f);
-		int num2 = (int)((pos.y + 0.32f) / 0.64f);
-		if (num < 0)
+		int tileX = (int)((pos.x + 0.32f) / 0.64f);
+		int tileY = (int)((pos.y + 0.32f) / 0.64f);
+		if (tileX < 0)
 		{
-			num = 0;
+			tileX = 0;
 		}
-		else if (num > 159)
+		else if (tileX > 159)
 		{
-			num = 159;
+			tileX = 159;
 		}
-		if (num2 < 0)
+		if (tileY < 0)
 		{
-			num2 = 0;
+			tileY = 0;
 		}
-		else if (num2 > 159)
+		else if (tileY > 159)
 		{
-			num2 = 159;
+			tileY = 159;
 		}
-		floorMaterialType floorMaterial = this.tileArray[num, num2].floorMaterial;
-		floorMaterialType floorMaterial2 = this.tileArray[num, num2].floorMaterial3;
+		floorMaterialType floorMaterial = this.tileArray[tileX, tileY].floorMaterial;
+		floorMaterialType floorMaterial2 = this.tileArray[tileX, tileY].floorMaterial3;
 		if (floorMaterial2 != floorMaterialType.None)
 		{
 			return true;
@@ -435,7 +435,7 @@ public partial class TileInfo : MonoBehaviour
 		{
 			return false;
 		}
-		if (this.tilemapFloors.GetTile(num, num2, 0) > 0)
+		if (this.tilemapFloors.GetTile(tileX, tileY, 0) > 0)
 		{
 			return true;
 		}
@@ -463,16 +463,16 @@ public partial class TileInfo : MonoBehaviour
 	/// </summary>
 	public GameObject IsOverlapping(Vector2 pos, string myTag, float circleRadius)
 	{
-		int num = 0;
+		int hitCount = 0;
 		if (circleRadius == 0f)
 		{
-			num = Physics2D.OverlapPointNonAlloc(pos, this.hitsAlloc);
+			hitCount = Physics2D.OverlapPointNonAlloc(pos, this.hitsAlloc);
 		}
 		else
 		{
-			num = Physics2D.OverlapCircleNonAlloc(pos, circleRadius, this.hitsAlloc);
+			hitCount = Physics2D.OverlapCircleNonAlloc(pos, circleRadius, this.hitsAlloc);
 		}
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < hitCount; i++)
 		{
 			Collider2D collider2D = this.hitsAlloc[i];
 			if (myTag == "Anything")
@@ -510,8 +510,8 @@ public partial class TileInfo : MonoBehaviour
 	/// </summary>
 	public GameObject IsOverlappingObject(Vector2 pos, string myTag, string objectName)
 	{
-		int num = Physics2D.OverlapPointNonAlloc(pos, this.hitsAlloc);
-		for (int i = 0; i < num; i++)
+		int hitCount = Physics2D.OverlapPointNonAlloc(pos, this.hitsAlloc);
+		for (int i = 0; i < hitCount; i++)
 		{
 			Collider2D collider2D = this.hitsAlloc[i];
 			if (collider2D.CompareTag(myTag))
@@ -527,8 +527,8 @@ public partial class TileInfo : MonoBehaviour
 
 	public GameObject IsOverlappingObjectSprite(Vector2 pos, string myTag, string objectName)
 	{
-		int num = Physics2D.OverlapPointNonAlloc(pos, this.hitsAlloc);
-		for (int i = 0; i < num; i++)
+		int hitCount = Physics2D.OverlapPointNonAlloc(pos, this.hitsAlloc);
+		for (int i = 0; i < hitCount; i++)
 		{
 			Collider2D collider2D = this.hitsAlloc[i];
 			if (collider2D.CompareTag(myTag))
@@ -547,8 +547,8 @@ public partial class TileInfo : MonoBehaviour
 	/// </summary>
 	public GameObject IsOverlappingBlocker(Vector2 pos)
 	{
-		int num = Physics2D.OverlapPointNonAlloc(pos, this.hitsAlloc);
-		for (int i = 0; i < num; i++)
+		int hitCount = Physics2D.OverlapPointNonAlloc(pos, this.hitsAlloc);
+		for (int i = 0; i < hitCount; i++)
 		{
 			Collider2D collider2D = this.hitsAlloc[i];
 			if (collider2D.CompareTag("Wall"))
@@ -569,8 +569,8 @@ public partial class TileInfo : MonoBehaviour
 
 	public bool IsOverlappingBattlingAgent(Vector2 pos)
 	{
-		int num = Physics2D.OverlapPointNonAlloc(pos, this.hitsAlloc);
-		for (int i = 0; i < num; i++)
+		int hitCount = Physics2D.OverlapPointNonAlloc(pos, this.hitsAlloc);
+		for (int i = 0; i < hitCount; i++)
 		{
 			Collider2D collider2D = this.hitsAlloc[i];
 			if (collider2D.CompareTag("Wall"))
