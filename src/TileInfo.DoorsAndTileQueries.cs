@@ -273,10 +273,8 @@ public partial class TileInfo : MonoBehaviour
 	/// </summary>
 	public TileData GetTileDataAndNearWater(Agent myAgent)
 	{
-		Vector3 position = myAgent.tr.position;
-		int tileX = (int)((position.x + 0.32f) / 0.64f);
-		Vector3 position2 = myAgent.tr.position;
-		int tileY = (int)((position2.y + 0.32f) / 0.64f);
+		int tileX = (int)((myAgent.tr.position.x + 0.32f) / 0.64f);
+		int tileY = (int)((myAgent.tr.position.y + 0.32f) / 0.64f);
 		if ((this.gc.levelTheme == 0 || this.gc.levelTheme == 1) && !this.gc.loadLevel.hasLakes)
 		{
 			myAgent.nearWater = false;
@@ -648,39 +646,19 @@ public partial class TileInfo : MonoBehaviour
 				Vector3 position;
 				if (objectReal.direction == "W")
 				{
-					Vector3 position2 = objectReal.tr.position;
-					float x = position2.x - 0.02f;
-					Vector3 position3 = objectReal.tr.position;
-					float y = position3.y - 0.2f;
-					Vector3 position4 = objectReal.tr.position;
-					position = new Vector3(x, y, position4.z);
+					position = new Vector3(objectReal.tr.position.x - 0.02f, objectReal.tr.position.y - 0.2f, objectReal.tr.position.z);
 				}
 				else if (objectReal.direction == "E")
 				{
-					Vector3 position5 = objectReal.tr.position;
-					float x2 = position5.x + 0.02f;
-					Vector3 position6 = objectReal.tr.position;
-					float y2 = position6.y - 0.2f;
-					Vector3 position7 = objectReal.tr.position;
-					position = new Vector3(x2, y2, position7.z);
+					position = new Vector3(objectReal.tr.position.x + 0.02f, objectReal.tr.position.y - 0.2f, objectReal.tr.position.z);
 				}
 				else if (objectReal.direction == "N")
 				{
-					Vector3 position8 = objectReal.tr.position;
-					float x3 = position8.x;
-					Vector3 position9 = objectReal.tr.position;
-					float y3 = position9.y - 0.16f;
-					Vector3 position10 = objectReal.tr.position;
-					position = new Vector3(x3, y3, position10.z);
+					position = new Vector3(objectReal.tr.position.x, objectReal.tr.position.y - 0.16f, objectReal.tr.position.z);
 				}
 				else
 				{
-					Vector3 position11 = objectReal.tr.position;
-					float x4 = position11.x;
-					Vector3 position12 = objectReal.tr.position;
-					float y4 = position12.y - 0.2f;
-					Vector3 position13 = objectReal.tr.position;
-					position = new Vector3(x4, y4, position13.z);
+					position = new Vector3(objectReal.tr.position.x, objectReal.tr.position.y - 0.2f, objectReal.tr.position.z);
 				}
 				int x5 = (int)((position.x + 0.32f) / 0.64f);
 				int y5 = (int)((position.y + 0.32f) / 0.64f);
