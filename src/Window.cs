@@ -349,29 +349,25 @@ public class Window : ObjectReal
                             if (text == "W")
                             {
                                 SetObjectSprite("WindowBrokenNS");
-                                Vector3 position2 = tr.position;
-                                position = new Vector2(position2.x + 0.64f, tr.position.y);
+                                position = new Vector2(tr.position.x + 0.64f, tr.position.y);
                             }
                         }
                         else
                         {
                             SetObjectSprite("WindowBrokenNS");
-                            Vector3 position2 = tr.position;
-                            position = new Vector2(position2.x - 0.64f, tr.position.y);
+                            position = new Vector2(tr.position.x - 0.64f, tr.position.y);
                         }
                     }
                     else
                     {
                         SetObjectSprite("WindowBroken");
-                        Vector3 position2 = tr.position;
-                        position = new Vector2(position2.x, tr.position.y + 0.64f);
+                        position = new Vector2(tr.position.x, tr.position.y + 0.64f);
                     }
                 }
                 else
                 {
                     SetObjectSprite("WindowBroken");
-                    Vector3 position2 = tr.position;
-                    position = new Vector2(position2.x, tr.position.y - 0.64f);
+                    position = new Vector2(tr.position.x, tr.position.y - 0.64f);
                 }
             }
             if (gc.serverPlayer)
@@ -399,14 +395,8 @@ public class Window : ObjectReal
             // In multiplayer the server sends the wall removal before changing its own tiles.
             gc.playerAgent.objectMult.DestroyWall(tr.position, tr.position, false);
         }
-        TileInfo tileInfo = gc.tileInfo;
-        float x = tr.position.x;
-        Vector3 position = tr.position;
-        tileInfo.DestroyWallTileAtPosition(x, position.y, true, lastHitByAgent);
-        TileInfo tileInfo2 = gc.tileInfo;
-        float x2 = tr.position.x;
-        Vector3 position2 = tr.position;
-        tileInfo2.SetupWindowAtPosition(x2, position2.y, true);
+        gc.tileInfo.DestroyWallTileAtPosition(tr.position.x, tr.position.y, true, lastHitByAgent);
+        gc.tileInfo.SetupWindowAtPosition(tr.position.x, tr.position.y, true);
         TileData tileData = gc.tileInfo.GetTileData(tr.position);
         tileData.wallSide = wallSideType.None;
         reallyDestroyedWindow = true;
