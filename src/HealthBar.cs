@@ -261,17 +261,17 @@ public partial class HealthBar : MonoBehaviour
     public void UpdateHealthText()
     {
         // Only the shown current value is clamped to 0..500; healthMax is printed as it stands.
-        float num = Mathf.Clamp(agent.health, 0f, 500f);
-        healthText.text = healthName + ": " + (int)num + "/" + agent.healthMax;
+        float shownHealth = Mathf.Clamp(agent.health, 0f, 500f);
+        healthText.text = healthName + ": " + (int)shownHealth + "/" + agent.healthMax;
     }
 
     public void SetHealthBar()
     {
         // Unclamped here, so health above max scales past 1, e.g. 150/100 gives 1.5, until the
         // trait check below.
-        float num = (float)agent.health / (float)agent.healthMax;
-        dTr.localScale = new Vector3(num, dTr.localScale.y, dTr.localScale.z);
-        dTr2.localScale = new Vector3(num, dTr2.localScale.y, dTr2.localScale.z);
+        float healthFraction = (float)agent.health / (float)agent.healthMax;
+        dTr.localScale = new Vector3(healthFraction, dTr.localScale.y, dTr.localScale.z);
+        dTr2.localScale = new Vector3(healthFraction, dTr2.localScale.y, dTr2.localScale.z);
         if (agent.GetComponent<StatusEffects>().hasTrait("SuperchargeHealth"))
         {
             dTr.localScale = new Vector3(1f, dTr.localScale.y, dTr.localScale.z);
@@ -285,15 +285,15 @@ public partial class HealthBar : MonoBehaviour
     public void HealthBarChange()
     {
         // Ratio clamped to 0..1, so 0/100 gives 0 and 150/100 gives 1.
-        float num = Mathf.Clamp((float)agent.health / (float)agent.healthMax, 0f, 1f);
+        float healthFraction = Mathf.Clamp((float)agent.health / (float)agent.healthMax, 0f, 1f);
         // Moves 20% of the remaining gap per call, e.g. from 1.0 towards 0.5 gives 0.9, then 0.8,
         // then 0.72.
-        float x = Mathf.Lerp(myLocalScale.x, num * 1f, 0.2f);
+        float x = Mathf.Lerp(myLocalScale.x, healthFraction * 1f, 0.2f);
         dTr.localScale = new Vector3(x, myLocalScale.y, myLocalScale.z);
         myLocalScale = dTr.localScale;
         // Lerp only approaches the target, so a 0.001 band ends the change instead of an exact
         // match.
-        if (myLocalScale.x <= num * 1f + 0.001f && myLocalScale.x >= num * 1f - 0.001f)
+        if (myLocalScale.x <= healthFraction * 1f + 0.001f && myLocalScale.x >= healthFraction * 1f - 0.001f)
         {
             healthBarChanging = false;
         }
@@ -313,11 +313,11 @@ public partial class HealthBar : MonoBehaviour
     public void HealthBar2Change()
     {
         // The trailing bar uses half the main bar's rate (10%), so it lags visibly behind it.
-        float num = Mathf.Clamp((float)agent.health / (float)agent.healthMax, 0f, 1f);
+        float healthFraction = Mathf.Clamp((float)agent.health / (float)agent.healthMax, 0f, 1f);
         float x;
-        x = Mathf.Lerp(dTr2.localScale.x, num * 1f, 0.1f);
+        x = Mathf.Lerp(dTr2.localScale.x, healthFraction * 1f, 0.1f);
         dTr2.localScale = new Vector3(x, dTr2.localScale.y, dTr2.localScale.z);
-        if (dTr2.localScale.x <= num * 1f + 0.001f && dTr2.localScale.x >= num * 1f - 0.001f)
+        if (dTr2.localScale.x <= healthFraction * 1f + 0.001f && dTr2.localScale.x >= healthFraction * 1f - 0.001f)
         {
             healthBar2Changing = false;
         }
@@ -334,10 +334,10 @@ public partial class HealthBar : MonoBehaviour
     public void HealthBar2Set()
     {
         // Snaps the trailing bar straight to the current ratio with no smoothing.
-        float num = Mathf.Clamp((float)agent.health / (float)agent.healthMax, 0f, 1f);
-        float x = num;
+        float healthFraction = Mathf.Clamp((float)agent.health / (float)agent.healthMax, 0f, 1f);
+        float x = healthFraction;
         dTr2.localScale = new Vector3(x, dTr2.localScale.y, dTr2.localScale.z);
-        if (dTr2.localScale.x <= num * 1f + 0.001f && dTr2.localScale.x >= num * 1f - 0.001f)
+        if (dTr2.localScale.x <= healthFraction * 1f + 0.001f && dTr2.localScale.x >= healthFraction * 1f - 0.001f)
         {
             healthBar2Changing = false;
         }
@@ -358,9 +358,9 @@ public partial class HealthBar : MonoBehaviour
         {
             return;
         }
-        float num = Mathf.Clamp((float)agent.health / (float)agent.healthMax, 0f, 1f);
+        float healthFraction = Mathf.Clamp((float)agent.health / (float)agent.healthMax, 0f, 1f);
         // The main bar is only smoothed when it is outside the 0.001 band around the target.
-        if (myLocalScale.x <= num * 1f + 0.001f && myLocalScale.x >= num * 1f - 0.001f)
+        if (myLocalScale.x <= healthFraction * 1f + 0.001f && myLocalScale.x >= healthFraction * 1f - 0.001f)
         {
         }
         else
