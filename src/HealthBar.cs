@@ -269,7 +269,7 @@ public partial class HealthBar : MonoBehaviour
     {
         // Unclamped here, so health above max scales past 1, e.g. 150/100 gives 1.5, until the
         // trait check below.
-        float healthFraction = (float)agent.health / (float)agent.healthMax;
+        float healthFraction = agent.health / agent.healthMax;
         dTr.localScale = new Vector3(healthFraction, dTr.localScale.y, dTr.localScale.z);
         dTr2.localScale = new Vector3(healthFraction, dTr2.localScale.y, dTr2.localScale.z);
         if (agent.GetComponent<StatusEffects>().hasTrait("SuperchargeHealth"))
@@ -285,7 +285,7 @@ public partial class HealthBar : MonoBehaviour
     public void HealthBarChange()
     {
         // Ratio clamped to 0..1, so 0/100 gives 0 and 150/100 gives 1.
-        float healthFraction = Mathf.Clamp((float)agent.health / (float)agent.healthMax, 0f, 1f);
+        float healthFraction = Mathf.Clamp(agent.health / agent.healthMax, 0f, 1f);
         // Moves 20% of the remaining gap per call, e.g. from 1.0 towards 0.5 gives 0.9, then 0.8,
         // then 0.72.
         float x = Mathf.Lerp(myLocalScale.x, healthFraction * 1f, 0.2f);
@@ -313,7 +313,7 @@ public partial class HealthBar : MonoBehaviour
     public void HealthBar2Change()
     {
         // The trailing bar uses half the main bar's rate (10%), so it lags visibly behind it.
-        float healthFraction = Mathf.Clamp((float)agent.health / (float)agent.healthMax, 0f, 1f);
+        float healthFraction = Mathf.Clamp(agent.health / agent.healthMax, 0f, 1f);
         float x;
         x = Mathf.Lerp(dTr2.localScale.x, healthFraction * 1f, 0.1f);
         dTr2.localScale = new Vector3(x, dTr2.localScale.y, dTr2.localScale.z);
@@ -334,7 +334,7 @@ public partial class HealthBar : MonoBehaviour
     public void HealthBar2Set()
     {
         // Snaps the trailing bar straight to the current ratio with no smoothing.
-        float healthFraction = Mathf.Clamp((float)agent.health / (float)agent.healthMax, 0f, 1f);
+        float healthFraction = Mathf.Clamp(agent.health / agent.healthMax, 0f, 1f);
         float x = healthFraction;
         dTr2.localScale = new Vector3(x, dTr2.localScale.y, dTr2.localScale.z);
         if (dTr2.localScale.x <= healthFraction * 1f + 0.001f && dTr2.localScale.x >= healthFraction * 1f - 0.001f)
@@ -358,7 +358,7 @@ public partial class HealthBar : MonoBehaviour
         {
             return;
         }
-        float healthFraction = Mathf.Clamp((float)agent.health / (float)agent.healthMax, 0f, 1f);
+        float healthFraction = Mathf.Clamp(agent.health / agent.healthMax, 0f, 1f);
         // The main bar is only smoothed when it is outside the 0.001 band around the target.
         if (myLocalScale.x <= healthFraction * 1f + 0.001f && myLocalScale.x >= healthFraction * 1f - 0.001f)
         {
