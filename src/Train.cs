@@ -437,7 +437,7 @@ public class Train : ObjectReal {
         }
 
         // Each update re-decides, for every agent in the danger strip, whether it must stand
-        // still; agents that leave the strip are only released by DangerOff.
+        // still; an agent that leaves the strip is released by the danger as it leaves.
         if(gc.serverPlayer && !destroyed && !destroying && dangerHelper.danger != null){
             for(int i = 0; i < dangerHelper.danger.colliderList.Count; i++){
                 if(dangerHelper != null && dangerHelper.danger.colliderList[i] != null){
