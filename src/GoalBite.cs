@@ -18,15 +18,15 @@ public class GoalBite : Goal
 	{
 		base.Activate ();
 		agent.SetTraversable ("AttackFlee");
-		// Subgoals are added only when farther than 0.64; when already that close, this goal only
-		// turns in place and queues no bite.
+		// The path subgoal is added only when farther than 0.64; when already that close, the bite
+		// is the only subgoal.
 		if (Vector2.Distance (agent.tr.position, bitingTarget.curPosition) > 0.64f) {
 			GoalPathToAgent goalPath = new GoalPathToAgent();
 			goalPath.pathToAgent = bitingTarget;
 			brain.AddSubgoal (this, goalPath);
-			GoalBiteReal goalBiteReal = new GoalBiteReal ();
-			brain.AddSubgoal (this, goalBiteReal);
 		}
+		GoalBiteReal goalBiteReal = new GoalBiteReal ();
+		brain.AddSubgoal (this, goalBiteReal);
 		// Seeds curAngle from the current facing so the rotation starts from where the character
 		// points; Terminate clears the flag.
 		agent.needsCurAngle = true;

@@ -43,4 +43,24 @@ public class AiTests : GameTest
 		Assert.True(Vector2.Distance(npc.tr.position, pursuer.tr.position) > before + 2f);
 		Assert.Equal(0, Errors.Exceptions);
 	}
+
+	[Fact]
+	public void VampireGivenTheBiteGoalBesideItsTargetBitesIt()
+	{
+		StartFirstFloor("tests");
+		for (int i = 0; i < 120 && gc.playerAgent.nearbyChunks.Count == 0; i++)
+			EngineLoop.Frame();
+		Agent player = gc.playerAgent;
+		Agent vampire = gc.spawnerMain.SpawnAgent(player.tr.position - new Vector3(0f, 0.5f, 0f), null, "Vampire");
+		float health = player.health;
+		vampire.SetPreviousDefaultGoal(vampire.defaultGoal);
+		vampire.SetDefaultGoal("Bite");
+		vampire.SetBitingTarget(player);
+
+		for (int i = 0; i < 300 && player.health >= health; i++)
+			EngineLoop.Frame();
+
+		Assert.True(player.health < health);
+		Assert.Equal(0, Errors.Exceptions);
+	}
 }
