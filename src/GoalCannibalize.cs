@@ -15,14 +15,14 @@ public class GoalCannibalize : Goal
 	{
 		base.Activate ();
 		agent.SetTraversable ("AttackFlee");
-		// Same 0.64 threshold as biting: nearer targets get no eating subgoal.
+		// Same 0.64 threshold as biting: nearer targets get no path, only the eating subgoal.
 		if (Vector2.Distance (agent.tr.position, cannibalizingTarget.curPosition) > 0.64f) {
 			GoalPathToAgent goalPath = new GoalPathToAgent();
 			goalPath.pathToAgent = cannibalizingTarget;
 			brain.AddSubgoal (this, goalPath);
-			GoalCannibalizeReal goalCannibalizeReal = new GoalCannibalizeReal ();
-			brain.AddSubgoal (this, goalCannibalizeReal);
 		}
+		GoalCannibalizeReal goalCannibalizeReal = new GoalCannibalizeReal ();
+		brain.AddSubgoal (this, goalCannibalizeReal);
         agent.needsCurAngle = true;
 		agent.curAngle = agent.tr.eulerAngles.z;
 	}

@@ -63,4 +63,24 @@ public class AiTests : GameTest
 		Assert.True(player.health < health);
 		Assert.Equal(0, Errors.Exceptions);
 	}
+
+	[Fact]
+	public void CannibalGivenTheCannibalizeGoalBesideABodyEatsIt()
+	{
+		StartFirstFloor("tests");
+		for (int i = 0; i < 120 && gc.playerAgent.nearbyChunks.Count == 0; i++)
+			EngineLoop.Frame();
+		Agent body = SpawnNpc(gc.playerAgent.tr.position - new Vector3(0f, 1f, 0f));
+		body.statusEffects.ChangeHealth(-10000f);
+		Agent cannibal = gc.spawnerMain.SpawnAgent(body.tr.position - new Vector3(0f, 0.5f, 0f), null, "Cannibal");
+		cannibal.SetPreviousDefaultGoal(cannibal.defaultGoal);
+		cannibal.SetDefaultGoal("Cannibalize");
+		cannibal.SetCannibalizingTarget(body);
+
+		for (int i = 0; i < 600 && !body.cantCannibalize; i++)
+			EngineLoop.Frame();
+
+		Assert.True(body.cantCannibalize);
+		Assert.Equal(0, Errors.Exceptions);
+	}
 }
