@@ -139,6 +139,7 @@ public partial class Agent : PlayfieldObject {
 	{
 		Desire d=new Desire();
 		d.desireName = desireName;
+		Desires.Add(d);
 	}
 
 	public void AddJob (string jobName, int jobValue)
@@ -146,6 +147,7 @@ public partial class Agent : PlayfieldObject {
 		Job d=new Job();
 		d.jobName = jobName;
 		d.jobValue = jobValue;
+		Jobs.Add(d);
 	}
 
 	public void SetStrength (int strengthNum)
