@@ -1019,7 +1019,7 @@ public partial class MenuGUI : MonoBehaviour
 
 		if (gc.sessionDataBig.usingSteam == false && gc.consoleVersion == false)
         {
-		    myHostName = myHostName + "^" + myHostPlayerName + "^" + gc.version + "^" + myHostPassword + "^";
+		    myHostName = myHostName + "^" + myHostPlayerName + "^" + gc.version + "^" + NetworkManagerExtra.PasswordHash(myHostPassword) + "^";
         }
 
 		gc.sessionDataBig.multInternetLevelSetting = levelSettingHost;

@@ -343,8 +343,9 @@ public partial class MenuGUI : MonoBehaviour
 	{
 		string text = GameObject.Find("PasswordEntryField").GetComponent<InputField>().text;
 		this.gc.sessionDataBig.quitToMainMenuReason = string.Empty;
-		if (text == this.myCurrentPassword)
+		if (NetworkManagerExtra.PasswordHash(text) == this.myCurrentPassword)
 		{
+			this.myCurrentPassword = text;
 			this.PressedJoinMatch2(text);
 		}
 		else
@@ -664,7 +665,7 @@ public partial class MenuGUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The matchmaker's list. A match hosted by this game is named "game^host^version^password^"
+	/// The matchmaker's list. A match hosted by this game is named "game^host^version^password hash^"
 	/// (see PressedStartHostMatch2); others are left out, as Steam lobbies without a version are.
 	/// </summary>
 	public void ListMatches(List<MatchInfoSnapshot> matches)

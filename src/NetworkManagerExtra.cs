@@ -1513,6 +1513,22 @@ public class NetworkManagerExtra : NATTraversal.NetworkManager
         }
     }
 
+    // Lobby data and match names are read by every client browsing matches, so a match's password is published as
+    // its SHA-256 hash (hex), which a joining client compares with the hash of the password typed in; a match without
+    // a password publishes an empty string.
+    public static string PasswordHash(string password)
+    {
+        if (string.IsNullOrEmpty(password))
+        {
+            return string.Empty;
+        }
+
+        using (System.Security.Cryptography.SHA256 sha256 = System.Security.Cryptography.SHA256.Create())
+        {
+            return System.BitConverter.ToString(sha256.ComputeHash(System.Text.Encoding.UTF8.GetBytes(password))).Replace("-", string.Empty);
+        }
+    }
+
     private void OnLobbyCreated(Steamworks.LobbyCreated_t result)
     {
         if (result.m_eResult == Steamworks.EResult.k_EResultOK)
@@ -1540,7 +1556,7 @@ public class NetworkManagerExtra : NATTraversal.NetworkManager
         SetLobbyData("version", gc.version);
         SetLobbyData("curPlayers", "1");
         SetLobbyData("maxPlayers", "" + savedMatchSize);
-        SetLobbyData("password", savedMatchPassword);
+        SetLobbyData("password", PasswordHash(savedMatchPassword));
         SetLobbyData("levelName", gc.floorNameNum);
         if (gc.challenges.Count > 0)
         {

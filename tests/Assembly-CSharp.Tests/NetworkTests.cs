@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Networking;
+using UnityEngine.Networking.Match;
 using Xunit;
 
 // Online play on the engine's networking: a game hosted from the host panel, a second client joining
@@ -58,6 +60,35 @@ public class NetworkTests : GameTest
 		Assert.Contains("Alice </color><color=yellow>E_MultMsg_JoinedGame", gc.chatLog.chatlogText.text);
 		Do("client:say:hello", 10);
 		Assert.Contains("Alice</color> hello", gc.chatLog.chatlogText.text);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
+	// Off Steam (as the builds without it play), a game hosted with a password is listed by the matchmaker under a name
+	// that every game browsing matches reads: the listing says that a password is asked for, but does not hold it.
+	[Fact]
+	public void APasswordProtectedMatchListingDoesNotHoldThePassword()
+	{
+		Boot();
+		gc.sessionDataBig.usingSteam = false;
+		Click("MainGUI/MainMenu/StartNewGame");
+		Click("MainGUI/MainMenu/GameStartMenu/ScrollView/Content/MultiplayerMenuButton");
+		Click("MainGUI/MainMenu/MultiplayerMenu/ScrollView/Content/MultiplayerHostButton");
+		Click(Host + "HostNameButton/HostNameField");
+		Do("type:Brawl");
+		Click(Host + "HostPlayerNameButton/HostPlayerNameField");
+		Do("type:Ann");
+		Click(Host + "HostPasswordButton/HostPasswordField");
+		Do("type:secret");
+		Click(Host + "StartHostMatchButton");
+		RunUntil(() => gc.playerAgent != null && gc.playerAgent.startedLocalPlayer, 300);
+
+		List<MatchInfoSnapshot> listed = null;
+		gc.networkManagerExtra.GetComponent<NetworkMatch>().ListMatches(0, 10, "", false, 0, 0, (ok, info, found) => listed = found);
+		RunUntil(() => listed != null, 10);
+		string[] nameParts = Assert.Single(listed).name.Split('^');
+		Assert.Equal("Brawl", nameParts[0]);
+		Assert.NotEqual(string.Empty, nameParts[3]);
+		Assert.DoesNotContain("secret", nameParts);
 		Assert.Equal(0, Errors.Exceptions);
 	}
 
