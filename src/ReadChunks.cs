@@ -347,6 +347,7 @@ public class ReadChunks : MonoBehaviour
                 if (!gc.switchVersion)
                 {
                     BinaryFormatter binaryFormatter = new BinaryFormatter();
+                    binaryFormatter.Binder = SaveDataBinder.ChunkFile;
                     FileStream fileStream = File.Open(result + "/Chunks/" + myFileName + ".dat", FileMode.Open);
                     chunkData = (ChunkData)binaryFormatter.Deserialize(fileStream);
                     Debug.LogError(chunkData.chunkName);

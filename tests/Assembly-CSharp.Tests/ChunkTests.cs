@@ -1,6 +1,31 @@
+using System;
+using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
+
+// A serializable class that is none of the game's, which counts the copies read back from a file.
+[Serializable]
+class ForeignData
+{
+	public static int Made;
+
+	[OnDeserialized]
+	void Counted(StreamingContext context)
+	{
+		Made++;
+	}
+
+	// The file holding one, written as the game writes its own files.
+	public static void WriteTo(string path)
+	{
+		Directory.CreateDirectory(Path.GetDirectoryName(path));
+		using (FileStream file = File.Create(path))
+			new BinaryFormatter().Serialize(file, new ForeignData());
+	}
+}
 
 // The chunk each tile belongs to, and the owners who guard theirs.
 public class ChunkTests : GameTest
@@ -62,6 +87,23 @@ public class ChunkTests : GameTest
 
 		Assert.Equal(owner.ownerID, player.curOwnerTile);
 		Assert.Contains(owner.relationships.GetRel(player), new[] { "Annoyed", "Hateful" });
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
+	// The chunks the game wrote are all read at the start; a chunk file holding another class is refused unread.
+	[Fact]
+	public void ChunkFileHoldingAnotherClassIsRefusedWithoutMakingIt()
+	{
+		StartHomeBase();
+		int shipped = Directory.GetFiles(Application.dataPath + "/Chunks", "*.dat").Length;
+		Assert.Equal(shipped, gc.chunkLoadBasic.chunkListBasic.Count);
+		ForeignData.Made = 0;
+		ForeignData.WriteTo(DataDir + "/Chunks/Foreign.dat");
+
+		gc.readChunks.LoadChunk(false, "Foreign");
+
+		Assert.Equal(0, ForeignData.Made);
+		Assert.Equal(shipped, gc.chunkLoadBasic.chunkListBasic.Count);
 		Assert.Equal(0, Errors.Exceptions);
 	}
 }
