@@ -117,6 +117,7 @@ public partial class CharacterCreation : MonoBehaviour
                     try
                     {
                         BinaryFormatter binaryFormatter = new BinaryFormatter();
+                        binaryFormatter.Binder = SaveDataBinder.CharacterFile;
                         FileStream fileStream = File.Open(text + "/Characters/" + component2.scrollingButtonType + ".dat", FileMode.Open);
                         saveCharacterData = (SaveCharacterData)binaryFormatter.Deserialize(fileStream);
                         fileStream.Close();
@@ -545,6 +546,7 @@ public partial class CharacterCreation : MonoBehaviour
                 else
                 {
                     BinaryFormatter binaryFormatter = new BinaryFormatter();
+                    binaryFormatter.Binder = SaveDataBinder.CharacterFile;
                     FileStream fileStream = File.Open(text + text2, FileMode.Open);
                     saveCharacterData = (SaveCharacterData)binaryFormatter.Deserialize(fileStream);
                     fileStream.Close();
@@ -626,6 +628,7 @@ public partial class CharacterCreation : MonoBehaviour
                 else
                 {
                     BinaryFormatter binaryFormatter = new BinaryFormatter();
+                    binaryFormatter.Binder = SaveDataBinder.CharacterFile;
                     FileStream fileStream = File.Open(text + text2, FileMode.Open);
                     saveCharacterData = (SaveCharacterData)binaryFormatter.Deserialize(fileStream);
                     fileStream.Close();

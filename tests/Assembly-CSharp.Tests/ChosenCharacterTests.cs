@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
@@ -60,6 +62,29 @@ public class ChosenCharacterTests : GameTest
 		EngineLoop.RunFrames(40);
 
 		Assert.True(window.broken, "the window stands: the player at " + player.tr.position + ", the window at " + window.tr.position);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
+	// A custom slot's character file as the creator writes it is read; one holding another class (see ChunkTests) is
+	// refused unread.
+	[Fact]
+	public void CharacterFileHoldingAnotherClassIsRefusedWithoutMakingIt()
+	{
+		StartHomeBase();
+		CharacterCreation creation = gc.mainGUI.characterCreationScript;
+		ForeignData.Made = 0;
+		ForeignData.WriteTo(DataDir + "/Characters/Foreign.dat");
+		using (FileStream file = File.Create(DataDir + "/Characters/Mine.dat"))
+			new BinaryFormatter().Serialize(file, new SaveCharacterData { characterName = "Mine" });
+		gc.sessionDataBig.customCharacterSlots[0] = "Mine";
+		gc.sessionDataBig.customCharacterSlots[1] = "Foreign";
+
+		creation.LoadCharacterLight(0, false);
+		creation.LoadCharacterLight(1, false);
+
+		Assert.Equal("Mine", gc.sessionDataBig.customCharacterSlotsDetails[0].characterName);
+		Assert.False(gc.mainGUI.characterSelectScript.characterLoaded[1]);
+		Assert.Equal(0, ForeignData.Made);
 		Assert.Equal(0, Errors.Exceptions);
 	}
 }
