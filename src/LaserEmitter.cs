@@ -298,7 +298,7 @@ public class LaserEmitter : ObjectReal
 			{
 				this.NetworksecurityType = "MetalDetector";
 			}
-			if (this.securityType == string.Empty || this.securityType == null)
+			if ((this.securityType == string.Empty || this.securityType == null) && list.Count > 0)
 			{
 				this.NetworksecurityType = list[UnityEngine.Random.Range(0, list.Count)];
 			}
