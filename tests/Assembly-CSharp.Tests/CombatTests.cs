@@ -3,7 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// People in a fight and on patrol; the player's grenade thrown past its reach and its machine gun held.
+// People in a fight and on patrol; the player's grenade thrown past its reach and its machine gun held; a giant player
+// against the level's border.
 public class CombatTests : GameTest
 {
 	// The player walks up to the nearest person and punches it whenever it is in reach: it turns on the player and hurts
@@ -115,6 +116,26 @@ public class CombatTests : GameTest
 
 		Assert.True(count < 37, "the machine gun holds " + count);
 		Assert.Equal(count, gun.invItemCount);
+		Assert.Equal(0, Errors.Exceptions);
+	}
+
+	// A giant breaks walls it walks into, but not the level's border: the player, giant as the Giantizer makes it, walks
+	// left from the first floor's start into the border wall there and stays inside it.
+	[Fact]
+	public void GiantDoesNotBreakTheBorderWall()
+	{
+		StartFirstFloor();
+		Agent player = gc.playerAgent;
+		player.statusEffects.AddStatusEffect("Giant");
+		EngineLoop.RunFrames(30);
+		WalkTo(new Vector2(33.3f, 38.7f));
+		TileData border = gc.tileInfo.GetTileData(new Vector3(30.7f, 38.7f, 0f));
+		Assert.Equal(wallMaterialType.Border, border.wallMaterial);
+		Do("hold:MoveLeftK", 90);
+		Do("release:MoveLeftK", 10);
+
+		Assert.False(border.destroyedWall);
+		Assert.True(player.tr.position.x > 30.7f, "the giant is at " + player.tr.position);
 		Assert.Equal(0, Errors.Exceptions);
 	}
 
