@@ -541,7 +541,7 @@ public partial class MainGUI : MonoBehaviour, IPointerEnterHandler, IPointerExit
         else
         {
             lastUseObject.GetComponent<PlayfieldObject>().interactingAgent = null;
-            lastUseObject.GetComponent<PlayfieldObject>().NetworksomeoneInteracting = true;
+            lastUseObject.GetComponent<PlayfieldObject>().NetworksomeoneInteracting = false;
             agent.interactionHelper.interactionObject = null;
             agent.interactionHelper.interactionAgent = null;
             agent.interactionHelper.interactionObjectReal = null;
